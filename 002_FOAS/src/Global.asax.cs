@@ -1,0 +1,38 @@
+using System;
+using System.Web;
+using System.Web.SessionState;
+using FOAS.CodeLibrary;
+
+namespace FOAS
+{
+    public class Global : System.Web.HttpApplication
+    {
+        protected void Application_Start(Object sender, EventArgs e)
+        {
+            FOASCommon.FOAS_AppStart();
+        }
+
+        protected void Session_Start(Object sender, EventArgs e)
+        {
+        }
+
+        protected void Application_End(Object sender, EventArgs e)
+        {
+        }
+
+        protected void Application_OnError(object sender, EventArgs e)
+        {
+            // handle errors here by redirecting to another page 
+            if (Server.GetLastError() != null)
+            {
+                Application["ServerLastError"] = Server.GetLastError();
+                Session["ErrReqURL"] = Request.Url;
+                Server.ClearError();
+                Response.Redirect("~/exception.aspx");
+            }
+            else
+                Response.Redirect("~/signout.aspx");
+        }
+
+    }
+}

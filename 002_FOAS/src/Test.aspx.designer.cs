@@ -1,0 +1,8 @@
+namespace FOAS
+{
+    public partial class Test
+    {
+        protected global::System.Web.UI.HtmlControls.HtmlForm form1;
+        protected global::System.Web.UI.WebControls.Button btnGet;
+    }
+}
