@@ -1,5 +1,5 @@
 using System;
-using FOAS.Reports;
+using FOAS.reports;
 using FOAS.CodeLibrary;
 
 

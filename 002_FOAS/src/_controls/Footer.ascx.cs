@@ -1,4 +1,4 @@
-using ValrotiaCrypt;
+using CogentCrypt;
 using FOAS.CodeLibrary;
 using System;
 using System.Web;
@@ -94,11 +94,11 @@ namespace FOAS._controls
                 // logged and hides the notice instead of breaking the page.
                 try
                 {
-                    sID1 = ValrotiaCrypt.ValrotiaCrypt.DecryptText(sID1);
+                    sID1 = CogentCrypt.CogentCrypt.DecryptText(sID1);
                     if (sID1.ToLower() == "demo")
                     {
-                        sID2 = ValrotiaCrypt.ValrotiaCrypt.DecryptText(sID2);
-                        sID4 = ValrotiaCrypt.ValrotiaCrypt.DecryptText(sID4);
+                        sID2 = CogentCrypt.CogentCrypt.DecryptText(sID2);
+                        sID4 = CogentCrypt.CogentCrypt.DecryptText(sID4);
                         // The decrypted date is expected as day/month/year. Fewer than three
                         // parts, or non-numeric parts, throw and fall to the catch.
                         string[] sSplitDate = sID4.Split('/');

@@ -5,7 +5,6 @@ using System.Web.UI.WebControls;
 using System.Web.UI.WebControls.WebParts;
 using System.Web.UI.HtmlControls;
 using System.Data.SqlClient;
-using Microsoft.Web.UI.WebControls;
 using System.Data.OleDb;
 
 namespace FOAS.reports

@@ -1,0 +1,1 @@
+<%@ Application Inherits="FOAS.Global" Language="C#" %>

@@ -1,0 +1,149 @@
+using System;
+using System.Collections.Generic;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Net;
+using System.Net.Sockets;
+using System.Threading;
+using Mono.Data.Sqlite;
+using Xunit;
+
+namespace FOAS.Tests
+{
+    /// <summary>
+    /// One copy of the web root with its own database and the test-only entry page, started
+    /// through start.sh on a free loopback port, with a mail server that keeps what it receives.
+    /// </summary>
+    public sealed class Site : IDisposable
+    {
+        public static readonly string Root = FindRoot();
+        public readonly string WebRoot;
+        public readonly string BaseUrl;
+        public readonly string MailDir;
+        private readonly string work;
+        private readonly List<Process> processes = new List<Process>();
+
+        public Site()
+        {
+            work = Path.Combine(Path.GetTempPath(), "foas-test-" + Guid.NewGuid().ToString("N"));
+            WebRoot = Path.Combine(work, "web");
+            Copy(Path.Combine(Root, "002_FOAS", "src"), WebRoot);
+            Copy(Path.Combine(Root, "tests", "FOAS.Tests", "web"), WebRoot);
+            string config = Path.Combine(WebRoot, "web.config");
+            File.WriteAllText(config, File.ReadAllText(config).Replace("</configuration>",
+                "<location path=\"TestEntry.aspx\"><system.web><authorization><allow users=\"*\"/></authorization></system.web></location></configuration>"));
+            int port = FreePort();
+            BaseUrl = "http://127.0.0.1:" + port + "/";
+            MailDir = Path.Combine(work, "mail");
+            Start("python3", "-m aiosmtpd -n -l 127.0.0.1:25 -c aiosmtpd.handlers.Mailbox " + MailDir, null);
+            Start("bash", "\"" + Path.Combine(Root, "start.sh") + "\"", new Dictionary<string, string> { { "FOAS_WEBROOT", WebRoot }, { "FOAS_PORT", port.ToString() } });
+            DateTime until = DateTime.Now.AddMinutes(3);
+            while (true)
+            {
+                try
+                {
+                    using (WebClient client = new WebClient()) client.DownloadString(BaseUrl + "Login.aspx");
+                    break;
+                }
+                catch (WebException) when (DateTime.Now < until)
+                {
+                    Thread.Sleep(500);
+                }
+            }
+        }
+
+        public string DbFile { get { return Path.Combine(WebRoot, "App_Data", "FOAS.db"); } }
+
+        /// <summary>A browser of its own, entered behind the licence check as the given login.</summary>
+        public WebForm Enter(string loginId = "admin", string password = "admin")
+        {
+            WebForm web = new WebForm(BaseUrl);
+            web.Get("TestEntry.aspx?id=" + Uri.EscapeDataString(loginId) + "&pwd=" + Uri.EscapeDataString(password));
+            return web;
+        }
+
+        public object Scalar(string sql)
+        {
+            using (SqliteConnection conn = Open())
+            using (SqliteCommand cmd = new SqliteCommand(sql, conn)) return cmd.ExecuteScalar();
+        }
+
+        public int Exec(string sql)
+        {
+            using (SqliteConnection conn = Open())
+            using (SqliteCommand cmd = new SqliteCommand(sql, conn)) return cmd.ExecuteNonQuery();
+        }
+
+        private SqliteConnection Open()
+        {
+            SqliteConnection conn = new SqliteConnection("Data Source=" + DbFile + ";Default Timeout=30");
+            conn.Open();
+            return conn;
+        }
+
+        /// <summary>The mails received so far, as their raw text.</summary>
+        public List<string> Mails()
+        {
+            string dir = Path.Combine(MailDir, "new");
+            return Directory.Exists(dir) ? Directory.GetFiles(dir).OrderBy(File.GetLastWriteTime).Select(File.ReadAllText).ToList() : new List<string>();
+        }
+
+        private void Start(string file, string args, Dictionary<string, string> env)
+        {
+            ProcessStartInfo info = new ProcessStartInfo(file, args) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
+            if (env != null) foreach (var pair in env) info.EnvironmentVariables[pair.Key] = pair.Value;
+            Process p = Process.Start(info);
+            p.OutputDataReceived += (s, e) => { };
+            p.ErrorDataReceived += (s, e) => { };
+            p.BeginOutputReadLine();
+            p.BeginErrorReadLine();
+            processes.Add(p);
+        }
+
+        public void Dispose()
+        {
+            foreach (Process p in processes)
+            {
+                try
+                {
+                    Process.Start("kill", "-TERM " + p.Id).WaitForExit();
+                    if (!p.WaitForExit(10000)) p.Kill();
+                }
+                catch (Exception) { }
+            }
+            try { Directory.Delete(work, true); } catch (Exception) { }
+        }
+
+        private static void Copy(string from, string to)
+        {
+            Directory.CreateDirectory(to);
+            foreach (string dir in Directory.GetDirectories(from, "*", SearchOption.AllDirectories))
+                Directory.CreateDirectory(to + dir.Substring(from.Length));
+            foreach (string file in Directory.GetFiles(from, "*", SearchOption.AllDirectories))
+            {
+                if (file.EndsWith(".db") || file.Contains(Path.DirectorySeparatorChar + "obj" + Path.DirectorySeparatorChar)) continue;
+                File.Copy(file, to + file.Substring(from.Length), true);
+            }
+        }
+
+        private static int FreePort()
+        {
+            TcpListener listener = new TcpListener(IPAddress.Loopback, 0);
+            listener.Start();
+            int port = ((IPEndPoint)listener.LocalEndpoint).Port;
+            listener.Stop();
+            return port;
+        }
+
+        private static string FindRoot()
+        {
+            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            while (!File.Exists(Path.Combine(dir, "FOAS.sln"))) dir = Path.GetDirectoryName(dir);
+            return dir;
+        }
+    }
+
+    [CollectionDefinition("Site")]
+    public sealed class SiteCollection : ICollectionFixture<Site> { }
+}
