@@ -54,6 +54,8 @@ namespace System.Data.OleDb
                     else if (lower == "false" && !call) t.Text = "0";
                     else if (lower == "@@identity") t.Text = "last_insert_rowid()";
                     else if (call && Functions.Contains(lower)) t.Text = "jet_" + lower;
+                    else if ((lower == "insert" || lower == "update" || lower == "delete") && PreviousSolid(toks, i) != null)
+                        t.Text = "[" + t.Text + "]";
                 }
                 else if (t.Kind == Kind.Op && t.Text == ";")
                 {
@@ -177,6 +179,13 @@ namespace System.Data.OleDb
         private static Tok NextSolid(List<Tok> toks, int i)
         {
             for (int j = i + 1; j < toks.Count; j++)
+                if (toks[j].Kind != Kind.Space) return toks[j];
+            return null;
+        }
+
+        private static Tok PreviousSolid(List<Tok> toks, int i)
+        {
+            for (int j = i - 1; j >= 0; j--)
                 if (toks[j].Kind != Kind.Space) return toks[j];
             return null;
         }
