@@ -1,6 +1,8 @@
 using System;
 using System.Collections.Generic;
 using System.Diagnostics;
+using System.Drawing;
+using System.Drawing.Imaging;
 using System.IO;
 using System.Linq;
 using System.Net;
@@ -21,6 +23,8 @@ namespace FOAS.Tests
         public readonly string WebRoot;
         public readonly string BaseUrl;
         public readonly string MailDir;
+        public readonly string MailHost;
+        public readonly string WebcamUrl;
         private readonly string work;
         private readonly List<Process> processes = new List<Process>();
 
@@ -35,8 +39,26 @@ namespace FOAS.Tests
                 "<location path=\"TestEntry.aspx\"><system.web><authorization><allow users=\"*\"/></authorization></system.web></location></configuration>"));
             int port = FreePort();
             BaseUrl = "http://127.0.0.1:" + port + "/";
+            Run("bash", "\"" + Path.Combine(Root, "start.sh") + "\" makedb \"" + DbFile + "\"");
+            // The mail server listens on port 25 of a loopback address of its own, so that test
+            // runs side by side keep their mails apart; the setting points the site at it.
+            Random random = new Random();
+            MailHost = "127.0." + random.Next(1, 255) + "." + random.Next(2, 255);
             MailDir = Path.Combine(work, "mail");
-            Start("python3", "-m aiosmtpd -n -l 127.0.0.1:25 -c aiosmtpd.handlers.Mailbox " + MailDir, null);
+            Start("python3", "-m aiosmtpd -n -l " + MailHost + ":25 -c aiosmtpd.handlers.Mailbox " + MailDir, null);
+            // The webcam server: a JPEG frame over HTTP.
+            string cam = Path.Combine(work, "cam");
+            Directory.CreateDirectory(cam);
+            using (Bitmap frame = new Bitmap(32, 24))
+            {
+                using (Graphics g = Graphics.FromImage(frame)) g.Clear(Color.SteelBlue);
+                frame.Save(Path.Combine(cam, "frame.jpg"), ImageFormat.Jpeg);
+            }
+            int camPort = FreePort();
+            WebcamUrl = "http://127.0.0.1:" + camPort + "/frame.jpg";
+            Start("python3", "-m http.server --bind 127.0.0.1 --directory " + cam + " " + camPort, null);
+            Exec("Update Config Set [Value] = '" + MailHost + "' Where Category = 'system' And Name = 'smtpclientname'");
+            Exec("Update Config Set [Value] = '" + WebcamUrl + "' Where Category = 'system' And Name = 'web_cam_server_url'");
             Start("bash", "\"" + Path.Combine(Root, "start.sh") + "\"", new Dictionary<string, string> { { "FOAS_WEBROOT", WebRoot }, { "FOAS_PORT", port.ToString() } });
             DateTime until = DateTime.Now.AddMinutes(3);
             while (true)
@@ -89,6 +111,13 @@ namespace FOAS.Tests
             return Directory.Exists(dir) ? Directory.GetFiles(dir).OrderBy(File.GetLastWriteTime).Select(File.ReadAllText).ToList() : new List<string>();
         }
 
+        public static void Run(string file, string args)
+        {
+            Process p = Process.Start(new ProcessStartInfo(file, args) { UseShellExecute = false });
+            p.WaitForExit();
+            if (p.ExitCode != 0) throw new InvalidOperationException(file + " " + args + " failed");
+        }
+
         private void Start(string file, string args, Dictionary<string, string> env)
         {
             ProcessStartInfo info = new ProcessStartInfo(file, args) { UseShellExecute = false, RedirectStandardOutput = true, RedirectStandardError = true };
@@ -138,7 +167,7 @@ namespace FOAS.Tests
 
         private static string FindRoot()
         {
-            string dir = AppDomain.CurrentDomain.BaseDirectory;
+            string dir = Path.GetDirectoryName(new Uri(typeof(Site).Assembly.CodeBase).LocalPath);
             while (!File.Exists(Path.Combine(dir, "FOAS.sln"))) dir = Path.GetDirectoryName(dir);
             return dir;
         }
