@@ -24,6 +24,7 @@ namespace FOAS.Tests
             client = new HttpClient(new HttpClientHandler { CookieContainer = Cookies, AllowAutoRedirect = true }) { BaseAddress = new Uri(baseUrl), Timeout = TimeSpan.FromMinutes(3) };
         }
 
+        /// <summary>GETs a path of the site, from its root.</summary>
         public string Get(string path)
         {
             return Read(client.GetAsync(Resolve(path)).Result);
@@ -68,7 +69,7 @@ namespace FOAS.Tests
 
         private Uri Resolve(string path)
         {
-            return Url == null || path.StartsWith("/") || path.StartsWith("http") ? new Uri(client.BaseAddress, path.TrimStart('/')) : new Uri(Url, path);
+            return new Uri(client.BaseAddress, path.TrimStart('/'));
         }
 
         private Uri Action()

@@ -1,0 +1,87 @@
+using System.Collections.Generic;
+using System.Linq;
+using System.Net;
+using Xunit;
+
+namespace FOAS.Tests
+{
+    [Collection("Site")]
+    public class LoginTests
+    {
+        private readonly Site site;
+
+        public LoginTests(Site site) { this.site = site; }
+
+        private WebForm LoginPage()
+        {
+            WebForm web = new WebForm(site.BaseUrl);
+            web.Get("Login.aspx");
+            return web;
+        }
+
+        [Fact]
+        public void CorrectLoginStopsAtTheLicenceCheck()
+        {
+            WebForm web = LoginPage();
+            string html = web.Post(new Dictionary<string, string> { { "txtLoginID", "admin" }, { "txtPwd", "admin" } }, "btnLogin");
+            Assert.Contains("License violation!", html);
+            Assert.EndsWith("/Login.aspx", web.Url.AbsolutePath);
+            web.Get("sitemap.aspx");
+            Assert.EndsWith("/Login.aspx", web.Url.AbsolutePath);
+        }
+
+        [Fact]
+        public void WrongPasswordAndDisabledLoginGetTheirMessages()
+        {
+            WebForm web = LoginPage();
+            Assert.Contains("Invalid Login ID/ Password!", web.Post(new Dictionary<string, string> { { "txtLoginID", "admin" }, { "txtPwd", "wrong" } }, "btnLogin"));
+            site.Exec("Insert into UserLogins(LoginID, Pwd, Name, LastName, RoleID, IsActive, IsAdmin) Select 'idle', Pwd, 'Idle', 'User', RoleID, 0, 0 From UserLogins Where LoginID = 'admin'");
+            web = LoginPage();
+            Assert.Contains("This login has been disabled by the Admin!", web.Post(new Dictionary<string, string> { { "txtLoginID", "idle" }, { "txtPwd", "admin" } }, "btnLogin"));
+        }
+
+        [Fact]
+        public void ResetClearsTheFormAndTheLoginIdIsRemembered()
+        {
+            WebForm web = LoginPage();
+            string html = web.Post(new Dictionary<string, string> { { "txtLoginID", "someone" }, { "txtPwd", "x" } }, "btnReset");
+            Assert.Equal("", WebForm.Fields(html)["txtLoginID"]);
+            web.Cookies.Add(web.Url, new Cookie("foas_uid", "admin"));
+            Assert.Equal("admin", WebForm.Fields(web.Get("Login.aspx"))["txtLoginID"]);
+            web.Post(new Dictionary<string, string> { { "txtLoginID", "admin" }, { "txtPwd", "wrong" } }, "btnLogin");
+            Assert.Null(new WebForm(site.BaseUrl).Cookies.GetCookies(web.Url)["foas_uid"]);
+        }
+
+        [Fact]
+        public void BehindTheCheckAPageShowsHeaderMenusAndFooter()
+        {
+            WebForm web = site.Enter();
+            string html = web.Get("sitemap.aspx");
+            Assert.EndsWith("/sitemap.aspx", web.Url.AbsolutePath);
+            Assert.Contains("lnkTabMenuVisitor", html);
+            Assert.Contains("Welcome", html);
+            Assert.Contains(System.DateTime.Now.Year.ToString(), html);
+            Assert.Contains("Users.aspx", html);
+            Assert.Contains("__valrotia_footer.gif", html);
+        }
+
+        [Fact]
+        public void SignOutEndsTheSession()
+        {
+            WebForm web = site.Enter();
+            web.Get("signout.aspx");
+            web.Get("sitemap.aspx");
+            Assert.EndsWith("/Login.aspx", web.Url.AbsolutePath);
+        }
+
+        [Fact]
+        public void AnUnhandledErrorShowsTheExceptionPageAndTestListsServerVariables()
+        {
+            WebForm web = site.Enter();
+            web.Get("nosuchpage.aspx");
+            Assert.EndsWith("/exception.aspx", web.Url.AbsolutePath);
+            web.Get("Test.aspx");
+            Assert.Contains("SERVER_NAME", web.Post(null, "btnGet"));
+        }
+    }
+}
