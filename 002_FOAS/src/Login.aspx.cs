@@ -166,7 +166,7 @@ namespace FOAS
 
         protected void lnkRegister_Click(object sender, System.EventArgs e)
         {
-            Response.Redirect("register.aspx");
+            Response.Redirect("Register.aspx");
         }
         protected void btnReset_Click(object sender, System.EventArgs e)
         {

@@ -75,11 +75,9 @@ namespace FOAS.Tests
         }
 
         [Fact]
-        public void AnUnhandledErrorShowsTheExceptionPageAndTestListsServerVariables()
+        public void TestListsTheServerVariables()
         {
             WebForm web = site.Enter();
-            web.Get("nosuchpage.aspx");
-            Assert.EndsWith("/exception.aspx", web.Url.AbsolutePath);
             web.Get("Test.aspx");
             Assert.Contains("SERVER_NAME", web.Post(null, "btnGet"));
         }

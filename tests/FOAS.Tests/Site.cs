@@ -45,7 +45,7 @@ namespace FOAS.Tests
             Random random = new Random();
             MailHost = "127.0." + random.Next(1, 255) + "." + random.Next(2, 255);
             MailDir = Path.Combine(work, "mail");
-            Start("python3", "-m aiosmtpd -n -l " + MailHost + ":25 -c aiosmtpd.handlers.Mailbox " + MailDir, null);
+            Start("/usr/bin/python3", "-m aiosmtpd -n -l " + MailHost + ":25 -c aiosmtpd.handlers.Mailbox " + MailDir, null);
             // The webcam server: a JPEG frame over HTTP.
             string cam = Path.Combine(work, "cam");
             Directory.CreateDirectory(cam);
@@ -56,7 +56,7 @@ namespace FOAS.Tests
             }
             int camPort = FreePort();
             WebcamUrl = "http://127.0.0.1:" + camPort + "/frame.jpg";
-            Start("python3", "-m http.server --bind 127.0.0.1 --directory " + cam + " " + camPort, null);
+            Start("/usr/bin/python3", "-m http.server --bind 127.0.0.1 --directory " + cam + " " + camPort, null);
             Exec("Update Config Set [Value] = '" + MailHost + "' Where Category = 'system' And Name = 'smtpclientname'");
             Exec("Update Config Set [Value] = '" + WebcamUrl + "' Where Category = 'system' And Name = 'web_cam_server_url'");
             Start("bash", "\"" + Path.Combine(Root, "start.sh") + "\"", new Dictionary<string, string> { { "FOAS_WEBROOT", WebRoot }, { "FOAS_PORT", port.ToString() } });

@@ -27,6 +27,7 @@ namespace FOAS.Tests
         /// <summary>GETs a path of the site, from its root.</summary>
         public string Get(string path)
         {
+            client.DefaultRequestHeaders.Referrer = Url;
             return Read(client.GetAsync(Resolve(path)).Result);
         }
 
@@ -37,6 +38,7 @@ namespace FOAS.Tests
             Dictionary<string, string> fields = Fields(Html);
             if (button != null) fields[button] = "x";
             if (set != null) foreach (var pair in set) fields[pair.Key] = pair.Value;
+            client.DefaultRequestHeaders.Referrer = Url;
             return Read(client.PostAsync(Action(), new FormUrlEncodedContent(fields)).Result);
         }
 
@@ -49,6 +51,7 @@ namespace FOAS.Tests
             MultipartFormDataContent body = new MultipartFormDataContent();
             foreach (var pair in fields) body.Add(new StringContent(pair.Value), pair.Key);
             body.Add(new ByteArrayContent(content), fileField, fileName);
+            client.DefaultRequestHeaders.Referrer = Url;
             return Read(client.PostAsync(Action(), body).Result);
         }
 
@@ -60,6 +63,7 @@ namespace FOAS.Tests
             return Post(fields);
         }
 
+        // As a browser, each request names the page it came from.
         private string Read(HttpResponseMessage response)
         {
             Url = response.RequestMessage.RequestUri;

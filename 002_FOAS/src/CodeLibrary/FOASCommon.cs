@@ -837,7 +837,7 @@ namespace FOAS.CodeLibrary
 			{
 				// Redirect ends the response, so the return value is only what a caller sees if
 				// execution continues.
-				HttpContext.Current.Response.Redirect("~/login.aspx");
+				HttpContext.Current.Response.Redirect("~/Login.aspx");
 				return "SESSION IS NULL";
 			}
 

@@ -139,7 +139,6 @@ namespace FOAS.admin
                 objMessage.Subject = "Request for License Key";
                 objMessage.IsBodyHtml = true;
                 SmtpClient sc = new SmtpClient(FOAS.CodeLibrary.FOASCommon.GetApplicationVarValue("system/smtpclientname"));
-                sc.UseDefaultCredentials = true;
                 sc.Send(objMessage);
                 txtName.Value = string.Empty;
                 txtPhone.Value = string.Empty;
@@ -260,7 +259,7 @@ namespace FOAS.admin
             string sRefUrl = hdnReferredUrl.Value;
             if (sRefUrl == string.Empty)
             {
-                Response.Redirect ("login.aspx");
+                Response.Redirect ("Login.aspx");
             }
             else
             {
