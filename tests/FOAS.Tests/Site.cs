@@ -113,9 +113,10 @@ namespace FOAS.Tests
 
         public static void Run(string file, string args)
         {
-            Process p = Process.Start(new ProcessStartInfo(file, args) { UseShellExecute = false });
+            Process p = Process.Start(new ProcessStartInfo(file, args) { UseShellExecute = false, RedirectStandardError = true });
+            string error = p.StandardError.ReadToEnd();
             p.WaitForExit();
-            if (p.ExitCode != 0) throw new InvalidOperationException(file + " " + args + " failed");
+            if (p.ExitCode != 0) throw new InvalidOperationException(file + " " + args + " failed: " + error);
         }
 
         private void Start(string file, string args, Dictionary<string, string> env)
