@@ -38,6 +38,8 @@ namespace System.Data.OleDb
 
         public static string Translate(string sql)
         {
+            // Now() + n is a date n days later, as jet_now(n).
+            sql = Regex.Replace(sql, @"\bnow\(\)\s*\+\s*(\d+)", "now($1)", RegexOptions.IgnoreCase);
             List<Tok> toks = Tokenize(sql);
             for (int i = 0; i < toks.Count; i++)
             {
@@ -311,8 +313,11 @@ namespace System.Data.OleDb
                         rightEnd = end;
                     }
                 }
+                // The right operand may hold concatenations of its own (inside an iif), not yet rewritten.
+                List<Tok> right = toks.GetRange(rightStart, rightEnd - rightStart + 1);
+                RewriteConcatenation(right, op);
                 string call = (op == "&" ? "jet_cat(" : "jet_plus(") + Join(toks, leftStart, leftEnd + 1) + ", "
-                    + Join(toks, rightStart, rightEnd + 1) + ")";
+                    + Join(right, 0, right.Count) + ")";
                 toks.RemoveRange(leftStart, rightEnd - leftStart + 1);
                 toks.Insert(leftStart, new Tok(Kind.Word, call));
                 i = leftStart;
@@ -498,10 +503,10 @@ namespace System.Data.OleDb
             protected override object Call(object[] a) { return a[0] is DBNull || a[0] == null ? -1L : 0L; }
         }
 
-        [SqliteFunction(Name = "jet_now", Arguments = 0, FuncType = FunctionType.Scalar)]
+        [SqliteFunction(Name = "jet_now", Arguments = -1, FuncType = FunctionType.Scalar)]
         private sealed class Now : Scalar
         {
-            protected override object Call(object[] a) { return DateTime.Now.ToString(IsoFormat, CultureInfo.InvariantCulture); }
+            protected override object Call(object[] a) { return DateTime.Now.AddDays(a.Length > 0 ? Number(a[0]) ?? 0 : 0).ToString(IsoFormat, CultureInfo.InvariantCulture); }
         }
 
         [SqliteFunction(Name = "jet_date", Arguments = 0, FuncType = FunctionType.Scalar)]
