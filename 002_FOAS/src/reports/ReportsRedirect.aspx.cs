@@ -33,7 +33,7 @@ namespace FOAS.reports
             }
             if (RecCount == 0)
             {
-                Response.Redirect("visitors.aspx");
+                Response.Redirect("Visitors.aspx");
             }
         }
     }

@@ -1,0 +1,61 @@
+<%@ Page Language="C#" AutoEventWireup="true" Inherits="FOAS.reports.Miscellaneous" %>
+<!DOCTYPE html PUBLIC "-//W3C//DTD XHTML 1.0 Transitional//EN" "http://www.w3.org/TR/xhtml1/DTD/xhtml1-transitional.dtd">
+<html xmlns="http://www.w3.org/1999/xhtml">
+<head>
+<FOAS:MetaHeader ID="FOASMetaHeader" runat="server" />
+<title>FOAS - Miscellaneous Report</title>
+<script type="text/javascript" src="../include/scripts/reports.js"></script>
+<script type="text/javascript">
+function reportParams() {
+    return { Name: rptVal('txtName'), InDateFrom: rptDate('DPFromDateIn'), InDateTo: rptDate('DPToDateIn'), OutDateFrom: rptDate('DPFromDateOut'), OutDateTo: rptDate('DPToDateOut') };
+}
+</script>
+</head>
+<body>
+<form id="form1" runat="server">
+<FOAS:Header ID="FOASHeader" runat="server" ActiveTab="Report" />
+<FOAS:AccessError ID="FOASAccessError" runat="server" />
+<div id="divMain" runat="server">
+<table width="100%" cellspacing="0" cellpadding="4" border="0">
+<tr valign="top">
+<td width="160"><FOAS:ReportMenu ID="FOASReportMenu" runat="server" ActiveTab="Miscellaneous" /></td>
+<td>
+<table id="tblMain" runat="server" cellspacing="0" cellpadding="3" border="0" class="body">
+<tr><td colspan="4" class="heading">Miscellaneous Report</td></tr>
+<tr>
+<td>Report Type</td><td><asp:DropDownList ID="cboReportType" runat="server" CssClass="inputstyle" Width="204px" /></td>
+<td><%= DEFAULT_REG %></td><td><asp:DropDownList ID="cboSubReg" runat="server" CssClass="inputstyle" Width="204px" /></td>
+</tr>
+<tr><td>Name</td><td><asp:TextBox ID="txtName" runat="server" CssClass="inputstyle" MaxLength="100" Width="200px" /></td><td></td><td></td></tr>
+<tr><td>DateTime In From</td><td><FOAS:DatePicker ID="DPFromDateIn" runat="server" DisplayTime="true" /></td><td>To</td><td><FOAS:DatePicker ID="DPToDateIn" runat="server" DisplayTime="true" /></td></tr>
+<tr><td>DateTime Out From</td><td><FOAS:DatePicker ID="DPFromDateOut" runat="server" DisplayTime="true" /></td><td>To</td><td><FOAS:DatePicker ID="DPToDateOut" runat="server" DisplayTime="true" /></td></tr>
+<tr>
+<td id="TDCaption1" runat="server" visible="false"></td><td id="TDUDF1" runat="server" visible="false"></td>
+<td id="TDCaption4" runat="server" visible="false"></td><td id="TDUDF4" runat="server" visible="false"></td>
+</tr>
+<tr>
+<td id="TDCaption2" runat="server" visible="false"></td><td id="TDUDF2" runat="server" visible="false"></td>
+<td id="TDCaption5" runat="server" visible="false"></td><td id="TDUDF5" runat="server" visible="false"></td>
+</tr>
+<tr>
+<td id="TDCaption3" runat="server" visible="false"></td><td id="TDUDF3" runat="server" visible="false"></td>
+<td id="TDCaption6" runat="server" visible="false"></td><td id="TDUDF6" runat="server" visible="false"></td>
+</tr>
+</table>
+<table id="Table1" runat="server" cellspacing="0" cellpadding="3" border="0">
+<tr><td>
+<asp:Button ID="btnView" runat="server" Text="Preview" CssClass="inputstyle" OnClientClick="return showReport('Miscellaneous', false);" />
+<asp:Button ID="btnExpotoXL" runat="server" Text="Export to Excel" CssClass="inputstyle" OnClientClick="return showReport('Miscellaneous', true);" />
+<asp:Button ID="btnClear" runat="server" Text="Clear" CssClass="inputstyle" OnClientClick="return clearReport();" />
+</td></tr>
+</table>
+</td>
+</tr>
+</table>
+</div>
+<table width="100%" cellspacing="0" cellpadding="0" border="0">
+<FOAS:Footer ID="FOASFooter" runat="server" />
+</table>
+</form>
+</body>
+</html>
