@@ -568,7 +568,7 @@ namespace FOAS.reports
                                 sWhere += sWhere1.ToString();
                                 sWhere += " where IsAppointment = False ";
                                 sWhere += sWhere2.ToString();
-                                sWhere += " order by 2";
+                                sWhere += " order by 1";
 
                                 sFieldWidth = "1|200|100|";
                             }
@@ -1030,7 +1030,7 @@ namespace FOAS.reports
 
                             if (sReportTypeSelected == FOASCommon.MIS_REPORTS_KEYS_NOT_RETURNED)
                             {
-                                sWhere = " Select Switch(Keys.EmpId <> NULL, ltrim(trim(E.Name) & ' ' & trim(E.LastName)), Keys.CWId <> NULL, ";
+                                sWhere = " Select Switch(Not IsNull(Keys.EmpId), ltrim(trim(E.Name) & ' ' & trim(E.LastName)), Not IsNull(Keys.CWId), ";
                                 sWhere += " ltrim(trim(emp.Name) & ' ' & trim(emp.LastName)), (isnull(Keys.EmpId) and isnull(Keys.CWID)), Keys.Name) as [Name], ";
                                 sWhere += " st.Name as Department, sut.Name as [Section], Keys.KeyNumbers as [Key Numbers], Keys.KeyCount as [Key Count], ";
                                 sWhere += " Keys.DateTimeOut from (((KeysRegister Keys ";
@@ -1384,7 +1384,7 @@ namespace FOAS.reports
                 {
                     if (TotalRecords > nRowsPerPage)
                     {
-                        PageCount = TotalRecords / nRowsPerPage;
+                        PageCount = (TotalRecords - 1) / nRowsPerPage;
                     }
                     else
                     {
@@ -1532,7 +1532,7 @@ namespace FOAS.reports
                 {
                     if (TotalRecords > nRowsPerPage)
                     {
-                        PageCount = TotalRecords / nRowsPerPage;
+                        PageCount = (TotalRecords - 1) / nRowsPerPage;
                     }
                     else
                     {
