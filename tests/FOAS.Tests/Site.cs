@@ -85,6 +85,12 @@ namespace FOAS.Tests
             return web;
         }
 
+        /// <summary>Reloads the settings and access rights the site caches, after changing them here.</summary>
+        public void Reload()
+        {
+            Enter().Get("TestReload.aspx");
+        }
+
         public object Scalar(string sql)
         {
             using (SqliteConnection conn = Open())

@@ -18,6 +18,7 @@ namespace FOAS.Tests
         public readonly CookieContainer Cookies = new CookieContainer();
         public string Html { get; private set; }
         public Uri Url { get; private set; }
+        public string ContentType { get; private set; }
 
         public WebForm(string baseUrl)
         {
@@ -63,6 +64,7 @@ namespace FOAS.Tests
         private string Read(HttpResponseMessage response)
         {
             Url = response.RequestMessage.RequestUri;
+            ContentType = response.Content.Headers.ContentType == null ? null : response.Content.Headers.ContentType.MediaType;
             Html = response.Content.ReadAsStringAsync().Result;
             return Html;
         }
