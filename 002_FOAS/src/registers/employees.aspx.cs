@@ -527,7 +527,7 @@ namespace FOAS.registers
                         EmployeeID = CodeLibrary.dataService.GetScalar(" Select ID from Employees where Code='" + SqlQuote(vstrEmpCode) + "'");
 
                  
-                  vresultData = CodeLibrary.dataService.GetScalar("Select EmpId from EmployeeRegister where DateTimeOut is Null and EmpID=" + SqlNumber(EmployeeID.Trim()));
+                  vresultData = CodeLibrary.dataService.GetScalar("Select EmpId from EmployeeRegister where DateTimeOut is Null and EmpID=" + SqlNumber(EmployeeID.Trim()) + " and ID <> " + SqlNumber(Request["id"]));
                     if (vresultData == EmployeeID)
                     {
                         return txtEmpCode.Text + ". This Employee is already checked in!";
