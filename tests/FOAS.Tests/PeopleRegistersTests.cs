@@ -1,0 +1,143 @@
+using System;
+using System.Collections.Generic;
+using System.Globalization;
+using System.Linq;
+using System.Net.Http;
+using System.Text.RegularExpressions;
+using Xunit;
+
+namespace FOAS.Tests
+{
+    /// <summary>Employee, non-employee and contractor registers, their searches, PopupEmpCw and wsFOAS.</summary>
+    [Collection("Site")]
+    public class PeopleRegistersTests
+    {
+        private readonly Site site;
+        private static int counter;
+        private static readonly string Run = Guid.NewGuid().ToString("N").Substring(0, 4).ToUpperInvariant();
+
+        public PeopleRegistersTests(Site site) { this.site = site; }
+
+        private static string Next(string prefix) { return prefix + Run + (++counter); }
+
+        private static string Date(DateTime d) { return d.ToString("dd/MM/yyyy hh:mm tt", CultureInfo.InvariantCulture); }
+
+        private static string Iso(DateTime d) { return d.ToString("yyyy-MM-dd HH:mm:ss", CultureInfo.InvariantCulture); }
+
+        private static Dictionary<string, string> F(params string[] pairs)
+        {
+            Dictionary<string, string> d = new Dictionary<string, string>();
+            for (int i = 0; i < pairs.Length; i += 2) d[pairs[i]] = pairs[i + 1];
+            return d;
+        }
+
+        /// <summary>An employee master (Employees) or a non-employee / contractor master (NonEmployees,
+        /// ContractWorkers: token, sub-register "Main Gate", validity dates); returns its code or token.</summary>
+        private string Person(string table, string name, bool active = true, string validFrom = "2020-01-01 00:00:00", string validTo = "2099-01-01 00:00:00", int dept = 300)
+        {
+            string code = Next(table.Substring(0, 1));
+            if (table == "Employees")
+                site.Exec("Insert into Employees(Code, Name, LastName, DeptID, SectID, IsActive) values ('" + code + "', '" + name + "', 'Lee', " + dept + ", 320, " + (active ? -1 : 0) + ")");
+            else
+                site.Exec("Insert into " + table + "(TokenNo, Name, LastName, DeptID, SRegID, IsActive, ValidFrom, ValidTo) values ('" + code + "', '" + name + "', 'Lee', " + dept + ", "
+                    + (table == "NonEmployees" ? 33 : 34) + ", " + (active ? -1 : 0) + ", " + (validFrom == null ? "NULL" : "'" + validFrom + "'") + ", " + (validTo == null ? "NULL" : "'" + validTo + "'") + ")");
+            return code;
+        }
+
+        /// <summary>An entry in a register table, by token (or EmpID for EmployeeRegister); returns its ID.</summary>
+        private long Entry(string table, string who, DateTime timeIn, DateTime? timeOut = null, int sreg = 32)
+        {
+            string person = table == "EmployeeRegister" ? "EmpID" : "TokenNo";
+            string value = table == "EmployeeRegister" ? "(Select ID from Employees where Code = '" + who + "')" : "'" + who + "'";
+            site.Exec("Insert into " + table + "(SRegID, " + person + ", DateTimeIn, DateTimeOut, Remarks, CreatedBy, CreatedOn) values (" + sreg + ", " + value + ", '" + Iso(timeIn) + "', "
+                + (timeOut == null ? "NULL" : "'" + Iso(timeOut.Value) + "'") + ", 'seeded', 'admin', '" + Iso(DateTime.Now) + "')");
+            return (long)site.Scalar("Select max(ID) from " + table);
+        }
+
+        /// <summary>The form name of the button with the given ID in the grid row that shows the text.</summary>
+        private static string RowButton(string html, string rowText, string id)
+        {
+            Match row = Regex.Matches(html, "<tr[^>]*>(?:(?!</tr>).)*</tr>", RegexOptions.Singleline).Cast<Match>().First(m => m.Value.Contains(rowText));
+            return Regex.Match(row.Value, "name=\"([^\"]*\\$" + id + ")\"").Groups[1].Value;
+        }
+
+        private WebForm Open(string path)
+        {
+            WebForm web = site.Enter();
+            web.Get(path);
+            return web;
+        }
+
+        [Fact]
+        public void AnEmployeeIsCheckedInByCodeAndTheOpenEntryEdited()
+        {
+            string code = Person("Employees", "Ann");
+            WebForm web = Open("registers/Employees.aspx");
+            string html = web.Post(F("txtEmpCode", code, "txtRem", "visiting stores"), "ImgSave");
+            Assert.EndsWith("/registers/Employees.aspx", web.Url.AbsolutePath);
+            Assert.Contains(code, html);
+            long id = (long)site.Scalar("Select R.ID from EmployeeRegister R inner join Employees E on E.ID = R.EmpID where E.Code = '" + code + "' and R.Remarks = 'visiting stores' and R.SRegID = 32 and R.DateTimeOut is null");
+
+            html = web.Get("registers/Employees.aspx?id=" + id);
+            Assert.Equal("Ann Lee", WebForm.Fields(html)["txtEmpName"]);
+            Assert.Equal("Administration", WebForm.Fields(html)["txtDept"]);
+            web.Post(F("txtRem", "back at desk"), "ImgSave");
+            Assert.EndsWith("/registers/Employees.aspx", web.Url.AbsolutePath);
+            Assert.Equal("back at desk", site.Scalar("Select Remarks from EmployeeRegister where ID = " + id));
+        }
+
+        [Fact]
+        public void EmployeeCheckInRefusesUnknownInactiveAlreadyInAndFutureEntries()
+        {
+            string idle = Person("Employees", "Idle", active: false), busy = Person("Employees", "Busy");
+            Entry("EmployeeRegister", busy, DateTime.Now.AddHours(-1));
+            WebForm web = Open("registers/Employees.aspx");
+            Assert.Contains("NOBODY. Invalid Code!", web.Post(F("txtEmpCode", "NOBODY"), "ImgSave"));
+            Assert.Contains(idle + ". This Employee's status is inactive!", web.Post(F("txtEmpCode", idle), "ImgSave"));
+            Assert.Contains(busy + ". This Employee is already checked in!", web.Post(F("txtEmpCode", busy), "ImgSave"));
+            Assert.Contains("DateTime In cannot be in future!", web.Post(F("txtEmpCode", Person("Employees", "Early"), "DPDateTimeIn$txtDate", Date(DateTime.Now.AddHours(2))), "ImgSave"));
+            Assert.Equal(1L, site.Scalar("Select count(*) from EmployeeRegister R inner join Employees E on E.ID = R.EmpID where E.Code in ('" + idle + "', '" + busy + "')"));
+        }
+
+        [Fact]
+        public void EmployeesAreCheckedOutAndDeletedFromTheListOfTheirSubRegister()
+        {
+            site.Exec("Insert into SubTypes(Code, Name, SortNo, ParentID, IsActive) values ('SubReg', 'Back Gate " + Run + "', 2, 21, -1)");
+            long sreg = (long)site.Scalar("Select max(ID) from SubTypes");
+            string leaving = Person("Employees", "Leaving"), wrong = Person("Employees", "Wrong"), other = Person("Employees", "Other");
+            long outId = Entry("EmployeeRegister", leaving, DateTime.Now.AddHours(-2), sreg: (int)sreg);
+            long delId = Entry("EmployeeRegister", wrong, DateTime.Now.AddHours(-1), sreg: (int)sreg);
+            Entry("EmployeeRegister", other, DateTime.Now.AddHours(-1));
+
+            WebForm web = Open("registers/Employees.aspx");
+            string html = web.PostBack("cboSubReg", "", F("cboSubReg", sreg.ToString()));
+            Assert.Contains("Employee Register : Back Gate " + Run, html);
+            Assert.Contains(leaving, html);
+            Assert.DoesNotContain(other, html);
+            html = web.Post(null, RowButton(html, leaving, "btnOut"));
+            Assert.EndsWith("SubRegister=" + sreg, web.Url.Query);
+            Assert.NotEqual(DBNull.Value, site.Scalar("Select DateTimeOut from EmployeeRegister where ID = " + outId));
+            Assert.DoesNotContain(leaving, html);
+            web.Post(null, RowButton(html, wrong, "btnDelete"));
+            Assert.Equal(0L, site.Scalar("Select count(*) from EmployeeRegister where ID = " + delId));
+        }
+
+        [Fact]
+        public void TheEmployeeListPagesAndSorts()
+        {
+            site.Exec("Insert into SubTypes(Code, Name, SortNo, ParentID, IsActive) values ('SubReg', 'Canteen " + Run + "', 3, 21, -1)");
+            long sreg = (long)site.Scalar("Select max(ID) from SubTypes");
+            List<string> codes = Enumerable.Range(0, 12).Select(i => Person("Employees", "Pager")).ToList();
+            for (int i = 0; i < codes.Count; i++) Entry("EmployeeRegister", codes[i], DateTime.Now.AddMinutes(-100 + i), sreg: (int)sreg);
+
+            WebForm web = Open("registers/Employees.aspx?SubRegister=" + sreg);
+            Assert.Equal(10, codes.Count(c => web.Html.Contains(">" + c + "<")));
+            string html = web.PostBack("gvEmployeesReg", "Page$2");
+            Assert.Equal(new[] { codes[10], codes[11] }, codes.Where(c => html.Contains(">" + c + "<")));
+            html = web.PostBack("gvEmployeesReg", "Sort$Code");
+            List<string> shown = codes.Where(c => html.Contains(">" + c + "<")).OrderBy(c => html.IndexOf(">" + c + "<")).ToList();
+            Assert.Equal(codes.OrderByDescending(c => c, StringComparer.Ordinal).Skip(10), shown);
+            site.Exec("Delete from EmployeeRegister where SRegID = " + sreg);
+        }
+    }
+}
