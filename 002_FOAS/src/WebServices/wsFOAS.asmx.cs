@@ -86,7 +86,7 @@ namespace FOAS.WebServices
                     strResult = strResult + "|" + dbTempTableCW.Rows[0]["ValidFrom"].ToString();
                     strResult = strResult + "|" + dbTempTableCW.Rows[0]["ValidTo"].ToString();
                     strResult = strResult + "|" + dbTempTableCW.Rows[0]["ImageFileExtn"].ToString();
-                    strResult = strResult + "|" + dbTempTableCW.Rows[0]["Expired"].ToString();
+                    strResult = strResult + "|" + (dbTempTableCW.Rows[0]["ValidFrom"].ToString() == "" || dbTempTableCW.Rows[0]["ValidTo"].ToString() == "" ? "0" : dbTempTableCW.Rows[0]["Expired"].ToString());
 
                     string strPath = FOASCommon.GetPathInfo(FOASCommon.PathVariables.Images_ContractWorker, true) +
                                              TokenNo + "." + dbTempTableCW.Rows[0]["ImageFileExtn"].ToString();

@@ -410,7 +410,7 @@ namespace FOAS.registers
                     {
                         sRev = lsWorkerID + ". This Contractor's status is inactive!";
                     }
-                    else if (dtbl.Rows[0]["Expired"].ToString() != "0")
+                    else if (dtbl.Rows[0]["ValidFrom"].ToString() != "" && dtbl.Rows[0]["ValidTo"].ToString() != "" && dtbl.Rows[0]["Expired"].ToString() != "0")
                     {
                         sRev = lsWorkerID + ". This Contractor's period has expired!";
                     }
