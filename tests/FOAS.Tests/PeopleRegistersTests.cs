@@ -139,5 +139,61 @@ namespace FOAS.Tests
             Assert.Equal(codes.OrderByDescending(c => c, StringComparer.Ordinal).Skip(10), shown);
             site.Exec("Delete from EmployeeRegister where SRegID = " + sreg);
         }
+        [Theory]
+        [InlineData("NonEmployees", "NonEmployeeRegister", "txtSubregistetr", 33)]
+        [InlineData("ContractWorkers", "ContractWorkerRegister", "txtSubRegister", 34)]
+        public void ATokenHolderIsCheckedInAndTheOpenEntryEdited(string page, string table, string subRegisterBox, int subRegisterId)
+        {
+            string token = Person(page, "Tom");
+            WebForm web = Open("registers/" + page + ".aspx");
+            // the page's script fills the sub-register (and name, department, category) from wsFOAS
+            string html = web.Post(F("txtTokenNo", token, subRegisterBox, "Main Gate", "txtRemarks", "night shift"), "btnimgSubmit");
+            Assert.Equal("/registers/" + page + ".aspx", web.Url.AbsolutePath, StringComparer.OrdinalIgnoreCase);
+            Assert.Contains(token, html);
+            long id = (long)site.Scalar("Select ID from " + table + " where TokenNo = '" + token + "' and SRegID = " + subRegisterId + " and Remarks = 'night shift' and DateTimeOut is null");
+
+            html = web.Get("registers/" + page + ".aspx?ID=" + id);
+            Assert.Equal("Tom Lee", WebForm.Fields(html)["txtName"]);
+            Assert.Equal("Main Gate", WebForm.Fields(html)[subRegisterBox]);
+            web.Post(F("txtRemarks", "day shift"), "btnimgSubmit");
+            Assert.Equal("day shift", site.Scalar("Select Remarks from " + table + " where ID = " + id));
+        }
+
+        [Theory]
+        [InlineData("NonEmployees", "NonEmployeeRegister", "NonEmployee", "Non-Employee")]
+        [InlineData("ContractWorkers", "ContractWorkerRegister", "Contractor", "Contractor")]
+        public void TokenCheckInRefusesUnknownInactiveExpiredAlreadyInAndFutureEntries(string page, string table, string word, string inWord)
+        {
+            string idle = Person(page, "Idle", active: false), old = Person(page, "Old", validTo: "2021-01-01 00:00:00"), busy = Person(page, "Busy");
+            Entry(table, busy, DateTime.Now.AddHours(-1));
+            WebForm web = Open("registers/" + page + ".aspx");
+            Func<string, string, string> save = (token, time) => web.Post(F("txtTokenNo", token, "DPTimeIn$txtDate", time ?? Date(DateTime.Now)), "btnimgSubmit");
+            Assert.Contains("NOBODY. This Token No. is invalid!", save("NOBODY", null));
+            Assert.Contains(idle + ". This " + word + "'s status is inactive!", save(idle, null));
+            Assert.Contains(old + ". This " + word + "'s period has expired!", save(old, null));
+            Assert.Contains(busy + ". This " + inWord + " is already checked in!", save(busy, null));
+            Assert.Contains("DateTime In cannot be in future!", save(Person(page, "Early"), Date(DateTime.Now.AddHours(2))));
+            Assert.Equal(1L, site.Scalar("Select count(*) from " + table + " where TokenNo in ('" + idle + "', '" + old + "', '" + busy + "')"));
+            // validity dates left blank in the master do not limit the check-in
+            string open = Person(page, "Open", validFrom: null, validTo: null);
+            save(open, null);
+            Assert.Equal(1L, site.Scalar("Select count(*) from " + table + " where TokenNo = '" + open + "'"));
+        }
+
+        [Theory]
+        [InlineData("NonEmployees", "NonEmployeeRegister")]
+        [InlineData("ContractWorkers", "ContractWorkerRegister")]
+        public void TokenHoldersAreCheckedOutAndDeletedFromTheList(string page, string table)
+        {
+            string leaving = Person(page, "Leaving"), wrong = Person(page, "Wrong");
+            long outId = Entry(table, leaving, DateTime.Now.AddHours(-2));
+            long delId = Entry(table, wrong, DateTime.Now.AddHours(-1));
+            WebForm web = Open("registers/" + page + ".aspx");
+            string html = web.Post(null, RowButton(web.Html, leaving, "btnOut"));
+            Assert.NotEqual(DBNull.Value, site.Scalar("Select DateTimeOut from " + table + " where ID = " + outId));
+            Assert.DoesNotContain(leaving, html);
+            web.Post(null, RowButton(html, wrong, "btnDelete"));
+            Assert.Equal(0L, site.Scalar("Select count(*) from " + table + " where ID = " + delId));
+        }
     }
 }
