@@ -163,7 +163,7 @@ namespace FOAS.registers
             selsubreg = cboSubregister.SelectedValue;
             if (selsubreg != "0")
             {
-                strSelectCmd = strSelectCmd + " and CW.SRegID Like '%" + selsubreg.Replace("'", "''") + "%'";
+                strSelectCmd = strSelectCmd + " and CW.SRegID =" + long.Parse(selsubreg);
             }
 
             selname = txtName.Text.Trim();

@@ -128,7 +128,7 @@ namespace FOAS.registers
             selsubreg = cboSubReg.SelectedValue.ToString().Trim();
             if (selsubreg != "0")
             {
-                strSelectCmd = strSelectCmd + " and ER.SRegID Like '%" + selsubreg.Replace("'", "''") + "%'";
+                strSelectCmd = strSelectCmd + " and ER.SRegID =" + long.Parse(selsubreg);
             }
             selcode = txtEmCode.Text.Trim();
             if (selcode != string.Empty)

@@ -184,7 +184,7 @@ namespace FOAS.registers
       Subregister = cboSubregister.SelectedValue;
       // A value of "0" is the "All" entry and adds no filter.
       if (Subregister != "0")     //All 
-        sql = sql + " and NE.SRegID Like '%" + Subregister.Replace("'", "''") + "%'";
+        sql = sql + " and NE.SRegID =" + long.Parse(Subregister);
 
 
       vehicleno = txtTokenNo.Text.Trim();
