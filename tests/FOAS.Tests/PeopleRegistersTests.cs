@@ -195,5 +195,38 @@ namespace FOAS.Tests
             web.Post(null, RowButton(html, wrong, "btnDelete"));
             Assert.Equal(0L, site.Scalar("Select count(*) from " + table + " where ID = " + delId));
         }
+        [Theory]
+        [InlineData("EmployeesSearch", "Employees", "EmployeeRegister", 32, "cboSubReg", "txtEmCode", "txtEmpName", "DPDateTime")]
+        [InlineData("NonEmployeesSearch", "NonEmployees", "NonEmployeeRegister", 33, "cboSubregister", "txtTokenNo", "txtName", "dpDateTime")]
+        [InlineData("ContractWorkersSearch", "ContractWorkers", "ContractWorkerRegister", 34, "cboSubregister", "txtTokenNo", "txtName", "DPTime")]
+        public void ARegisterIsSearchedByEachFilterAndEntriesDeletedFromTheSearch(string page, string master, string table, int subRegister, string subRegisterBox, string codeBox, string nameBox, string dates)
+        {
+            // a sub-register whose ID holds the digits of the seeded one
+            int other = subRegister * 1000 + (++counter);
+            site.Exec("Insert into SubTypes(ID, Code, Name, SortNo, ParentID, IsActive) values (" + other + ", 'SubReg', 'Side Gate " + other + "', 5, " + (subRegister - 11) + ", -1)");
+            string alpha = Person(master, "Alpha" + Run), beta = Person(master, "Beta" + Run, dept: 301);
+            long open = Entry(table, alpha, DateTime.Now.AddDays(-3), sreg: other);
+            long closed = Entry(table, beta, DateTime.Now.AddDays(-10), DateTime.Now.AddDays(-9), subRegister);
+            WebForm web = site.Enter();
+            Func<string, string, string> search = (field, value) => { web.Get("registers/" + page + ".aspx"); return web.Post(F(field, value), "btnSearch"); };
+            Action<string, string, string> finds = (result, shown, hidden) => { Assert.Contains(">" + shown + "<", result); Assert.DoesNotContain(">" + hidden + "<", result); };
+
+            finds(search(subRegisterBox, subRegister.ToString()), beta, alpha);
+            finds(search(subRegisterBox, other.ToString()), alpha, beta);
+            finds(search(codeBox, alpha), alpha, beta);
+            finds(search(nameBox, "Beta" + Run + " Lee"), beta, alpha);
+            finds(search("cboDepartment", "301"), beta, alpha);
+            finds(search(dates + "InFrom$txtDate", Date(DateTime.Now.AddDays(-5))), alpha, beta);
+            finds(search(dates + "InTo$txtDate", Date(DateTime.Now.AddDays(-5))), beta, alpha);
+            finds(search(dates + "OutFrom$txtDate", Date(DateTime.Now.AddDays(-9).AddHours(-1))), beta, alpha);
+            string html = search(dates + "OutTo$txtDate", Date(DateTime.Now));
+            finds(html, beta, alpha);
+
+            // the admin may delete a closed entry too
+            html = web.Post(null, RowButton(html, ">" + beta + "<", "btnDelete"));
+            Assert.EndsWith("/registers/" + page + ".aspx", web.Url.AbsolutePath);
+            html = web.Post(null, RowButton(search(codeBox, alpha), ">" + alpha + "<", "btnDelete"));
+            Assert.Equal(0L, site.Scalar("Select count(*) from " + table + " where ID in (" + open + ", " + closed + ")"));
+        }
     }
 }
