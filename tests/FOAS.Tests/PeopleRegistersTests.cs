@@ -228,5 +228,65 @@ namespace FOAS.Tests
             html = web.Post(null, RowButton(search(codeBox, alpha), ">" + alpha + "<", "btnDelete"));
             Assert.Equal(0L, site.Scalar("Select count(*) from " + table + " where ID in (" + open + ", " + closed + ")"));
         }
+        [Fact]
+        public void APersonIsPickedInPopupEmpCwForEachOpener()
+        {
+            string emp = Person("Employees", "Pia", dept: 302), worker = Person("ContractWorkers", "Cole"), visitor = Person("NonEmployees", "Nell");
+            WebForm web = site.Enter();
+            // Keys and Vehicles: employees or contractors, chosen by type
+            string html = web.Get("PopupEmpCw.aspx");
+            Assert.Contains("cboEmployeesType", html);
+            Assert.Contains("data-code='" + emp + "' data-name='Pia Lee'", web.Post(F("cboDepartment", "302"), "btnSearch"));
+            html = web.PostBack("cboEmployeesType", "", F("cboEmployeesType", "contractor", "cboDepartment", "0", "txtEmpName", "Cole Lee"));
+            Assert.Contains("Token No", html);
+            Assert.Contains("data-code='" + worker + "'", html);
+            Assert.DoesNotContain("data-code='" + emp + "'", html);
+            // Employees and Calls: employees only; NonEmployees and ContractWorkers: by token
+            web.Get("PopupEmpCw.aspx?Value=calls");
+            Assert.Contains("data-code='" + emp + "'", web.Post(F("txtEmpCode", emp), "btnSearch"));
+            web.Get("PopupEmpCw.aspx?Value=nonEmp");
+            html = web.Post(F("txtEmpCode", visitor), "btnSearch");
+            Assert.Contains("data-code='" + visitor + "' data-name='Nell Lee'", html);
+            Assert.Equal("1", WebForm.Fields(html)["hdntxtNEmp"]);
+            web.Get("PopupEmpCw.aspx?Value=contract");
+            html = web.Post(F("txtEmpName", "Cole"), "btnSearch");
+            Assert.Contains("data-code='" + worker + "'", html);
+            Assert.Equal("2", WebForm.Fields(html)["hdntxtNEmp"]);
+        }
+
+        [Fact]
+        public void TheWebServiceAnswersOverHttpGetAndPost()
+        {
+            string emp = Person("Employees", "Wes"), worker = Person("ContractWorkers", "Otto", validTo: "2021-01-01 00:00:00"), visitor = Person("NonEmployees", "Vera", validFrom: null, validTo: null);
+            WebForm web = site.Enter();
+            Func<string, string> get = method => web.Get("WebServices/wsFOAS.asmx/" + method);
+            Assert.Contains(">Hello World</string>", get("HelloWorld"));
+            string id = site.Scalar("Select ID from Employees where Code = '" + emp + "'").ToString();
+            Assert.Equal("Wes|Lee|Administration|" + id + "|" + emp + "|True", get("getEmployeeDetails?Code=" + emp));
+            using (HttpClient client = new HttpClient(new HttpClientHandler { CookieContainer = web.Cookies }))
+                Assert.Equal("Wes|Lee|Administration|" + id + "|" + emp + "|True", client.PostAsync(site.BaseUrl + "WebServices/wsFOAS.asmx/getEmployeeDetails", new FormUrlEncodedContent(F("Code", emp))).Result.Content.ReadAsStringAsync().Result);
+            Assert.Equal("Invalid", get("getEmployeeDetails?Code=NOBODY"));
+            Assert.Equal("Otto|Lee|Main Gate|Administration||True|1/1/2020 12:00:00 AM|1/1/2021 12:00:00 AM||1|/include/images/__photo_unavailable.gif", get("getTokenDetails?TokenNo=" + worker));
+            Assert.Equal("Vera|Lee|Main Gate|Administration||True||||0|/include/images/__photo_unavailable.gif", get("getNonEmployeeDetails?TokenNo=" + visitor));
+            Assert.Equal("Invalid", get("getNonEmployeeDetails?TokenNo=" + worker));
+            Assert.Equal("Exists", get("checkCWTokenExist?TokenNo=" + worker));
+            Assert.Equal("Not Exists", get("checkCWTokenExist?TokenNo=" + visitor));
+            Assert.Equal("Exists", get("checkNonEmpTokenExist?TokenNo=" + visitor));
+        }
+
+        [Fact]
+        public void ARoleWithoutTheRegisterRightGetsTheAccessError()
+        {
+            string login = Next("clerk");
+            site.Exec("Insert into SubTypes(Code, Name, SortNo, IsActive) values ('UserRole', 'Clerk " + login + "', 9, -1)");
+            site.Exec("Insert into UserLogins(LoginID, Pwd, Name, LastName, RoleID, IsActive, IsAdmin, DTFormatID) Select '" + login + "', Pwd, 'Clerk', 'User', (Select max(ID) from SubTypes), -1, 0, 1 From UserLogins Where LoginID = 'admin'");
+            WebForm web = site.Enter(login, "admin");
+            foreach (string page in new[] { "Employees", "EmployeesSearch", "NonEmployees", "NonEmployeesSearch", "ContractWorkers", "ContractWorkersSearch" })
+            {
+                string html = web.Get("registers/" + page + ".aspx");
+                Assert.Contains("You do not have access to this Module!", html);
+                Assert.DoesNotContain("id=\"divMain\"", html);
+            }
+        }
     }
 }
