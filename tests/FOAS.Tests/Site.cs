@@ -35,8 +35,9 @@ namespace FOAS.Tests
             Copy(Path.Combine(Root, "002_FOAS", "src"), WebRoot);
             Copy(Path.Combine(Root, "tests", "FOAS.Tests", "web"), WebRoot);
             string config = Path.Combine(WebRoot, "web.config");
-            File.WriteAllText(config, File.ReadAllText(config).Replace("</configuration>",
-                "<location path=\"TestEntry.aspx\"><system.web><authorization><allow users=\"*\"/></authorization></system.web></location></configuration>"));
+            foreach (string page in new[] { "TestEntry.aspx", "TestReload.aspx" })
+                File.WriteAllText(config, File.ReadAllText(config).Replace("</configuration>",
+                    "<location path=\"" + page + "\"><system.web><authorization><allow users=\"*\"/></authorization></system.web></location></configuration>"));
             int port = FreePort();
             BaseUrl = "http://127.0.0.1:" + port + "/";
             Run("bash", "\"" + Path.Combine(Root, "start.sh") + "\" makedb \"" + DbFile + "\"");
@@ -45,7 +46,10 @@ namespace FOAS.Tests
             Random random = new Random();
             MailHost = "127.0." + random.Next(1, 255) + "." + random.Next(2, 255);
             MailDir = Path.Combine(work, "mail");
-            Start("python3", "-m aiosmtpd -n -l " + MailHost + ":25 -c aiosmtpd.handlers.Mailbox " + MailDir, null);
+            // aiosmtpd refuses lines over 1000 characters, which the site's one-line HTML mails
+            // have (real servers take them), so its limit is raised.
+            Start("/usr/bin/python3", "-c \"import aiosmtpd.smtp, aiosmtpd.main; aiosmtpd.smtp.SMTP.line_length_limit = 1 << 20; aiosmtpd.main.main()\" -n -l "
+                + MailHost + ":25 -c aiosmtpd.handlers.Mailbox " + MailDir, null);
             // The webcam server: a JPEG frame over HTTP.
             string cam = Path.Combine(work, "cam");
             Directory.CreateDirectory(cam);
@@ -56,7 +60,7 @@ namespace FOAS.Tests
             }
             int camPort = FreePort();
             WebcamUrl = "http://127.0.0.1:" + camPort + "/frame.jpg";
-            Start("python3", "-m http.server --bind 127.0.0.1 --directory " + cam + " " + camPort, null);
+            Start("/usr/bin/python3", "-m http.server --bind 127.0.0.1 --directory " + cam + " " + camPort, null);
             Exec("Update Config Set [Value] = '" + MailHost + "' Where Category = 'system' And Name = 'smtpclientname'");
             Exec("Update Config Set [Value] = '" + WebcamUrl + "' Where Category = 'system' And Name = 'web_cam_server_url'");
             Start("bash", "\"" + Path.Combine(Root, "start.sh") + "\"", new Dictionary<string, string> { { "FOAS_WEBROOT", WebRoot }, { "FOAS_PORT", port.ToString() } });
@@ -83,6 +87,19 @@ namespace FOAS.Tests
             WebForm web = new WebForm(BaseUrl);
             web.Get("TestEntry.aspx?id=" + Uri.EscapeDataString(loginId) + "&pwd=" + Uri.EscapeDataString(password));
             return web;
+        }
+
+        /// <summary>Sets a Config value and makes the running site reload its settings and ACL.</summary>
+        public void Setting(string category, string name, string value)
+        {
+            Exec("Update Config Set [Value] = '" + value.Replace("'", "''") + "' Where Category = '" + category + "' And Name = '" + name + "'");
+            Reload();
+        }
+
+        /// <summary>Makes the running site reload its settings and its ACL cache from the database.</summary>
+        public void Reload()
+        {
+            using (WebClient client = new WebClient()) client.DownloadString(BaseUrl + "TestReload.aspx");
         }
 
         public object Scalar(string sql)
