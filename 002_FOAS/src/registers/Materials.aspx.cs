@@ -513,12 +513,12 @@ namespace FOAS.registers
                 sDcDate = "'" + SqlText(FOAS.CodeLibrary.DateFunctions.ConvertDtFormat(sDcDate)) + "'";
 
                 // The DC date may not be later than today either. The message wording depends on
-                // the selected sub-register value.
+                // the selected sub-register name.
                 DateTime iGpDc = Convert.ToDateTime(FOAS.CodeLibrary.DateFunctions.ConvertDtFormat(dtDcDate.DateValue.Trim()));
 
                 if (todayDt.CompareTo(iGpDc) < 0)
                 {
-                    if (cboSubRegID.SelectedItem.Value.ToString().ToLower() == "inward")
+                    if (cboSubRegID.SelectedItem.Text.ToString().ToLower() == "inward")
                     {
                         lblMsg.Text = "GRN Date cannot be in future!";
                     
