@@ -24,6 +24,7 @@ namespace FOAS.Tests
                 + "('MTA', 'Asha', 'Rao', 'asha.mt@mail.example', '', 300, -1, -1), ('MTB', 'Bala', 'Iyer', '', 'bala.mt@mail.example', 301, -1, 0), "
                 + "('MTC', 'Chitra', 'Nair', 'chitra.mt@mail.example', '', 302, -1, 0)");
             site.Exec("Insert into Materials(Code, Description, AssetID, AssetOwner, IsActive) Select 'MT-LAP', 'Laptop', 'AS-77', ID, -1 From Employees Where Code = 'MTC'");
+            site.Exec("Insert into UserLogins(LoginID, Pwd, Name, LastName, RoleID, IsActive, IsAdmin, DTFormatID) Select 'mtclerk', Pwd, 'Gate', 'Clerk', RoleID, -1, 0, 1 From UserLogins Where LoginID = 'admin'");
             laptop = (long)site.Scalar("Select ID From Materials Where Code = 'MT-LAP'");
         }
 
@@ -35,7 +36,7 @@ namespace FOAS.Tests
         {
             site.Exec("Insert into MaterialRegister(SRegID, GPNo, GPDt, DCNo, DCDt, DueDt, IsReturnable, IsReturnEntry, TakenByCode, AuthorizedByCode, DeptID, CreatedBy, CreatedOn) Values ("
                 + sreg + ", '" + gp + "', '" + Sql(gpDay) + "', 'DC-" + gp + "', '" + Sql(gpDay) + "', '" + Sql(dueDay) + "', " + (returnable ? -1 : 0) + ", 0, "
-                + (taken == null ? "NULL" : "'" + taken + "'") + ", " + (auth == null ? "NULL" : "'" + auth + "'") + ", " + dept + ", 'clerk', '2020-01-01 10:00:00')");
+                + (taken == null ? "NULL" : "'" + taken + "'") + ", " + (auth == null ? "NULL" : "'" + auth + "'") + ", " + dept + ", 'mtclerk', '2020-01-01 10:00:00')");
             long id = (long)site.Scalar("Select Max(ID) From MaterialRegister");
             for (int i = 0; i < lines.Length; i++)
             {
@@ -183,6 +184,121 @@ namespace FOAS.Tests
             Assert.Equal(0L, site.Scalar("Select Count(*) From MaterialRegister Where ID = " + gone));
             Assert.Equal(0L, site.Scalar("Select Count(*) From MaterialRegisterDetail Where EID = " + gone));
             Assert.Equal(1L, site.Scalar("Select Count(*) From MaterialRegister Where ID = " + kept));
+        }
+
+        private string ReturnSearch(WebForm web, string gp)
+        {
+            web.Get("registers/MaterialReturn.aspx");
+            return web.Post(new Dictionary<string, string> { { "cboSubReg", Outward }, { "txtGpNo", gp } }, "btnSearch");
+        }
+
+        private static string[] Named(string html, string id)
+        {
+            return Regex.Matches(html, "name=\"([^\"]*\\$" + Regex.Escape(id) + ")\"").Cast<Match>().Select(m => m.Groups[1].Value).ToArray();
+        }
+
+        [Fact]
+        public void ReturnsAreRecordedAgainstThePendingQuantities()
+        {
+            long id = Pass("MT-160", Outward, true, Admin, "MTA", "MTB", -3, 2, "#:2", "Cables:5");
+            WebForm web = site.Enter();
+            string html = ReturnSearch(web, "MT-160");
+            string[] current = Named(html, "txtCurrent"), date = Named(html, "txtDate$txtDate");
+            Assert.Equal(new[] { "2", "5" }, Named(html, "txtPending").Select(n => WebForm.Fields(html)[n]).OrderBy(q => q));
+            web.Post(new Dictionary<string, string> { { current[0], "2" }, { date[0], Day(0) }, { current[1], "2" }, { date[1], Day(-1) } }, "btnSave");
+            Assert.EndsWith("/registers/MaterialReturn.aspx", web.Url.AbsolutePath);
+            Assert.Equal("-1|admin|" + DateTime.Today.ToString("yyyy-MM-dd") + "|2", site.Scalar("Select Min(IsReturnEntry) || '|' || Min(CreatedBy) || '|' || Date(Min(CreatedOn)) || '|' || Count(*) From MaterialRegister Where GPNo = 'MT-160' And ID <> " + id));
+            html = ReturnSearch(web, "MT-160");
+            Assert.Equal(new[] { "3" }, Named(html, "txtPending").Select(n => WebForm.Fields(html)[n]));
+            Assert.Contains(">Cables<", html);
+            current = Named(html, "txtCurrent"); date = Named(html, "txtDate$txtDate");
+            web.Post(new Dictionary<string, string> { { current[0], "3" }, { date[0], Day(0) } }, "btnSave");
+            Assert.Empty(Named(ReturnSearch(web, "MT-160"), "txtPending"));
+        }
+
+        [Fact]
+        public void AReturnDateMustLieBetweenTheGatePassAndToday()
+        {
+            Pass("MT-161", Outward, true, Admin, "MTA", "MTB", -3, 2, "Cables:5");
+            WebForm web = site.Enter();
+            string[] current = Named(ReturnSearch(web, "MT-161"), "txtCurrent"), date = Named(web.Html, "txtDate$txtDate");
+            Assert.Contains("Return Date cannot be in future!", web.Post(new Dictionary<string, string> { { current[0], "1" }, { date[0], Day(1) } }, "btnSave"));
+            Assert.Contains("Return Date cannot be less than GP Date!", web.Post(new Dictionary<string, string> { { current[0], "1" }, { date[0], Day(-4) } }, "btnSave"));
+            Assert.Equal(1L, site.Scalar("Select Count(*) From MaterialRegister Where GPNo = 'MT-161'"));
+        }
+
+        private int Mails(string to, string gp, string title)
+        {
+            return site.Mails().Count(m => m.Contains("X-RcptTo: " + to) && m.Contains(gp) && m.Contains(">" + title + "<"));
+        }
+
+        private void OldMarkers()
+        {
+            site.Exec("Update SubTypes Set Name = Case When Code Like '%Dy' Then '1/1/2000' Else '1/2000' End Where Code Like 'MEM_%'");
+        }
+
+        [Fact]
+        public void OverdueMaterialsAreEscalatedOncePerPeriodAfterALogin()
+        {
+            Pass("MT-170", Outward, true, Security, "MTA", "MTB", -9, -2, "Cables:2");
+            Pass("MT-171", Inward, true, Admin, "MTB", "MTC", -9, -1, "#:1");
+            OldMarkers();
+            site.Enter();
+            Assert.Equal(1, Mails("asha.mt@mail.example", "MT-170", "Authorizer"));
+            Assert.Equal(1, Mails("bala.mt@mail.example", "MT-170", "Taken By"));
+            Assert.Equal(2, Mails("security.head@example.com", "MT-170", "Department Head"));
+            Assert.Equal(1, Mails("bala.mt@mail.example", "MT-171", "Authorizer"));
+            Assert.Equal(1, Mails("chitra.mt@mail.example", "MT-171", "Taken By"));
+            Assert.Equal(2, Mails("admin.head@example.com", "MT-171", "Department Head"));
+            DateTime t = DateTime.Today;
+            int week = System.Globalization.CultureInfo.InvariantCulture.Calendar.GetWeekOfYear(t, System.Globalization.CalendarWeekRule.FirstDay, DayOfWeek.Sunday);
+            Assert.Equal(t.Day + "/" + t.Month + "/" + t.Year + "|" + week + "/" + t.Year + "|" + t.Month + "/" + t.Year,
+                site.Scalar("Select group_concat(Name, '|') From (Select Name From SubTypes Where Code In ('MEM_In_Dy', 'MEM_In_Wy', 'MEM_In_My') Order By ID)"));
+            Assert.Equal(0L, site.Scalar("Select Count(*) From SubTypes Where Code Like 'MEM_%' And Name Like '%2000'"));
+            int all = site.Mails().Count;
+            site.Enter();
+            Assert.Equal(all, site.Mails().Count);
+
+            // turning a setting off stops its mail
+            OldMarkers();
+            site.Setting("reg_materials", "enable_daily_escalations_out", "False");
+            site.Enter();
+            Assert.Equal(1, Mails("asha.mt@mail.example", "MT-170", "Authorizer"));
+            Assert.Equal(4, Mails("security.head@example.com", "MT-170", "Department Head"));
+            Assert.Equal(2, Mails("chitra.mt@mail.example", "MT-171", "Taken By"));
+            OldMarkers();
+            site.Setting("reg_materials", "enable_mail_escalations", "False");
+            all = site.Mails().Count;
+            site.Enter();
+            Assert.Equal(all, site.Mails().Count);
+            site.Setting("reg_materials", "enable_daily_escalations_out", "True");
+            site.Setting("reg_materials", "enable_mail_escalations", "True");
+        }
+
+        [Fact]
+        public void ARoleWithoutTheRightsGetsTheAccessErrors()
+        {
+            site.Exec("Insert into SubTypes(Code, Name, SortNo, IsActive) Values ('UserRole', 'MT Gate', 9, -1), ('UserRole', 'MT None', 9, -1)");
+            site.Exec("Insert into ACL Select ID, 105, -1, 0, 0, 0, 0, 0, 0, 0 From SubTypes Where Name = 'MT Gate'");
+            site.Exec("Insert into UserLogins(LoginID, Pwd, Name, LastName, RoleID, IsActive, IsAdmin, DTFormatID) Select 'mtgate', Pwd, 'Gate', 'Keeper', (Select ID From SubTypes Where Name = 'MT Gate'), -1, 0, 1 From UserLogins Where LoginID = 'admin'");
+            site.Exec("Insert into UserLogins(LoginID, Pwd, Name, LastName, RoleID, IsActive, IsAdmin, DTFormatID) Select 'mtnone', Pwd, 'No', 'Rights', (Select ID From SubTypes Where Name = 'MT None'), -1, 0, 1 From UserLogins Where LoginID = 'admin'");
+            site.Reload();
+            long id = Pass("MT-180", Outward, false, Admin, null, null, 0, 0, "Desk:1");
+            WebForm web = site.Enter("mtgate");
+            string html = web.Get("registers/Materials.aspx");
+            Assert.Contains("Add Data: You are not authorized to perform this operation in this Module!", html);
+            Assert.DoesNotContain("btnSave", html);
+            Assert.Contains("View: You are not authorized to perform this operation in this Module!", web.Get("registers/Materials.aspx?ID=" + id));
+            Assert.DoesNotContain("MT-180", web.Html);
+            Assert.Contains("Search: You are not authorized to perform this operation in this Module!", web.Get("registers/MaterialSearch.aspx"));
+            Assert.Contains("Search: You are not authorized to perform this operation in this Module!", web.Get("registers/MaterialReturn.aspx"));
+            web = site.Enter("mtnone");
+            foreach (string page in new[] { "Materials", "MaterialSearch", "MaterialReturn" })
+            {
+                html = web.Get("registers/" + page + ".aspx");
+                Assert.Contains("You do not have access to this Module!", html);
+                Assert.DoesNotContain("cboDept", html);
+            }
         }
     }
 }

@@ -60,30 +60,30 @@ namespace FOAS.CodeLibrary
             try
             {
                 //Check whether to generate mails for material escalation
-                if (FOASCommon.GetApplicationVarValue("reg_materials/enable_mail_escalations") != "0")
+                if (FOASCommon.GetApplicationVarValue("reg_materials/enable_mail_escalations") != "False")
                 {
-                    if (FOASCommon.GetApplicationVarValue("reg_materials/enable_daily_escalations_out") != "0")
+                    if (FOASCommon.GetApplicationVarValue("reg_materials/enable_daily_escalations_out") != "False")
                     {
                         MtrlDailyMails_Out();
                     }
-                    if (FOASCommon.GetApplicationVarValue("reg_materials/enable_weekly_escalations_out") != "0")
+                    if (FOASCommon.GetApplicationVarValue("reg_materials/enable_weekly_escalations_out") != "False")
                     {
                         MtrlWeeklyMails_Out();
                     }
-                    if (FOASCommon.GetApplicationVarValue("reg_materials/enable_monthly_escalations_out") != "0")
+                    if (FOASCommon.GetApplicationVarValue("reg_materials/enable_monthly_escalations_out") != "False")
                     {
                         MtrlMonthlyMails_Out();
                     }
 
-                    if (FOASCommon.GetApplicationVarValue("reg_materials/enable_daily_escalations_in") != "0")
+                    if (FOASCommon.GetApplicationVarValue("reg_materials/enable_daily_escalations_in") != "False")
                     {
                         MtrlDailyMails_In();
                     }
-                    if (FOASCommon.GetApplicationVarValue("reg_materials/enable_weekly_escalations_in") != "0")
+                    if (FOASCommon.GetApplicationVarValue("reg_materials/enable_weekly_escalations_in") != "False")
                     {
                         MtrlWeeklyMails_In();
                     }
-                    if (FOASCommon.GetApplicationVarValue("reg_materials/enable_monthly_escalations_in") != "0")
+                    if (FOASCommon.GetApplicationVarValue("reg_materials/enable_monthly_escalations_in") != "False")
                     {
                         MtrlMonthlyMails_In();
                     }
@@ -428,7 +428,7 @@ namespace FOAS.CodeLibrary
         public bool GenerateCallMail(string gID)
         {
             //Check whether to generate call mails
-            if (FOASCommon.GetApplicationVarValue("reg_calls/enable_call_escalations") == "0") return false;
+            if (FOASCommon.GetApplicationVarValue("reg_calls/enable_call_escalations") == "False") return false;
 
             //To Get Mail footer
             sMessageFooter = GetMessageFooter();
@@ -741,7 +741,7 @@ namespace FOAS.CodeLibrary
             string AuthorizedPerson = string.Empty;
 
             //Check whether to generate asset movement mails
-            if (FOASCommon.GetApplicationVarValue("reg_materials/enable_asset_movement_mail") != "0")
+            if (FOASCommon.GetApplicationVarValue("reg_materials/enable_asset_movement_mail") != "False")
             {
                 sSQL = " Select MR.GPNo, (Day(MR.GPDt) & '/' & Month(MR.GPDt) & '/' & Year(MR.GPDt)) as GPDt, ";
                 sSQL += " M.AssetID, M.Description, ltrim(trim(Emp.Name) & ' ' & trim(Emp.LastName)) as [Taken By], ";
