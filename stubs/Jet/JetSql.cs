@@ -66,6 +66,7 @@ namespace System.Data.OleDb
                     }
                 }
             }
+            CastDateParts(toks);
             RewriteConcatenation(toks, "+");
             RewriteConcatenation(toks, "&");
             RewriteTop(toks);
@@ -316,6 +317,23 @@ namespace System.Data.OleDb
                 toks.RemoveRange(leftStart, rightEnd - leftStart + 1);
                 toks.Insert(leftStart, new Tok(Kind.Word, call));
                 i = leftStart;
+            }
+        }
+
+        // Day, Month, Year, Hour, Minute, Second and DatePart give numbers that Jet compares with
+        // text as numbers (DatePart('ww', Now()) = Left([Name], 2)); CAST(... AS NUMERIC) gives the
+        // call the numeric affinity that makes SQLite do the same.
+        private static void CastDateParts(List<Tok> toks)
+        {
+            for (int i = toks.Count - 1; i >= 0; i--)
+            {
+                string t = toks[i].Text.ToLowerInvariant();
+                if (toks[i].Kind != Kind.Word || !(t == "jet_day" || t == "jet_month" || t == "jet_year" || t == "jet_hour"
+                    || t == "jet_minute" || t == "jet_second" || t == "jet_datepart")) continue;
+                int end = PrimaryEnd(toks, i);
+                if (end < 0) continue;
+                toks.InsertRange(end + 1, new[] { new Tok(Kind.Space, " "), new Tok(Kind.Word, "AS"), new Tok(Kind.Space, " "), new Tok(Kind.Word, "NUMERIC"), new Tok(Kind.Op, ")") });
+                toks.InsertRange(i, new[] { new Tok(Kind.Word, "CAST"), new Tok(Kind.Op, "(") });
             }
         }
 
