@@ -14,12 +14,14 @@ makedb() { # $1 = database file
   sqlite3 "$db" < "$web/App_Data/schema.sql"
   sqlite3 "$db" < "$web/App_Data/seed.sql"
   # Access stores Yes/No as -1/0 whatever true value is written: a trigger for each table keeps it so.
-  sqlite3 "$db" "SELECT 'CREATE TRIGGER \"' || m.name || '_yesno_' || e.ev || '\" AFTER ' || e.ev || ' ON \"' || m.name
+  local triggers
+  triggers=$(sqlite3 "$db" "SELECT 'CREATE TRIGGER \"' || m.name || '_yesno_' || e.ev || '\" AFTER ' || e.ev || ' ON \"' || m.name
     || '\" BEGIN UPDATE \"' || m.name || '\" SET ' || group_concat('\"' || p.name || '\" = CASE WHEN \"' || p.name
     || '\" IS NULL OR \"' || p.name || '\" IN (0, ''0'', ''False'', ''false'') THEN 0 ELSE -1 END', ', ')
     || ' WHERE rowid = NEW.rowid; END;'
     FROM sqlite_master m, pragma_table_info(m.name) p, (SELECT 'INSERT' AS ev UNION SELECT 'UPDATE') e
-    WHERE m.type = 'table' AND upper(p.type) = 'BIT' GROUP BY m.name, e.ev;" | sqlite3 -cmd ".timeout 10000" "$db"
+    WHERE m.type = 'table' AND upper(p.type) = 'BIT' GROUP BY m.name, e.ev;")
+  sqlite3 "$db" "$triggers"
 }
 
 if [ "${1:-}" = makedb ]; then makedb "$2"; exit 0; fi
