@@ -186,6 +186,18 @@ namespace FOAS.Tests
             Assert.Equal(1L, site.Scalar("Select Count(*) From MaterialRegister Where ID = " + kept));
         }
 
+        [Fact]
+        public void TheMaterialPopupListsActiveMaterialsToPick()
+        {
+            site.Exec("Insert into Materials(Code, Description, IsActive) Values ('MT-OLD', 'Old laptop', 0)");
+            WebForm web = site.Enter();
+            web.Get("PopupMaterialMaster.aspx");
+            string html = web.Post(new Dictionary<string, string> { { "txtDescri", "laptop" } }, "btnSearch");
+            Assert.Contains("data-id='" + laptop + "' data-desc='Laptop' data-owner='Chitra Nair' data-asset='AS-77'>MT-LAP</a>", html);
+            Assert.DoesNotContain("MT-OLD", html);
+            Assert.Contains("No materials found.", web.Post(new Dictionary<string, string> { { "txtCode", "MT-NONE" } }, "btnSearch"));
+        }
+
         private string ReturnSearch(WebForm web, string gp)
         {
             web.Get("registers/MaterialReturn.aspx");
