@@ -1440,7 +1440,7 @@ namespace FOAS.registers
         private string UpdateVisitorItems(string ID)
         {
             string sSQLStr = string.Empty;
-            sSQLStr = sSQLStr + " Delete from VisitorItems Where EID=" + ID + ";";
+            sSQLStr = sSQLStr + " Delete from VisitorItems Where EID=" + ID + "!|~|";
 
             string strCardDetails = hdnVisitorItems.Value.ToString();
 
@@ -1450,7 +1450,7 @@ namespace FOAS.registers
                 string strCardRow = sArrRows[rowcnt];
                 string[] sArrCells = strCardRow.Split(new char[] { '^' });
                 sSQLStr += " Insert into VisitorItems(EID,SortNo,ItemID,ItemDesc,Qty,IsItemTaken) ";
-                sSQLStr += " values(" + ID + "," + (rowcnt + 1) + ",'" + SqlText(sArrCells[0]) + "','" + SqlText(sArrCells[1]) + "'," + SqlNumber(sArrCells[2]) + ",'" + SqlText(sArrCells[3]) + "');";
+                sSQLStr += " values(" + ID + "," + (rowcnt + 1) + ",'" + SqlText(sArrCells[0]) + "','" + SqlText(sArrCells[1]) + "'," + SqlNumber(sArrCells[2]) + ",'" + SqlText(sArrCells[3]) + "')!|~|";
             }
 
             return dataService.ExecCommand(sSQLStr);
