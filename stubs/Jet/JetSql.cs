@@ -311,8 +311,13 @@ namespace System.Data.OleDb
                         rightEnd = end;
                     }
                 }
-                string call = (op == "&" ? "jet_cat(" : "jet_plus(") + Join(toks, leftStart, leftEnd + 1) + ", "
-                    + Join(toks, rightStart, rightEnd + 1) + ")";
+                // the operands are rewritten first, so that an operator inside a call such as
+                // Switch(..., '0' & Hour(x)) is not left in the joined text
+                List<Tok> left = toks.GetRange(leftStart, leftEnd - leftStart + 1), right = toks.GetRange(rightStart, rightEnd - rightStart + 1);
+                RewriteConcatenation(left, op);
+                RewriteConcatenation(right, op);
+                string call = (op == "&" ? "jet_cat(" : "jet_plus(") + Join(left, 0, left.Count) + ", "
+                    + Join(right, 0, right.Count) + ")";
                 toks.RemoveRange(leftStart, rightEnd - leftStart + 1);
                 toks.Insert(leftStart, new Tok(Kind.Word, call));
                 i = leftStart;

@@ -741,7 +741,7 @@ namespace FOAS.registers
 			string strSQL=string.Empty ;			
 
 			strSQL=" Select V.*,";
-			strSQL=strSQL + FOASCommon.GetDateFormat("DateTimeIn","DTInExpressionDate") + ",";
+			strSQL=strSQL + FOASCommon.GetDateFormat("DateTimeInExpected","DTInExpressionDate") + ",";
 			strSQL=strSQL + FOASCommon.GetDateFormat("DateTimeOutExpected","DTOutExpExpressionDate") + ",";
 			strSQL=strSQL + " C.FirstName & ' ' & C.LastName as [Name],C.[FirstName],C.[LastName],  C.[PhoneWork] as [Phone], ";
 			strSQL=strSQL + " iif(isnull(C.Mail1),Mail2,Mail1) as [Email], Com.[CompanyName],";
