@@ -190,6 +190,7 @@ namespace FOAS.Tests
             string html = web.Get("registers/Visitors.aspx");
             Assert.Contains("Add Data: You are not authorized to perform this operation in this Module!", html);
             Assert.DoesNotContain("name=\"btnSave\"", html);
+            Assert.Contains("Visitor Register: Main Gate", html);
             Assert.Equal("false", WebForm.Fields(web.Get("PopupVisitorItems.aspx"))["hdnBtnStatus"]);
             Assert.Contains("You do not have access to this Module!", web.Get("registers/Appointments.aspx"));
             Assert.Contains("You do not have access to this Module!", web.Get("registers/AppointmentsSearch.aspx"));

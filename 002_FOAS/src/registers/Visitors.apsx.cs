@@ -470,6 +470,7 @@ namespace FOAS.registers
 
                 gvVisitorPass.Columns[0].Visible = false;
                 gvVisitorPass.Columns[10].Visible = false;
+                tdRegListCaption.InnerHtml = "&nbsp;Visitor Register: " + cboSubRegister.SelectedItem.Text;
 
                 AccessMessage = FOASCommon.GetUserAccess(MODULE_NAME, "D");
                 if (AccessMessage != "")
@@ -488,8 +489,6 @@ namespace FOAS.registers
                 {
                     gvVisitorPass.Columns[7].Visible = false;
                 }
-
-                tdRegListCaption.InnerHtml = "&nbsp;Visitor Register: " + cboSubRegister.SelectedItem.Text;
             }
             catch (Exception err)
             {
