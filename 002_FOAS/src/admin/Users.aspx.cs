@@ -254,7 +254,7 @@ namespace FOAS.admin
             string strStatus = cboStatus.SelectedValue;
             if (strStatus.ToLower() != "")
             {
-                strSql = strSql + "and L.IsActive=" + strStatus;
+                strSql = strSql + " and L.IsActive=" + (strStatus == "1" ? "True" : "False");
             }
 
             string strAdmin = cboAdmin.SelectedValue;
@@ -268,7 +268,7 @@ namespace FOAS.admin
                 {
                     strAdmin = "True";
                 }
-                strSql = strSql + "and IsAdmin=" + strAdmin;
+                strSql = strSql + " and IsAdmin=" + strAdmin;
             }
 
             strSql += " Order By LoginID ";
@@ -395,6 +395,7 @@ namespace FOAS.admin
             if (sResult == String.Empty)
             {
                 FOAS.CodeLibrary.FOASCommon.FOAS_SessionStart();
+                FOAS.CodeLibrary.FOASCommon.UpdateACLCache();
                 Response.Redirect("Users.aspx?");
             }
             else
