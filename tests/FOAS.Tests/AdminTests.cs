@@ -60,6 +60,58 @@ namespace FOAS.Tests
         }
 
         [Fact]
+        public void UserIsEditedWithANewPasswordThenDeleted()
+        {
+            WebForm admin = site.Enter();
+            long role = Role("Editors", "User", "11111100");
+            AddUser(admin, "edit1", "first", 10);
+            admin.Get("admin/Users.aspx?ID=edit1");
+            Assert.Equal("Test", WebForm.Fields(admin.Html)["txtName"]);
+            admin.Post(F("txtName", "Changed", "cboRole", role.ToString(), "cboDateFormat", "2", "txtPwd", "second", "txtCpwd", "second"), "btnSave");
+            Assert.Equal(1L, site.Scalar("Select Count(*) From UserLogins Where LoginID = 'edit1' And Name = 'Changed' And RoleID = " + role + " And DTFormatID = 2"));
+            WebForm user = site.Enter("edit1", "second");
+            Assert.Contains("Changed edit1", user.Get("admin/Users.aspx"));
+            Assert.EndsWith("/admin/Users.aspx", user.Url.AbsolutePath);
+
+            admin.Get("admin/Users.aspx");
+            string html = admin.Post(F("txtLoginID", "edit1"), "btnSearch");
+            admin.PostBack(Regex.Match(html, "__doPostBack\\(&#39;([^&]*lnkDelete)&#39;").Groups[1].Value);
+            Assert.Equal(0L, site.Scalar("Select Count(*) From UserLogins Where LoginID = 'edit1'"));
+            Assert.Contains("Login ID already exists!", AddUser(admin, "admin", "x", 10));
+        }
+
+        /// <summary>The name of a module's box in the role's rights grid.</summary>
+        private static string Box(string html, string module, string right)
+        {
+            return Regex.Match(html, "<td>" + module + "</td>.*?name=\"([^\"]*\\$chk" + right + ")\"", RegexOptions.Singleline).Groups[1].Value;
+        }
+
+        [Fact]
+        public void RoleIsAddedWithItsRightsAndEditsApplyToItsUsersAtOnce()
+        {
+            WebForm admin = site.Enter();
+            admin.Get("admin/UserRoles.aspx?New=1");
+            string html = admin.PostBack("grdMain$ctl01$chkHDelete", "", F("grdMain$ctl01$chkHDelete", null));
+            Assert.DoesNotMatch("chkDelete\"[^>]*checked", html);
+            admin.Post(F("txtRole", "Guards", "cboModules", "130", Box(html, "User", "Enabled"), null), "btnSave");
+            Assert.EndsWith("/admin/UserRoles.aspx", admin.Url.AbsolutePath);
+            long role = (long)site.Scalar("Select ID From SubTypes Where Code = 'UserRole' And Name = 'Guards' And DefaultModuleID = 130");
+            Assert.Equal(36L, site.Scalar("Select Count(*) From ACL Where RoleID = " + role + " And [Delete] = 0 And [View] <> 0"));
+            Assert.Equal(1L, site.Scalar("Select Count(*) From ACL Where RoleID = " + role + " And [Enabled] = 0"));
+            AddUser(admin, "guard1", "pass1", role);
+            WebForm guard = site.Enter("guard1", "pass1");
+            Assert.Contains("You do not have access to this Module!", guard.Get("admin/Users.aspx"));
+
+            html = admin.Get("admin/UserRoles.aspx?Role=Guards");
+            Assert.DoesNotMatch("name=\"" + Regex.Escape(Box(html, "User", "Enabled")) + "\"[^>]*checked", html);
+            admin.Post(F(Box(html, "User", "Enabled"), "on"), "btnSave");
+            html = guard.Get("admin/Users.aspx");
+            Assert.DoesNotContain("You do not have access to this Module!", html);
+            Assert.Contains("ID=guard1", guard.Post(F("txtLoginID", "guard1"), "btnSearch"));
+            Assert.DoesNotContain("lnkDelete", guard.Html);
+        }
+
+        [Fact]
         public void UsersAreFoundByEachFilter()
         {
             long role = Role("Searchers");

@@ -30,13 +30,13 @@ namespace FOAS.Tests
             return Read(client.GetAsync(Resolve(path)).Result);
         }
 
-        /// <summary>Posts the current page's form with the given fields set; button is the submit
-        /// control's name, or null with an __EVENTTARGET among the fields.</summary>
+        /// <summary>Posts the current page's form with the given fields set (a null value leaves one
+        /// out); button is the submit control's name, or null with an __EVENTTARGET among the fields.</summary>
         public string Post(IDictionary<string, string> set = null, string button = null)
         {
             Dictionary<string, string> fields = Fields(Html);
             if (button != null) fields[button] = "x";
-            if (set != null) foreach (var pair in set) fields[pair.Key] = pair.Value;
+            Set(fields, set);
             return Read(client.PostAsync(Action(), new FormUrlEncodedContent(fields)).Result);
         }
 
@@ -45,7 +45,7 @@ namespace FOAS.Tests
         {
             Dictionary<string, string> fields = Fields(Html);
             if (button != null) fields[button] = "x";
-            if (set != null) foreach (var pair in set) fields[pair.Key] = pair.Value;
+            Set(fields, set);
             MultipartFormDataContent body = new MultipartFormDataContent();
             foreach (var pair in fields) body.Add(new StringContent(pair.Value), pair.Key);
             body.Add(new ByteArrayContent(content), fileField, fileName);
@@ -58,6 +58,12 @@ namespace FOAS.Tests
             Dictionary<string, string> fields = new Dictionary<string, string> { { "__EVENTTARGET", target }, { "__EVENTARGUMENT", argument } };
             if (set != null) foreach (var pair in set) fields[pair.Key] = pair.Value;
             return Post(fields);
+        }
+
+        /// <summary>Sets the given fields; a null value leaves the field out, as an unticked box.</summary>
+        private static void Set(Dictionary<string, string> fields, IDictionary<string, string> set)
+        {
+            if (set != null) foreach (var pair in set) if (pair.Value == null) fields.Remove(pair.Key); else fields[pair.Key] = pair.Value;
         }
 
         private string Read(HttpResponseMessage response)

@@ -624,10 +624,10 @@ namespace FOAS.admin
                 bindRoleGrid();
                 grdRole.Visible = true;
                 grdMain.Visible = false;
+                CodeLibrary.FOASCommon.UpdateACLCache(); // For Updating all Roles to this current Role
                 ClearAll();
                 ToggleButtonStatus(false);
 
-                CodeLibrary.FOASCommon.UpdateACLCache(); // For Updating all Roles to this current Role
 
             }
             else
