@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
 
@@ -26,7 +27,7 @@ namespace FOAS.Tests
             long id = (long)site.Scalar("Select ID From SubTypes Where Code = 'UserRole' And Name = '" + name + "'");
             for (int i = 0; i < moduleRights.Length; i += 2)
             {
-                string flags = string.Join(",", System.Linq.Enumerable.Select(moduleRights[i + 1], c => c == '1' ? "-1" : "0"));
+                string flags = string.Join(",", moduleRights[i + 1].Select(c => c == '1' ? "-1" : "0"));
                 site.Exec("Insert into ACL Select " + id + ", ID, " + flags + " From SubTypes Where Code = 'ACLModule' And Name = '" + moduleRights[i] + "'");
             }
             return id;
@@ -109,6 +110,37 @@ namespace FOAS.Tests
             Assert.DoesNotContain("You do not have access to this Module!", html);
             Assert.Contains("ID=guard1", guard.Post(F("txtLoginID", "guard1"), "btnSearch"));
             Assert.DoesNotContain("lnkDelete", guard.Html);
+        }
+
+        [Fact]
+        public void RoleListStartsWithTheSelectText()
+        {
+            WebForm admin = site.Enter();
+            admin.Get("admin/UserRoles.aspx?New=1");
+            admin.Post(F("txtRole", "Aides", "cboModules", "130"), "btnSave");
+            admin.Get("admin/Users.aspx?new=1");
+            Dictionary<string, string> roles = admin.Options("cboRole");
+            Assert.Contains("Aides", roles.Values);
+            Assert.Equal(new KeyValuePair<string, string>("0", "<-Select->"), roles.First());
+        }
+
+        [Fact]
+        public void RolesAreSearchedAndOneInUseIsNotDeleted()
+        {
+            WebForm admin = site.Enter();
+            long role = Role("Porters");
+            site.Exec("Insert into UserLogins(LoginID, Pwd, Name, LastName, RoleID, IsActive, IsAdmin, DTFormatID) values('porter1', 'x', 'P', 'Porter', " + role + ", -1, 0, 1)");
+            admin.Get("admin/UserRoles.aspx?Search=1");
+            string html = admin.Post(F("txtRole", "orter"), "btnSearch");
+            Assert.Contains("Role=Porters", html);
+            Assert.DoesNotContain("Role=Administrator", html);
+            string delete = Regex.Match(html, "__doPostBack\\(&#39;([^&]*lnkDelete)&#39;").Groups[1].Value;
+            Assert.Contains("Role cannot be deleted! User(s) exists with this Role!", admin.PostBack(delete));
+            site.Exec("Delete From UserLogins Where LoginID = 'porter1'");
+            admin.Get("admin/UserRoles.aspx?Search=1");
+            admin.Post(F("txtRole", "Porters"), "btnSearch");
+            admin.PostBack(delete);
+            Assert.Equal(0L, site.Scalar("Select (Select Count(*) From SubTypes Where ID = " + role + ") + (Select Count(*) From ACL Where RoleID = " + role + ")"));
         }
 
         [Fact]

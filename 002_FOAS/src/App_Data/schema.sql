@@ -30,7 +30,7 @@ CREATE TABLE SubTypes (
     ID INTEGER PRIMARY KEY AUTOINCREMENT,
     Code VARCHAR(50) COLLATE NOCASE,
     Name VARCHAR(255) COLLATE NOCASE,
-    SortNo INTEGER,
+    SortNo INTEGER DEFAULT 0, -- Access's default for a number; admin/UserRoles inserts roles without it
     ParentID INTEGER,
     IsActive BIT NOT NULL DEFAULT -1,
     IsDefault BIT NOT NULL DEFAULT 0,

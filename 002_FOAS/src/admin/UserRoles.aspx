@@ -84,7 +84,10 @@
 <HeaderStyle CssClass="welcome" HorizontalAlign="Left" />
 <Columns>
 <asp:BoundField DataField="ID" Visible="false" />
-<asp:HyperLinkField HeaderText="Name" DataTextField="Name" DataNavigateUrlFields="Name" DataNavigateUrlFormatString="UserRoles.aspx?Role={0}" SortExpression="Name" />
+<%-- Search binds this grid twice in one request, which Mono's HyperLinkField does not take: a template link. --%>
+<asp:TemplateField HeaderText="Name" SortExpression="Name">
+<ItemTemplate><asp:HyperLink ID="lnkRole" runat="server" NavigateUrl='<%# "UserRoles.aspx?Role=" + Server.UrlEncode(Eval("Name").ToString()) %>' Text='<%# Eval("Name") %>' /></ItemTemplate>
+</asp:TemplateField>
 <asp:TemplateField>
 <ItemTemplate><asp:LinkButton ID="lnkDelete" runat="server" CommandName="Delete" CausesValidation="false" OnClientClick="return confirm('Delete this Role?');">Delete</asp:LinkButton></ItemTemplate>
 </asp:TemplateField>
