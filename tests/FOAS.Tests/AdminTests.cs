@@ -143,6 +143,49 @@ namespace FOAS.Tests
             Assert.Equal(0L, site.Scalar("Select (Select Count(*) From SubTypes Where ID = " + role + ") + (Select Count(*) From ACL Where RoleID = " + role + ")"));
         }
 
+        /// <summary>Sets a setting through the Settings page: a text or number, or the text of a list item.</summary>
+        private string Setting(WebForm admin, string name, string value)
+        {
+            admin.Get("admin/Settings.aspx?id=" + site.Scalar("Select ID From Config Where Name = '" + name + "'"));
+            if (!admin.Html.Contains("name=\"cboLiskKey\"")) return admin.Post(F("txtValue", value), "btnSave");
+            return admin.Post(F("cboLiskKey", admin.Options("cboLiskKey").First(o => o.Value == value).Key), "btnSave");
+        }
+
+        [Fact]
+        public void SettingsAreFoundAndChangedValuesApplyAtOnce()
+        {
+            WebForm admin = site.Enter();
+            admin.Get("admin/Settings.aspx");
+            string html = admin.Post(F("txtName", "mail_cc"), "btnSearch");
+            Assert.Contains("<td>reg_materials</td>", html);
+            Assert.Contains("<td>reg_calls</td>", html);
+            html = admin.Post(F("txtName", "mail_cc", "cboCategory", "reg_calls"), "btnSearch");
+            Assert.DoesNotContain("<td>reg_materials</td>", html);
+            Assert.Contains("<td>reg_calls</td>", html);
+            Assert.Contains("Config value cannot be empty!", Setting(admin, "Grid_Pager_Next_Page_text", ""));
+            try
+            {
+                Setting(admin, "Grid_Pager_Next_Page_text", "Onward");
+                Setting(admin, "grid_page_size", "1");
+                Setting(admin, "enable_daily_escalations_in", "False");
+                Assert.EndsWith("/admin/Settings.aspx", admin.Url.AbsolutePath);
+                html = admin.Post(F("txtName", "mail_cc"), "btnSearch");
+                Assert.Contains("Onward", html);
+                Assert.Single(Regex.Matches(html, "Settings.aspx\\?id="));
+                html = admin.Get("admin/MailEscalations.aspx");
+                Assert.Contains("<td id=\"tdDEInStatus\">No</td>", html);
+                Assert.Contains("<td id=\"tdDEOutStatus\">Yes</td>", html);
+                foreach (string code in new[] { "MEM_In_Dy", "MEM_In_Wy", "MEM_In_My", "MEM_Out_Dy", "MEM_Out_Wy", "MEM_Out_My" })
+                    Assert.Contains("LS\">" + site.Scalar("Select Name From SubTypes Where Code = '" + code + "'") + "</td>", html);
+            }
+            finally
+            {
+                Setting(admin, "Grid_Pager_Next_Page_text", "Next >");
+                Setting(admin, "grid_page_size", "10");
+                Setting(admin, "enable_daily_escalations_in", "True");
+            }
+        }
+
         [Fact]
         public void UsersAreFoundByEachFilter()
         {
