@@ -186,6 +186,37 @@ namespace FOAS.Tests
             }
         }
 
+        private static byte[] Png(int width, int height)
+        {
+            using (System.Drawing.Bitmap image = new System.Drawing.Bitmap(width, height))
+            using (System.IO.MemoryStream stream = new System.IO.MemoryStream())
+            {
+                image.Save(stream, System.Drawing.Imaging.ImageFormat.Png);
+                return stream.ToArray();
+            }
+        }
+
+        [Fact]
+        public void LogosAreUploadedShownAndCleared()
+        {
+            WebForm admin = site.Enter();
+            admin.Get("admin/Logos.aspx");
+            Assert.Contains("Company Logo: Please select a valid image file", admin.Upload("fluCompanyLogo", "notes.txt", new byte[] { 65, 66 }, null, "btnUpload"));
+            admin.Upload("fluCompanyLogo", "logo.png", Png(300, 40), null, "btnUpload");
+            string logo = (string)site.Scalar("Select [Value] From Config Where Name = 'CompanyLogo'");
+            Assert.EndsWith(".png", logo);
+            string html = admin.Get("admin/Logos.aspx");
+            Assert.Contains("<img src='../include/images/" + logo + "' width='200' height='40'>", html);
+            Assert.Matches("imgCompanyLogo\" src=\"[^\"]*" + logo, html);
+            admin.Upload("fluBadgeLogo", "badge.gif", Png(20, 30), null, "btnUpload");
+            string badge = (string)site.Scalar("Select [Value] From Config Where Name = 'BadgeLogo'");
+            Assert.Matches("imgBadgeLogo\" src=\"[^\"]*" + badge, admin.Get("admin/Logos.aspx"));
+            admin.Post(null, "btnClearCompLogo");
+            admin.Post(null, "btnClearBadgeLogo");
+            Assert.Equal(0L, site.Scalar("Select Count(*) From Config Where Name In ('CompanyLogo', 'BadgeLogo') And [Value] <> ''"));
+            Assert.DoesNotContain("include/images/" + logo, admin.Get("admin/Logos.aspx"));
+        }
+
         [Fact]
         public void UsersAreFoundByEachFilter()
         {

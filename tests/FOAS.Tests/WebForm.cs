@@ -40,7 +40,8 @@ namespace FOAS.Tests
             return Read(client.PostAsync(Action(), new FormUrlEncodedContent(fields)).Result);
         }
 
-        /// <summary>Posts the current page's form as multipart with a file in the given input.</summary>
+        /// <summary>Posts the current page's form as multipart with a file in the given input, typed by its
+        /// name, and the other file inputs empty, as a browser does.</summary>
         public string Upload(string fileField, string fileName, byte[] content, IDictionary<string, string> set = null, string button = null)
         {
             Dictionary<string, string> fields = Fields(Html);
@@ -48,7 +49,19 @@ namespace FOAS.Tests
             Set(fields, set);
             MultipartFormDataContent body = new MultipartFormDataContent();
             foreach (var pair in fields) body.Add(new StringContent(pair.Value), pair.Key);
-            body.Add(new ByteArrayContent(content), fileField, fileName);
+            ByteArrayContent file = new ByteArrayContent(content);
+            file.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue(System.Web.MimeMapping.GetMimeMapping(fileName));
+            body.Add(file, fileField, fileName);
+            // A browser sends the form's other file inputs too, empty.
+            foreach (Match m in Regex.Matches(Html, "<input[^>]*type=\"file\"[^>]*>", RegexOptions.IgnoreCase))
+            {
+                string name = Attr(m.Value, "name");
+                if (name == null || name == fileField) continue;
+                ByteArrayContent empty = new ByteArrayContent(new byte[0]);
+                empty.Headers.ContentDisposition = new System.Net.Http.Headers.ContentDispositionHeaderValue("form-data") { Name = "\"" + name + "\"", FileName = "\"\"" };
+                empty.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/octet-stream");
+                body.Add(empty);
+            }
             return Read(client.PostAsync(Action(), body).Result);
         }
 

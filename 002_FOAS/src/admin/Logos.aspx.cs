@@ -175,7 +175,7 @@ namespace FOAS.admin
 
             try
             {
-                string appPath = Server.MapPath("~") + "\\include\\images\\" + CodeLibrary.FOASCommon.GetApplicationVarValue("system/companylogo");
+                string appPath = Server.MapPath("~") + "/include/images/" + CodeLibrary.FOASCommon.GetApplicationVarValue("system/companylogo");
                 if (System.IO.File.Exists(appPath))
                 {
                     System.Drawing.Bitmap objImage;
@@ -202,7 +202,7 @@ namespace FOAS.admin
                     objImage = null;
                 }
 
-                appPath = Server.MapPath("~") + "\\include\\images\\" + CodeLibrary.FOASCommon.GetApplicationVarValue("system/badgelogo");
+                appPath = Server.MapPath("~") + "/include/images/" + CodeLibrary.FOASCommon.GetApplicationVarValue("system/badgelogo");
                 if (System.IO.File.Exists(appPath))
                 {
                     System.Drawing.Bitmap objImage1;
