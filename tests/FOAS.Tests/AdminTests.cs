@@ -218,6 +218,61 @@ namespace FOAS.Tests
         }
 
         [Fact]
+        public void WebcamServersAreAddedChangedAndRemoved()
+        {
+            WebForm admin = site.Enter();
+            admin.Get("admin/WebcamServers.aspx");
+            // The page's script keeps the list and sends it whole, as 'ip^url|...|'.
+            string html = admin.Post(F("hdnInsVal", "127.0.0.9^" + site.WebcamUrl + "|10.1.1.1^http://127.0.0.1:1/none.jpg|"), "btnSave");
+            Assert.Contains("127.0.0.9^" + site.WebcamUrl + "^1^", html);
+            Assert.Contains("10.1.1.1^http://127.0.0.1:1/none.jpg^2^", html);
+            using (System.Net.WebClient client = new System.Net.WebClient())
+                Assert.Equal(new byte[] { 0xFF, 0xD8 }, client.DownloadData(site.WebcamUrl).Take(2));
+            admin.Post(F("hdnInsVal", "127.0.0.9^http://127.0.0.1:2/frame.jpg|"), "btnSave");
+            Assert.Equal("127.0.0.9^http://127.0.0.1:2/frame.jpg", site.Scalar("Select Group_Concat(Name) From SubTypes Where Code = 'RWCS'"));
+            admin.Post(F("hdnInsVal", ""), "btnSave");
+            Assert.Equal(0L, site.Scalar("Select Count(*) From SubTypes Where Code = 'RWCS'"));
+        }
+
+        [Fact]
+        public void ProfileChangesOwnNameDateFormatAndPassword()
+        {
+            site.Exec("Insert into UserLogins(LoginID, Pwd, Name, LastName, RoleID, IsActive, IsAdmin, DTFormatID) Select 'self1', Pwd, 'Old', 'Name', 10, -1, 0, 1 From UserLogins Where LoginID = 'admin'");
+            WebForm user = site.Enter("self1", "admin");
+            Assert.Contains("showUserProfile()", user.Get("sitemap.aspx"));
+            user.Get("userProfile.aspx");
+            Assert.Contains("Profile successfully updated!", user.Post(F("txtName", "New", "txtLName", "Person", "cboDateFormat", "3"), "btnOK"));
+            Assert.Equal(1L, site.Scalar("Select Count(*) From UserLogins Where LoginID = 'self1' And Name = 'New' And LastName = 'Person' And DTFormatID = 3"));
+            Assert.Contains("New Person", user.Get("sitemap.aspx"));
+            user.Get("userProfile.aspx");
+            Assert.Contains("Password in invalid!", user.Post(F("txtPassword", "wrong", "txtNewPassword", "fresh1", "txtNewPassword2", "fresh1"), "btnOK"));
+            Assert.Contains("Please retype your new password correctly!", user.Post(F("txtPassword", "admin", "txtNewPassword", "fresh1", "txtNewPassword2", "fresh2"), "btnOK"));
+            Assert.Contains("Password successfully changed!", user.Post(F("txtPassword", "admin", "txtNewPassword", "fresh1", "txtNewPassword2", "fresh1"), "btnOK"));
+            Assert.Equal(1L, site.Scalar("Select Count(*) From UserLogins Where LoginID = 'self1' And Pwd <> (Select Pwd From UserLogins Where LoginID = 'admin')"));
+        }
+
+        [Fact]
+        public void EachPageRefusesAndHidesWhatTheRoleMayNotDo()
+        {
+            WebForm admin = site.Enter();
+            long role = Role("Viewers", "User", "10000000", "User Role", "10000000", "Setting", "10000000", "Logo", "10100000", "Webcam Server", "10000000");
+            AddUser(admin, "viewer1", "pass1", role);
+            WebForm viewer = site.Enter("viewer1", "pass1");
+            Assert.Contains("You do not have access to this Module!", viewer.Get("admin/MailEscalations.aspx"));
+            Assert.DoesNotContain("tdMEStatus", viewer.Html);
+            foreach (string page in new[] { "Users.aspx", "UserRoles.aspx", "Settings.aspx" })
+            {
+                Assert.Contains("Search: You are not authorized to perform this operation in this Module!", viewer.Get("admin/" + page));
+                Assert.DoesNotContain("name=\"btnSearch\"", viewer.Html);
+            }
+            Assert.Contains("Add Data: You are not authorized", viewer.Get("admin/Users.aspx?new=1"));
+            Assert.DoesNotContain("name=\"btnSave\"", viewer.Html);
+            Assert.Contains("Add Data: You are not authorized", viewer.Get("admin/Logos.aspx"));
+            Assert.DoesNotContain("name=\"btnUpload\"", viewer.Html);
+            Assert.Contains("name=\"hdnACL\" id=\"hdnACL\" type=\"hidden\" value=\"111\"", viewer.Get("admin/WebcamServers.aspx"));
+        }
+
+        [Fact]
         public void UsersAreFoundByEachFilter()
         {
             long role = Role("Searchers");

@@ -107,7 +107,7 @@ namespace FOAS.admin
                 {
                     string[] strSplit = strItems[ii].Split('^');
                     sSQL += " insert into SubTypes(Code,Name,SortNo,ParentID,IsActive,IsDefault,IsEditable,IsDeletable,IsSystem,CreatedBy,CreatedOn)";
-                    sSQL += " values('RWCS','" + strSplit[0].Replace("'", "''") + "^" + strSplit[1].Replace("'", "''") + "','" + ii + 1 + "',NULL,1,0,1,1,0,'" + Session["LoginID"].ToString().Replace("'", "''") + "',now())!|~|";
+                    sSQL += " values('RWCS','" + strSplit[0].Replace("'", "''") + "^" + strSplit[1].Replace("'", "''") + "','" + (ii + 1) + "',NULL,1,0,1,1,0,'" + Session["LoginID"].ToString().Replace("'", "''") + "',now())!|~|";
                 }
                 if (sSQL != string.Empty)
                 {
