@@ -73,7 +73,7 @@ namespace FOAS
                 // ADMIN_HOMEPAGE system setting.
                 string Sql = string.Empty;
                 Sql += " select UL.LOGINID,UL.DTFORMATID,";
-                Sql += " UL.NAME as USERNAME, switch(UR.Name=null,'',UR.Name <> null,UR.Name) as ROLENAME,";
+                Sql += " UL.NAME as USERNAME, switch(isnull(UR.Name),'',not isnull(UR.Name),UR.Name) as ROLENAME,";
                 Sql += " iif(isnull((SELECT ACLMODULE.NAME FROM SUBTYPES ACLMODULE ";
                 Sql += " WHERE UR.DEFAULTMODULEID=ACLMODULE.ID)),(SELECT NAME";
                 Sql += " FROM SUBTYPES WHERE CODE='ACLMODULE' AND URL=(SELECT [VALUE] FROM CONFIG  ";

@@ -240,7 +240,7 @@ namespace FOAS.Tests
             site.Exec("Insert into UserLogins(LoginID, Pwd, Name, LastName, RoleID, IsActive, IsAdmin, DTFormatID) Select 'self1', Pwd, 'Old', 'Name', 10, -1, 0, 1 From UserLogins Where LoginID = 'admin'");
             WebForm user = site.Enter("self1", "admin");
             Assert.Contains("showUserProfile()", user.Get("sitemap.aspx"));
-            user.Get("userProfile.aspx");
+            Assert.Equal("Administrator", WebForm.Fields(user.Get("userProfile.aspx"))["txtRole"]);
             Assert.Contains("Profile successfully updated!", user.Post(F("txtName", "New", "txtLName", "Person", "cboDateFormat", "3"), "btnOK"));
             Assert.Equal(1L, site.Scalar("Select Count(*) From UserLogins Where LoginID = 'self1' And Name = 'New' And LastName = 'Person' And DTFormatID = 3"));
             Assert.Contains("New Person", user.Get("sitemap.aspx"));

@@ -82,7 +82,7 @@ function checkUser() {
 <Columns>
 <asp:BoundField DataField="LoginID" Visible="false" />
 <asp:HyperLinkField HeaderText="Login ID" DataTextField="LoginID" DataNavigateUrlFields="LoginID" DataNavigateUrlFormatString="Users.aspx?ID={0}" SortExpression="LoginID" />
-<asp:BoundField HeaderText="Name" DataField="Name" SortExpression="Name" />
+<asp:BoundField HeaderText="Last Name" DataField="Name" SortExpression="Name" />
 <asp:BoundField HeaderText="Role" DataField="UserRole" SortExpression="UserRole" />
 <asp:BoundField HeaderText="Admin" DataField="IsAdmin" SortExpression="IsAdmin" />
 <asp:BoundField HeaderText="Status" DataField="IsActive" SortExpression="IsActive" />
