@@ -34,10 +34,10 @@ namespace FOAS.Tests
         }
 
         /// <summary>Adds a user through the Users page, as an admin does.</summary>
-        private string AddUser(WebForm admin, string login, string password, long role, string isAdmin = "0")
+        private string AddUser(WebForm admin, string login, string password, long role)
         {
             admin.Get("admin/Users.aspx?new=1");
-            return admin.Post(F("txtLoginID", login, "txtName", "Test", "txtLName", login, "cboRole", role.ToString(), "cboAdmin", isAdmin,
+            return admin.Post(F("txtLoginID", login, "txtName", "Test", "txtLName", login, "cboRole", role.ToString(), "cboAdmin", "0",
                 "cboStatus", "1", "cboDateFormat", "4", "txtPwd", password, "txtCpwd", password), "btnSave");
         }
 
@@ -46,6 +46,8 @@ namespace FOAS.Tests
         {
             WebForm admin = site.Enter();
             long role = Role("Clerks", "Setting", "11100000", "Mail Escalation Status", "10000000");
+            admin.Get("admin/AdminRedirect.aspx");
+            Assert.EndsWith("/admin/Users.aspx", admin.Url.AbsolutePath);
             AddUser(admin, "clerk1", "pass1", role);
             Assert.EndsWith("/admin/Users.aspx", admin.Url.AbsolutePath);
             Assert.Equal(role, site.Scalar("Select RoleID From UserLogins Where LoginID = 'clerk1' And IsAdmin = 0 And IsActive <> 0 And DTFormatID = 4"));
