@@ -32,26 +32,39 @@ namespace FOAS.Tests
             return Read(client.GetAsync(Resolve(path)).Result);
         }
 
-        /// <summary>Posts the current page's form with the given fields set; button is the submit
-        /// control's name, or null with an __EVENTTARGET among the fields.</summary>
+        /// <summary>Posts the current page's form with the given fields set (a null value leaves one
+        /// out); button is the submit control's name, or null with an __EVENTTARGET among the fields.</summary>
         public string Post(IDictionary<string, string> set = null, string button = null)
         {
             Dictionary<string, string> fields = Fields(Html);
             if (button != null) fields[button] = "x";
-            if (set != null) foreach (var pair in set) fields[pair.Key] = pair.Value;
+            Set(fields, set);
             client.DefaultRequestHeaders.Referrer = Url;
             return Read(client.PostAsync(Action(), new FormUrlEncodedContent(fields)).Result);
         }
 
-        /// <summary>Posts the current page's form as multipart with a file in the given input.</summary>
+        /// <summary>Posts the current page's form as multipart with a file in the given input, typed by its
+        /// name, and the other file inputs empty, as a browser does.</summary>
         public string Upload(string fileField, string fileName, byte[] content, IDictionary<string, string> set = null, string button = null)
         {
             Dictionary<string, string> fields = Fields(Html);
             if (button != null) fields[button] = "x";
-            if (set != null) foreach (var pair in set) fields[pair.Key] = pair.Value;
+            Set(fields, set);
             MultipartFormDataContent body = new MultipartFormDataContent();
             foreach (var pair in fields) body.Add(new StringContent(pair.Value), pair.Key);
-            body.Add(new ByteArrayContent(content), fileField, fileName);
+            ByteArrayContent file = new ByteArrayContent(content);
+            file.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue(System.Web.MimeMapping.GetMimeMapping(fileName));
+            body.Add(file, fileField, fileName);
+            // A browser sends the form's other file inputs too, empty.
+            foreach (Match m in Regex.Matches(Html, "<input[^>]*type=\"file\"[^>]*>", RegexOptions.IgnoreCase))
+            {
+                string name = Attr(m.Value, "name");
+                if (name == null || name == fileField) continue;
+                ByteArrayContent empty = new ByteArrayContent(new byte[0]);
+                empty.Headers.ContentDisposition = new System.Net.Http.Headers.ContentDispositionHeaderValue("form-data") { Name = "\"" + name + "\"", FileName = "\"\"" };
+                empty.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/octet-stream");
+                body.Add(empty);
+            }
             client.DefaultRequestHeaders.Referrer = Url;
             return Read(client.PostAsync(Action(), body).Result);
         }
@@ -62,6 +75,12 @@ namespace FOAS.Tests
             Dictionary<string, string> fields = new Dictionary<string, string> { { "__EVENTTARGET", target }, { "__EVENTARGUMENT", argument } };
             if (set != null) foreach (var pair in set) fields[pair.Key] = pair.Value;
             return Post(fields);
+        }
+
+        /// <summary>Sets the given fields; a null value leaves the field out, as an unticked box.</summary>
+        private static void Set(Dictionary<string, string> fields, IDictionary<string, string> set)
+        {
+            if (set != null) foreach (var pair in set) if (pair.Value == null) fields.Remove(pair.Key); else fields[pair.Key] = pair.Value;
         }
 
         // As a browser, each request names the page it came from.
