@@ -19,7 +19,7 @@ makedb() { # $1 = database file
     || '\" IS NULL OR \"' || p.name || '\" IN (0, ''0'', ''False'', ''false'') THEN 0 ELSE -1 END', ', ')
     || ' WHERE rowid = NEW.rowid; END;'
     FROM sqlite_master m, pragma_table_info(m.name) p, (SELECT 'INSERT' AS ev UNION SELECT 'UPDATE') e
-    WHERE m.type = 'table' AND upper(p.type) = 'BIT' GROUP BY m.name, e.ev;" | sqlite3 "$db"
+    WHERE m.type = 'table' AND upper(p.type) = 'BIT' GROUP BY m.name, e.ev;" | sqlite3 -cmd ".timeout 30000" "$db"
 }
 
 if [ "${1:-}" = makedb ]; then makedb "$2"; exit 0; fi
