@@ -295,7 +295,7 @@ namespace FOAS.admin
                 TxtRemarks.Text = Dr["remarks"].ToString();
                 txtCompany.Text = Dr["companyname"].ToString();
                 hdncomp1.Value = Dr["comid"].ToString();
-                cboActive.SelectedIndex = cboActive.Items.IndexOf(cboActive.Items.FindByValue(Dr["IsActive"].ToString()));
+                cboActive.SelectedIndex = cboActive.Items.IndexOf(cboActive.Items.FindByValue(Convert.ToBoolean(Dr["IsActive"]) ? "1" : "0"));
             }
         }
 
@@ -398,6 +398,7 @@ namespace FOAS.admin
                     if (TxtLtName.Text.Trim() == "")
                     {
                         lblMsg.Text = "Lastname should not be Empty";
+                        return;
                     }
                     else
                     {
@@ -454,7 +455,7 @@ namespace FOAS.admin
             ErrMesg = dataService.ExecCommand(Sql);
             if (ErrMesg == string.Empty)
             {
-                Response.Redirect("contacts.aspx");
+                Response.Redirect("Contacts.aspx");
             }
             else
             {

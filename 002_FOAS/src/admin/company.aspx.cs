@@ -169,12 +169,13 @@ namespace FOAS.admin
                 string _active = cboActive.SelectedValue.Trim();
    
 
-                // A contact typed by hand with no picked ID is looked up by exact last name among
-                // active contacts. No match stops the save with a message.
+                // A contact typed by hand with no picked ID is looked up by its name as shown
+                // ("First Last", or the last name alone) among active contacts. No match stops the
+                // save with a message.
                 if (hdncont1.Value.Trim() == string.Empty && txtContact1.Text.Trim() != string.Empty)
                 {
 
-                    string _contactid = dataService.GetScalar("Select ID from Contacts where LastName='" + SqlText(txtContact1.Text.Trim()) + "' and IsActive=True");
+                    string _contactid = dataService.GetScalar("Select ID from Contacts where iif(isnull(FirstName),LastName,FirstName & ' ' & LastName)='" + SqlText(txtContact1.Text.Trim()) + "' and IsActive=True");
                     if (_contactid != "")
                     {
                         hdncont1.Value = _contactid;
@@ -186,12 +187,12 @@ namespace FOAS.admin
                         return;
                     }
                 }
-                // Even with a picked ID the last name is looked up again and the ID is replaced by
-                // the first match, so two active contacts sharing a last name resolve to whichever
+                // Even with a picked ID the name is looked up again and the ID is replaced by the
+                // first match, so two active contacts sharing a name resolve to whichever
                 // GetScalar returns.
                 if (hdncont1.Value.Trim() != string.Empty && txtContact1.Text.Trim() != string.Empty)
                 {
-                    string _contactid = dataService.GetScalar("Select ID from Contacts where LastName='" + SqlText(txtContact1.Text.Trim()) + "' and IsActive=True");
+                    string _contactid = dataService.GetScalar("Select ID from Contacts where iif(isnull(FirstName),LastName,FirstName & ' ' & LastName)='" + SqlText(txtContact1.Text.Trim()) + "' and IsActive=True");
                     if (_contactid != string.Empty)
                     {
                         hdncont1.Value = _contactid;
@@ -209,7 +210,7 @@ namespace FOAS.admin
                 if (hdncont2.Value.Trim() == string.Empty && TxtContact2.Text.Trim() != string.Empty)
                 {
 
-                    string _contactid = dataService.GetScalar("Select ID from Contacts where LastName='" + SqlText(TxtContact2.Text.Trim()) + "' and IsActive=True");
+                    string _contactid = dataService.GetScalar("Select ID from Contacts where iif(isnull(FirstName),LastName,FirstName & ' ' & LastName)='" + SqlText(TxtContact2.Text.Trim()) + "' and IsActive=True");
                     if (_contactid != "")
                     {
                         hdncont2.Value = _contactid;
@@ -223,7 +224,7 @@ namespace FOAS.admin
                 }
                 if (hdncont2.Value.Trim() != string.Empty && TxtContact2.Text.Trim() != string.Empty)
                 {
-                    string _contactid = dataService.GetScalar("Select ID from Contacts where LastName='" + SqlText(TxtContact2.Text.Trim()) + "' and IsActive=True");
+                    string _contactid = dataService.GetScalar("Select ID from Contacts where iif(isnull(FirstName),LastName,FirstName & ' ' & LastName)='" + SqlText(TxtContact2.Text.Trim()) + "' and IsActive=True");
                     if (_contactid != string.Empty)
                     {
                         hdncont2.Value = _contactid;

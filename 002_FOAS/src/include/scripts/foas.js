@@ -71,3 +71,12 @@ function foasTooltips() {
 
 if (window.addEventListener) window.addEventListener('load', foasTooltips, false);
 else if (window.attachEvent) window.attachEvent('onload', foasTooltips);
+
+/* Pickers (Popup*.aspx): put a picked value into a field of the page that opened the popup,
+   where that page has the field; tells whether it had. */
+function foasSetOpener(id, value) {
+    var d = window.opener && !window.opener.closed ? window.opener.document : null;
+    var el = d ? d.getElementById(id) : null;
+    if (el) el.value = value;
+    return el != null;
+}
