@@ -80,7 +80,7 @@ namespace FOAS
                     String sDepartment = cboDepartment.SelectedValue;
                     if (sDepartment != "0")
                     {
-                        sSQLString = sSQLString + " and E.DeptID Like '%" + sDepartment.Replace("'", "''") + "%'";
+                        sSQLString = sSQLString + " and E.DeptID = " + long.Parse(sDepartment);
                     }
                     String sEmpName = txtEmpName.Text.Trim();
                     //Some of the Employees may not have any Lastname.  So tried with total STRING TO.
@@ -127,7 +127,7 @@ namespace FOAS
                     String sDepartment = cboDepartment.SelectedValue;
                     if (sDepartment != "0")
                     {
-                        sSQLString = sSQLString + " and E.DeptID Like '%" + sDepartment.Replace("'", "''") + "%'";
+                        sSQLString = sSQLString + " and E.DeptID = " + long.Parse(sDepartment);
                     }
 
                     String sEmpName = txtEmpName.Text.Trim();

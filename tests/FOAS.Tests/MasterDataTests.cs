@@ -89,6 +89,62 @@ namespace FOAS.Tests
         }
 
         [Fact]
+        public void EmployeeIsAddedWithItsSectionAndManagerEditedSearchedAndDeleted()
+        {
+            WebForm web = site.Enter();
+            web.Get("admin/Employees.aspx?new=1");
+            web.Post(F("txtCode", "E100", "txtName", "Asha", "txtLName", "Rao", "cboAuthorizer", "1"), "btnUpdate");
+            string boss = Id("Select ID From Employees Where Code = 'E100'");
+
+            // the department fills the section list; the manager is picked in PopupEmployees
+            web.Get("admin/Employees.aspx?new=1");
+            web.PostBack("cboDepartment", "", F("cboDepartment", "301"));
+            Assert.Equal(new[] { "0", "322", "323" }, web.Options("cboSectID").Keys);
+            Assert.Contains("data-pick='" + boss + "^E100^Asha Rao^Asha|Rao^'", site.Enter().Get("PopupEmployees.aspx?IsAuthorizer=True"));
+            web.Post(F("txtCode", "E200", "txtName", "Vikram", "cboSectID", "322", "cboBGrpID", "400", "txtReportsTo", "Asha Rao", "hdnEmpID", boss), "btnUpdate");
+            Assert.EndsWith("/admin/Employees.aspx", web.Url.AbsolutePath);
+            string id = Id("Select ID From Employees Where Code = 'E200'");
+            Assert.Equal("301 322 400 " + boss, Id("Select DeptID || ' ' || SectID || ' ' || BGrpID || ' ' || ReportsToID From Employees Where ID = " + id));
+
+            // edit: the section shows in its department's list; the business group is cleared
+            web.Get("admin/Employees.aspx?ID=" + id);
+            Assert.Equal("322", WebForm.Fields(web.Html)["cboSectID"]);
+            Assert.Equal("Asha Rao", WebForm.Fields(web.Html)["txtReportsTo"]);
+            web.Post(F("cboBGrpID", "0", "txtLName", "Singh"), "btnUpdate");
+            Assert.Equal("Singh", site.Scalar("Select LastName From Employees Where ID = " + id));
+            Assert.Equal(System.DBNull.Value, site.Scalar("Select BGrpID From Employees Where ID = " + id));
+
+            // search by department: an employee of department 3010 is not one of department 301
+            site.Exec("Insert Into SubTypes(ID, Code, Name, SortNo, IsActive) Values (3010, 'Dept', 'Stores', 9, -1)");
+            site.Exec("Insert Into Employees(Code, Name, DeptID, IsActive) Values ('E300', 'Other', 3010, -1)");
+            web.Get("admin/Employees.aspx?search=1");
+            string html = web.Post(F("cboDepartment", "301"), "btnSearch");
+            Assert.Contains(">E200<", html);
+            Assert.DoesNotContain(">E300<", html);
+            WebForm picker = site.Enter();
+            picker.Get("PopupEmployees.aspx");
+            html = picker.Post(F("cboDepartment", "301"), "btnImgSearch");
+            Assert.Contains("^E200^", html);
+            Assert.DoesNotContain("^E300^", html);
+            html = web.Post(F("cboDepartment", "0", "cboAuthorizer", "1"), "btnSearch");
+            Assert.Contains(">E100<", html);
+            Assert.DoesNotContain(">E200<", html);
+
+            // refusals: blank name, duplicate code, unknown manager, a manager named on a gate pass
+            web.Get("admin/Employees.aspx?new=1");
+            Assert.Contains("Enter the Name!", web.Post(F("txtCode", "E400"), "btnUpdate"));
+            Assert.Contains("Code already exists!", web.Post(F("txtCode", "e100", "txtName", "Dup"), "btnUpdate"));
+            Assert.Contains("Enter a valid Reports To employee name", web.Post(F("txtCode", "E400", "txtName", "New", "txtReportsTo", "Nobody"), "btnUpdate"));
+            site.Exec("Insert Into MaterialRegister(GPNo, AuthorizedByCode) Values ('GP1', 'E100')");
+            web.Get("admin/Employees.aspx?search=1");
+            web.Post(F("txtCode", "E100"), "btnSearch");
+            Assert.Contains("Cannot delete this Employee! It's being referenced by one or more Registers!", web.PostBack("grdMain", "Delete$0"));
+            web.Post(F("txtCode", "E300"), "btnSearch");
+            web.PostBack("grdMain", "Delete$0");
+            Assert.Equal(0L, site.Scalar("Select Count(*) From Employees Where Code = 'E300'"));
+        }
+
+        [Fact]
         public void ContactIsSearchedEditedAndDeleted()
         {
             WebForm web = site.Enter();

@@ -280,22 +280,22 @@ namespace FOAS.admin
             string strCategory = cboCatg.SelectedValue.ToString().Trim();
             if (strCategory != "0")
             {
-                strQuery = strQuery + " and E.Category like '%" + EscapeQuote(strCategory) + "%' ";
+                strQuery = strQuery + " and E.Category = " + SqlInteger(strCategory) + " ";
             }
             string strDepartment = cboDepartment.SelectedValue.Trim();
             if ((cboDepartment.SelectedValue.Trim() != "0"))
             {
-                strQuery = strQuery + " and E.DeptID like'%" + EscapeQuote(strDepartment) + "%'";
+                strQuery = strQuery + " and E.DeptID = " + SqlInteger(strDepartment);
             }
             string strSectID = cboSectID.SelectedValue.Trim();
             if (cboSectID.SelectedValue.Trim() != "0")
             {
-                strQuery = strQuery + " and E.SectID like'%" + EscapeQuote(strSectID) + "%'";
+                strQuery = strQuery + " and E.SectID = " + SqlInteger(strSectID);
             }
             string strBGrpID = cboBGrpID.SelectedValue.Trim();
             if (cboBGrpID.SelectedValue.Trim() != "0")
             {
-                strQuery = strQuery + " and E.BGrpID like'%" + EscapeQuote(strBGrpID) + "%'";
+                strQuery = strQuery + " and E.BGrpID = " + SqlInteger(strBGrpID);
             }
 
             string strReportsTo = txtReportsTo.Text.Trim();
@@ -417,14 +417,14 @@ namespace FOAS.admin
             }
             else
                 strSetValues += "SectID" + "=NULL" + ",";
-            // BGrpID has no NULL branch, so choosing "0" on edit leaves the stored business group
-            // unchanged.
             if (cboBGrpID.SelectedValue != "0")
             {
                 strValues = strValues + EscapeQuote(cboBGrpID.SelectedValue.Trim()) + "','";
                 strFields = strFields + "BGrpID,";
                 strSetValues = strSetValues + "BGrpID" + "='" + EscapeQuote(cboBGrpID.SelectedValue.Trim()) + "',";
             }
+            else
+                strSetValues += "BGrpID" + "=NULL" + ",";
 
             // With no picked ID but a typed name, the name must match the trimmed "Name LastName"
             // of an active employee exactly. Otherwise the save stops with a message.
