@@ -56,6 +56,8 @@ namespace System.Data.OleDb
                     else if (call && Functions.Contains(lower)) t.Text = "jet_" + lower;
                     else if ((lower == "insert" || lower == "update" || lower == "delete") && PreviousSolid(toks, i) != null)
                         t.Text = "[" + t.Text + "]";
+                    else if (lower.EndsWith(".group")) // Jet takes a qualified M.Group; SQLite needs M.[Group]
+                        t.Text = t.Text.Substring(0, t.Text.Length - 5) + "[" + t.Text.Substring(t.Text.Length - 5) + "]";
                 }
                 else if (t.Kind == Kind.Op && t.Text == ";")
                 {
