@@ -145,6 +145,85 @@ namespace FOAS.Tests
         }
 
         [Fact]
+        public void MaterialIsAddedWithItsOwnerSearchedEditedAndDeleted()
+        {
+            WebForm web = site.Enter();
+            site.Exec("Insert Into Employees(Code, Name, LastName, IsActive) Values ('M1', 'Meera', 'Iyer', -1)");
+            string owner = Id("Select ID From Employees Where Code = 'M1'");
+            web.Get("admin/Materials.aspx?new=1");
+            Assert.Contains("Enter a valid Assert Owner name", web.Post(F("txtCode", "LAP1", "txtDesc", "Laptop", "txtAssetOwner", "Nobody"), "btnUpdate"));
+            web.Post(F("txtCode", "LAP1", "txtDesc", "Laptop", "cboType", "541", "txtRate", "1200.5", "txtAssetID", "A-1", "txtAssetOwner", "Meera Iyer"), "btnUpdate");
+            Assert.EndsWith("/admin/Materials.aspx", web.Url.AbsolutePath);
+            string id = Id("Select ID From Materials Where Code = 'LAP1'");
+            Assert.Equal("541 1200.5 " + owner, Id("Select Type || ' ' || Rate || ' ' || AssetOwner From Materials Where ID = " + id));
+
+            // refusals: a code or an asset ID that exists
+            web.Get("admin/Materials.aspx?new=1");
+            Assert.Contains("Code already exists!", web.Post(F("txtCode", "lap1", "txtDesc", "Again"), "btnUpdate"));
+            Assert.Contains("Assert ID already exist!", web.Post(F("txtCode", "LAP2", "txtDesc", "Again", "txtAssetID", "A-1"), "btnUpdate"));
+
+            // search by type: type 5410 is not type 541
+            site.Exec("Insert Into SubTypes(ID, Code, Name, SortNo, IsActive) Values (5410, 'MtrlType', 'Spare', 9, -1)");
+            site.Exec("Insert Into Materials(Code, Description, Type, IsActive) Values ('SP1', 'Spare part', 5410, -1)");
+            web.Get("admin/Materials.aspx?search=1");
+            string html = web.Post(F("cboType", "541"), "btnSearch");
+            Assert.Contains(">LAP1<", html);
+            Assert.DoesNotContain(">SP1<", html);
+            Assert.Contains(">SP1<", web.Post(F("cboType", "0", "txtDesc", "spare"), "btnSearch"));
+
+            // edit: the owner shows by name; made inactive with no asset ID
+            web.Get("admin/Materials.aspx?ID=" + id);
+            Assert.Equal("Meera Iyer", WebForm.Fields(web.Html)["txtAssetOwner"]);
+            web.Post(F("cboStatus", "0", "txtAssetID", ""), "btnUpdate");
+            Assert.Equal(false, site.Scalar("Select IsActive From Materials Where ID = " + id));
+            Assert.Equal(System.DBNull.Value, site.Scalar("Select AssetID From Materials Where ID = " + id));
+
+            // a material on a gate pass is not deleted; another one is
+            site.Exec("Insert Into MaterialRegisterDetail(EID, SLNo, MtrlID, Qty) Values (1, 1, " + id + ", 1)");
+            web.Get("admin/Materials.aspx?search=1");
+            web.Post(F("txtCode", "LAP1"), "btnSearch");
+            Assert.Contains("Cannot delete this Material! It's being referenced by one or more Registers!", web.PostBack("grdMain", "Delete$0"));
+            web.Post(F("txtCode", "SP1"), "btnSearch");
+            web.PostBack("grdMain", "Delete$0");
+            Assert.Equal(0L, site.Scalar("Select Count(*) From Materials Where Code = 'SP1'"));
+        }
+
+        [Fact]
+        public void VehicleIsAddedSearchedEditedAndDeleted()
+        {
+            WebForm web = site.Enter();
+            web.Get("admin/Vehicles.aspx?new=1");
+            web.Post(F("txtNo", "MH12 AB 1", "lstType", "601", "txtMake", "Tata", "txtYear", "2020"), "btnSave");
+            Assert.EndsWith("/admin/Vehicles.aspx", web.Url.AbsolutePath);
+            string id = Id("Select ID From Vehicles Where RegNo = 'MH12 AB 1'");
+            web.Get("admin/Vehicles.aspx?new=1");
+            Assert.Contains("Vehicle No already exists!", web.Post(F("txtNo", "mh12 ab 1", "lstType", "600"), "btnSave"));
+
+            // search by type: type 6010 is not type 601
+            site.Exec("Insert Into SubTypes(ID, Code, Name, SortNo, IsActive) Values (6010, 'VehType', 'Bus', 9, -1)");
+            site.Exec("Insert Into Vehicles(RegNo, Type, IsActive) Values ('KA01 B 2', 6010, -1)");
+            web.Get("admin/Vehicles.aspx?search=1");
+            string html = web.Post(F("lstType", "601"), "btnSearch");
+            Assert.Contains(">MH12 AB 1<", html);
+            Assert.DoesNotContain(">KA01 B 2<", html);
+            Assert.Contains(">KA01 B 2<", web.Post(F("lstType", "0", "txtNo", "KA01"), "btnSearch"));
+
+            web.Get("admin/Vehicles.aspx?ID=" + id);
+            Assert.Equal("Tata", WebForm.Fields(web.Html)["txtMake"]);
+            web.Post(F("txtColor", "White", "cboStatus", "0"), "btnSave");
+            Assert.Equal("White", site.Scalar("Select Color From Vehicles Where ID = " + id));
+            Assert.Equal(false, site.Scalar("Select IsActive From Vehicles Where ID = " + id));
+
+            site.Exec("Insert Into VehicleRegister(VehicleID) Values (" + id + ")");
+            web.Get("admin/Vehicles.aspx?search=1");
+            web.Post(F("txtNo", "MH12"), "btnSearch");
+            Assert.Contains("Cannot delete this Vehicle! It's being referenced by one or more Registers!", web.PostBack("grdMain", "Delete$0"));
+            web.Post(F("txtNo", "KA01"), "btnSearch");
+            web.PostBack("grdMain", "Delete$0");
+            Assert.Equal(0L, site.Scalar("Select Count(*) From Vehicles Where RegNo = 'KA01 B 2'"));
+        }
+
+        [Fact]
         public void ContactIsSearchedEditedAndDeleted()
         {
             WebForm web = site.Enter();

@@ -227,7 +227,7 @@ namespace FOAS.admin
             string fieldNames = "";
             if (hdnAssetOwner.Value == string.Empty && txtAssetOwner.Text.Trim() != string.Empty)
             {
-                string empId = dataService.GetScalar("Select ID from Employees where rtrim(ltrim(isnull(Name,'') + ' ' + isnull(LastName,'')))='" + SqlText(txtAssetOwner.Text.Trim()) + "' and IsActive= True");
+                string empId = dataService.GetScalar("Select ID from Employees where rtrim(ltrim(Name & ' ' & LastName))='" + SqlText(txtAssetOwner.Text.Trim()) + "' and IsActive= True");
                 if (empId == "")
                 {
                     lblMsg.Text = "Enter a valid Assert Owner name or pick a name from the list!";
@@ -337,22 +337,22 @@ namespace FOAS.admin
 
             string sType = cboType.SelectedValue;
             if (sType != "0")
-                sql += " and M.Type like '%" + SqlText(sType) + "%'";
+                sql += " and M.Type = " + long.Parse(sType);
             string sCategory = cboCategory.SelectedValue;
             if (sCategory != "0")
-                sql += " and M.Category like '%" + SqlText(sCategory) + "%'";
+                sql += " and M.Category = " + long.Parse(sCategory);
             string sGroup = cboGroup.SelectedValue;
             if (sGroup != "0")
-                sql += " and M.[Group] like '%" + SqlText(sGroup) + "%'";
+                sql += " and M.[Group] = " + long.Parse(sGroup);
             string sAssetGroup = cboAssetGroup.SelectedValue;
             if (sAssetGroup != "0")
-                sql += " and M.AssetGroup like '%" + SqlText(sAssetGroup) + "%'";
+                sql += " and M.AssetGroup = " + long.Parse(sAssetGroup);
             string sAssetType = cboAssetType.SelectedValue;
             if (sAssetType!="0")
-                sql += " and M.AssetType like '%"+SqlText(sAssetType) + "%'";
+                sql += " and M.AssetType = " + long.Parse(sAssetType);
             string sMake = cboMake.SelectedValue;
             if (sMake!="0")
-                sql += " and M.Make like '%"+SqlText(sMake) + "%'";
+                sql += " and M.Make = " + long.Parse(sMake);
             string mCode = SqlText(txtCode.Text.Trim());
             if (mCode != string.Empty)
                 sql += " and M.Code like '%" + mCode + "%' ";

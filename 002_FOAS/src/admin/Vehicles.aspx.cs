@@ -270,7 +270,7 @@ namespace FOAS.admin
 
              if (type != "0")
              {
-                 sql = sql + " and V.Type like'%" + SqlText(type) + "%'";
+                 sql = sql + " and V.Type = " + SqlNumber(type);
              }
              string make = txtMake.Text.Trim();
              if (make != string.Empty)
