@@ -224,6 +224,22 @@ namespace FOAS.Tests
         }
 
         [Fact]
+        public void SubTypeItemPopupShowsTheMailIdForDepartmentsAndChecksAccess()
+        {
+            string html = site.Enter().Get("PopupSubTypesItems.aspx?Status=true&Code=Dept&SortNo=3&Name=Stores&IsActive=0&MailID=s%40example.com");
+            Assert.Equal("Dept", WebForm.Fields(html)["hdnCode"]);
+            Assert.Contains("id=\"txtMailId\"", html);
+            Assert.Equal("", WebForm.Fields(html)["hdnBtnStatus"]);
+            Assert.DoesNotContain("id=\"txtMailId\"", site.Enter().Get("PopupSubTypesItems.aspx?Code=Sect"));
+
+            // a login without the Sub Type rights can open it but not hand an item back
+            site.Exec("Insert into UserLogins(LoginID, Pwd, Name, LastName, RoleID, IsActive, IsAdmin) Select 'clerk', Pwd, 'Clerk', 'One', RoleID, -1, 0 From UserLogins Where LoginID = 'admin'");
+            html = site.Enter("clerk").Get("PopupSubTypesItems.aspx?Code=Dept");
+            Assert.Equal("false", WebForm.Fields(html)["hdnBtnStatus"]);
+            Assert.Contains("not authorized", html.ToLower());
+        }
+
+        [Fact]
         public void ContactIsSearchedEditedAndDeleted()
         {
             WebForm web = site.Enter();
