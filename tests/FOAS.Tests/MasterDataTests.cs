@@ -21,6 +21,32 @@ namespace FOAS.Tests
 
         private string Id(string sql) { return site.Scalar(sql).ToString(); }
 
+        /// <summary>A list item of the given code, added after the seeded ones.</summary>
+        private void AddListItem(int id, string code, string name)
+        {
+            site.Exec("Insert Into SubTypes(ID, Code, Name, SortNo, IsActive) Values (" + id + ", '" + code + "', '" + name + "', 9, -1)");
+        }
+
+        /// <summary>Searches a master's grid by one list value: the first row shows, the second not.</summary>
+        private void SearchShows(WebForm web, string page, string list, string value, string shown, string notShown)
+        {
+            web.Get(page);
+            string html = web.Post(F(list, value), "btnSearch");
+            Assert.Contains(">" + shown + "<", html);
+            Assert.DoesNotContain(">" + notShown + "<", html);
+        }
+
+        /// <summary>Searches a master's grid for each value and deletes the first row: the
+        /// referenced one is refused with the message, the other one goes.</summary>
+        private void DeleteRefusedThenDone(WebForm web, string page, string field, string referenced, string other, string message)
+        {
+            web.Get(page);
+            web.Post(F(field, referenced), "btnSearch");
+            Assert.Contains(message, web.PostBack("grdMain", "Delete$0"));
+            web.Post(F(field, other), "btnSearch");
+            web.PostBack("grdMain", "Delete$0");
+        }
+
         [Fact]
         public void CompanyIsAddedSearchedEditedAndDeleted()
         {
@@ -115,15 +141,12 @@ namespace FOAS.Tests
             Assert.Equal(System.DBNull.Value, site.Scalar("Select BGrpID From Employees Where ID = " + id));
 
             // search by department: an employee of department 3010 is not one of department 301
-            site.Exec("Insert Into SubTypes(ID, Code, Name, SortNo, IsActive) Values (3010, 'Dept', 'Stores', 9, -1)");
+            AddListItem(3010, "Dept", "Stores");
             site.Exec("Insert Into Employees(Code, Name, DeptID, IsActive) Values ('E300', 'Other', 3010, -1)");
-            web.Get("admin/Employees.aspx?search=1");
-            string html = web.Post(F("cboDepartment", "301"), "btnSearch");
-            Assert.Contains(">E200<", html);
-            Assert.DoesNotContain(">E300<", html);
+            SearchShows(web, "admin/Employees.aspx?search=1", "cboDepartment", "301", "E200", "E300");
             WebForm picker = site.Enter();
             picker.Get("PopupEmployees.aspx");
-            html = picker.Post(F("cboDepartment", "301"), "btnImgSearch");
+            string html = picker.Post(F("cboDepartment", "301"), "btnImgSearch");
             Assert.Contains("^E200^", html);
             Assert.DoesNotContain("^E300^", html);
             html = web.Post(F("cboDepartment", "0", "cboAuthorizer", "1"), "btnSearch");
@@ -136,11 +159,7 @@ namespace FOAS.Tests
             Assert.Contains("Code already exists!", web.Post(F("txtCode", "e100", "txtName", "Dup"), "btnUpdate"));
             Assert.Contains("Enter a valid Reports To employee name", web.Post(F("txtCode", "E400", "txtName", "New", "txtReportsTo", "Nobody"), "btnUpdate"));
             site.Exec("Insert Into MaterialRegister(GPNo, AuthorizedByCode) Values ('GP1', 'E100')");
-            web.Get("admin/Employees.aspx?search=1");
-            web.Post(F("txtCode", "E100"), "btnSearch");
-            Assert.Contains("Cannot delete this Employee! It's being referenced by one or more Registers!", web.PostBack("grdMain", "Delete$0"));
-            web.Post(F("txtCode", "E300"), "btnSearch");
-            web.PostBack("grdMain", "Delete$0");
+            DeleteRefusedThenDone(web, "admin/Employees.aspx?search=1", "txtCode", "E100", "E300", "Cannot delete this Employee! It's being referenced by one or more Registers!");
             Assert.Equal(0L, site.Scalar("Select Count(*) From Employees Where Code = 'E300'"));
         }
 
@@ -163,12 +182,9 @@ namespace FOAS.Tests
             Assert.Contains("Assert ID already exist!", web.Post(F("txtCode", "LAP2", "txtDesc", "Again", "txtAssetID", "A-1"), "btnUpdate"));
 
             // search by type: type 5410 is not type 541
-            site.Exec("Insert Into SubTypes(ID, Code, Name, SortNo, IsActive) Values (5410, 'MtrlType', 'Spare', 9, -1)");
+            AddListItem(5410, "MtrlType", "Spare");
             site.Exec("Insert Into Materials(Code, Description, Type, IsActive) Values ('SP1', 'Spare part', 5410, -1)");
-            web.Get("admin/Materials.aspx?search=1");
-            string html = web.Post(F("cboType", "541"), "btnSearch");
-            Assert.Contains(">LAP1<", html);
-            Assert.DoesNotContain(">SP1<", html);
+            SearchShows(web, "admin/Materials.aspx?search=1", "cboType", "541", "LAP1", "SP1");
             Assert.Contains(">SP1<", web.Post(F("cboType", "0", "txtDesc", "spare"), "btnSearch"));
 
             // edit: the owner shows by name; made inactive with no asset ID
@@ -180,11 +196,7 @@ namespace FOAS.Tests
 
             // a material on a gate pass is not deleted; another one is
             site.Exec("Insert Into MaterialRegisterDetail(EID, SLNo, MtrlID, Qty) Values (1, 1, " + id + ", 1)");
-            web.Get("admin/Materials.aspx?search=1");
-            web.Post(F("txtCode", "LAP1"), "btnSearch");
-            Assert.Contains("Cannot delete this Material! It's being referenced by one or more Registers!", web.PostBack("grdMain", "Delete$0"));
-            web.Post(F("txtCode", "SP1"), "btnSearch");
-            web.PostBack("grdMain", "Delete$0");
+            DeleteRefusedThenDone(web, "admin/Materials.aspx?search=1", "txtCode", "LAP1", "SP1", "Cannot delete this Material! It's being referenced by one or more Registers!");
             Assert.Equal(0L, site.Scalar("Select Count(*) From Materials Where Code = 'SP1'"));
         }
 
@@ -200,12 +212,9 @@ namespace FOAS.Tests
             Assert.Contains("Vehicle No already exists!", web.Post(F("txtNo", "mh12 ab 1", "lstType", "600"), "btnSave"));
 
             // search by type: type 6010 is not type 601
-            site.Exec("Insert Into SubTypes(ID, Code, Name, SortNo, IsActive) Values (6010, 'VehType', 'Bus', 9, -1)");
+            AddListItem(6010, "VehType", "Bus");
             site.Exec("Insert Into Vehicles(RegNo, Type, IsActive) Values ('KA01 B 2', 6010, -1)");
-            web.Get("admin/Vehicles.aspx?search=1");
-            string html = web.Post(F("lstType", "601"), "btnSearch");
-            Assert.Contains(">MH12 AB 1<", html);
-            Assert.DoesNotContain(">KA01 B 2<", html);
+            SearchShows(web, "admin/Vehicles.aspx?search=1", "lstType", "601", "MH12 AB 1", "KA01 B 2");
             Assert.Contains(">KA01 B 2<", web.Post(F("lstType", "0", "txtNo", "KA01"), "btnSearch"));
 
             web.Get("admin/Vehicles.aspx?ID=" + id);
@@ -215,11 +224,7 @@ namespace FOAS.Tests
             Assert.Equal(false, site.Scalar("Select IsActive From Vehicles Where ID = " + id));
 
             site.Exec("Insert Into VehicleRegister(VehicleID) Values (" + id + ")");
-            web.Get("admin/Vehicles.aspx?search=1");
-            web.Post(F("txtNo", "MH12"), "btnSearch");
-            Assert.Contains("Cannot delete this Vehicle! It's being referenced by one or more Registers!", web.PostBack("grdMain", "Delete$0"));
-            web.Post(F("txtNo", "KA01"), "btnSearch");
-            web.PostBack("grdMain", "Delete$0");
+            DeleteRefusedThenDone(web, "admin/Vehicles.aspx?search=1", "txtNo", "MH12", "KA01", "Cannot delete this Vehicle! It's being referenced by one or more Registers!");
             Assert.Equal(0L, site.Scalar("Select Count(*) From Vehicles Where RegNo = 'KA01 B 2'"));
         }
 
