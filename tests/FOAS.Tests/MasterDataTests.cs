@@ -52,9 +52,9 @@ namespace FOAS.Tests
         {
             WebForm web = site.Enter();
             web.Get("admin/company.aspx?new=1");
-            web.Post(F("TxtCompName", "Acme Tools", "TxtCity", "Pune", "cbotype", "490", "TxtPhone1", "020 555"), "btnSave");
+            web.Post(F("TxtCompName", "Acme Forge", "TxtCity", "Pune", "cbotype", "490", "TxtPhone1", "020 555"), "btnSave");
             Assert.EndsWith("/admin/company.aspx", web.Url.AbsolutePath);
-            string id = Id("Select ID From Company Where CompanyName = 'Acme Tools'");
+            string id = Id("Select ID From Company Where CompanyName = 'Acme Forge'");
             Assert.Equal(true, site.Scalar("Select IsActive From Company Where ID = " + id));
 
             web.Get("admin/company.aspx?Search=1");
@@ -63,13 +63,13 @@ namespace FOAS.Tests
             Assert.DoesNotContain("company.aspx?id=" + id, web.Post(F("cbotype", "491"), "btnSearch"));
 
             web.Get("admin/company.aspx?id=" + id);
-            Assert.Equal("Acme Tools", WebForm.Fields(web.Html)["TxtCompName"]);
+            Assert.Equal("Acme Forge", WebForm.Fields(web.Html)["TxtCompName"]);
             web.Post(F("TxtCity", "Mumbai", "cboActive", "0"), "btnSave");
             Assert.Equal("Mumbai", site.Scalar("Select City From Company Where ID = " + id));
             Assert.Equal(false, site.Scalar("Select IsActive From Company Where ID = " + id));
 
             web.Get("admin/company.aspx?Search=1");
-            web.Post(F("TxtCompName", "Acme Tools"), "btnSearch");
+            web.Post(F("TxtCompName", "Acme Forge"), "btnSearch");
             web.PostBack("grdMain", "Delete$0");
             Assert.Equal(0L, site.Scalar("Select Count(*) From Company Where ID = " + id));
         }
@@ -79,22 +79,24 @@ namespace FOAS.Tests
         {
             WebForm web = site.Enter();
             web.Get("admin/company.aspx?new=1");
-            web.Post(F("TxtCompName", "Globex"), "btnSave");
-            string company = Id("Select ID From Company Where CompanyName = 'Globex'");
+            web.Post(F("TxtCompName", "Initech"), "btnSave");
+            string company = Id("Select ID From Company Where CompanyName = 'Initech'");
 
             // a new contact: the company typed by name, then picked in PopupCompany
             web.Get("admin/Contacts.aspx?new=1");
             Assert.Contains("Company or pick a Company", web.Post(F("TxtLtName", "Smith", "txtCompany", "Nobody Ltd"), "btnSave"));
             string popup = site.Enter().Get("PopupCompany.aspx");
-            Assert.Contains("data-pick='" + company + "^Globex^", popup);
-            web.Post(F("TxtFName", "Jane", "TxtLtName", "Smith", "cboDesig", "520", "txtCompany", "Globex", "hdncomp1", company, "TxtPhWork", "111"), "btnSave");
+            Assert.Contains("data-pick='" + company + "^Initech^", popup);
+            web.Post(F("TxtFName", "Jane", "TxtLtName", "Smith", "cboDesig", "520", "txtCompany", "Initech", "hdncomp1", company, "TxtPhWork", "111"), "btnSave");
             string contact = Id("Select ID From Contacts Where LastName = 'Smith'");
             Assert.Equal(long.Parse(company), site.Scalar("Select CompanyID From Contacts Where ID = " + contact));
 
             // the contact picked for the company in PopupContacts, as contact 1
-            string picker = site.Enter().Get("PopupContacts.aspx?callfrom=contact1");
+            WebForm pick = site.Enter();
+            pick.Get("PopupContacts.aspx?callfrom=contact1");
+            string picker = pick.Post(F("txtName", "Jane"), "btnSearch");
             Assert.Contains("value=\"contact1\"", picker);
-            Assert.Contains("data-pick='" + contact + "^Jane Smith^Jane|Smith^111^^" + company + "^Globex^", picker);
+            Assert.Contains("data-pick='" + contact + "^Jane Smith^Jane|Smith^111^^" + company + "^Initech^", picker);
             web.Get("admin/company.aspx?id=" + company);
             web.Post(F("txtContact1", "Jane Smith", "hdncont1", contact), "btnSave");
             Assert.Equal(long.Parse(contact), site.Scalar("Select Contact1 From Company Where ID = " + company));
@@ -108,10 +110,10 @@ namespace FOAS.Tests
 
             // a company with contacts is not deleted, nor one that exists already added again
             web.Get("admin/company.aspx?Search=1");
-            web.Post(F("TxtCompName", "Globex"), "btnSearch");
+            web.Post(F("TxtCompName", "Initech"), "btnSearch");
             Assert.Contains("Cannot delete this Company! It's being referenced by Contact/Visitor Register!", web.PostBack("grdMain", "Delete$0"));
             web.Get("admin/company.aspx?new=1");
-            Assert.Contains("Company already exists!", web.Post(F("TxtCompName", "globex"), "btnSave"));
+            Assert.Contains("Company already exists!", web.Post(F("TxtCompName", "initech"), "btnSave"));
         }
 
         [Fact]
@@ -119,15 +121,15 @@ namespace FOAS.Tests
         {
             WebForm web = site.Enter();
             web.Get("admin/Employees.aspx?new=1");
-            web.Post(F("txtCode", "E100", "txtName", "Asha", "txtLName", "Rao", "cboAuthorizer", "1"), "btnUpdate");
+            web.Post(F("txtCode", "E100", "txtName", "Asha", "txtLName", "Kale", "cboAuthorizer", "1"), "btnUpdate");
             string boss = Id("Select ID From Employees Where Code = 'E100'");
 
             // the department fills the section list; the manager is picked in PopupEmployees
             web.Get("admin/Employees.aspx?new=1");
             web.PostBack("cboDepartment", "", F("cboDepartment", "301"));
             Assert.Equal(new[] { "0", "322", "323" }, web.Options("cboSectID").Keys);
-            Assert.Contains("data-pick='" + boss + "^E100^Asha Rao^Asha|Rao^'", site.Enter().Get("PopupEmployees.aspx?IsAuthorizer=True"));
-            web.Post(F("txtCode", "E200", "txtName", "Vikram", "cboSectID", "322", "cboBGrpID", "400", "txtReportsTo", "Asha Rao", "hdnEmpID", boss), "btnUpdate");
+            Assert.Contains("data-pick='" + boss + "^E100^Asha Kale^Asha|Kale^'", site.Enter().Get("PopupEmployees.aspx?IsAuthorizer=True"));
+            web.Post(F("txtCode", "E200", "txtName", "Vikram", "cboSectID", "322", "cboBGrpID", "400", "txtReportsTo", "Asha Kale", "hdnEmpID", boss), "btnUpdate");
             Assert.EndsWith("/admin/Employees.aspx", web.Url.AbsolutePath);
             string id = Id("Select ID From Employees Where Code = 'E200'");
             Assert.Equal("301 322 400 " + boss, Id("Select DeptID || ' ' || SectID || ' ' || BGrpID || ' ' || ReportsToID From Employees Where ID = " + id));
@@ -135,7 +137,7 @@ namespace FOAS.Tests
             // edit: the section shows in its department's list; the business group is cleared
             web.Get("admin/Employees.aspx?ID=" + id);
             Assert.Equal("322", WebForm.Fields(web.Html)["cboSectID"]);
-            Assert.Equal("Asha Rao", WebForm.Fields(web.Html)["txtReportsTo"]);
+            Assert.Equal("Asha Kale", WebForm.Fields(web.Html)["txtReportsTo"]);
             web.Post(F("cboBGrpID", "0", "txtLName", "Singh"), "btnUpdate");
             Assert.Equal("Singh", site.Scalar("Select LastName From Employees Where ID = " + id));
             Assert.Equal(System.DBNull.Value, site.Scalar("Select BGrpID From Employees Where ID = " + id));
@@ -238,8 +240,9 @@ namespace FOAS.Tests
             Assert.DoesNotContain("id=\"txtMailId\"", site.Enter().Get("PopupSubTypesItems.aspx?Code=Sect"));
 
             // a login without the Sub Type rights can open it but not hand an item back
-            site.Exec("Insert into UserLogins(LoginID, Pwd, Name, LastName, RoleID, IsActive, IsAdmin) Select 'clerk', Pwd, 'Clerk', 'One', RoleID, -1, 0 From UserLogins Where LoginID = 'admin'");
-            html = site.Enter("clerk").Get("PopupSubTypesItems.aspx?Code=Dept");
+            AddListItem(9190, "UserRole", "MD Clerk");
+            site.Exec("Insert into UserLogins(LoginID, Pwd, Name, LastName, RoleID, IsActive, IsAdmin) Select 'mdclerk', Pwd, 'Clerk', 'One', 9190, -1, 0 From UserLogins Where LoginID = 'admin'");
+            html = site.Enter("mdclerk").Get("PopupSubTypesItems.aspx?Code=Dept");
             Assert.Equal("false", WebForm.Fields(html)["hdnBtnStatus"]);
             Assert.Contains("not authorized", html.ToLower());
         }
