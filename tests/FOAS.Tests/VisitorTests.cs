@@ -95,6 +95,7 @@ namespace FOAS.Tests
                 form["UDF2$txtDate"] = "";
                 web.Post(form, "btnSave");
                 Assert.EndsWith("/exception.aspx", web.Url.AbsolutePath);
+                Assert.Contains("<b>Message:</b> String was not recognized as a valid DateTime.", web.Html);
                 Assert.Equal(0L, site.Scalar("Select Count(*) From VisitorRegister V Inner Join Contacts C On C.ID = V.ContactID Where C.FirstName In ('Future', 'Baddate', 'Notime')"));
             }
             finally
