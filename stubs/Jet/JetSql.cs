@@ -266,7 +266,19 @@ namespace System.Data.OleDb
         // Rewrites "a & b" as jet_cat(a, b) and the string "a + b" as jet_plus(a, b). For "&" the
         // operands take in the arithmetic around them, which binds tighter in Access; "+" is taken as
         // concatenation only where a string literal or another concatenation stands beside it.
+        // An operator inside the right operand, e.g. in "' ' & Switch(h < 10, '0' & h)", is rewritten
+        // first, and the outer one on the next pass.
         private static void RewriteConcatenation(List<Tok> toks, string op)
+        {
+            bool deferred = true, rewritten = true;
+            while (deferred && rewritten)
+            {
+                deferred = rewritten = false;
+                RewriteConcatenation(toks, op, ref deferred, ref rewritten);
+            }
+        }
+
+        private static void RewriteConcatenation(List<Tok> toks, string op, ref bool deferred, ref bool rewritten)
         {
             for (int i = 0; i < toks.Count; i++)
             {
@@ -276,6 +288,11 @@ namespace System.Data.OleDb
                 int rightStart = SkipSpace(toks, i + 1, 1);
                 int rightEnd = PrimaryEnd(toks, rightStart);
                 if (leftStart < 0 || rightEnd < 0) continue;
+                if (toks.FindIndex(rightStart, rightEnd - rightStart + 1, t => t.Kind == Kind.Op && t.Text == op) >= 0)
+                {
+                    deferred = true;
+                    continue;
+                }
                 if (op == "+")
                 {
                     if (!IsStringy(toks[leftStart]) && !IsStringy(toks[rightStart])) continue;
@@ -315,6 +332,7 @@ namespace System.Data.OleDb
                     + Join(toks, rightStart, rightEnd + 1) + ")";
                 toks.RemoveRange(leftStart, rightEnd - leftStart + 1);
                 toks.Insert(leftStart, new Tok(Kind.Word, call));
+                rewritten = true;
                 i = leftStart;
             }
         }
