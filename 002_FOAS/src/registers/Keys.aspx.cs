@@ -181,8 +181,8 @@ namespace FOAS.registers
 						this.btnSave.Text = "Update";
 
 						string lCommand_Key = string.Empty;
-						lCommand_Key += " Select KR.*, Switch(KR.EmpId <> NULL, ltrim(trim(E.Name) & ' ' & trim(E.LastName)), ";
-						lCommand_Key += " KR.CWId <> NULL, ltrim(trim(C.Name) & ' ' & trim(C.LastName)), ";
+						lCommand_Key += " Select KR.*, Switch(Not IsNull(KR.EmpId), ltrim(trim(E.Name) & ' ' & trim(E.LastName)), ";
+						lCommand_Key += " Not IsNull(KR.CWId), ltrim(trim(C.Name) & ' ' & trim(C.LastName)), ";
 						lCommand_Key += " (isnull(KR.EmpId) and isnull(KR.CWID)), KR.Name) as EmpName, ";
 						lCommand_Key += " iif(isnull(E.code), C.TokenNo, E.Code) as EmpCode, S1.NAME AS SubRegister, ";
 						lCommand_Key += " S2.Name as Department, S3.Name as [Section], ";
@@ -630,8 +630,8 @@ namespace FOAS.registers
 			try
 			{
                 string lscommand = string.Empty;
-				lscommand +=" Select KR.*, Switch(KR.EmpId <> NULL, ltrim(trim(E.Name) & ' ' & trim(E.LastName)), ";
-				lscommand +=" KR.CWId <> NULL, ltrim(trim(C.Name) & ' ' & trim(C.LastName)), ";
+				lscommand +=" Select KR.*, Switch(Not IsNull(KR.EmpId), ltrim(trim(E.Name) & ' ' & trim(E.LastName)), ";
+				lscommand +=" Not IsNull(KR.CWId), ltrim(trim(C.Name) & ' ' & trim(C.LastName)), ";
 				lscommand +=" (isnull(KR.EmpId) and isnull(KR.CWID)), KR.Name) as EmpName, ";
 				lscommand +=" iif(isnull(E.code), C.TokenNo, E.Code) as EmpCode, ";
 				lscommand +=" S1.NAME AS SubRegister , S2.Name as Department, S3.Name as [Section], ";

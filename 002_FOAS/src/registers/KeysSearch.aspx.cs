@@ -145,8 +145,8 @@ namespace FOAS.registers
             string dateInFrom = string.Empty;
             string datenInTo = string.Empty;
 
-            sqlquery += " Select KR.*, Switch(KR.EmpId <> NULL, ltrim(trim(E.Name) & ' ' & trim(E.LastName)), ";
-            sqlquery += " KR.CWId <> NULL, ltrim(trim(C.Name) & ' ' & trim(C.LastName)), ";
+            sqlquery += " Select KR.*, Switch(Not IsNull(KR.EmpId), ltrim(trim(E.Name) & ' ' & trim(E.LastName)), ";
+            sqlquery += " Not IsNull(KR.CWId), ltrim(trim(C.Name) & ' ' & trim(C.LastName)), ";
             sqlquery += " (isnull(KR.EmpId) and isnull(KR.CWID)), KR.Name) as EmpName, ";
             sqlquery += " iif(isnull(E.code), C.TokenNo, E.Code) as EmpCode, S1.NAME AS SubRegister, ";
             sqlquery += " S2.Name as Department, S3.Name as [Section], ";

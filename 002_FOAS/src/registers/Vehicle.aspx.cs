@@ -139,7 +139,7 @@ namespace FOAS.registers
 					else
 					{
 						string sql = string.Empty;
-						sql =  " Select VR.*, vh.RegNo, Switch(VR.EmpId <> NULL, ltrim(trim(E.Name) & ' ' & trim(E.LastName)), VR.CWID <> NULL, ";
+						sql =  " Select VR.*, vh.RegNo, Switch(Not IsNull(VR.EmpId), ltrim(trim(E.Name) & ' ' & trim(E.LastName)), Not IsNull(VR.CWID), ";
 						sql += " ltrim(trim(C.Name) & ' ' & trim(C.LastName)), (isnull(VR.EmpId) and isnull(VR.CWID)), VR.Name) as EmpName, ";
 						sql += " iif(isnull(E.Code), C.TokenNo, E.Code) as EmpCode, S1.Name as SubRegister, "; 
 						sql += FOASCommon.GetDateFormat("datetimeout","DateTimeOutEd") + ", " +  FOASCommon.GetDateFormat("DateTimeinExpected","DateTimeinExpectedEd") ;
@@ -222,7 +222,7 @@ namespace FOAS.registers
 			string sql=string.Empty;
             bool isNotBackDatedEntry = bool.Parse(FOASCommon.GetApplicationVarValue("system/Do_Not_Allow_Back_Dated_Checkouts"));
 
-            sql = " Select VR.*, vh.RegNo, switch(VR.EmpId <> NULL, ltrim(trim(E.Name) & ' ' & trim(E.LastName)), VR.CWID <> NULL, ";
+            sql = " Select VR.*, vh.RegNo, switch(Not IsNull(VR.EmpId), ltrim(trim(E.Name) & ' ' & trim(E.LastName)), Not IsNull(VR.CWID), ";
 			sql += " ltrim(trim(C.Name) & ' ' & trim(C.LastName)), (isnull(VR.EmpId) and isnull(VR.CWID)), VR.Name) as EmpName, ";
 			sql += " iif(isnull(E.Code), C.TokenNo, E.Code) as EmpCode, S1.Name as SubRegister, " ;
 			sql += FOASCommon.GetDateFormat("DateTimeOUT","DateTimeOUTEd") + ", " ;
