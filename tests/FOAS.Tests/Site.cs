@@ -45,7 +45,9 @@ namespace FOAS.Tests
             Random random = new Random();
             MailHost = "127.0." + random.Next(1, 255) + "." + random.Next(2, 255);
             MailDir = Path.Combine(work, "mail");
-            Start("python3", "-m aiosmtpd -n -l " + MailHost + ":25 -c aiosmtpd.handlers.Mailbox " + MailDir, null);
+            // Mono's SmtpClient sends an HTML body as one long line: lift aiosmtpd's limit of 1001.
+            Start("python3", "-c \"import sys, aiosmtpd.smtp, aiosmtpd.main; aiosmtpd.smtp.SMTP.line_length_limit = 1 << 20; aiosmtpd.main.main(sys.argv[1:])\" -n -l "
+                + MailHost + ":25 -c aiosmtpd.handlers.Mailbox " + MailDir, null);
             // The webcam server: a JPEG frame over HTTP.
             string cam = Path.Combine(work, "cam");
             Directory.CreateDirectory(cam);
@@ -83,6 +85,18 @@ namespace FOAS.Tests
             WebForm web = new WebForm(BaseUrl);
             web.Get("TestEntry.aspx?id=" + Uri.EscapeDataString(loginId) + "&pwd=" + Uri.EscapeDataString(password));
             return web;
+        }
+
+        /// <summary>Sets a Config value and restarts the site's application, which reads the settings
+        /// at start: sessions end with it, so Enter() again afterwards.</summary>
+        public void Setting(string category, string name, string value)
+        {
+            WebForm probe = Enter();
+            Exec("Update Config Set [Value] = '" + value.Replace("'", "''") + "' Where Category = '" + category + "' And Name = '" + name + "'");
+            File.SetLastWriteTimeUtc(Path.Combine(WebRoot, "web.config"), DateTime.UtcNow);
+            DateTime until = DateTime.Now.AddMinutes(2);
+            do Thread.Sleep(500);
+            while (probe.Get("sitemap.aspx") != null && probe.Url.AbsolutePath.EndsWith("/sitemap.aspx") && DateTime.Now < until);
         }
 
         public object Scalar(string sql)
