@@ -95,8 +95,12 @@ namespace FOAS.Tests
             Exec("Update Config Set [Value] = '" + value.Replace("'", "''") + "' Where Category = '" + category + "' And Name = '" + name + "'");
             File.SetLastWriteTimeUtc(Path.Combine(WebRoot, "web.config"), DateTime.UtcNow);
             DateTime until = DateTime.Now.AddMinutes(2);
-            do Thread.Sleep(500);
-            while (probe.Get("sitemap.aspx") != null && probe.Url.AbsolutePath.EndsWith("/sitemap.aspx") && DateTime.Now < until);
+            do
+            {
+                Thread.Sleep(500);
+                probe.Get("sitemap.aspx");
+            }
+            while (probe.Url.AbsolutePath.EndsWith("/sitemap.aspx") && DateTime.Now < until);
         }
 
         public object Scalar(string sql)

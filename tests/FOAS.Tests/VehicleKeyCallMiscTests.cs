@@ -39,6 +39,20 @@ namespace FOAS.Tests
             return set;
         }
 
+        /// <summary>Deletes the grid row that shows the text and checks the row is gone.</summary>
+        private void DeleteRow(WebForm web, string html, string rowText, string countSql)
+        {
+            web.Post(null, InRow(html, rowText, "btnDelete"));
+            Assert.Equal(0L, Value(countSql));
+        }
+
+        /// <summary>Searches on a search page and deletes the row found from its result.</summary>
+        private void SearchAndDelete(WebForm web, string page, string field, string value, string rowText, string countSql)
+        {
+            web.Get("registers/" + page);
+            DeleteRow(web, web.Post(Set(field, value), "btnSearch"), rowText, countSql);
+        }
+
         [Fact]
         public void VehicleGoesOutWithAnEmployeeIsEditedToATypedDriverAndDeleted()
         {
@@ -60,8 +74,7 @@ namespace FOAS.Tests
             Assert.Equal(1L, Value("Select Count(*) From VehicleRegister Where ID = " + id + " And EmpID Is Null And Name = 'Visiting Driver' And Purpose = 'Airport'"));
 
             html = web.Get("registers/Vehicles.aspx");
-            web.Post(null, InRow(html, "VH-101", "btnDelete"));
-            Assert.Equal(0L, Value("Select Count(*) From VehicleRegister Where ID = " + id));
+            DeleteRow(web, html, "VH-101", "Select Count(*) From VehicleRegister Where ID = " + id);
             Assert.Contains("VH-101", web.Get("PopupVehicles.aspx"));
         }
 
@@ -138,14 +151,9 @@ namespace FOAS.Tests
             web.Get("registers/Keys.aspx");
             html = web.Post(Set("txtEmpName", "Night Guard", "txtNoofKeys", "1", "txtKeyNo", "K-13"), "btnSave");
             Assert.Equal(1L, Value("Select Count(*) From KeysRegister Where Name = 'Night Guard' And EmpID Is Null And CWID Is Null"));
-            web.Post(null, InRow(html, "K-13", "btnDelete"));
-            Assert.Equal(0L, Value("Select Count(*) From KeysRegister Where KeyNumbers = 'K-13'"));
+            DeleteRow(web, html, "K-13", "Select Count(*) From KeysRegister Where KeyNumbers = 'K-13'");
 
-            web.Get("registers/KeysSearch.aspx");
-            html = web.Post(Set("txtEmpName", "Raman"), "btnSearch");
-            Assert.Contains("K-11,K-12", html);
-            web.Post(null, InRow(html, "K-11,K-12", "btnDelete"));
-            Assert.Equal(0L, Value("Select Count(*) From KeysRegister Where ID = " + id));
+            SearchAndDelete(web, "KeysSearch.aspx", "txtEmpName", "Raman", "K-11,K-12", "Select Count(*) From KeysRegister Where ID = " + id);
         }
 
         [Fact]
@@ -178,14 +186,9 @@ namespace FOAS.Tests
             string html = web.Post(Set("txtCallForId", "Lobby Guest", "txtCallFrom", "Taxi", "txtSubject", "Cab arrived"), "ImgSave");
             Assert.Equal(1L, Value("Select Count(*) From CallsRegister Where CallFor = 'Front Desk Guest' And CallForID Is Null And IsItemMailed = 0"));
             Assert.Contains("Parcel waiting", html);
-            web.Post(null, InRow(html, "Cab arrived", "btnDelete"));
-            Assert.Equal(0L, Value("Select Count(*) From CallsRegister Where CallSubject = 'Cab arrived'"));
+            DeleteRow(web, html, "Cab arrived", "Select Count(*) From CallsRegister Where CallSubject = 'Cab arrived'");
 
-            web.Get("registers/CallsSearch.aspx");
-            html = web.Post(Set("txtCallforName", "Desk Guest"), "btnSearch");
-            Assert.Contains("Parcel waiting", html);
-            web.Post(null, InRow(html, "Parcel waiting", "btnDelete"));
-            Assert.Equal(0L, Value("Select Count(*) From CallsRegister Where CallSubject = 'Parcel waiting'"));
+            SearchAndDelete(web, "CallsSearch.aspx", "txtCallforName", "Desk Guest", "Parcel waiting", "Select Count(*) From CallsRegister Where CallSubject = 'Parcel waiting'");
         }
 
         [Fact]
@@ -203,14 +206,9 @@ namespace FOAS.Tests
             Assert.Equal("3", WebForm.Fields(web.Get("registers/Miscellaneous.aspx?id=" + id))["txtQty"]);
             html = web.Post(Set("txtQty", "4"), "btnImgSave");
             Assert.Equal(4.0, Value("Select Qty From MiscellaneousRegister Where ID = " + id));
-            web.Post(null, InRow(html, "Flower Basket", "btnDelete"));
-            Assert.Equal(0L, Value("Select Count(*) From MiscellaneousRegister Where Name = 'Flower Basket'"));
+            DeleteRow(web, html, "Flower Basket", "Select Count(*) From MiscellaneousRegister Where Name = 'Flower Basket'");
 
-            web.Get("registers/MiscellaneousSearch.aspx");
-            html = web.Post(Set("txtName", "Courier"), "btnSearch");
-            Assert.Contains("Courier Box", html);
-            web.Post(null, InRow(html, "Courier Box", "btnDelete"));
-            Assert.Equal(0L, Value("Select Count(*) From MiscellaneousRegister Where ID = " + id));
+            SearchAndDelete(web, "MiscellaneousSearch.aspx", "txtName", "Courier", "Courier Box", "Select Count(*) From MiscellaneousRegister Where ID = " + id);
         }
 
         [Fact]
