@@ -48,6 +48,10 @@ namespace FOAS.Tests
             // Mono's SmtpClient sends an HTML body as one long line: lift aiosmtpd's limit of 1001.
             Start("python3", "-c \"import sys, aiosmtpd.smtp, aiosmtpd.main; aiosmtpd.smtp.SMTP.line_length_limit = 1 << 20; aiosmtpd.main.main(sys.argv[1:])\" -n -l "
                 + MailHost + ":25 -c aiosmtpd.handlers.Mailbox " + MailDir, null);
+            for (DateTime ready = DateTime.Now.AddSeconds(30); DateTime.Now < ready; Thread.Sleep(200))
+            {
+                try { using (new TcpClient(MailHost, 25)) break; } catch (SocketException) { }
+            }
             // The webcam server: a JPEG frame over HTTP.
             string cam = Path.Combine(work, "cam");
             Directory.CreateDirectory(cam);
