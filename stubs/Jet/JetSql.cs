@@ -38,6 +38,8 @@ namespace System.Data.OleDb
 
         public static string Translate(string sql)
         {
+            // Now() + n is a date n days later, as jet_now(n).
+            sql = Regex.Replace(sql, @"\bnow\(\)\s*\+\s*(\d+)", "now($1)", RegexOptions.IgnoreCase);
             List<Tok> toks = Tokenize(sql);
             for (int i = 0; i < toks.Count; i++)
             {
@@ -56,6 +58,8 @@ namespace System.Data.OleDb
                     else if (call && Functions.Contains(lower)) t.Text = "jet_" + lower;
                     else if ((lower == "insert" || lower == "update" || lower == "delete") && PreviousSolid(toks, i) != null)
                         t.Text = "[" + t.Text + "]";
+                    else if (lower.EndsWith(".group")) // Jet takes a qualified M.Group; SQLite needs M.[Group]
+                        t.Text = t.Text.Substring(0, t.Text.Length - 5) + "[" + t.Text.Substring(t.Text.Length - 5) + "]";
                 }
                 else if (t.Kind == Kind.Op && t.Text == ";")
                 {
@@ -66,6 +70,7 @@ namespace System.Data.OleDb
                     }
                 }
             }
+            CastDateParts(toks);
             RewriteConcatenation(toks, "+");
             RewriteConcatenation(toks, "&");
             RewriteTop(toks);
@@ -266,19 +271,7 @@ namespace System.Data.OleDb
         // Rewrites "a & b" as jet_cat(a, b) and the string "a + b" as jet_plus(a, b). For "&" the
         // operands take in the arithmetic around them, which binds tighter in Access; "+" is taken as
         // concatenation only where a string literal or another concatenation stands beside it.
-        // An operator inside the right operand, e.g. in "' ' & Switch(h < 10, '0' & h)", is rewritten
-        // first, and the outer one on the next pass.
         private static void RewriteConcatenation(List<Tok> toks, string op)
-        {
-            bool deferred = true, rewritten = true;
-            while (deferred && rewritten)
-            {
-                deferred = rewritten = false;
-                RewriteConcatenation(toks, op, ref deferred, ref rewritten);
-            }
-        }
-
-        private static void RewriteConcatenation(List<Tok> toks, string op, ref bool deferred, ref bool rewritten)
         {
             for (int i = 0; i < toks.Count; i++)
             {
@@ -288,11 +281,6 @@ namespace System.Data.OleDb
                 int rightStart = SkipSpace(toks, i + 1, 1);
                 int rightEnd = PrimaryEnd(toks, rightStart);
                 if (leftStart < 0 || rightEnd < 0) continue;
-                if (toks.FindIndex(rightStart, rightEnd - rightStart + 1, t => t.Kind == Kind.Op && t.Text == op) >= 0)
-                {
-                    deferred = true;
-                    continue;
-                }
                 if (op == "+")
                 {
                     if (!IsStringy(toks[leftStart]) && !IsStringy(toks[rightStart])) continue;
@@ -328,12 +316,33 @@ namespace System.Data.OleDb
                         rightEnd = end;
                     }
                 }
-                string call = (op == "&" ? "jet_cat(" : "jet_plus(") + Join(toks, leftStart, leftEnd + 1) + ", "
-                    + Join(toks, rightStart, rightEnd + 1) + ")";
+                // The operands are rewritten first, so that an operator inside a call such as
+                // Switch(..., '0' & Hour(x)) is not left in the joined text.
+                List<Tok> left = toks.GetRange(leftStart, leftEnd - leftStart + 1), right = toks.GetRange(rightStart, rightEnd - rightStart + 1);
+                RewriteConcatenation(left, op);
+                RewriteConcatenation(right, op);
+                string call = (op == "&" ? "jet_cat(" : "jet_plus(") + Join(left, 0, left.Count) + ", "
+                    + Join(right, 0, right.Count) + ")";
                 toks.RemoveRange(leftStart, rightEnd - leftStart + 1);
                 toks.Insert(leftStart, new Tok(Kind.Word, call));
-                rewritten = true;
                 i = leftStart;
+            }
+        }
+
+        // Day, Month, Year, Hour, Minute, Second and DatePart give numbers that Jet compares with
+        // text as numbers (DatePart('ww', Now()) = Left([Name], 2)); CAST(... AS NUMERIC) gives the
+        // call the numeric affinity that makes SQLite do the same.
+        private static void CastDateParts(List<Tok> toks)
+        {
+            for (int i = toks.Count - 1; i >= 0; i--)
+            {
+                string t = toks[i].Text.ToLowerInvariant();
+                if (toks[i].Kind != Kind.Word || !(t == "jet_day" || t == "jet_month" || t == "jet_year" || t == "jet_hour"
+                    || t == "jet_minute" || t == "jet_second" || t == "jet_datepart")) continue;
+                int end = PrimaryEnd(toks, i);
+                if (end < 0) continue;
+                toks.InsertRange(end + 1, new[] { new Tok(Kind.Space, " "), new Tok(Kind.Word, "AS"), new Tok(Kind.Space, " "), new Tok(Kind.Word, "NUMERIC"), new Tok(Kind.Op, ")") });
+                toks.InsertRange(i, new[] { new Tok(Kind.Word, "CAST"), new Tok(Kind.Op, "(") });
             }
         }
 
@@ -516,10 +525,10 @@ namespace System.Data.OleDb
             protected override object Call(object[] a) { return a[0] is DBNull || a[0] == null ? -1L : 0L; }
         }
 
-        [SqliteFunction(Name = "jet_now", Arguments = 0, FuncType = FunctionType.Scalar)]
+        [SqliteFunction(Name = "jet_now", Arguments = -1, FuncType = FunctionType.Scalar)]
         private sealed class Now : Scalar
         {
-            protected override object Call(object[] a) { return DateTime.Now.ToString(IsoFormat, CultureInfo.InvariantCulture); }
+            protected override object Call(object[] a) { return DateTime.Now.AddDays(a.Length > 0 ? Number(a[0]) ?? 0 : 0).ToString(IsoFormat, CultureInfo.InvariantCulture); }
         }
 
         [SqliteFunction(Name = "jet_date", Arguments = 0, FuncType = FunctionType.Scalar)]
