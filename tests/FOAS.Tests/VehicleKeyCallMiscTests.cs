@@ -214,8 +214,9 @@ namespace FOAS.Tests
         [Fact]
         public void ARoleWithoutTheseModulesGetsTheAccessError()
         {
-            site.Exec("Insert Into SubTypes(ID, Code, Name, IsActive) Values (9120, 'UserRole', 'Gate Clerk', -1)");
-            site.Exec("Insert Into UserLogins(LoginID, Pwd, Name, LastName, RoleID, IsActive, IsAdmin, DTFormatID) Select 'clerk12', Pwd, 'Gate', 'Clerk', 9120, -1, 0, 1 From UserLogins Where LoginID = 'admin'");
+            site.Exec("Insert Into SubTypes(Code, Name, IsActive) Values ('UserRole', 'Gate Clerk', -1)");
+            site.Exec("Insert Into UserLogins(LoginID, Pwd, Name, LastName, RoleID, IsActive, IsAdmin, DTFormatID) Select 'clerk12', Pwd, 'Gate', 'Clerk', "
+                + "(Select ID From SubTypes Where Name = 'Gate Clerk'), -1, 0, 1 From UserLogins Where LoginID = 'admin'");
             WebForm web = site.Enter("clerk12", "admin");
             foreach (string page in new[] { "Vehicles", "Keys", "KeysSearch", "Calls", "CallsSearch", "Miscellaneous", "MiscellaneousSearch" })
             {
