@@ -87,11 +87,10 @@ function clearEmpCode() {
 <asp:TemplateField HeaderText="DateTime In">
 <ItemTemplate>
 <FOAS:DatePicker ID="txtTimeIN" runat="server" DisplayTime="true" />
-<asp:Button ID="btnIn" runat="server" Text="Returned" CssClass="inputstyle" CommandName="UpdateOutDateTime" CommandArgument='<%# ((GridViewRow)Container).RowIndex + 1 %>' OnCommand="Page_Command" />
 </ItemTemplate>
 </asp:TemplateField>
 <asp:TemplateField HeaderText="Edit">
-<ItemTemplate><a href='Keys.aspx?id=<%# Eval("ID") %>'>Edit</a></ItemTemplate>
+<ItemTemplate><asp:Button ID="btnIn" runat="server" Text="Returned" CssClass="inputstyle" CommandName="UpdateOutDateTime" CommandArgument='<%# ((GridViewRow)Container).RowIndex + 1 %>' OnCommand="Page_Command" /> <a href='Keys.aspx?id=<%# Eval("ID") %>'>Edit</a></ItemTemplate>
 </asp:TemplateField>
 <asp:TemplateField>
 <ItemTemplate><asp:TextBox ID="Highlight" runat="server" Text='<%# Eval("Highlight") %>'></asp:TextBox></ItemTemplate>

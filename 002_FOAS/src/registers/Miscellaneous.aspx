@@ -59,11 +59,10 @@
 <asp:TemplateField HeaderText="DateTime Out">
 <ItemTemplate>
 <FOAS:DatePicker ID="txtTimeOut" runat="server" DisplayTime="true" />
-<asp:Button ID="btnOut" runat="server" Text="Out" CssClass="inputstyle" CommandName="UpdateOutDateTime" CommandArgument='<%# ((GridViewRow)Container).RowIndex + 1 %>' OnCommand="Page_Command" />
 </ItemTemplate>
 </asp:TemplateField>
 <asp:TemplateField HeaderText="Edit">
-<ItemTemplate><a href='Miscellaneous.aspx?id=<%# Eval("ID") %>'>Edit</a></ItemTemplate>
+<ItemTemplate><asp:Button ID="btnOut" runat="server" Text="Out" CssClass="inputstyle" CommandName="UpdateOutDateTime" CommandArgument='<%# ((GridViewRow)Container).RowIndex + 1 %>' OnCommand="Page_Command" /> <a href='Miscellaneous.aspx?id=<%# Eval("ID") %>'>Edit</a></ItemTemplate>
 </asp:TemplateField>
 <asp:TemplateField HeaderText="Delete">
 <ItemTemplate><asp:Button ID="btnDelete" runat="server" Text="Delete" CssClass="inputstyle" CommandName="Delete" CommandArgument='<%# ((GridViewRow)Container).RowIndex + 1 %>' OnCommand="Page_Command" OnClientClick="return confirm('Delete this entry?');" /></ItemTemplate>

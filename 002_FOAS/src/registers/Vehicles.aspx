@@ -69,15 +69,14 @@
 <asp:BoundField DataField="DateTimeOUTEd" HeaderText="DateTime Out" SortExpression="DateTimeOut" />
 <asp:BoundField DataField="Purpose" HeaderText="Purpose" SortExpression="Purpose" />
 <asp:BoundField DataField="StartKM" HeaderText="Start KM" SortExpression="StartKM" />
-<asp:TemplateField HeaderText="DateTime In / End KM">
+<asp:TemplateField HeaderText="DateTime In">
 <ItemTemplate>
 <FOAS:DatePicker ID="txtActInTime" runat="server" DisplayTime="true" />
-<asp:TextBox ID="txtEndKM" runat="server" CssClass="inputstyle" Width="60" MaxLength="10"></asp:TextBox>
-<asp:Button ID="btnIn" runat="server" Text="In" CssClass="inputstyle" CommandName="UpdateOutDateTime" CommandArgument='<%# ((GridViewRow)Container).RowIndex + 1 %>' OnCommand="Page_Command" />
 </ItemTemplate>
 </asp:TemplateField>
-<asp:TemplateField HeaderText="Edit">
-<ItemTemplate><a href='Vehicles.aspx?ID=<%# Eval("ID") %>'>Edit</a></ItemTemplate>
+<asp:TemplateField HeaderText="End KM / In / Edit">
+<ItemTemplate><asp:TextBox ID="txtEndKM" runat="server" CssClass="inputstyle" Width="60" MaxLength="10"></asp:TextBox>
+<asp:Button ID="btnIn" runat="server" Text="In" CssClass="inputstyle" CommandName="UpdateOutDateTime" CommandArgument='<%# ((GridViewRow)Container).RowIndex + 1 %>' OnCommand="Page_Command" /> <a href='Vehicles.aspx?ID=<%# Eval("ID") %>'>Edit</a></ItemTemplate>
 </asp:TemplateField>
 <asp:TemplateField>
 <ItemTemplate><asp:TextBox ID="Highlight" runat="server" Text='<%# Eval("Highlight") %>'></asp:TextBox></ItemTemplate>

@@ -188,10 +188,10 @@ if (window.addEventListener) window.addEventListener('load', visitorsLoad, false
 <asp:BoundField DataField="DateTime InDate" HeaderText="Time In" SortExpression="DateTimeIn" />
 <asp:BoundField DataField="ExpOut DateTimeDate" HeaderText="Exp. Time Out" SortExpression="DateTimeOutExpected" />
 <asp:TemplateField HeaderText="Time Out">
-<ItemTemplate><FOAS:DatePicker ID="dpkDateTimeOut" runat="server" DisplayTime="true" /><asp:Button ID="btnOut" runat="server" Text="Out" CssClass="inputstyle" CommandName="UpdateOutDateTime" CommandArgument='<%# Container.DisplayIndex + 1 %>' OnCommand="Page_Command" /></ItemTemplate>
+<ItemTemplate><FOAS:DatePicker ID="dpkDateTimeOut" runat="server" DisplayTime="true" /></ItemTemplate>
 </asp:TemplateField>
 <asp:TemplateField HeaderText="Edit">
-<ItemTemplate><a href='Visitors.aspx?id=<%# Eval("ID") %>'>Edit</a></ItemTemplate>
+<ItemTemplate><asp:Button ID="btnOut" runat="server" Text="Out" CssClass="inputstyle" CommandName="UpdateOutDateTime" CommandArgument='<%# Container.DisplayIndex + 1 %>' OnCommand="Page_Command" /> <a href='Visitors.aspx?id=<%# Eval("ID") %>'>Edit</a></ItemTemplate>
 </asp:TemplateField>
 <asp:TemplateField HeaderText="Pass">
 <ItemTemplate><a href="#" onclick="return printPass('<%# Eval("ID") %>')">Print</a></ItemTemplate>
