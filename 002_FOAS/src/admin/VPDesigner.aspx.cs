@@ -1229,10 +1229,10 @@ namespace FOAS.admin
                     }
                     tblPreview.CellSpacing = nCellSpacing;
                     tblPreview.CellPadding = nCellPadding;
-                    tblPreview.Attributes.Add("style='margin-left", System.Convert.ToString(Unit.Pixel(nLeftMargin)));
-                    tblPreview.Attributes.Add("style='margin-right", System.Convert.ToString(Unit.Pixel(nLeftMargin)));
-                    tblPreview.Attributes.Add("style='margin-top", System.Convert.ToString(Unit.Pixel(nTopMargin)));
-                    tblPreview.Attributes.Add("style='margin-bottom", System.Convert.ToString(Unit.Pixel(nTopMargin)));
+                    tblPreview.Style.Add("margin-left", System.Convert.ToString(Unit.Pixel(nLeftMargin)));
+                    tblPreview.Style.Add("margin-right", System.Convert.ToString(Unit.Pixel(nLeftMargin)));
+                    tblPreview.Style.Add("margin-top", System.Convert.ToString(Unit.Pixel(nTopMargin)));
+                    tblPreview.Style.Add("margin-bottom", System.Convert.ToString(Unit.Pixel(nTopMargin)));
 
                     int nColSpan = 1;
                     int nRowSpan = 1;
