@@ -630,7 +630,7 @@ INSERT INTO ReportsConfig (ID, RegID, FieldExp, DisplayName, Width, SortNo, Sort
 
 -- ---------------------------------------------------------------- visitor pass template
 -- One selected template, so that a visitor pass can be printed (PopupPrint) on a fresh install.
-INSERT INTO VisitorPassDesigner (ID, Name, Description, Dimension, ColCount, RowCount, TopMargin, LeftMargin, SignImgHeight, SignImgWidth, VisitorImgHeight, VisitorImgWidth, LogoHeight, LogoWidth, MaxChars, CellSpacing, CellPadding, LabelIndent, FieldIndent, IsActive, CellBorder, WrapText, IsDefault, IsSelected, CreatedBy, CreatedOn) VALUES (1, 'Standard', 'Default visitor pass', '79.38 x 39.69 mm', 2, 5, 5, 5, 40, 100, 80, 60, 40, 80, 30, 0, 2, 1, 1, -1, -1, 0, -1, -1, 'admin', '2000-01-01 00:00:00');
+INSERT INTO VisitorPassDesigner (ID, Name, Description, Dimension, ColCount, RowCount, TopMargin, LeftMargin, SignImgHeight, SignImgWidth, VisitorImgHeight, VisitorImgWidth, LogoHeight, LogoWidth, MaxChars, CellSpacing, CellPadding, LabelIndent, FieldIndent, IsActive, CellBorder, WrapText, IsDefault, IsSelected, CreatedBy, CreatedOn) VALUES (1, 'Standard', 'Default visitor pass', '105.83 x 39.69 mm', 3, 5, 5, 5, 40, 100, 80, 60, 40, 80, 30, 0, 2, 1, 1, -1, -1, 0, -1, -1, 'admin', '2000-01-01 00:00:00');
 INSERT INTO VisitorPassDetails VALUES (1, 1, -1, 'HW', '30');
 INSERT INTO VisitorPassDetails VALUES (1, 2, -1, 'HW', '30');
 INSERT INTO VisitorPassDetails VALUES (1, 3, -1, 'HW', '30');
@@ -638,10 +638,14 @@ INSERT INTO VisitorPassDetails VALUES (1, 4, -1, 'HW', '30');
 INSERT INTO VisitorPassDetails VALUES (1, 5, -1, 'HW', '30');
 INSERT INTO VisitorPassDetails VALUES (1, -1, 1, 'HW', '100');
 INSERT INTO VisitorPassDetails VALUES (1, -1, 2, 'HW', '200');
+INSERT INTO VisitorPassDetails VALUES (1, -1, 3, 'HW', '100');
 INSERT INTO VisitorPassDetails VALUES (1, 1, 1, 'F', '__CVP_IMAGE_LOGO');
 INSERT INTO VisitorPassDetails VALUES (1, 1, 2, 'F', '__CVP_FIELD_$PASS_NO');
 INSERT INTO VisitorPassDetails VALUES (1, 1, 1, 'HA', 'Left');
 INSERT INTO VisitorPassDetails VALUES (1, 1, 2, 'HA', 'Left');
+INSERT INTO VisitorPassDetails VALUES (1, 1, 3, 'F', '__CVP_IMAGE_VISITOR');
+INSERT INTO VisitorPassDetails VALUES (1, 1, 3, 'R', '4');
+INSERT INTO VisitorPassDetails VALUES (1, 1, 3, 'HA', 'Center');
 INSERT INTO VisitorPassDetails VALUES (1, 2, 1, 'F', 'Name');
 INSERT INTO VisitorPassDetails VALUES (1, 2, 2, 'F', '__CVP_FIELD_$CONTACT');
 INSERT INTO VisitorPassDetails VALUES (1, 2, 1, 'HA', 'Left');
@@ -658,5 +662,7 @@ INSERT INTO VisitorPassDetails VALUES (1, 5, 1, 'F', 'Time In');
 INSERT INTO VisitorPassDetails VALUES (1, 5, 2, 'F', '__CVP_FIELD_$TIME_IN');
 INSERT INTO VisitorPassDetails VALUES (1, 5, 1, 'HA', 'Left');
 INSERT INTO VisitorPassDetails VALUES (1, 5, 2, 'HA', 'Left');
+INSERT INTO VisitorPassDetails VALUES (1, 5, 3, 'F', '__CVP_IMAGE_SIGN');
+INSERT INTO VisitorPassDetails VALUES (1, 5, 3, 'HA', 'Center');
 
 COMMIT;
