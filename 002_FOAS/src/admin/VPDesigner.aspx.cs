@@ -239,7 +239,7 @@ namespace FOAS.admin
                         dynamicCell.VerticalAlign = VerticalAlign.Top;
 
                         TextBox txtRow = new TextBox();
-                        txtRow.ID = "txt" + ri.ToString() + ci.ToString();
+                        txtRow.ID = "txt" + ri.ToString() + "_" + ci.ToString();
                         txtRow.BorderStyle = BorderStyle.Solid;
                         txtRow.BorderWidth = 1;
                         txtRow.Width = 30;
@@ -278,7 +278,7 @@ namespace FOAS.admin
                     for (int ci = 0; ci < nColCount; ci++)
                     {
                         TextBox txt = new TextBox();
-                        txt.ID = "txt" + ri.ToString() + ci.ToString();
+                        txt.ID = "txt" + ri.ToString() + "_" + ci.ToString();
                         txt.Width = 30;
                         txt.MaxLength = 3;
                         txt.Text = "1";
@@ -336,7 +336,7 @@ namespace FOAS.admin
                         dynamicCell.ColumnSpan = nCount;
 
                         TextBox txt = new TextBox();
-                        txt.ID = "txt" + ri.ToString() + ci.ToString();
+                        txt.ID = "txt" + ri.ToString() + "_" + ci.ToString();
                         txt.Width = Unit.Pixel(30);
                         txt.MaxLength = 3;
                         txt.Text = "1";
@@ -429,8 +429,8 @@ namespace FOAS.admin
 
                             if (nCurrentStepNo == 4)
                             {
-                                dynamicCell.Controls.Add(GetCellAlignValueList("ddl_horizontal" + ri.ToString() + ci.ToString()));
-                                dynamicCell.Controls.Add(GetCellAlignValueList("ddl_vertical" + ri.ToString() + ci.ToString()));
+                                dynamicCell.Controls.Add(GetCellAlignValueList("ddl_horizontal" + ri.ToString() + "_" + ci.ToString()));
+                                dynamicCell.Controls.Add(GetCellAlignValueList("ddl_vertical" + ri.ToString() + "_" + ci.ToString()));
                             }
                             else
                             {
@@ -459,7 +459,7 @@ namespace FOAS.admin
 
                                 if (nCurrentStepNo == 5)
                                 {
-                                    dynamicCell.Controls.Add(GetFieldsList("ddl" + ri.ToString() + ci.ToString()));
+                                    dynamicCell.Controls.Add(GetFieldsList("ddl" + ri.ToString() + "_" + ci.ToString()));
                                 }
                                 else if (nCurrentStepNo == 6)
                                 {
@@ -471,7 +471,7 @@ namespace FOAS.admin
                                     else
                                     {
                                         TextBox txtStyle = new TextBox();
-                                        txtStyle.ID = "txt" + ri.ToString() + ci.ToString();
+                                        txtStyle.ID = "txt" + ri.ToString() + "_" + ci.ToString();
                                         txtStyle.Width = Unit.Pixel(nWidth);
                                         txtStyle.MaxLength = 50;
                                         txtStyle.BorderStyle = BorderStyle.Solid;
@@ -498,7 +498,7 @@ namespace FOAS.admin
                                     else if (sTxt.ToString() == "__CVP_FIELD_LABEL")
                                     {
                                         TextBox txtCap = new TextBox();
-                                        txtCap.ID = "txt" + ri.ToString() + ci.ToString();
+                                        txtCap.ID = "txt" + ri.ToString() + "_" + ci.ToString();
                                         txtCap.Width = Unit.Pixel(nWidth);
                                         txtCap.Style["TEXT-ALIGN"] = sHorizonatlAlign;
                                         txtCap.BackColor = System.Drawing.Color.Transparent;
@@ -511,7 +511,7 @@ namespace FOAS.admin
                                     else if (sTxt.ToString() !=
                                         string.Empty)
                                     {
-                                        dynamicCell.Controls.Add(GetFieldsList("ddl" + ri.ToString() + ci.ToString(),
+                                        dynamicCell.Controls.Add(GetFieldsList("ddl" + ri.ToString() + "_" + ci.ToString(),
                                          sTxt, true));
                                     }
                                 }
@@ -612,7 +612,7 @@ namespace FOAS.admin
                         alRowHeights = new ArrayList(nRowCount);
                         for (int i = 0; i < nRowCount; i++)
                         {
-                            sRequestValue = Request["txt" + i.ToString() + nColCount.ToString()];
+                            sRequestValue = Request["txt" + i.ToString() + "_" + nColCount.ToString()];
                             if (IsValueNonZeroPositive(sRequestValue))
                             {
                                 alRowHeights.Add(sRequestValue);
@@ -625,7 +625,7 @@ namespace FOAS.admin
                         alColWidths = new ArrayList(nColCount);
                         for (int j = 0; j < nColCount; j++)
                         {
-                            sRequestValue = Request["txt" + nRowCount.ToString() + j.ToString()];
+                            sRequestValue = Request["txt" + nRowCount.ToString() + "_" + j.ToString()];
                             if (IsValueNonZeroPositive(sRequestValue))
                             {
                                 alColWidths.Add(sRequestValue);
@@ -648,7 +648,7 @@ namespace FOAS.admin
                         {
                             for (int j = 0; j < nColCount; j++)
                             {
-                                sRequestValue = Request["txt" + i.ToString() + j.ToString()];
+                                sRequestValue = Request["txt" + i.ToString() + "_" + j.ToString()];
                                 if (IsValueNonZeroPositive(sRequestValue))
                                 {
                                     saColSpan[i, j] = sRequestValue.ToString();
@@ -671,7 +671,7 @@ namespace FOAS.admin
                         {
                             for (int j = 0; j < nColCount; j++)
                             {
-                                sRequestValue = Request["txt" + i.ToString() + j.ToString()];
+                                sRequestValue = Request["txt" + i.ToString() + "_" + j.ToString()];
                                 if (IsValueNonZeroPositive(sRequestValue))
                                 {
                                     saRowSpan[i, j] = sRequestValue.ToString();
@@ -695,7 +695,7 @@ namespace FOAS.admin
                         {
                             for (int j = 0; j < nColCount; j++)
                             {
-                                sRequestValue = Request["ddl_horizontal" + i.ToString() + j.ToString()];
+                                sRequestValue = Request["ddl_horizontal" + i.ToString() + "_" + j.ToString()];
                                 if (sRequestValue == null)
                                 {
                                     saCellHorizontalAlignments[i, j] = DEFAULT_CELL_HORIZONTAL_ALIGN;
@@ -709,7 +709,7 @@ namespace FOAS.admin
                                     saCellHorizontalAlignments[i, j] = sRequestValue.ToString();
                                 }
 
-                                sRequestValue = Request["ddl_vertical" + i.ToString() + j.ToString()];
+                                sRequestValue = Request["ddl_vertical" + i.ToString() + "_" + j.ToString()];
                                 if (sRequestValue == null)
                                 {
                                     saCellVerticalAlignments[i, j] = DEFAULT_CELL_VERTICAL_ALIGN;
@@ -737,7 +737,7 @@ namespace FOAS.admin
                         {
                             for (int j = 0; j < nColCount; j++)
                             {
-                                sRequestValue = Request["ddl" + i.ToString() + j.ToString()];
+                                sRequestValue = Request["ddl" + i.ToString() + "_" + j.ToString()];
                                 if (sRequestValue == null)
                                 {
                                     saCellFieldNames[i, j] = string.Empty;
@@ -764,7 +764,7 @@ namespace FOAS.admin
                         {
                             for (int j = 0; j < nColCount; j++)
                             {
-                                sRequestValue = Request["txt" + i.ToString() + j.ToString()];
+                                sRequestValue = Request["txt" + i.ToString() + "_" + j.ToString()];
                                 if (sRequestValue != null)
                                 {
                                     if (sRequestValue.ToString().Contains(","))
@@ -815,7 +815,7 @@ namespace FOAS.admin
                         {
                             for (int j = 0; j < nColCount; j++)
                             {
-                                sRequestValue = Request["txt" + i.ToString() + j.ToString()];
+                                sRequestValue = Request["txt" + i.ToString() + "_" + j.ToString()];
                                 if (sRequestValue != null)
                                 {
                                     saCellFieldNames[i, j] = sRequestValue.ToString();
