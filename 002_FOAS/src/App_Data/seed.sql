@@ -630,7 +630,7 @@ INSERT INTO ReportsConfig (ID, RegID, FieldExp, DisplayName, Width, SortNo, Sort
 
 -- ---------------------------------------------------------------- visitor pass template
 -- One selected template, so that a visitor pass can be printed (PopupPrint) on a fresh install.
-INSERT INTO VisitorPassDesigner (ID, Name, Description, Dimension, ColCount, RowCount, TopMargin, LeftMargin, SignImgHeight, SignImgWidth, VisitorImgHeight, VisitorImgWidth, LogoHeight, LogoWidth, MaxChars, CellSpacing, CellPadding, LabelIndent, FieldIndent, IsActive, CellBorder, WrapText, IsDefault, IsSelected, CreatedBy, CreatedOn) VALUES (1, 'Standard', 'Default visitor pass', '105.83 x 39.69 mm', 3, 5, 5, 5, 40, 100, 80, 60, 40, 80, 30, 0, 2, 1, 1, -1, -1, 0, -1, -1, 'admin', '2000-01-01 00:00:00');
+INSERT INTO VisitorPassDesigner (ID, Name, Description, Dimension, ColCount, RowCount, TopMargin, LeftMargin, SignImgHeight, SignImgWidth, VisitorImgHeight, VisitorImgWidth, LogoHeight, LogoWidth, MaxChars, CellSpacing, CellPadding, LabelIndent, FieldIndent, IsActive, CellBorder, WrapText, IsDefault, IsSelected, CreatedBy, CreatedOn) VALUES (1, 'Standard', 'Default visitor pass', '40 x 106', 3, 5, 5, 5, 40, 100, 80, 60, 40, 80, 30, 0, 2, 1, 1, -1, -1, 0, -1, -1, 'admin', '2000-01-01 00:00:00');
 INSERT INTO VisitorPassDetails VALUES (1, 1, -1, 'HW', '30');
 INSERT INTO VisitorPassDetails VALUES (1, 2, -1, 'HW', '30');
 INSERT INTO VisitorPassDetails VALUES (1, 3, -1, 'HW', '30');
