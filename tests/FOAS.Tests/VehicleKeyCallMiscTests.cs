@@ -95,31 +95,31 @@ namespace FOAS.Tests
         }
 
         [Fact]
-        public void WithBackDatedCheckoutsAllowedTheListsCheckVehiclesInKeysBackAndEntriesOut()
+        public void TheListsCheckVehiclesInKeysBackAndEntriesOut()
         {
             site.Exec("Insert Into Vehicles(RegNo, Type, Make, IsActive) Values ('VH-201', 602, 'Ashok', -1)");
             site.Exec("Insert Into ContractWorkers(TokenNo, Name, LastName, IsActive) Values ('VC1', 'Mohan', 'Das', -1)");
             site.Exec("Insert Into KeysRegister(SRegID, Name, KeyNumbers, KeyCount, DateTimeOut, CreatedBy) Values (38, 'Store Keeper', 'K-77', 1, '2024-01-02 09:00:00', 'admin')");
             site.Exec("Insert Into MiscellaneousRegister(SRegID, Name, Qty, DateTimeIn, CreatedBy) Values (40, 'Spare Tyre', 1, '2024-01-02 09:00:00', 'admin')");
+            // with no back-dated check-outs (the default) there is no time to type: the key comes back now
             WebForm web = site.Enter();
-            Assert.DoesNotContain("txtTimeIN", web.Get("registers/Keys.aspx?SubRegister=38"));
+            string html = web.Get("registers/Keys.aspx?SubRegister=38");
+            Assert.DoesNotContain("txtTimeIN", html);
+            html = web.Post(null, InRow(html, "K-77", "btnIn"));
+            Assert.Equal(1L, Value("Select Count(*) From KeysRegister Where KeyNumbers = 'K-77' And DateTimeIn Is Not Null"));
+            Assert.DoesNotContain("K-77", html);
             site.Setting("system", "Do_Not_Allow_Back_Dated_Checkouts", "False");
             try
             {
                 web = site.Enter();
                 web.Get("registers/Vehicles.aspx");
-                string html = web.Post(Set("txtVechRegNo", "VH-201", "txtEmpCode", "VC1", "hdntxtEmpType", "contractor", "txtStKm", "300"), "btnImgSave");
+                html = web.Post(Set("txtVechRegNo", "VH-201", "txtEmpCode", "VC1", "hdntxtEmpType", "contractor", "txtStKm", "300"), "btnImgSave");
                 Assert.Equal(Value("Select ID From ContractWorkers Where TokenNo = 'VC1'"), Value("Select CWID From VehicleRegister Where StartKM = 300"));
                 Assert.Contains("Mohan Das", html);
                 Assert.Contains("DateTime In cannot be in future!", web.Post(Set(InRow(html, "VH-201", "txtActInTime$txtDate"), Stamp(30)), InRow(html, "VH-201", "btnIn")));
                 html = web.Post(Set(InRow(html, "VH-201", "txtActInTime$txtDate"), Stamp(0), InRow(html, "VH-201", "txtEndKM"), "340"), InRow(html, "VH-201", "btnIn"));
                 Assert.Equal(1L, Value("Select Count(*) From VehicleRegister Where StartKM = 300 And EndKM = 340 And DateTimeIn Is Not Null"));
                 Assert.DoesNotContain("VH-201", html);
-
-                html = web.Get("registers/Keys.aspx?SubRegister=38");
-                html = web.Post(null, InRow(html, "K-77", "btnIn"));
-                Assert.Equal(1L, Value("Select Count(*) From KeysRegister Where KeyNumbers = 'K-77' And DateTimeIn Is Not Null"));
-                Assert.DoesNotContain("K-77", html);
 
                 html = web.Get("registers/Miscellaneous.aspx?SubRegister=40");
                 html = web.Post(Set(InRow(html, "Spare Tyre", "txtTimeOut$txtDate"), "02/01/2024 05:00 PM"), InRow(html, "Spare Tyre", "btnOut"));
