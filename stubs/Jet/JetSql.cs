@@ -311,8 +311,11 @@ namespace System.Data.OleDb
                         rightEnd = end;
                     }
                 }
-                string call = (op == "&" ? "jet_cat(" : "jet_plus(") + Join(toks, leftStart, leftEnd + 1) + ", "
-                    + Join(toks, rightStart, rightEnd + 1) + ")";
+                // Operands are joined into one token: first rewrite the concatenations nested in them
+                // (e.g. inside an IIf argument), which this pass would no longer see.
+                List<Tok> left = toks.GetRange(leftStart, leftEnd - leftStart + 1), right = toks.GetRange(rightStart, rightEnd - rightStart + 1);
+                foreach (List<Tok> part in new[] { left, right }) { RewriteConcatenation(part, "+"); RewriteConcatenation(part, "&"); }
+                string call = (op == "&" ? "jet_cat(" : "jet_plus(") + Join(left, 0, left.Count) + ", " + Join(right, 0, right.Count) + ")";
                 toks.RemoveRange(leftStart, rightEnd - leftStart + 1);
                 toks.Insert(leftStart, new Tok(Kind.Word, call));
                 i = leftStart;
