@@ -41,14 +41,16 @@ namespace FOAS.Tests
         }
 
         /// <summary>Posts the current page's form as multipart with a file in the given input.</summary>
-        public string Upload(string fileField, string fileName, byte[] content, IDictionary<string, string> set = null, string button = null)
+        public string Upload(string fileField, string fileName, byte[] content, IDictionary<string, string> set = null, string button = null, string contentType = "application/octet-stream")
         {
             Dictionary<string, string> fields = Fields(Html);
             if (button != null) fields[button] = "x";
             if (set != null) foreach (var pair in set) fields[pair.Key] = pair.Value;
             MultipartFormDataContent body = new MultipartFormDataContent();
             foreach (var pair in fields) body.Add(new StringContent(pair.Value), pair.Key);
-            body.Add(new ByteArrayContent(content), fileField, fileName);
+            ByteArrayContent file = new ByteArrayContent(content);
+            file.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue(contentType);
+            body.Add(file, fileField, fileName);
             return Read(client.PostAsync(Action(), body).Result);
         }
 

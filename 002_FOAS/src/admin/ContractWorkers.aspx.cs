@@ -206,11 +206,11 @@ namespace FOAS.admin
                         string sql = String.Empty;
 
                         sql = " Select CW.ID,CW.SRegID,CW.TokenNo,CW.Name,CW.LastName,CW.Address, CW.City,";
-                        sql += " iif(isnull(CW.DOB), '', (Month(CW.DOB) & '/' & Day(CW.DOB) & '/' & Year(CW.DOB))) as [DOBDate],";
+                        sql += FOASCommon.GetDateFormat("CW.DOB", "DOBDate", false) + ",";
                         sql += " CW.FatherName, CW.DeptID,CW.SectId,CW.BldgId,CW.FloorId,CW.Category,CW.BgrpId,";
                         sql += " switch(CW.IsActive = True, 'Active',CW.IsActive = False, 'InActive') as IsActive,";
-                        sql += " iif(isnull(CW.ValidFrom), '', (Month(CW.ValidFrom) & '/' & Day(CW.ValidFrom) & '/' & Year(CW.ValidFrom))) as [ValidFromDate],";
-                        sql += " iif(isnull(CW.ValidTo), '', (Month(CW.ValidTo) & '/' & Day(CW.ValidTo) & '/' & Year(CW.ValidTo))) as [ValidToDate],";
+                        sql += FOASCommon.GetDateFormat("CW.ValidFrom", "ValidFromDate", false) + ",";
+                        sql += FOASCommon.GetDateFormat("CW.ValidTo", "ValidToDate", false) + ",";
                         sql += " CW.Remarks,CW.ImageFileExtn,  CW.CreatedBy,CW.CreatedOn,CW.LastModifiedBy,";
                         sql += " CW.LastModifiedOn,  S.name as DeptName,SU.name as SectName,SUB.name as BGrpName,  SUBT.name as SubRegName,SUBTY.name as WorkFloor, ";
                         sql += " SUBTYP.name as CategoryName from (((((Contractworkers ";
@@ -426,31 +426,31 @@ namespace FOAS.admin
 
             string dRss = cboSubReg.SelectedValue;
             if (dRss != "0")
-                sql += " and CW.SregID like '%" + EscapeSql(dRss) + "%'";
+                sql += " and CW.SregID = " + EscapeSql(dRss);
 
             string dWE = cboWork.SelectedValue;
             if (dWE != "0")
-                sql += " and CW.FloorID like '%" + EscapeSql(dWE) + "%'";
+                sql += " and CW.FloorID = " + EscapeSql(dWE);
 
             string desig1 = cboBusiness.SelectedValue;
             if (desig1 != "0")
-                sql += " and CW.BgrpID like '%" + EscapeSql(desig1) + "%'";
+                sql += " and CW.BgrpID = " + EscapeSql(desig1);
 
             string dDID = cboDeptID.SelectedValue;
             if (dDID != "0")
-                sql += " and CW.DeptID like '%" + EscapeSql(dDID) + "%'";
+                sql += " and CW.DeptID = " + EscapeSql(dDID);
 
             string dCA = cboCategory.SelectedValue;
             if (dCA != "0")
-                sql += " and CW.Category like '%" + EscapeSql(dCA) + "%'";
+                sql += " and CW.Category = " + EscapeSql(dCA);
 
             string dCT = cboBulding.SelectedValue;
             if (dCT != "0")
-                sql += "and CW.BldgId like '%" + EscapeSql(dCT) + "%'";
+                sql += " and CW.BldgId = " + EscapeSql(dCT);
 
             string dSec = cboSec.SelectedValue;
             if (dSec != "0")
-                sql += " and CW.SectId like '%" + EscapeSql(dSec) + "%'";
+                sql += " and CW.SectId = " + EscapeSql(dSec);
 
             if (txtName.Text.Trim() != string.Empty)
                 sql += " and CW.Name like '%" + EscapeSql(txtName.Text.Trim()) + "%' ";

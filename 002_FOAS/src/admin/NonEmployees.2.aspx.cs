@@ -310,44 +310,44 @@ namespace FOAS.admin
             string regid = cboSubReg.SelectedValue.Trim();
             if (cboSubReg.SelectedIndex.ToString() != "0")
             {
-                var_sql += " and NE.SregID like '%" + regid + "%'";
+                var_sql += " and NE.SregID = " + regid;
             }
 
 
             string worker = cboWork.SelectedValue.Trim();
             if (cboWork.SelectedIndex.ToString() != "0")
             {
-                var_sql += " and NE.FloorID like '%" + worker + "%'";
+                var_sql += " and NE.FloorID = " + worker;
             }
 
             string Bgroup = cboBusiness.SelectedValue.Trim();
             if (cboBusiness.SelectedIndex.ToString() != "0")
             {
-                var_sql += " and NE.BgrpID like '%" + Bgroup + "%'";
+                var_sql += " and NE.BgrpID = " + Bgroup;
             }
 
             string departid = cboDeptID.SelectedValue.Trim();
             if (cboDeptID.SelectedIndex.ToString() != "0")
             {
-                var_sql += " and NE.DeptID like '%" + departid + "%'";
+                var_sql += " and NE.DeptID = " + departid;
             }
 
             string catid = cboCategory.SelectedValue.Trim();
             if (cboCategory.SelectedIndex.ToString() != "0")
             {
-                var_sql += " and NE.Category like '%" + catid + "%'";
+                var_sql += " and NE.Category = " + catid;
             }
 
             string bldgid = cboBulding.SelectedValue.Trim();
             if (cboBulding.SelectedIndex.ToString() != "0")
             {
-                var_sql += "and NE.BldgID like '%" + bldgid + "%'";
+                var_sql += " and NE.BldgID = " + bldgid;
             }
 
             string sectid = cboSec.SelectedValue.Trim();
             if (cboSec.SelectedIndex.ToString() != "0")
             {
-                var_sql += " and NE.SectId like '%" + sectid + "%'";
+                var_sql += " and NE.SectId = " + sectid;
             }
 
             string name = txtName.Text.Trim();
