@@ -139,7 +139,7 @@ namespace FOAS.admin
                 int intSelectedIndex = 0;
                 if (strDropDownKey.Trim() != "&nbsp;")
                 {
-                    intSelectedIndex = cboKey.Items.IndexOf(cboKey.Items.FindByValue(strDropDownKey));
+                    intSelectedIndex = cboKey.Items.IndexOf(cboKey.Items.FindByValue(strDropDownKey + "|"));
                 }
                 cboKey.SelectedIndex = intSelectedIndex;
             }

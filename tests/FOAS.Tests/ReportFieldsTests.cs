@@ -1,0 +1,51 @@
+using System.Collections.Generic;
+using Xunit;
+
+namespace FOAS.Tests
+{
+    /// <summary>admin/UDF.aspx (user-defined fields per register) and admin/ReportsConfig.aspx (the
+    /// columns of a register's report).</summary>
+    [Collection("Site")]
+    public class ReportFieldsTests
+    {
+        private readonly Site site;
+
+        public ReportFieldsTests(Site site) { this.site = site; }
+
+        private static string Row(int n, string field) { return "grdMain$ctl0" + (n + 1) + "$" + field; }
+
+        [Fact]
+        public void UserDefinedFieldsOfARegisterAreSavedAndAChangedListKeyClearsTheRegisterColumn()
+        {
+            site.Exec("Insert into NonEmployeeRegister (TokenNo, UDF1, UDF2, CreatedBy) Values (NULL, '300', 'kept', 'admin')");
+            WebForm web = site.Enter();
+            web.Get("admin/UDF.aspx?ModuleName=103");
+            Assert.Equal("103", WebForm.Fields(web.Html)["cboModuleList"]);
+            web.Post(new Dictionary<string, string>
+            {
+                { Row(1, "txtCaption"), "Badge Colour" }, { Row(1, "IsActivate"), "1" }, { Row(1, "TypeList"), "List" },
+                { Row(1, "txtSortno"), "2" }, { Row(1, "txtMaxLen"), "30" }, { Row(1, "cboKey"), "Dept|" },
+                { Row(2, "txtCaption"), "Vendor" }, { Row(2, "IsActivate"), "1" }, { Row(2, "TypeList"), "Date" },
+                { Row(2, "txtSortno"), "1" }, { Row(2, "txtMaxLen"), "" }, { "hdnType", "1|" },
+            }, "btnUpdate");
+            Assert.EndsWith("/admin/UDF.aspx", web.Url.AbsolutePath);
+            const string udf = "Select Caption||'|'||Type||'|'||IsActive||'|'||ifnull(SortNo, '')||'|'||ifnull(MaxSize, '')||'|'||ifnull(DropDownKey, '') From UdfDefs Where RegID = 103 And Code = ";
+            Assert.Equal("Badge Colour|List|-1|2|30|Dept", site.Scalar(udf + "'UDF1'"));
+            Assert.Equal("Vendor|Date|-1|1||", site.Scalar(udf + "'UDF2'"));
+            Assert.Equal(1L, site.Scalar("Select count(*) From NonEmployeeRegister Where UDF1 Is Null And UDF2 = 'kept'"));
+
+            // The page shows what was saved, so saving it again keeps it.
+            Dictionary<string, string> form = WebForm.Fields(web.Html);
+            Assert.Equal("Dept|", form[Row(1, "cboKey")]);
+            Assert.Equal("Date", form[Row(2, "TypeList")]);
+            web.Post(null, "btnUpdate");
+            Assert.Equal("Badge Colour|List|-1|2|30|Dept", site.Scalar(udf + "'UDF1'"));
+
+            // Another register: the grid follows the list; an inactive field keeps its type.
+            web.PostBack("cboModuleList", "", new Dictionary<string, string> { { "cboModuleList", "104" } });
+            Assert.Equal("UDF 1", WebForm.Fields(web.Html)[Row(1, "txtCaption")]);
+            web.Post(new Dictionary<string, string> { { Row(1, "TypeList"), "Date" }, { Row(1, "txtCaption"), "Gate" } }, "btnUpdate");
+            Assert.Equal("Gate|Text|0|1|50|", site.Scalar(udf.Replace("103", "104") + "'UDF1'"));
+        }
+    }
+}
