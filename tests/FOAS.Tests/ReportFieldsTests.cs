@@ -47,5 +47,34 @@ namespace FOAS.Tests
             web.Post(new Dictionary<string, string> { { Row(1, "TypeList"), "Date" }, { Row(1, "txtCaption"), "Gate" } }, "btnUpdate");
             Assert.Equal("Gate|Text|0|1|50|", site.Scalar(udf.Replace("103", "104") + "'UDF1'"));
         }
+            [Fact]
+        public void ReportColumnsOfARegisterAreChosenOrderedAndSized()
+        {
+            site.Exec("Update UdfDefs Set IsActive = -1, Caption = 'Permit No' Where RegID = 104 And Code = 'UDF2'");
+            WebForm web = site.Enter();
+            web.Get("admin/ReportsConfig.aspx");
+            Assert.Equal("Permit No|-1", site.Scalar("Select DisplayName||'|'||IsActive From ReportsConfig Where RegID = 104 And UDF_FieldName = 'UDF2'"));
+            web.PostBack("cboRepMod", "", new Dictionary<string, string> { { "cboRepMod", "104" } });
+            Assert.Equal(new[] { "Token No", "Name", "Department", "Section", "Category", "DateTime In", "DateTime Out" }, web.Options("lstRepFields").Values);
+            Assert.Equal(new[] { "Register", "Remarks", "Permit No" }, web.Options("lstFields").Values);
+            Assert.StartsWith("Token No|Name|Department|", WebForm.Fields(web.Html)["hdnFieldName"]);
+
+            // What the page's script hands over on Save: the two lists as "caption^expression|" and the widths.
+            web.Post(new Dictionary<string, string>
+            {
+                { "txtRight", "Name^x|Token No^x|Permit No^UDF2|Register^st.Name|" }, { "txtTDWidth", "160|70|90|110|" },
+                { "txtLeft", "Department^x|Section^x|Category^x|DateTime In^x|DateTime Out^x|Remarks^x|" },
+            }, "btnSave");
+            Assert.EndsWith("/admin/ReportsConfig.aspx", web.Url.AbsolutePath);
+            Assert.Equal("Name:1:160 Token No:2:70 Permit No:3:90 <%SUB_REG_CAPTION%>:4:110", site.Scalar(
+                "Select group_concat(DisplayName||':'||SortNo||':'||Width, ' ') From (Select * From ReportsConfig Where RegID = 104 And IncludedInReport <> 0 Order By SortNo)"));
+            Assert.Equal(1L, site.Scalar("Select count(*) From ReportsConfig Where RegID = 104 And DisplayName = 'Department' And IncludedInReport = 0"));
+
+            // Opened again, the report's columns show in their saved order; another report brings its own widths only.
+            web.PostBack("cboRepMod", "", new Dictionary<string, string> { { "cboRepMod", "104" } });
+            Assert.Equal(new[] { "Name", "Token No", "Permit No", "Register" }, web.Options("lstRepFields").Values);
+            web.PostBack("cboRepMod", "", new Dictionary<string, string> { { "cboRepMod", "109" } });
+            Assert.DoesNotContain("Permit No", WebForm.Fields(web.Html)["hdnFieldName"]);
+        }
     }
 }

@@ -104,6 +104,7 @@ namespace FOAS.admin
                    "where RegID =" + SelectedRegID() + " and IsActive= true order by SortNo_Org";
 
             DataTable myTable = CodeLibrary.dataService.GetDataTable(sSQL);
+            hdnFieldName.Value = hdnFieldWidth.Value = string.Empty;
             foreach (DataRow row in myTable.Rows)   // Loop over the rows.
             {
                 hdnFieldName.Value += row["Name"].ToString() + "|";
@@ -125,7 +126,7 @@ namespace FOAS.admin
 
             sSQL = "Select FieldExp,switch(DisplayName = '<%SUB_REG_CAPTION%>','" + hdntxtCaption.Value.Trim().Replace("'", "''") + "',DisplayName <> '<%SUB_REG_CAPTION%>',DisplayName) as Name from ReportsConfig where RegID ="
                            + SelectedRegID() + " and IsActive= True and IncludedInReport= True"
-                           + " order by SortNo_Org";
+                           + " order by SortNo";
             lstRepFields.DataSource = CodeLibrary.dataService.GetDataTable(sSQL);
             lstRepFields.DataTextField = "Name";
             lstRepFields.DataValueField = "FieldExp";
