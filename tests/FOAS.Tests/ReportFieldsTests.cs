@@ -76,5 +76,19 @@ namespace FOAS.Tests
             web.PostBack("cboRepMod", "", new Dictionary<string, string> { { "cboRepMod", "109" } });
             Assert.DoesNotContain("Permit No", WebForm.Fields(web.Html)["hdnFieldName"]);
         }
+
+        [Fact]
+        public void ALoginWithoutRightsOnTheModulesIsTurnedAway()
+        {
+            site.Exec("Insert or Ignore into UserLogins (LoginID, Pwd, Name, LastName, RoleID, IsActive, IsAdmin, DTFormatID) Select 'clerk', Pwd, 'Desk', 'Clerk', RoleID, -1, 0, 1 From UserLogins Where LoginID = 'admin'");
+            WebForm web = site.Enter("clerk");
+            foreach (string page in new[] { "UDF", "ReportsConfig" })
+            {
+                string html = web.Get("admin/" + page + ".aspx");
+                Assert.Contains("You do not have access to this Module!", html);
+                Assert.DoesNotContain("btnSave", html.Replace("rcSave", ""));
+                Assert.DoesNotContain("btnUpdate", html);
+            }
+        }
     }
 }

@@ -196,5 +196,14 @@ namespace FOAS.Tests
             Assert.Equal("Exists", web.Get("WebServices/wsFOAS.asmx/" + m.Service + "?TokenNo=tok-1"));
             Assert.Equal("Not Exists", web.Get("WebServices/wsFOAS.asmx/" + m.Service + "?TokenNo=TOK-9"));
         }
+
+        [Theory, InlineData("NonEmployees"), InlineData("ContractWorkers")]
+        public void ALoginWithoutRightsOnTheModuleIsTurnedAway(string page)
+        {
+            site.Exec("Insert or Ignore into UserLogins (LoginID, Pwd, Name, LastName, RoleID, IsActive, IsAdmin, DTFormatID) Select 'clerk', Pwd, 'Desk', 'Clerk', RoleID, -1, 0, 1 From UserLogins Where LoginID = 'admin'");
+            string html = site.Enter("clerk").Get("admin/" + page + ".aspx?new=1");
+            Assert.Contains("You do not have access to this Module!", html);
+            Assert.DoesNotContain("btnSave", html);
+        }
     }
 }
