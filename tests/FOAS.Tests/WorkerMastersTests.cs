@@ -111,8 +111,14 @@ namespace FOAS.Tests
                 if (c.Key.ContainsKey("cboSec")) web.PostBack("cboDeptID", "", F("cboDeptID", c.Key["cboDeptID"]));
                 string html = web.Post(c.Key, "btnSearch");
                 string found = string.Join(" ", Regex.Matches(html, "TokenNo=(NS\\d)\"").Cast<Match>().Select(x => x.Groups[1].Value).OrderBy(x => x));
-                Assert.True(c.Value == found, string.Join(",", c.Key) + " found " + found + Regex.Match(html, "lblMsg.{0,300}", RegexOptions.Singleline).Value + Regex.Match(html, "<table[^>]*gvNonEmployees.{0,3000}", RegexOptions.Singleline).Value);
+                Assert.True(c.Value == found, string.Join(",", c.Key) + " found " + found);
             }
+            // A click on the Token No header sorts the list the other way.
+            web.Get("admin/" + m.Page + ".aspx?search=1");
+            web.Post(F("txtToken", "NS"), "btnSearch");
+            string sorted = web.PostBack(m.Grid, "Sort$TokenNo");
+            int ns2 = sorted.IndexOf("TokenNo=NS2\""), ns1 = sorted.IndexOf("TokenNo=NS1\"");
+            Assert.True(ns2 > 0 && ns2 < ns1);
         }
 
         [Theory, InlineData("NonEmployees"), InlineData("ContractWorkers")]
