@@ -18,6 +18,7 @@ namespace FOAS.Tests
         public readonly CookieContainer Cookies = new CookieContainer();
         public string Html { get; private set; }
         public Uri Url { get; private set; }
+        public string ContentType { get; private set; }
 
         public WebForm(string baseUrl)
         {
@@ -27,30 +28,44 @@ namespace FOAS.Tests
         /// <summary>GETs a path of the site, from its root.</summary>
         public string Get(string path)
         {
+            client.DefaultRequestHeaders.Referrer = Url;
             return Read(client.GetAsync(Resolve(path)).Result);
         }
 
-        /// <summary>Posts the current page's form with the given fields set; button is the submit
-        /// control's name, or null with an __EVENTTARGET among the fields.</summary>
+        /// <summary>Posts the current page's form with the given fields set (a null value leaves one
+        /// out); button is the submit control's name, or null with an __EVENTTARGET among the fields.</summary>
         public string Post(IDictionary<string, string> set = null, string button = null)
         {
             Dictionary<string, string> fields = Fields(Html);
             if (button != null) fields[button] = "x";
-            if (set != null) foreach (var pair in set) fields[pair.Key] = pair.Value;
+            Set(fields, set);
+            client.DefaultRequestHeaders.Referrer = Url;
             return Read(client.PostAsync(Action(), new FormUrlEncodedContent(fields)).Result);
         }
 
-        /// <summary>Posts the current page's form as multipart with a file in the given input.</summary>
-        public string Upload(string fileField, string fileName, byte[] content, IDictionary<string, string> set = null, string button = null, string contentType = "application/octet-stream")
+        /// <summary>Posts the current page's form as multipart with a file in the given input, typed by its
+        /// name, and the other file inputs empty, as a browser does.</summary>
+        public string Upload(string fileField, string fileName, byte[] content, IDictionary<string, string> set = null, string button = null)
         {
             Dictionary<string, string> fields = Fields(Html);
             if (button != null) fields[button] = "x";
-            if (set != null) foreach (var pair in set) fields[pair.Key] = pair.Value;
+            Set(fields, set);
             MultipartFormDataContent body = new MultipartFormDataContent();
             foreach (var pair in fields) body.Add(new StringContent(pair.Value), pair.Key);
             ByteArrayContent file = new ByteArrayContent(content);
-            file.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue(contentType);
+            file.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue(System.Web.MimeMapping.GetMimeMapping(fileName));
             body.Add(file, fileField, fileName);
+            // A browser sends the form's other file inputs too, empty.
+            foreach (Match m in Regex.Matches(Html, "<input[^>]*type=\"file\"[^>]*>", RegexOptions.IgnoreCase))
+            {
+                string name = Attr(m.Value, "name");
+                if (name == null || name == fileField) continue;
+                ByteArrayContent empty = new ByteArrayContent(new byte[0]);
+                empty.Headers.ContentDisposition = new System.Net.Http.Headers.ContentDispositionHeaderValue("form-data") { Name = "\"" + name + "\"", FileName = "\"\"" };
+                empty.Headers.ContentType = new System.Net.Http.Headers.MediaTypeHeaderValue("application/octet-stream");
+                body.Add(empty);
+            }
+            client.DefaultRequestHeaders.Referrer = Url;
             return Read(client.PostAsync(Action(), body).Result);
         }
 
@@ -62,9 +77,17 @@ namespace FOAS.Tests
             return Post(fields);
         }
 
+        /// <summary>Sets the given fields; a null value leaves the field out, as an unticked box.</summary>
+        private static void Set(Dictionary<string, string> fields, IDictionary<string, string> set)
+        {
+            if (set != null) foreach (var pair in set) if (pair.Value == null) fields.Remove(pair.Key); else fields[pair.Key] = pair.Value;
+        }
+
+        // As a browser, each request names the page it came from.
         private string Read(HttpResponseMessage response)
         {
             Url = response.RequestMessage.RequestUri;
+            ContentType = response.Content.Headers.ContentType == null ? null : response.Content.Headers.ContentType.MediaType;
             Html = response.Content.ReadAsStringAsync().Result;
             return Html;
         }

@@ -159,11 +159,11 @@ namespace FOAS.Tests
             Assert.False(File.Exists(ImagePath(m, "__CAM-1.jpg")));
 
             Assert.Contains("/" + m.Folder + "/CAM-1.jpg?time=", web.Get("admin/" + m.Page + ".aspx?TokenNo=CAM-1"));
-            Assert.Contains("Please select a valid image file to upload", web.Upload(m.Upload, "notes.txt", new byte[] { 65 }, F("__EVENTTARGET", "btn_inline"), null, "text/plain"));
+            Assert.Contains("Please select a valid image file to upload", web.Upload(m.Upload, "notes.txt", new byte[] { 65 }, F("__EVENTTARGET", "btn_inline")));
             byte[] png;
             using (Bitmap b = new Bitmap(8, 8))
             using (MemoryStream s = new MemoryStream()) { b.Save(s, ImageFormat.Png); png = s.ToArray(); }
-            Assert.Contains("/" + m.Folder + "/127.0.0.1.png?time=", web.Upload(m.Upload, "face.png", png, F("__EVENTTARGET", "btn_inline"), null, "image/png"));
+            Assert.Contains("/" + m.Folder + "/127.0.0.1.png?time=", web.Upload(m.Upload, "face.png", png, F("__EVENTTARGET", "btn_inline")));
             web.Post(null, "btnSave");
             Assert.Equal("png", site.Scalar("Select ImageFileExtn From " + m.Table + " Where TokenNo = 'CAM-1'"));
             Assert.True(File.Exists(ImagePath(m, "CAM-1.png")));
@@ -206,8 +206,10 @@ namespace FOAS.Tests
         [Theory, InlineData("NonEmployees"), InlineData("ContractWorkers")]
         public void ALoginWithoutRightsOnTheModuleIsTurnedAway(string page)
         {
-            site.Exec("Insert or Ignore into UserLogins (LoginID, Pwd, Name, LastName, RoleID, IsActive, IsAdmin, DTFormatID) Select 'clerk', Pwd, 'Desk', 'Clerk', RoleID, -1, 0, 1 From UserLogins Where LoginID = 'admin'");
-            string html = site.Enter("clerk").Get("admin/" + page + ".aspx?new=1");
+            // A role with no ACL rows.
+            site.Exec("Insert or Ignore into SubTypes (ID, Code, Name, SortNo, IsActive) Values (3092, 'UserRole', 'No Rights', 9, -1)");
+            site.Exec("Insert or Ignore into UserLogins (LoginID, Pwd, Name, LastName, RoleID, IsActive, IsAdmin, DTFormatID) Select 'noright', Pwd, 'Desk', 'Clerk', 3092, -1, 0, 1 From UserLogins Where LoginID = 'admin'");
+            string html = site.Enter("noright").Get("admin/" + page + ".aspx?new=1");
             Assert.Contains("You do not have access to this Module!", html);
             Assert.DoesNotContain("btnSave", html);
         }
