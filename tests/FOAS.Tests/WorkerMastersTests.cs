@@ -152,7 +152,8 @@ namespace FOAS.Tests
             Master m = Of(page);
             WebForm web = site.Enter();
             web.Get("admin/" + m.Page + ".aspx?new=1");
-            Assert.Contains("/" + m.Folder + "/__CAM-1.jpg?time=", web.Post(F("txtToken", "CAM-1"), "btnGetImage"));
+            for (int i = 0; i < 3; i++) // the photo can be taken again
+                Assert.Contains("/" + m.Folder + "/__CAM-1.jpg?time=", web.Post(F("txtToken", "CAM-1"), "btnGetImage"));
             web.Post(F("txtToken", "CAM-1", "txtLName", "Lens"), "btnSave");
             Assert.Equal("jpg", site.Scalar("Select ImageFileExtn From " + m.Table + " Where TokenNo = 'CAM-1'"));
             Assert.True(File.Exists(ImagePath(m, "CAM-1.jpg")));

@@ -966,6 +966,7 @@ namespace FOAS.admin
                     lblMsg.Text = sDestPath + "<BR>This folder path is invalid/does not exist!";
                     imgContWorker.ImageUrl = FOAS.CodeLibrary.FOASCommon.GetNoImageURL();
                 }
+                stream.Close();
             }
             catch (Exception exp)
             {

@@ -933,6 +933,7 @@ namespace FOAS.admin
                     lblMsg.Text = destinationpath + "<BR>This folder path is invalid/does not exist!";
                     imgNonEmployee.ImageUrl = FOASCommon.GetNoImageURL();
                 }
+                stream.Close();
             }
             catch (Exception ex)
             {
