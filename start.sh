@@ -13,14 +13,20 @@ makedb() { # $1 = database file
   local db=$1
   sqlite3 "$db" < "$web/App_Data/schema.sql"
   sqlite3 "$db" < "$web/App_Data/seed.sql"
-  # Access stores Yes/No as -1/0 whatever true value is written: a trigger for each table keeps it so.
+  # Access stores Yes/No as -1/0 whatever true value is written, and refuses text that is no date in
+  # a date column: triggers for each table keep it so.
   local triggers
   triggers=$(sqlite3 "$db" "SELECT 'CREATE TRIGGER \"' || m.name || '_yesno_' || e.ev || '\" AFTER ' || e.ev || ' ON \"' || m.name
     || '\" BEGIN UPDATE \"' || m.name || '\" SET ' || group_concat('\"' || p.name || '\" = CASE WHEN \"' || p.name
     || '\" IS NULL OR \"' || p.name || '\" IN (0, ''0'', ''False'', ''false'') THEN 0 ELSE -1 END', ', ')
     || ' WHERE rowid = NEW.rowid; END;'
     FROM sqlite_master m, pragma_table_info(m.name) p, (SELECT 'INSERT' AS ev UNION SELECT 'UPDATE') e
-    WHERE m.type = 'table' AND upper(p.type) = 'BIT' GROUP BY m.name, e.ev;")
+    WHERE m.type = 'table' AND upper(p.type) = 'BIT' GROUP BY m.name, e.ev;
+    SELECT 'CREATE TRIGGER \"' || m.name || '_date_' || e.ev || '\" BEFORE ' || e.ev || ' ON \"' || m.name
+    || '\" BEGIN SELECT RAISE(ABORT, ''Data type mismatch in criteria expression.'') WHERE '
+    || group_concat('datetime(NEW.\"' || p.name || '\") IS NULL AND NEW.\"' || p.name || '\" IS NOT NULL', ' OR ') || '; END;'
+    FROM sqlite_master m, pragma_table_info(m.name) p, (SELECT 'INSERT' AS ev UNION SELECT 'UPDATE') e
+    WHERE m.type = 'table' AND upper(p.type) = 'DATETIME' GROUP BY m.name, e.ev;")
   sqlite3 "$db" "$triggers"
 }
 

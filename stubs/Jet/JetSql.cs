@@ -399,7 +399,8 @@ namespace System.Data.OleDb
 
         internal static Exception JetError(SqliteException ex)
         {
-            string message = ex.Message;
+            // Mono puts the kind of error on a line of its own before SQLite's text.
+            string message = ex.Message.Substring(ex.Message.LastIndexOf('\n') + 1);
             if (message.IndexOf("FOREIGN KEY constraint failed", StringComparison.OrdinalIgnoreCase) >= 0)
                 return new InvalidOperationException("The record cannot be deleted or changed because table includes related records.", ex);
             if (message.IndexOf("UNIQUE constraint failed", StringComparison.OrdinalIgnoreCase) >= 0)

@@ -83,6 +83,7 @@ namespace FOAS.Tests
             DataTable dt = dataService.GetDataTable("Select Name, LastModifiedOn From Config Where Category = 'TDATE' And LastModifiedOn >= #12/01/2023# Order By LastModifiedOn");
             Assert.Equal("early", dt.Rows[0]["Name"]);
             Assert.Equal(new DateTime(2024, 3, 5, 14, 30, 0), dt.Rows[1]["LastModifiedOn"]);
+            Assert.Equal("Data type mismatch in criteria expression.", dataService.ExecCommand("Insert into Config(Category, Name, [Value], LastModifiedOn) values('TDATE', 'bad', '', '" + FOASCommon.ERROR_STRING + "')"));
         }
     }
 }

@@ -672,6 +672,7 @@ namespace FOAS.registers
                     lblErrMsg.Text = localFolderPath + "<BR>This folder path is invalid/does not exist!";
                     imgVisitor.ImageUrl = FOASCommon.GetNoImageURL();
                 }
+                stream.Close();
             }
             catch (Exception ex)
             {
