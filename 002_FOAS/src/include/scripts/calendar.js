@@ -126,7 +126,11 @@ var Calendar = (function () {
             state.month += (a == 'prev') ? -1 : 1;
             if (state.month < 0) { state.month = 11; state.year--; }
             if (state.month > 11) { state.month = 0; state.year++; }
-            render();
+            var sels = popup.getElementsByTagName('select'), kept = [];
+            for (var i = 0; i < sels.length; i++) kept.push(sels[i].value);
+            render(); /* the time already chosen stays chosen in the other month */
+            sels = popup.getElementsByTagName('select');
+            for (i = 0; i < sels.length && i < kept.length; i++) sels[i].value = kept[i];
             return;
         }
         pick(parseInt(a, 10));

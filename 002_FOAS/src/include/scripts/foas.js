@@ -50,8 +50,11 @@ function isAlphaNumeric_url(e) { return foasAllow(e, /[A-Za-z0-9:\/.\-_?=&%#~+^]
 /* dates and times as the user's format writes them: 05/03/2024 02:30 PM */
 function isDate(e) { return foasAllow(e, /[0-9\/: AaPpMm]/); }
 
-/* the signed-in user's profile, in a popup (Header's "Welcome" link) */
+/* the signed-in user's profile, in a popup (Header's "Welcome" link, whose onclick does not
+   return this false: so the link's href="#" is cancelled here) */
 function showUserProfile() {
+    var e = window.event;
+    if (e && e.preventDefault) e.preventDefault();
     var root = (typeof FOAS_ROOT !== 'undefined') ? FOAS_ROOT : '../';
     var w = window.open(root + 'userProfile.aspx', 'foasUserProfile',
         'width=560,height=460,resizable=yes,scrollbars=yes,status=no,toolbar=no,menubar=no');
