@@ -26,16 +26,11 @@ function toggle() {
 function clearAuthorizer() { if (el('txtAuthorizer').value == '') el('hdnAuthorizer').value = ''; return true; }
 function clearTakenBy() { if (el('txtTakenBy').value == '') el('hdnTakenBy').value = ''; return true; }
 
-/* employee picker: PopupEmployees calls setEmployee(code, fullName) on its opener */
-var empTarget = '';
+/* employee picker: PopupEmployees writes the code and name into hdnAuthorizer and txtAuthorizer
+   (?IsAuthorizer=True) or into hdnTakenBy and txtTakenBy */
 function pickEmployee(target, authorizers) {
-    empTarget = target;
     window.open('../PopupEmployees.aspx' + (authorizers ? '?IsAuthorizer=True' : ''), 'foasEmployees', 'width=700,height=500,resizable=yes,scrollbars=yes');
     return false;
-}
-function setEmployee(code, name) {
-    el('hdn' + empTarget).value = code;
-    el('txt' + empTarget).value = name;
 }
 
 /* item lines, kept in hdnPop as desc^qty^flag^origDesc^mtrlID^origMtrlID^assetOwner^assetID| */

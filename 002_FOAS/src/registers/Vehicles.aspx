@@ -4,6 +4,19 @@
 <head>
 <FOAS:MetaHeader ID="FOASMetaHeader" runat="server" />
 <title>FOAS - Vehicle Register</title>
+<script type="text/javascript">
+/* a name typed over a picked employee or contract worker no longer names them (the code-behind
+   also hangs this on the hidden txtEmpCode) */
+function clearEmpCode() {
+    var name = document.getElementById('txtEmpName');
+    if (name.foasOld !== undefined && name.value != name.foasOld) {
+        document.getElementById('txtEmpCode').value = '';
+        document.getElementById('hdntxtEmpID').value = '';
+        document.getElementById('hdntxtEmpType').value = '';
+    }
+    return true;
+}
+</script>
 </head>
 <body>
 <form id="form2" runat="server">
@@ -27,7 +40,7 @@
 </tr>
 <tr>
 <td>Driver</td>
-<td><asp:TextBox ID="txtEmpName" runat="server" CssClass="inputstyle" MaxLength="100"></asp:TextBox><input type="button" id="btnPopup" class="inputstyle" value="..." onclick="window.open('../PopupEmpCw.aspx', 'foasPopup', 'width=640,height=520,resizable=yes,scrollbars=yes'); return false;" /></td>
+<td><asp:TextBox ID="txtEmpName" runat="server" CssClass="inputstyle" MaxLength="100" onfocus="this.foasOld = this.value;" onblur="return clearEmpCode();"></asp:TextBox><input type="button" id="btnPopup" class="inputstyle" value="..." onclick="window.open('../PopupEmpCw.aspx', 'foasPopup', 'width=640,height=520,resizable=yes,scrollbars=yes'); return false;" /></td>
 <td>Start KM</td>
 <td><asp:TextBox ID="txtStKm" runat="server" CssClass="inputstyle" MaxLength="10"></asp:TextBox></td>
 </tr>
