@@ -117,6 +117,22 @@ namespace FOAS.Tests
         }
 
         [Fact]
+        public void ContactWithNoLastNameIsPickedForACompany()
+        {
+            // a visitor entered by first name only becomes a contact whose last name is empty;
+            // PopupContacts hands its name as "Cher " and the company keeps it as contact 2
+            site.Exec("Insert Into Contacts(FirstName, LastName, IsActive) Values ('Cher', '', -1)");
+            string contact = Id("Select ID From Contacts Where FirstName = 'Cher'");
+            WebForm pick = site.Enter();
+            pick.Get("PopupContacts.aspx?callfrom=contact2");
+            Assert.Contains("data-pick='" + contact + "^Cher ^Cher|^", pick.Post(F("txtName", "Cher"), "btnSearch"));
+            WebForm web = site.Enter();
+            web.Get("admin/company.aspx?new=1");
+            web.Post(F("TxtCompName", "Cher Records", "TxtContact2", "Cher ", "hdncont2", contact), "btnSave");
+            Assert.Equal(long.Parse(contact), site.Scalar("Select Contact2 From Company Where CompanyName = 'Cher Records'"));
+        }
+
+        [Fact]
         public void EmployeeIsAddedWithItsSectionAndManagerEditedSearchedAndDeleted()
         {
             WebForm web = site.Enter();

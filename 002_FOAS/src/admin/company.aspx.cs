@@ -175,7 +175,7 @@ namespace FOAS.admin
                 if (hdncont1.Value.Trim() == string.Empty && txtContact1.Text.Trim() != string.Empty)
                 {
 
-                    string _contactid = dataService.GetScalar("Select ID from Contacts where iif(isnull(FirstName),LastName,FirstName & ' ' & LastName)='" + SqlText(txtContact1.Text.Trim()) + "' and IsActive=True");
+                    string _contactid = dataService.GetScalar("Select ID from Contacts where trim(iif(isnull(FirstName),LastName,FirstName & ' ' & LastName))='" + SqlText(txtContact1.Text.Trim()) + "' and IsActive=True");
                     if (_contactid != "")
                     {
                         hdncont1.Value = _contactid;
@@ -192,7 +192,7 @@ namespace FOAS.admin
                 // GetScalar returns.
                 if (hdncont1.Value.Trim() != string.Empty && txtContact1.Text.Trim() != string.Empty)
                 {
-                    string _contactid = dataService.GetScalar("Select ID from Contacts where iif(isnull(FirstName),LastName,FirstName & ' ' & LastName)='" + SqlText(txtContact1.Text.Trim()) + "' and IsActive=True");
+                    string _contactid = dataService.GetScalar("Select ID from Contacts where trim(iif(isnull(FirstName),LastName,FirstName & ' ' & LastName))='" + SqlText(txtContact1.Text.Trim()) + "' and IsActive=True");
                     if (_contactid != string.Empty)
                     {
                         hdncont1.Value = _contactid;
@@ -210,7 +210,7 @@ namespace FOAS.admin
                 if (hdncont2.Value.Trim() == string.Empty && TxtContact2.Text.Trim() != string.Empty)
                 {
 
-                    string _contactid = dataService.GetScalar("Select ID from Contacts where iif(isnull(FirstName),LastName,FirstName & ' ' & LastName)='" + SqlText(TxtContact2.Text.Trim()) + "' and IsActive=True");
+                    string _contactid = dataService.GetScalar("Select ID from Contacts where trim(iif(isnull(FirstName),LastName,FirstName & ' ' & LastName))='" + SqlText(TxtContact2.Text.Trim()) + "' and IsActive=True");
                     if (_contactid != "")
                     {
                         hdncont2.Value = _contactid;
@@ -224,7 +224,7 @@ namespace FOAS.admin
                 }
                 if (hdncont2.Value.Trim() != string.Empty && TxtContact2.Text.Trim() != string.Empty)
                 {
-                    string _contactid = dataService.GetScalar("Select ID from Contacts where iif(isnull(FirstName),LastName,FirstName & ' ' & LastName)='" + SqlText(TxtContact2.Text.Trim()) + "' and IsActive=True");
+                    string _contactid = dataService.GetScalar("Select ID from Contacts where trim(iif(isnull(FirstName),LastName,FirstName & ' ' & LastName))='" + SqlText(TxtContact2.Text.Trim()) + "' and IsActive=True");
                     if (_contactid != string.Empty)
                     {
                         hdncont2.Value = _contactid;
