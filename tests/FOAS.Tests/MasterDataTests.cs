@@ -133,6 +133,20 @@ namespace FOAS.Tests
         }
 
         [Fact]
+        public void ManagerWithNoLastNameIsPickedAsReportsTo()
+        {
+            // an employee saved with a first name only: PopupEmployees hands "Ravi " as the name
+            WebForm web = site.Enter();
+            web.Get("admin/Employees.aspx?new=1");
+            web.Post(F("txtCode", "E300", "txtName", "Ravi"), "btnUpdate");
+            string boss = Id("Select ID From Employees Where Code = 'E300'");
+            Assert.Contains("data-pick='" + boss + "^E300^Ravi ^Ravi|^", site.Enter().Get("PopupEmployees.aspx"));
+            web.Get("admin/Employees.aspx?new=1");
+            web.Post(F("txtCode", "E301", "txtName", "Lata", "txtLName", "Rao", "txtReportsTo", "Ravi ", "hdnEmpID", boss), "btnUpdate");
+            Assert.Equal(boss, Id("Select ReportsToID From Employees Where Code = 'E301'"));
+        }
+
+        [Fact]
         public void EmployeeIsAddedWithItsSectionAndManagerEditedSearchedAndDeleted()
         {
             WebForm web = site.Enter();

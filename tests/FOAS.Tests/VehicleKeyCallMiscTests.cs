@@ -177,6 +177,20 @@ namespace FOAS.Tests
         }
 
         [Fact]
+        public void CallForAnEmployeeWithNoLastNameKeepsItsEmployeeWhenEdited()
+        {
+            site.Exec("Insert Into Employees(Code, Name, LastName, IsActive) Values ('CE2', 'Gopal', '', -1)");
+            string emp = Value("Select ID From Employees Where Code = 'CE2'").ToString();
+            WebForm web = site.Enter();
+            web.Get("registers/Calls.aspx");
+            web.Post(Set("hdntxtEmpID", emp, "txtCallForId", "Gopal ", "txtCallFrom", "Vendor", "txtSubject", "Quote sent"), "ImgSave");
+            string id = Value("Select ID From CallsRegister Where CallSubject = 'Quote sent'").ToString();
+            web.Get("registers/Calls.aspx?id=" + id);
+            web.Post(Set("txtSubject", "Quote signed"), "ImgSave");
+            Assert.Equal(1L, Value("Select Count(*) From CallsRegister Where ID = " + id + " And CallForID = " + emp + " And CallSubject = 'Quote signed'"));
+        }
+
+        [Fact]
         public void CallForATypedNameIsListedUnmailedSearchedAndDeleted()
         {
             WebForm web = site.Enter();

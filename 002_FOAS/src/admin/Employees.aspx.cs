@@ -430,7 +430,7 @@ namespace FOAS.admin
             // of an active employee exactly. Otherwise the save stops with a message.
             if (hdnEmpID.Value.Trim() == string.Empty && txtReportsTo.Text.Trim() != string.Empty)
             {
-                string strResult = dataService.GetScalar("Select ID from employees where  ltrim(trim(Name) & ' ' & trim(LastName))='" + EscapeQuote(txtReportsTo.Text.Trim()) + "' and IsActive=True");
+                string strResult = dataService.GetScalar("Select ID from employees where  trim(trim(Name) & ' ' & trim(LastName))='" + EscapeQuote(txtReportsTo.Text.Trim()) + "' and IsActive=True");
                 if (strResult != "")
                 {
                     hdnEmpID.Value = strResult;
@@ -446,7 +446,7 @@ namespace FOAS.admin
             // the save.
             if (hdnEmpID.Value.Trim() != string.Empty && txtReportsTo.Text.Trim() != string.Empty)
             {
-                string strReport = dataService.GetScalar("Select ID from employees where  ltrim(trim(Name) & ' ' & trim(LastName))='" + EscapeQuote(txtReportsTo.Text.Trim()) + "' and IsActive=True");
+                string strReport = dataService.GetScalar("Select ID from employees where  trim(trim(Name) & ' ' & trim(LastName))='" + EscapeQuote(txtReportsTo.Text.Trim()) + "' and IsActive=True");
                 if (strReport != string.Empty)
                 {
                     hdnEmpID.Value = strReport;

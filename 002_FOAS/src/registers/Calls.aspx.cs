@@ -302,7 +302,7 @@ namespace FOAS.registers
 							// The stored id is kept only when the typed text still equals the
 							// employee's full name. Editing the text drops the link and saves it as
 							// free text in CallFor.
-							string empName=dataService.GetScalar("Select ltrim(trim(Name) & ' ' & trim(LastName)) from Employees where ID="+SqlId(hdntxtEmpID.Value.Trim()));
+							string empName=dataService.GetScalar("Select trim(trim(Name) & ' ' & trim(LastName)) from Employees where ID="+SqlId(hdntxtEmpID.Value.Trim()));
 							if(txtCallForId.Text.Trim()!= empName)
 								hdntxtEmpID.Value="";
 						}
