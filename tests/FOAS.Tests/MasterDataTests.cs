@@ -140,7 +140,9 @@ namespace FOAS.Tests
             web.Get("admin/Employees.aspx?new=1");
             web.Post(F("txtCode", "E300", "txtName", "Ravi"), "btnUpdate");
             string boss = Id("Select ID From Employees Where Code = 'E300'");
-            Assert.Contains("data-pick='" + boss + "^E300^Ravi ^Ravi|^", site.Enter().Get("PopupEmployees.aspx"));
+            WebForm pick = site.Enter();
+            pick.Get("PopupEmployees.aspx");
+            Assert.Contains("data-pick='" + boss + "^E300^Ravi ^Ravi|^", pick.Post(F("txtEmpCode", "E300"), "btnImgSearch"));
             web.Get("admin/Employees.aspx?new=1");
             web.Post(F("txtCode", "E301", "txtName", "Lata", "txtLName", "Rao", "txtReportsTo", "Ravi ", "hdnEmpID", boss), "btnUpdate");
             Assert.Equal(boss, Id("Select ReportsToID From Employees Where Code = 'E301'"));
