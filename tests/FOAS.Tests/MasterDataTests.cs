@@ -117,6 +117,38 @@ namespace FOAS.Tests
         }
 
         [Fact]
+        public void ContactWithNoLastNameIsPickedForACompany()
+        {
+            // a visitor entered by first name only becomes a contact whose last name is empty;
+            // PopupContacts hands its name as "Cher " and the company keeps it as contact 2
+            site.Exec("Insert Into Contacts(FirstName, LastName, IsActive) Values ('Cher', '', -1)");
+            string contact = Id("Select ID From Contacts Where FirstName = 'Cher'");
+            WebForm pick = site.Enter();
+            pick.Get("PopupContacts.aspx?callfrom=contact2");
+            Assert.Contains("data-pick='" + contact + "^Cher ^Cher|^", pick.Post(F("txtName", "Cher"), "btnSearch"));
+            WebForm web = site.Enter();
+            web.Get("admin/company.aspx?new=1");
+            web.Post(F("TxtCompName", "Cher Records", "TxtContact2", "Cher ", "hdncont2", contact), "btnSave");
+            Assert.Equal(long.Parse(contact), site.Scalar("Select Contact2 From Company Where CompanyName = 'Cher Records'"));
+        }
+
+        [Fact]
+        public void ManagerWithNoLastNameIsPickedAsReportsTo()
+        {
+            // an employee saved with a first name only: PopupEmployees hands "Ravi " as the name
+            WebForm web = site.Enter();
+            web.Get("admin/Employees.aspx?new=1");
+            web.Post(F("txtCode", "E300", "txtName", "Ravi"), "btnUpdate");
+            string boss = Id("Select ID From Employees Where Code = 'E300'");
+            WebForm pick = site.Enter();
+            pick.Get("PopupEmployees.aspx");
+            Assert.Contains("data-pick='" + boss + "^E300^Ravi ^Ravi|^", pick.Post(F("txtEmpCode", "E300"), "btnImgSearch"));
+            web.Get("admin/Employees.aspx?new=1");
+            web.Post(F("txtCode", "E301", "txtName", "Lata", "txtLName", "Rao", "txtReportsTo", "Ravi ", "hdnEmpID", boss), "btnUpdate");
+            Assert.Equal(boss, Id("Select ReportsToID From Employees Where Code = 'E301'"));
+        }
+
+        [Fact]
         public void EmployeeIsAddedWithItsSectionAndManagerEditedSearchedAndDeleted()
         {
             WebForm web = site.Enter();
