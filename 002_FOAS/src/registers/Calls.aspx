@@ -43,13 +43,16 @@ function clearCallFor() {
 <td>Attended By <span id="AttendBYSM" runat="server" class="error">*</span></td>
 <td><asp:TextBox ID="txtAttendBy" runat="server" CssClass="inputstyle" MaxLength="100"></asp:TextBox></td>
 </tr>
+<tr><td id="TDCaption1" runat="server"></td><td id="TDUDF1" runat="server"></td><td id="TDCaption4" runat="server"></td><td id="TDUDF4" runat="server"></td></tr>
+<tr><td id="TDCaption2" runat="server"></td><td id="TDUDF2" runat="server"></td><td id="TDCaption5" runat="server"></td><td id="TDUDF5" runat="server"></td></tr>
+<tr><td id="TDCaption3" runat="server"></td><td id="TDUDF3" runat="server"></td><td id="TDCaption6" runat="server"></td><td id="TDUDF6" runat="server"></td></tr>
+</table>
+<%-- Not in Table1: Mono indents a text area's content inside a server table. --%>
+<table cellspacing="0" cellpadding="3" border="0" class="body">
 <tr>
 <td>Call Info <span id="CallInFoSM" runat="server" class="error"></span></td>
 <td colspan="3"><asp:TextBox ID="txtCallInfo" runat="server" CssClass="inputstyle" TextMode="MultiLine" Rows="3" Columns="60"></asp:TextBox><span id="DateTimeSM" runat="server"></span></td>
 </tr>
-<tr><td id="TDCaption1" runat="server"></td><td id="TDUDF1" runat="server"></td><td id="TDCaption4" runat="server"></td><td id="TDUDF4" runat="server"></td></tr>
-<tr><td id="TDCaption2" runat="server"></td><td id="TDUDF2" runat="server"></td><td id="TDCaption5" runat="server"></td><td id="TDUDF5" runat="server"></td></tr>
-<tr><td id="TDCaption3" runat="server"></td><td id="TDUDF3" runat="server"></td><td id="TDCaption6" runat="server"></td><td id="TDUDF6" runat="server"></td></tr>
 </table>
 <table id="Table2" runat="server" cellspacing="0" cellpadding="3" border="0">
 <tr>
