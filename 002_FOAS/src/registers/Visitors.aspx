@@ -38,7 +38,7 @@ function removeVisitorItem(n) {
 function signClick(what) {
     el('hdnSignLastClick').value = what;
     var img = el('imgSign');
-    if (img) img.src = what == 'CLEAR' ? '' : el('hdnSignImageGetUrl').value + el('hdnSignImageTempFileName').value + '.jpg?time=' + new Date().getTime();
+    if (img) img.src = what == 'CLEAR' ? '../themes/foas.new/images/pixel_01.gif' : el('hdnSignImageGetUrl').value + el('hdnSignImageTempFileName').value + '.jpg?time=' + new Date().getTime();
     return false;
 }
 function visitorsLoad() {
@@ -133,7 +133,7 @@ if (window.addEventListener) window.addEventListener('load', visitorsLoad, false
 <td><asp:TextBox ID="txtRemarks" runat="server" CssClass="inputstyle" MaxLength="255"></asp:TextBox></td>
 <td id="tdSignImageCaption" runat="server">Signature</td>
 <td id="tdSignImageHolder" runat="server" colspan="2">
-<img id="imgSign" src="" alt="" width="160" height="60" /><br />
+<img id="imgSign" src="../themes/foas.new/images/pixel_01.gif" alt="" width="160" height="60" /><br />
 <input type="button" value="Capture" class="inputstyle" onclick="return signClick('CAPTURE')" />
 <input type="button" value="Clear" class="inputstyle" onclick="return signClick('CLEAR')" />
 </td>
