@@ -63,6 +63,13 @@ namespace FOAS.Tests
             Assert.Contains(System.DateTime.Now.Year.ToString(), html);
             Assert.Contains("Users.aspx", html);
             Assert.Contains("__valrotia_footer.gif", html);
+            Assert.Contains("Register.aspx", html);
+
+            // a login of the same role that is no admin is not offered the licence
+            site.Exec("Insert into UserLogins(LoginID, Pwd, Name, LastName, RoleID, IsActive, IsAdmin) Select 'menuuser', Pwd, 'Menu', 'User', RoleID, -1, 0 From UserLogins Where LoginID = 'admin'");
+            html = site.Enter("menuuser").Get("sitemap.aspx");
+            Assert.Contains("Users.aspx", html);
+            Assert.DoesNotContain("Register.aspx", html);
         }
 
         [Fact]

@@ -39,7 +39,7 @@ namespace FOAS._controls
                     bool stExistModules = (FOASCommon.GetUserAccess(dr["Caption"].ToString().ToLower(), "E") == "");
                     if (stExistModules == true)
                     {
-                        if ((isAdmin!="0") || (!dr["Caption"].ToString().ToLower().Contains("license")))
+                        if ((isAdmin == "True") || (!dr["Caption"].ToString().ToLower().Contains("license")))
                         { 
                         if (dr["Caption"].ToString().ToLower() == _ActiveTab.ToLower())
                         {
