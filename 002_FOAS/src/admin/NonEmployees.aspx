@@ -45,7 +45,7 @@ function checkNonEmpTokenExist() {
 </tr>
 <tr>
 <td>Token No <span id="TokenSM" runat="server" class="error">*</span></td>
-<td><asp:TextBox ID="txtToken" runat="server" CssClass="inputstyle" MaxLength="50" Width="196px"></asp:TextBox><asp:RequiredFieldValidator ID="rfvToken" runat="server" ControlToValidate="txtToken" ValidationGroup="Save" CssClass="error" Text="*" /></td>
+<td><asp:TextBox ID="txtToken" runat="server" CssClass="inputstyle" MaxLength="50" Width="196px"></asp:TextBox></td>
 <td>Department</td>
 <td><asp:DropDownList ID="cboDeptID" runat="server" CssClass="inputstyle" Width="200px" AutoPostBack="true" OnSelectedIndexChanged="cboDeptID_SelectedIndexChanged"></asp:DropDownList></td>
 </tr>
@@ -57,7 +57,7 @@ function checkNonEmpTokenExist() {
 </tr>
 <tr>
 <td>Last Name <span id="NameSM" runat="server" class="error">*</span></td>
-<td><asp:TextBox ID="txtLName" runat="server" CssClass="inputstyle" MaxLength="50" Width="196px"></asp:TextBox><asp:RequiredFieldValidator ID="rfvLName" runat="server" ControlToValidate="txtLName" ValidationGroup="Save" CssClass="error" Text="*" /></td>
+<td><asp:TextBox ID="txtLName" runat="server" CssClass="inputstyle" MaxLength="50" Width="196px"></asp:TextBox></td>
 <td>Category</td>
 <td><asp:DropDownList ID="cboCategory" runat="server" CssClass="inputstyle" Width="200px"></asp:DropDownList></td>
 </tr>
@@ -110,7 +110,7 @@ function checkNonEmpTokenExist() {
 <td colspan="3">
 <asp:Button ID="btnSearch" runat="server" Text="Search" CssClass="inputstyle" OnClick="btnSearch_Click1" />
 <asp:Button ID="btnClear" runat="server" Text="Clear" CssClass="inputstyle" OnClick="btnClear_Click" />
-<asp:Button ID="btnSave" runat="server" Text="Save" CssClass="inputstyle" ValidationGroup="Save" OnClick="btnSave_Click" />
+<asp:Button ID="btnSave" runat="server" Text="Save" CssClass="inputstyle" OnClick="btnSave_Click" />
 <asp:Button ID="btnCancel" runat="server" Text="Cancel" CssClass="inputstyle" OnClick="btnCancel_Click" />
 </td>
 </tr>
