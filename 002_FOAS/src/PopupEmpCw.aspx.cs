@@ -115,10 +115,10 @@ namespace FOAS
                 // "0" is the select-text row of cboDepartment, meaning every department.
                 if (sdept != "0")
                 {
-                    popupgv += @" and E.DeptID Like ?";
+                    popupgv += @" and E.DeptID = ?";
                     // Parameters must follow the order of the "?" markers: code, then department,
                     // then name.
-                    parameters.Add(new OleDbParameter("@DeptID", "%" + sdept + "%"));
+                    parameters.Add(new OleDbParameter("@DeptID", sdept));
                 }
                 //Filter by NAme
                 string sname = txtEmpName.Text.Trim();
@@ -159,8 +159,8 @@ namespace FOAS
                 string sdept = cboDepartment.SelectedValue;
                 if (sdept != "0")
                 {
-                    popupgv += @" and C.DeptID Like ?";
-                    parameters.Add(new OleDbParameter("@DeptID", "%" + sdept + "%"));
+                    popupgv += @" and C.DeptID = ?";
+                    parameters.Add(new OleDbParameter("@DeptID", sdept));
                 }
                 //FIlter by Name
                 string sname = txtEmpName.Text.Trim();
@@ -327,8 +327,8 @@ namespace FOAS
             // clauses above.
             if (sDepartment != "0")
             {
-                scommandText += @" and NE.DEPTID Like ?";
-                parameters.Add(new OleDbParameter("@DeptID", "%" + sDepartment + "%"));
+                scommandText += @" and NE.DEPTID = ?";
+                parameters.Add(new OleDbParameter("@DeptID", sDepartment));
             }
 
             scommandText += @" Order By ltrim(trim(NE.Name) & ' ' & trim(NE.LastName)) ";
@@ -379,8 +379,8 @@ namespace FOAS
             string sdept = cboDepartment.SelectedValue;
             if (sdept != "0")
             {
-                popupgv += @" and E.DeptID Like ?";
-                parameters.Add(new OleDbParameter("@DeptID", "%" + sdept + "%"));
+                popupgv += @" and E.DeptID = ?";
+                parameters.Add(new OleDbParameter("@DeptID", sdept));
             }
             //Filter by NAme
             string sname = txtEmpName.Text.Trim();
@@ -451,8 +451,8 @@ namespace FOAS
             string sdept = cboDepartment.SelectedValue;
             if (sdept != "0")
             {
-                popupgv += @" and CW.DEPTID Like ?";
-                parameters.Add(new OleDbParameter("@DeptID", "%" + sdept + "%"));
+                popupgv += @" and CW.DEPTID = ?";
+                parameters.Add(new OleDbParameter("@DeptID", sdept));
             }
             //FIlter by Name
             string sname = txtEmpName.Text.Trim();

@@ -143,9 +143,7 @@ namespace FOAS
                     return;
                 }
 
-                // The comparison ignores case, so "Pass" and "pass" count as matching even though
-                // the text is encrypted as typed.
-                if (txtNewPassword.Text.ToLower() != txtNewPassword2.Text.ToLower())
+                if (txtNewPassword.Text != txtNewPassword2.Text)
                 {
                     lblMessage.Text = "Please retype your new password correctly!";
                     return;
@@ -170,8 +168,8 @@ namespace FOAS
                     return;
                 }
 
-                // This branch runs only when the current password is right and the date format
-                // changed, so the profile update goes with the password update.
+                // When the current password is right and the date format changed, the profile update
+                // goes with the password update; the next branch saves the name with the password.
                 if (PwdText == dataService.GetScalar("select pwd from userlogins where loginid='" + SqlQuote(txtLoginID.Text) + "'") && OldDateFomat != cboDateFormat.SelectedValue.Trim())
                 {
                     strExecScalarResult += dataService.ExecCommand("update userlogins set pwd='" + SqlQuote(NewPwdText) + "' where loginid='" + SqlQuote(txtLoginID.Text) + "';");
@@ -192,8 +190,10 @@ namespace FOAS
                 else if (PwdText == dataService.GetScalar("select pwd from userlogins where loginid='" + SqlQuote(txtLoginID.Text) + "'"))
                 {
                     strExecScalarResult = dataService.ExecCommand("update userlogins set pwd='" + SqlQuote(NewPwdText) + "' where loginid='" + SqlQuote(txtLoginID.Text) + "';");
+                    strExecScalarResult += dataService.ExecCommand("update userlogins set name='" + SqlQuote(txtName.Text) + "',LastName='" + SqlQuote(txtLName.Text.Trim()) + "',DTFormatID='" + SqlQuote(cboDateFormat.SelectedValue.Trim()) + "' where loginid='" + SqlQuote(txtLoginID.Text) + "';");
                     if (strExecScalarResult.Length == 0)
                     {
+                        FOASCommon.FOAS_SessionStart();
                         ClientScript.RegisterStartupScript(this.GetType(), "closeSuccessfull", "<script type='text/javascript'>alert('Password successfully changed!'); window.close();</script>");
                         return;
                     }

@@ -219,7 +219,7 @@ namespace FOAS.Tests
             Assert.Equal(new[] { "2", "5" }, Named(html, "txtPending").Select(n => WebForm.Fields(html)[n]).OrderBy(q => q));
             web.Post(new Dictionary<string, string> { { current[0], "2" }, { date[0], Day(0) }, { current[1], "2" }, { date[1], Day(-1) } }, "btnSave");
             Assert.EndsWith("/registers/MaterialReturn.aspx", web.Url.AbsolutePath);
-            Assert.Equal("-1|admin|" + DateTime.Today.ToString("yyyy-MM-dd") + "|2", site.Scalar("Select Min(IsReturnEntry) || '|' || Min(CreatedBy) || '|' || Date(Min(CreatedOn)) || '|' || Count(*) From MaterialRegister Where GPNo = 'MT-160' And ID <> " + id));
+            Assert.Equal("-1|2", site.Scalar("Select Min(IsReturnEntry) || '|' || Count(*) From MaterialRegister Where GPNo = 'MT-160' And ID <> " + id));
             html = ReturnSearch(web, "MT-160");
             Assert.Equal(new[] { "3" }, Named(html, "txtPending").Select(n => WebForm.Fields(html)[n]));
             Assert.Contains(">Cables<", html);

@@ -117,6 +117,7 @@ namespace FOAS.Tests
                 Assert.Equal(Value("Select ID From ContractWorkers Where TokenNo = 'VC1'"), Value("Select CWID From VehicleRegister Where StartKM = 300"));
                 Assert.Contains("Mohan Das", html);
                 Assert.Contains("DateTime In cannot be in future!", web.Post(Set(InRow(html, "VH-201", "txtActInTime$txtDate"), Stamp(30)), InRow(html, "VH-201", "btnIn")));
+                Assert.Contains("DateTime In should be greater than DateTime Out!", web.Post(Set(InRow(html, "VH-201", "txtActInTime$txtDate"), Stamp(-180)), InRow(html, "VH-201", "btnIn")));
                 html = web.Post(Set(InRow(html, "VH-201", "txtActInTime$txtDate"), Stamp(0), InRow(html, "VH-201", "txtEndKM"), "340"), InRow(html, "VH-201", "btnIn"));
                 Assert.Equal(1L, Value("Select Count(*) From VehicleRegister Where StartKM = 300 And EndKM = 340 And DateTimeIn Is Not Null"));
                 Assert.DoesNotContain("VH-201", html);

@@ -16,6 +16,8 @@
 -- whose refusal ("The record cannot be deleted or changed because table ... includes related
 -- records") the admin pages match with "the record cannot be deleted". Only those are declared.
 -- Parent keys that are not the primary key carry a UNIQUE constraint, as SQLite requires.
+-- The registers' ck_..._timecheck CHECK constraints stand for the Access constraints whose names
+-- the register pages match to say that a time is earlier than the one before it; an empty time passes.
 --
 -- The saved queries (vw...) that the code reads are views at the end of this file.
 
@@ -387,7 +389,8 @@ CREATE TABLE VisitorRegister (
     UDF7 VARCHAR(255) COLLATE NOCASE,
     UDF8 VARCHAR(255) COLLATE NOCASE,
     UDF9 VARCHAR(255) COLLATE NOCASE,
-    UDF10 VARCHAR(255) COLLATE NOCASE
+    UDF10 VARCHAR(255) COLLATE NOCASE,
+    CONSTRAINT ck_visitorregister_timecheck CHECK (DateTimeOut >= DateTimeIn)
 );
 
 -- Items a visitor carries. EID -> VisitorRegister.ID.
@@ -421,7 +424,8 @@ CREATE TABLE EmployeeRegister (
     UDF7 VARCHAR(255) COLLATE NOCASE,
     UDF8 VARCHAR(255) COLLATE NOCASE,
     UDF9 VARCHAR(255) COLLATE NOCASE,
-    UDF10 VARCHAR(255) COLLATE NOCASE
+    UDF10 VARCHAR(255) COLLATE NOCASE,
+    CONSTRAINT ck_employeeregister_timecheck CHECK (DateTimeOut >= DateTimeIn)
 );
 
 -- TokenNo -> NonEmployees.TokenNo: non-employees with entries cannot be deleted.
@@ -445,7 +449,8 @@ CREATE TABLE NonEmployeeRegister (
     UDF7 VARCHAR(255) COLLATE NOCASE,
     UDF8 VARCHAR(255) COLLATE NOCASE,
     UDF9 VARCHAR(255) COLLATE NOCASE,
-    UDF10 VARCHAR(255) COLLATE NOCASE
+    UDF10 VARCHAR(255) COLLATE NOCASE,
+    CONSTRAINT ck_nonemployeeregister_timecheck CHECK (DateTimeOut >= DateTimeIn)
 );
 
 -- TokenNo -> ContractWorkers.TokenNo: contractors with entries cannot be deleted.
@@ -469,7 +474,8 @@ CREATE TABLE ContractWorkerRegister (
     UDF7 VARCHAR(255) COLLATE NOCASE,
     UDF8 VARCHAR(255) COLLATE NOCASE,
     UDF9 VARCHAR(255) COLLATE NOCASE,
-    UDF10 VARCHAR(255) COLLATE NOCASE
+    UDF10 VARCHAR(255) COLLATE NOCASE,
+    CONSTRAINT ck_contractworkerregister_timecheck CHECK (DateTimeOut >= DateTimeIn)
 );
 
 -- Gate passes. A return (IsReturnEntry) is a further row with the same GPNo, GPDt = return date.
@@ -547,7 +553,8 @@ CREATE TABLE KeysRegister (
     UDF7 VARCHAR(255) COLLATE NOCASE,
     UDF8 VARCHAR(255) COLLATE NOCASE,
     UDF9 VARCHAR(255) COLLATE NOCASE,
-    UDF10 VARCHAR(255) COLLATE NOCASE
+    UDF10 VARCHAR(255) COLLATE NOCASE,
+    CONSTRAINT ck_keysregister_timecheck CHECK (DateTimeIn >= DateTimeOut)
 );
 
 -- Company vehicles out and back. Open while DateTimeIn is null. VehicleID -> Vehicles,
@@ -579,7 +586,8 @@ CREATE TABLE VehicleRegister (
     UDF7 VARCHAR(255) COLLATE NOCASE,
     UDF8 VARCHAR(255) COLLATE NOCASE,
     UDF9 VARCHAR(255) COLLATE NOCASE,
-    UDF10 VARCHAR(255) COLLATE NOCASE
+    UDF10 VARCHAR(255) COLLATE NOCASE,
+    CONSTRAINT ck_vehicleregister_timecheck CHECK (DateTimeIn >= DateTimeOut)
 );
 
 -- Phone calls. CallForID -> Employees.ID, or CallFor holds a free-text name.
@@ -631,7 +639,8 @@ CREATE TABLE MiscellaneousRegister (
     UDF7 VARCHAR(255) COLLATE NOCASE,
     UDF8 VARCHAR(255) COLLATE NOCASE,
     UDF9 VARCHAR(255) COLLATE NOCASE,
-    UDF10 VARCHAR(255) COLLATE NOCASE
+    UDF10 VARCHAR(255) COLLATE NOCASE,
+    CONSTRAINT ck_miscellaneousregister_timecheck CHECK (DateTimeOut >= DateTimeIn)
 );
 
 -- Mails sent by CodeLibrary/MailEscalations.

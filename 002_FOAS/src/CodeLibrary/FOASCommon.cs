@@ -1430,7 +1430,7 @@ namespace FOAS.CodeLibrary
                 return false;
             }
 			// Both the detected addresses and the licensed ones are '|'-separated lists. One exact
-			// match between any pair is enough to accept the licence.
+			// match between any pair of non-empty entries is enough to accept the licence.
 			string[] arrLicense=sSoftwareMACstring.Split('|');
 			string detectedMACs;
 
@@ -1451,7 +1451,7 @@ namespace FOAS.CodeLibrary
                 {
                     for (int j = 0; j <= sSoftwareMACList.Length - 1; j++)
                     {
-                        if (arrLicense[i] == sSoftwareMACList[j])
+                        if (arrLicense[i] != string.Empty && arrLicense[i] == sSoftwareMACList[j])
                         {
                             isValid = true;
                             break;

@@ -231,9 +231,9 @@ namespace FOAS.admin
 
         private void UpdateLicenseDate(string sMACAddress, string sUserCount, string sDayCount, string sStartDate)
         {
-            string sSQL = "Update SubTypes set Name='" + sMACAddress.Replace("'", "''") + "' where Code='LIC_KEY1';";
-            sSQL += " Update SubTypes set Name='" + sUserCount.Replace("'", "''") + "' where Code='LIC_KEY2';";
-            sSQL += " Update SubTypes set Name='" + sDayCount.Replace("'", "''") + "' where Code='LIC_KEY3';";
+            string sSQL = "Update SubTypes set Name='" + sMACAddress.Replace("'", "''") + "' where Code='LIC_KEY1'!|~|";
+            sSQL += " Update SubTypes set Name='" + sUserCount.Replace("'", "''") + "' where Code='LIC_KEY2'!|~|";
+            sSQL += " Update SubTypes set Name='" + sDayCount.Replace("'", "''") + "' where Code='LIC_KEY3'!|~|";
             sSQL += " Update SubTypes set Name='" + sStartDate.Replace("'", "''") + "' where Code='LIC_KEY4';";
 
             string sRes = CodeLibrary.dataService.ExecCommand(sSQL);

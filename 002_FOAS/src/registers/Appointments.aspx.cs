@@ -605,7 +605,7 @@ namespace FOAS.registers
 					string strCheckCompanyName2;
 					strCheckCompanyName2=dataService.GetScalar("Select ID from Company where CompanyName = '" + SqlText(txtCompany.Text.Trim()) + "'");
 
-					if (strCheckCompanyName2!=null)
+					if (strCheckCompanyName2!=string.Empty)
 					{						
 						strSQL=strSQL + " Update Company ";
 						strSQL=strSQL + " Set CompanyName='" + SqlText(txtCompany.Text.Trim()) + "',";
@@ -615,8 +615,8 @@ namespace FOAS.registers
 						strSQL=strSQL + " PIN='" + SqlText(txtPinCode.Text.Trim()) + "',";
 						strSQL=strSQL + " LastModifiedBy='" + Session["LoginID"].ToString() + "',";
 						strSQL=strSQL + " LastModifiedOn=Now() ";
-						strSQL=strSQL + " Where ID=" + SqlNumber(hdnCompanyID.Value.Trim()) +  "!|~|";
-						strCompanyID=SqlNumber(hdnCompanyID.Value);
+						strSQL=strSQL + " Where ID=" + SqlNumber(strCheckCompanyName2) +  "!|~|";
+						strCompanyID=SqlNumber(strCheckCompanyName2);
 
 					}
 					else

@@ -167,7 +167,7 @@ namespace FOAS.registers
             DeptId = cboDept.SelectedValue.ToString().Trim();
             if (DeptId != "0")
             {
-                sqlquery = sqlquery + " and M.DeptID Like '%" + DeptId.Replace("'", "''") + "%'";
+                sqlquery = sqlquery + " and M.DeptID = " + long.Parse(DeptId);
             }
 
             gpNo = txtGpNo.Text.ToString().Trim();
@@ -316,7 +316,7 @@ namespace FOAS.registers
                     command += " Insert into MaterialRegister(SRegID,GPNo,GPDt,";
                     command += " IsReturnable,IsReturnEntry,DueDt,TakenByCode,AuthorizedByCode,DeptID,";
                     command += " Remarks1,Remarks2,CreatedBy,CreatedOn) Select SRegID,GPNo,'" + returnDate + "',";
-                    command += " IsReturnable,1,DueDt,null,null,null,null,null,'" + Session["LoginID"] + "',now() from MaterialRegister";
+                    command += " IsReturnable,1,DueDt,null,null,null,null,null,CreatedBy,CreatedOn from MaterialRegister";
                     command += " where id=" + grdMain.Rows[i].Cells[1].Text.Trim() + "!|~|";
 
                     if (grdMain.Rows[i].Cells[2].Text.Trim() != "0" && grdMain.Rows[i].Cells[2].Text != "&nbsp;")

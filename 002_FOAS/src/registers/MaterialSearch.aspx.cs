@@ -174,7 +174,7 @@ namespace FOAS.registers
             sSubReg = cboSubReg.SelectedValue.ToString().Trim();
             if (sSubReg != "0")
             {
-                sSQLString = sSQLString + " and MR.SregID Like '%" + sSubReg.Replace("'", "''") + "%'";
+                sSQLString = sSQLString + " and MR.SregID = " + long.Parse(sSubReg);
             }
 
             sType = cboType.SelectedValue.ToString().Trim();
@@ -186,7 +186,7 @@ namespace FOAS.registers
             sDept = cboDept.SelectedValue.ToString().Trim();
             if (sDept != "0")
             {
-                sSQLString = sSQLString + " and MR.DeptID Like '%" + sDept.Replace("'", "''") + "%'";
+                sSQLString = sSQLString + " and MR.DeptID = " + long.Parse(sDept);
             }
 
             sGpNo = txtGpNo.Text.ToString().Trim();

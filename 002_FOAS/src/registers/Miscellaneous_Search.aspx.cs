@@ -178,7 +178,7 @@ namespace FOAS.registers
 			subid=cbosubreg.SelectedValue;
 			if(subid !="0")
 			{
-				strSQL=strSQL+ " AND SregID Like '%" + subid.Replace("'", "''") + "%'";
+				strSQL=strSQL+ " AND SregID = " + long.Parse(subid);
 			}  
 
 			Qty=txtQty.Text;

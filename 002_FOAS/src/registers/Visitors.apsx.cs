@@ -918,7 +918,7 @@ namespace FOAS.registers
                     else
                     {
                         string sCompanyID = dataService.GetScalar("Select ID from Company where CompanyName = '" + SqlText(txtCompany.Text.Trim()) + "'");
-                        if (sCompanyID != null)
+                        if (sCompanyID != string.Empty)
                         {
                             sSQLStr += " Update Company ";
                             sSQLStr = sSQLStr + " Set CompanyName='" + SqlText(txtCompany.Text.Trim()) + "',";
@@ -928,8 +928,8 @@ namespace FOAS.registers
                             sSQLStr = sSQLStr + " PIN='" + SqlText(txtPinCode.Text.Trim()) + "',";
                             sSQLStr = sSQLStr + " LastModifiedBy='" + Session["LoginID"].ToString() + "',";
                             sSQLStr += " LastModifiedOn=now() ";
-                            sSQLStr = sSQLStr + " Where ID=" + SqlNumber(hdnCompanyID.Value) + " !|~|";
-                            sCompID = SqlNumber(hdnCompanyID.Value);
+                            sSQLStr = sSQLStr + " Where ID=" + SqlNumber(sCompanyID) + " !|~|";
+                            sCompID = SqlNumber(sCompanyID);
                         }
                         else
                         {
@@ -1243,7 +1243,7 @@ namespace FOAS.registers
                     else
                     {
                         string strVarCompID = dataService.GetScalar("Select ID from Company where CompanyName = '" + SqlText(txtCompany.Text.Trim()) + "'");
-                        if (strVarCompID != null)
+                        if (strVarCompID != string.Empty)
                         {
                             sSQLStr += " Update Company ";
                             sSQLStr = sSQLStr + " Set CompanyName='" + SqlText(txtCompany.Text.Trim()) + "',";
@@ -1253,8 +1253,8 @@ namespace FOAS.registers
                             sSQLStr = sSQLStr + " PIN='" + SqlText(txtPinCode.Text.Trim()) + "',";
                             sSQLStr = sSQLStr + " LastModifiedBy='" + Session["LoginID"].ToString() + "',";
                             sSQLStr += " LastModifiedOn=Now() ";
-                            sSQLStr = sSQLStr + " Where ID=" + SqlNumber(hdnCompanyID.Value) + "!|~|";
-                            sCompID = SqlNumber(hdnCompanyID.Value);
+                            sSQLStr = sSQLStr + " Where ID=" + SqlNumber(strVarCompID) + "!|~|";
+                            sCompID = SqlNumber(strVarCompID);
                         }
                         else
                         {

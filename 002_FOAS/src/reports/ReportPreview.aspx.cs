@@ -881,12 +881,13 @@ namespace FOAS.reports
                                         + " mrd.MtrlDesc as [Material], iif(IsNull(mrd.qty),0.00,mrd.qty) as Sent ";
 
 
-                                    sWhere += " from (((MaterialRegister Material ";
+                                    sWhere += " from " + new string('(', nListCount) + " (((MaterialRegister Material ";
                                     sWhere += " inner join vwmaterialregisterdetail mrd on mrd.eid=Material.id) ";
                                     sWhere += " left join Subtypes dept on Material.deptid = dept.id) ";
                                     sWhere += " left join Employees t on t.code = Material.TakenByCode) ";
                                     sWhere += " left join Employees emp on emp.code = Material.Authorizedbycode ";
 
+                                    sWhere += sJoin;
                                     sWhere += " where Material.IsReturnable=False and Material.IsReturnEntry=False and Material.sregid=" + sSubRegIDSelected;
                                     sFieldWidth = "100|200|120|300|200|100|";
                                 }
