@@ -18,9 +18,8 @@ namespace System.Data.OleDb
         private static readonly string[] LiteralDateFormats = { "MMM dd, yyyy hh:mm tt", "MMM dd, yyyy", "MMM d, yyyy h:mm tt", "MMM d, yyyy" };
         private static readonly HashSet<string> Functions = new HashSet<string>(StringComparer.OrdinalIgnoreCase)
         {
-            "iif", "switch", "isnull", "format", "now", "date", "day", "month", "year", "hour", "minute", "second",
-            "datepart", "datevalue", "cdate", "mid", "instr", "len", "left", "right", "cstr", "cint", "clng", "cdbl",
-            "val", "str", "ucase", "lcase"
+            "iif", "switch", "isnull", "format", "now", "date", "day", "month", "year", "hour", "minute",
+            "datepart", "cdate", "mid", "instr", "len", "left", "right", "cstr", "cint", "cdbl"
         };
         private static readonly string[] ArithmeticOps = { "+", "-", "*", "/", "\\" };
         private static bool registered;
@@ -73,7 +72,6 @@ namespace System.Data.OleDb
             CastDateParts(toks);
             RewriteConcatenation(toks, "+");
             RewriteConcatenation(toks, "&");
-            RewriteTop(toks);
             string result = Join(toks, 0, toks.Count);
             return RewriteUpdateJoin(result);
         }
@@ -329,7 +327,7 @@ namespace System.Data.OleDb
             }
         }
 
-        // Day, Month, Year, Hour, Minute, Second and DatePart give numbers that Jet compares with
+        // Day, Month, Year, Hour, Minute and DatePart give numbers that Jet compares with
         // text as numbers (DatePart('ww', Now()) = Left([Name], 2)); CAST(... AS NUMERIC) gives the
         // call the numeric affinity that makes SQLite do the same.
         private static void CastDateParts(List<Tok> toks)
@@ -338,7 +336,7 @@ namespace System.Data.OleDb
             {
                 string t = toks[i].Text.ToLowerInvariant();
                 if (toks[i].Kind != Kind.Word || !(t == "jet_day" || t == "jet_month" || t == "jet_year" || t == "jet_hour"
-                    || t == "jet_minute" || t == "jet_second" || t == "jet_datepart")) continue;
+                    || t == "jet_minute" || t == "jet_datepart")) continue;
                 int end = PrimaryEnd(toks, i);
                 if (end < 0) continue;
                 toks.InsertRange(end + 1, new[] { new Tok(Kind.Space, " "), new Tok(Kind.Word, "AS"), new Tok(Kind.Space, " "), new Tok(Kind.Word, "NUMERIC"), new Tok(Kind.Op, ")") });
@@ -349,28 +347,6 @@ namespace System.Data.OleDb
         private static bool IsStringy(Tok t)
         {
             return t.Kind == Kind.Str || t.Kind == Kind.Word && (t.Text.StartsWith("jet_plus(") || t.Text.StartsWith("jet_cat("));
-        }
-
-        // "Select Top 5 ..." becomes "Select ... LIMIT 5", the limit placed at the end of its query.
-        private static void RewriteTop(List<Tok> toks)
-        {
-            for (int i = 0; i < toks.Count; i++)
-            {
-                if (toks[i].Kind != Kind.Word || !toks[i].Text.Equals("top", StringComparison.OrdinalIgnoreCase)) continue;
-                int n = SkipSpace(toks, i + 1, 1);
-                if (n >= toks.Count || toks[n].Kind != Kind.Num) continue;
-                string limit = " LIMIT " + toks[n].Text;
-                toks.RemoveRange(i, n - i + 1);
-                int depth = 0, end = toks.Count;
-                for (int j = i; j < toks.Count; j++)
-                {
-                    if (toks[j].Kind != Kind.Op) continue;
-                    if (toks[j].Text == "(") depth++;
-                    else if (toks[j].Text == ")" && depth-- == 0) { end = j; break; }
-                    else if (toks[j].Text == ";" && depth == 0) { end = j; break; }
-                }
-                toks.Insert(end, new Tok(Kind.Word, limit));
-            }
         }
 
         private static readonly Regex UpdateJoin = new Regex(
@@ -564,45 +540,27 @@ namespace System.Data.OleDb
         [SqliteFunction(Name = "jet_minute", Arguments = 1, FuncType = FunctionType.Scalar)]
         private sealed class Minute : DatePartFunction { protected override object Part(object[] a, DateTime d) { return (long)d.Minute; } }
 
-        [SqliteFunction(Name = "jet_second", Arguments = 1, FuncType = FunctionType.Scalar)]
-        private sealed class Second : DatePartFunction { protected override object Part(object[] a, DateTime d) { return (long)d.Second; } }
-
-        [SqliteFunction(Name = "jet_datevalue", Arguments = 1, FuncType = FunctionType.Scalar)]
-        private sealed class DateValue : DatePartFunction
-        {
-            protected override object Part(object[] a, DateTime d) { return d.Date.ToString(IsoFormat, CultureInfo.InvariantCulture); }
-        }
-
         [SqliteFunction(Name = "jet_cdate", Arguments = 1, FuncType = FunctionType.Scalar)]
         private sealed class CDate : DatePartFunction
         {
             protected override object Part(object[] a, DateTime d) { return d.ToString(IsoFormat, CultureInfo.InvariantCulture); }
         }
 
-        // DatePart(interval, date): Access week numbers count from the week holding 1 January, Sundays first.
+        // DatePart('ww', date), the one interval the code asks for: Access week numbers count from the
+        // week holding 1 January, Sundays first.
         [SqliteFunction(Name = "jet_datepart", Arguments = 2, FuncType = FunctionType.Scalar)]
         private sealed class DatePart : DatePartFunction
         {
             protected override object Part(object[] a, DateTime d)
             {
-                switch (Text(a[0]).ToLowerInvariant())
-                {
-                    case "ww": return (long)US.Calendar.GetWeekOfYear(d, CalendarWeekRule.FirstDay, DayOfWeek.Sunday);
-                    case "yyyy": return (long)d.Year;
-                    case "q": return (long)((d.Month + 2) / 3);
-                    case "m": return (long)d.Month;
-                    case "d": return (long)d.Day;
-                    case "w": return (long)d.DayOfWeek + 1;
-                    case "y": return (long)d.DayOfYear;
-                    case "h": return (long)d.Hour;
-                    case "n": return (long)d.Minute;
-                    case "s": return (long)d.Second;
-                }
-                throw new ArgumentException("Invalid procedure call or argument");
+                if (Text(a[0]).ToLowerInvariant() != "ww")
+                    throw new ArgumentException("Invalid procedure call or argument");
+                return (long)US.Calendar.GetWeekOfYear(d, CalendarWeekRule.FirstDay, DayOfWeek.Sunday);
             }
         }
 
-        // Format(date, 'dd/mm/yyyy hh:mm AM/PM'): Access format codes, where m after h means minutes.
+        // Format(date, 'dd/mm/yyyy hh:mm AM/PM'): the Access format codes that FOASCommon.GetDateFormat
+        // writes (dd, mm, yyyy, hh or HH, AM/PM), where mm after hh means minutes.
         [SqliteFunction(Name = "jet_format", Arguments = 2, FuncType = FunctionType.Scalar)]
         private sealed class Format : Scalar
         {
@@ -615,7 +573,7 @@ namespace System.Data.OleDb
                 bool twelve = Regex.IsMatch(format, "AM/PM", RegexOptions.IgnoreCase);
                 StringBuilder sb = new StringBuilder();
                 bool afterHour = false;
-                foreach (Match m in Regex.Matches(format, @"AM/PM|yyyy|yy|mmmm|mmm|mm|m|dd|d|hh|h|nn|n|ss|s|.", RegexOptions.IgnoreCase))
+                foreach (Match m in Regex.Matches(format, @"AM/PM|yyyy|mm|dd|hh|.", RegexOptions.IgnoreCase))
                 {
                     string tok = m.Value, lower = tok.ToLowerInvariant();
                     DateTime d = date.Value;
@@ -623,25 +581,15 @@ namespace System.Data.OleDb
                     {
                         case "am/pm": sb.Append(d.Hour < 12 ? "AM" : "PM"); break;
                         case "yyyy": sb.Append(d.Year.ToString("0000")); break;
-                        case "yy": sb.Append((d.Year % 100).ToString("00")); break;
-                        case "mmmm": sb.Append(d.ToString("MMMM", US)); break;
-                        case "mmm": sb.Append(d.ToString("MMM", US)); break;
-                        case "mm": case "m":
-                            int v = afterHour ? d.Minute : d.Month;
-                            sb.Append(lower == "mm" ? v.ToString("00") : v.ToString());
+                        case "mm":
+                            sb.Append((afterHour ? d.Minute : d.Month).ToString("00"));
                             afterHour = false;
                             break;
-                        case "nn": sb.Append(d.Minute.ToString("00")); break;
-                        case "n": sb.Append(d.Minute); break;
                         case "dd": sb.Append(d.Day.ToString("00")); break;
-                        case "d": sb.Append(d.Day); break;
-                        case "hh": case "h":
-                            int h = twelve ? (d.Hour % 12 == 0 ? 12 : d.Hour % 12) : d.Hour;
-                            sb.Append(lower == "hh" ? h.ToString("00") : h.ToString());
+                        case "hh":
+                            sb.Append((twelve ? (d.Hour % 12 == 0 ? 12 : d.Hour % 12) : d.Hour).ToString("00"));
                             afterHour = true;
                             break;
-                        case "ss": sb.Append(d.Second.ToString("00")); break;
-                        case "s": sb.Append(d.Second); break;
                         default: sb.Append(tok); break;
                     }
                 }
@@ -701,12 +649,6 @@ namespace System.Data.OleDb
             }
         }
 
-        [SqliteFunction(Name = "jet_ucase", Arguments = 1, FuncType = FunctionType.Scalar)]
-        private sealed class UCase : Scalar { protected override object Call(object[] a) { string s = Text(a[0]); return s == null ? null : s.ToUpperInvariant(); } }
-
-        [SqliteFunction(Name = "jet_lcase", Arguments = 1, FuncType = FunctionType.Scalar)]
-        private sealed class LCase : Scalar { protected override object Call(object[] a) { string s = Text(a[0]); return s == null ? null : s.ToLowerInvariant(); } }
-
         [SqliteFunction(Name = "jet_cstr", Arguments = 1, FuncType = FunctionType.Scalar)]
         private sealed class CStr : Scalar
         {
@@ -733,36 +675,7 @@ namespace System.Data.OleDb
         [SqliteFunction(Name = "jet_cint", Arguments = 1, FuncType = FunctionType.Scalar)]
         private sealed class CInt : Conversion { protected override object FromNumber(double n) { return (long)Math.Round(n, MidpointRounding.ToEven); } }
 
-        [SqliteFunction(Name = "jet_clng", Arguments = 1, FuncType = FunctionType.Scalar)]
-        private sealed class CLng : Conversion { protected override object FromNumber(double n) { return (long)Math.Round(n, MidpointRounding.ToEven); } }
-
         [SqliteFunction(Name = "jet_cdbl", Arguments = 1, FuncType = FunctionType.Scalar)]
         private sealed class CDbl : Conversion { protected override object FromNumber(double n) { return n; } }
-
-        // Val reads the leading number of a text, 0 when there is none.
-        [SqliteFunction(Name = "jet_val", Arguments = 1, FuncType = FunctionType.Scalar)]
-        private sealed class Val : Scalar
-        {
-            protected override object Call(object[] a)
-            {
-                string s = Text(a[0]);
-                if (s == null) return null;
-                Match m = Regex.Match(s.Replace(" ", ""), @"^[+-]?(\d+\.?\d*|\.\d+)");
-                return m.Success ? Whole(double.Parse(m.Value, CultureInfo.InvariantCulture)) : 0L;
-            }
-        }
-
-        // Str gives a leading space to numbers that are not negative.
-        [SqliteFunction(Name = "jet_str", Arguments = 1, FuncType = FunctionType.Scalar)]
-        private sealed class Str : Scalar
-        {
-            protected override object Call(object[] a)
-            {
-                double? n = Number(a[0]);
-                if (!n.HasValue) return null;
-                string s = Text(Whole(n.Value));
-                return n.Value >= 0 ? " " + s : s;
-            }
-        }
     }
 }

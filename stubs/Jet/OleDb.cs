@@ -15,11 +15,6 @@ namespace System.Data.OleDb
 
         public string ConnectionString { get; set; }
 
-        public ConnectionState State
-        {
-            get { return Inner == null ? ConnectionState.Closed : Inner.State; }
-        }
-
         public void Open()
         {
             string provider = string.Empty, source = string.Empty;
@@ -60,11 +55,6 @@ namespace System.Data.OleDb
             return new OleDbTransaction(Inner.BeginTransaction());
         }
 
-        public void Close()
-        {
-            if (Inner != null) Inner.Close();
-        }
-
         public void Dispose()
         {
             if (Inner != null) Inner.Dispose();
@@ -72,7 +62,7 @@ namespace System.Data.OleDb
         }
     }
 
-    public sealed class OleDbTransaction : IDisposable
+    public sealed class OleDbTransaction
     {
         internal SqliteTransaction Inner;
 
@@ -82,16 +72,10 @@ namespace System.Data.OleDb
         }
 
         public void Commit() { Inner.Commit(); }
-
-        public void Rollback() { Inner.Rollback(); }
-
-        public void Dispose() { Inner.Dispose(); }
     }
 
     public sealed class OleDbParameter
     {
-        public OleDbParameter() { }
-
         public OleDbParameter(string name, object value)
         {
             ParameterName = name;
