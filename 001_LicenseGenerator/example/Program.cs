@@ -2,8 +2,10 @@
 using System;
 using LicenseGenerator;
 
-class Program {
-    static void Main() {
+class Program
+{
+    static void Main()
+    {
         Console.WriteLine("GetMacAddressDLL:      " + CogentLicenseService.GetMacAddressDLL());
         Console.WriteLine("GetMacAddressWMI:      " + CogentLicenseService.GetMacAddressWMI());
         Console.WriteLine("GetHDDSerialNumberWMI: " + CogentLicenseService.GetHDDSerialNumberWMI());

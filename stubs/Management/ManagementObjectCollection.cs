@@ -5,20 +5,20 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 
-namespace System.Management {
-
-    public class ManagementObjectCollection : IEnumerable, IDisposable {
-
+namespace System.Management
+{
+    public class ManagementObjectCollection : IEnumerable
+    {
         private readonly List<ManagementObject> items;
 
-        internal ManagementObjectCollection(IEnumerable<ManagementObject> objects) {
+        internal ManagementObjectCollection(IEnumerable<ManagementObject> objects)
+        {
             items = objects.ToList();
         }
 
-        public int Count { get { return items.Count; } }
-
-        public IEnumerator GetEnumerator() { return items.GetEnumerator(); }
-
-        public void Dispose() { }
+        public IEnumerator GetEnumerator()
+        {
+            return items.GetEnumerator();
+        }
     }
 }
