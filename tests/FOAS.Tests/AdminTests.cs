@@ -13,13 +13,6 @@ namespace FOAS.Tests
 
         public AdminTests(Site site) { this.site = site; }
 
-        private static Dictionary<string, string> F(params string[] pairs)
-        {
-            Dictionary<string, string> d = new Dictionary<string, string>();
-            for (int i = 0; i < pairs.Length; i += 2) d[pairs[i]] = pairs[i + 1];
-            return d;
-        }
-
         /// <summary>A role made in the database, with the given rights (E L V I U D X M as 1/0) on the named modules.</summary>
         private long Role(string name, params string[] moduleRights)
         {
@@ -37,7 +30,7 @@ namespace FOAS.Tests
         private string AddUser(WebForm admin, string login, string password, long role)
         {
             admin.Get("admin/Users.aspx?new=1");
-            return admin.Post(F("txtLoginID", login, "txtName", "Test", "txtLName", login, "cboRole", role.ToString(), "cboAdmin", "0",
+            return admin.Post(WebForm.FieldValues("txtLoginID", login, "txtName", "Test", "txtLName", login, "cboRole", role.ToString(), "cboAdmin", "0",
                 "cboStatus", "1", "cboDateFormat", "4", "txtPwd", password, "txtCpwd", password), "btnSave");
         }
 
@@ -70,14 +63,14 @@ namespace FOAS.Tests
             AddUser(admin, "edit1", "first", 10);
             admin.Get("admin/Users.aspx?ID=edit1");
             Assert.Equal("Test", WebForm.Fields(admin.Html)["txtName"]);
-            admin.Post(F("txtName", "Changed", "cboRole", role.ToString(), "cboDateFormat", "2", "txtPwd", "second", "txtCpwd", "second"), "btnSave");
+            admin.Post(WebForm.FieldValues("txtName", "Changed", "cboRole", role.ToString(), "cboDateFormat", "2", "txtPwd", "second", "txtCpwd", "second"), "btnSave");
             Assert.Equal(1L, site.Scalar("Select Count(*) From UserLogins Where LoginID = 'edit1' And Name = 'Changed' And RoleID = " + role + " And DTFormatID = 2"));
             WebForm user = site.Enter("edit1", "second");
             Assert.Contains("Changed edit1", user.Get("admin/Users.aspx"));
             Assert.EndsWith("/admin/Users.aspx", user.Url.AbsolutePath);
 
             admin.Get("admin/Users.aspx");
-            string html = admin.Post(F("txtLoginID", "edit1"), "btnSearch");
+            string html = admin.Post(WebForm.FieldValues("txtLoginID", "edit1"), "btnSearch");
             admin.PostBack(Regex.Match(html, "__doPostBack\\(&#39;([^&]*lnkDelete)&#39;").Groups[1].Value);
             Assert.Equal(0L, site.Scalar("Select Count(*) From UserLogins Where LoginID = 'edit1'"));
             Assert.Contains("Login ID already exists!", AddUser(admin, "admin", "x", 10));
@@ -94,9 +87,9 @@ namespace FOAS.Tests
         {
             WebForm admin = site.Enter();
             admin.Get("admin/UserRoles.aspx?New=1");
-            string html = admin.PostBack("grdMain$ctl01$chkHDelete", "", F("grdMain$ctl01$chkHDelete", null));
+            string html = admin.PostBack("grdMain$ctl01$chkHDelete", "", WebForm.FieldValues("grdMain$ctl01$chkHDelete", null));
             Assert.DoesNotMatch("chkDelete\"[^>]*checked", html);
-            admin.Post(F("txtRole", "Guards", "cboModules", "130", Box(html, "User", "Enabled"), null), "btnSave");
+            admin.Post(WebForm.FieldValues("txtRole", "Guards", "cboModules", "130", Box(html, "User", "Enabled"), null), "btnSave");
             Assert.EndsWith("/admin/UserRoles.aspx", admin.Url.AbsolutePath);
             long role = (long)site.Scalar("Select ID From SubTypes Where Code = 'UserRole' And Name = 'Guards' And DefaultModuleID = 130");
             Assert.Equal(36L, site.Scalar("Select Count(*) From ACL Where RoleID = " + role + " And [Delete] = 0 And [View] <> 0"));
@@ -107,10 +100,10 @@ namespace FOAS.Tests
 
             html = admin.Get("admin/UserRoles.aspx?Role=Guards");
             Assert.DoesNotMatch("name=\"" + Regex.Escape(Box(html, "User", "Enabled")) + "\"[^>]*checked", html);
-            admin.Post(F(Box(html, "User", "Enabled"), "on"), "btnSave");
+            admin.Post(WebForm.FieldValues(Box(html, "User", "Enabled"), "on"), "btnSave");
             html = guard.Get("admin/Users.aspx");
             Assert.DoesNotContain("You do not have access to this Module!", html);
-            Assert.Contains("ID=guard1", guard.Post(F("txtLoginID", "guard1"), "btnSearch"));
+            Assert.Contains("ID=guard1", guard.Post(WebForm.FieldValues("txtLoginID", "guard1"), "btnSearch"));
             Assert.DoesNotContain("lnkDelete", guard.Html);
         }
 
@@ -119,7 +112,7 @@ namespace FOAS.Tests
         {
             WebForm admin = site.Enter();
             admin.Get("admin/UserRoles.aspx?New=1");
-            admin.Post(F("txtRole", "Aides", "cboModules", "130"), "btnSave");
+            admin.Post(WebForm.FieldValues("txtRole", "Aides", "cboModules", "130"), "btnSave");
             admin.Get("admin/Users.aspx?new=1");
             Dictionary<string, string> roles = admin.Options("cboRole");
             Assert.Contains("Aides", roles.Values);
@@ -133,14 +126,14 @@ namespace FOAS.Tests
             long role = Role("Porters");
             site.Exec("Insert into UserLogins(LoginID, Pwd, Name, LastName, RoleID, IsActive, IsAdmin, DTFormatID) values('porter1', 'x', 'P', 'Porter', " + role + ", -1, 0, 1)");
             admin.Get("admin/UserRoles.aspx?Search=1");
-            string html = admin.Post(F("txtRole", "orter"), "btnSearch");
+            string html = admin.Post(WebForm.FieldValues("txtRole", "orter"), "btnSearch");
             Assert.Contains("Role=Porters", html);
             Assert.DoesNotContain("Role=Administrator", html);
             string delete = Regex.Match(html, "__doPostBack\\(&#39;([^&]*lnkDelete)&#39;").Groups[1].Value;
             Assert.Contains("Role cannot be deleted! User(s) exists with this Role!", admin.PostBack(delete));
             site.Exec("Delete From UserLogins Where LoginID = 'porter1'");
             admin.Get("admin/UserRoles.aspx?Search=1");
-            admin.Post(F("txtRole", "Porters"), "btnSearch");
+            admin.Post(WebForm.FieldValues("txtRole", "Porters"), "btnSearch");
             admin.PostBack(delete);
             Assert.Equal(0L, site.Scalar("Select (Select Count(*) From SubTypes Where ID = " + role + ") + (Select Count(*) From ACL Where RoleID = " + role + ")"));
         }
@@ -149,8 +142,8 @@ namespace FOAS.Tests
         private string Setting(WebForm admin, string name, string value)
         {
             admin.Get("admin/Settings.aspx?id=" + site.Scalar("Select ID From Config Where Name = '" + name + "'"));
-            if (!admin.Html.Contains("name=\"cboLiskKey\"")) return admin.Post(F("txtValue", value), "btnSave");
-            return admin.Post(F("cboLiskKey", admin.Options("cboLiskKey").First(o => o.Value == value).Key), "btnSave");
+            if (!admin.Html.Contains("name=\"cboLiskKey\"")) return admin.Post(WebForm.FieldValues("txtValue", value), "btnSave");
+            return admin.Post(WebForm.FieldValues("cboLiskKey", admin.Options("cboLiskKey").First(o => o.Value == value).Key), "btnSave");
         }
 
         [Fact]
@@ -158,10 +151,10 @@ namespace FOAS.Tests
         {
             WebForm admin = site.Enter();
             admin.Get("admin/Settings.aspx");
-            string html = admin.Post(F("txtName", "mail_cc"), "btnSearch");
+            string html = admin.Post(WebForm.FieldValues("txtName", "mail_cc"), "btnSearch");
             Assert.Contains("<td>reg_materials</td>", html);
             Assert.Contains("<td>reg_calls</td>", html);
-            html = admin.Post(F("txtName", "mail_cc", "cboCategory", "reg_calls"), "btnSearch");
+            html = admin.Post(WebForm.FieldValues("txtName", "mail_cc", "cboCategory", "reg_calls"), "btnSearch");
             Assert.DoesNotContain("<td>reg_materials</td>", html);
             Assert.Contains("<td>reg_calls</td>", html);
             Assert.Contains("Config value cannot be empty!", Setting(admin, "Grid_Pager_Next_Page_text", ""));
@@ -171,7 +164,7 @@ namespace FOAS.Tests
                 Setting(admin, "grid_page_size", "1");
                 Setting(admin, "enable_daily_escalations_in", "False");
                 Assert.EndsWith("/admin/Settings.aspx", admin.Url.AbsolutePath);
-                html = admin.Post(F("txtName", "mail_cc"), "btnSearch");
+                html = admin.Post(WebForm.FieldValues("txtName", "mail_cc"), "btnSearch");
                 Assert.Contains("Onward", html);
                 Assert.Single(Regex.Matches(html, "Settings.aspx\\?id="));
                 html = admin.Get("admin/MailEscalations.aspx");
@@ -225,14 +218,14 @@ namespace FOAS.Tests
             WebForm admin = site.Enter();
             admin.Get("admin/WebcamServers.aspx");
             // The page's script keeps the list and sends it whole, as 'ip^url|...|'.
-            string html = admin.Post(F("hdnInsVal", "127.0.0.9^" + site.WebcamUrl + "|10.1.1.1^http://127.0.0.1:1/none.jpg|"), "btnSave");
+            string html = admin.Post(WebForm.FieldValues("hdnInsVal", "127.0.0.9^" + site.WebcamUrl + "|10.1.1.1^http://127.0.0.1:1/none.jpg|"), "btnSave");
             Assert.Contains("127.0.0.9^" + site.WebcamUrl + "^1^", html);
             Assert.Contains("10.1.1.1^http://127.0.0.1:1/none.jpg^2^", html);
             using (System.Net.WebClient client = new System.Net.WebClient())
                 Assert.Equal(new byte[] { 0xFF, 0xD8 }, client.DownloadData(site.WebcamUrl).Take(2));
-            admin.Post(F("hdnInsVal", "127.0.0.9^http://127.0.0.1:2/frame.jpg|"), "btnSave");
+            admin.Post(WebForm.FieldValues("hdnInsVal", "127.0.0.9^http://127.0.0.1:2/frame.jpg|"), "btnSave");
             Assert.Equal("127.0.0.9^http://127.0.0.1:2/frame.jpg", site.Scalar("Select Group_Concat(Name) From SubTypes Where Code = 'RWCS'"));
-            admin.Post(F("hdnInsVal", ""), "btnSave");
+            admin.Post(WebForm.FieldValues("hdnInsVal", ""), "btnSave");
             Assert.Equal(0L, site.Scalar("Select Count(*) From SubTypes Where Code = 'RWCS'"));
         }
 
@@ -243,13 +236,13 @@ namespace FOAS.Tests
             WebForm user = site.Enter("self1", "admin");
             Assert.Contains("showUserProfile()", user.Get("sitemap.aspx"));
             Assert.Equal("Administrator", WebForm.Fields(user.Get("userProfile.aspx"))["txtRole"]);
-            Assert.Contains("Profile successfully updated!", user.Post(F("txtName", "New", "txtLName", "Person", "cboDateFormat", "3"), "btnOK"));
+            Assert.Contains("Profile successfully updated!", user.Post(WebForm.FieldValues("txtName", "New", "txtLName", "Person", "cboDateFormat", "3"), "btnOK"));
             Assert.Equal(1L, site.Scalar("Select Count(*) From UserLogins Where LoginID = 'self1' And Name = 'New' And LastName = 'Person' And DTFormatID = 3"));
             Assert.Contains("New Person", user.Get("sitemap.aspx"));
             user.Get("userProfile.aspx");
-            Assert.Contains("Password in invalid!", user.Post(F("txtPassword", "wrong", "txtNewPassword", "fresh1", "txtNewPassword2", "fresh1"), "btnOK"));
-            Assert.Contains("Please retype your new password correctly!", user.Post(F("txtPassword", "admin", "txtNewPassword", "fresh1", "txtNewPassword2", "fresh2"), "btnOK"));
-            Assert.Contains("Password successfully changed!", user.Post(F("txtPassword", "admin", "txtNewPassword", "fresh1", "txtNewPassword2", "fresh1"), "btnOK"));
+            Assert.Contains("Password in invalid!", user.Post(WebForm.FieldValues("txtPassword", "wrong", "txtNewPassword", "fresh1", "txtNewPassword2", "fresh1"), "btnOK"));
+            Assert.Contains("Please retype your new password correctly!", user.Post(WebForm.FieldValues("txtPassword", "admin", "txtNewPassword", "fresh1", "txtNewPassword2", "fresh2"), "btnOK"));
+            Assert.Contains("Password successfully changed!", user.Post(WebForm.FieldValues("txtPassword", "admin", "txtNewPassword", "fresh1", "txtNewPassword2", "fresh1"), "btnOK"));
             Assert.Equal(1L, site.Scalar("Select Count(*) From UserLogins Where LoginID = 'self1' And Pwd <> (Select Pwd From UserLogins Where LoginID = 'admin')"));
         }
 
@@ -289,7 +282,7 @@ namespace FOAS.Tests
             };
             foreach (string[] search in searches)
             {
-                Dictionary<string, string> fields = F("txtLoginID", "srch_", "txtName", "", "txtLName", "", "cboRole", "0", "cboStatus", "", "cboAdmin", "");
+                Dictionary<string, string> fields = WebForm.FieldValues("txtLoginID", "srch_", "txtName", "", "txtLName", "", "cboRole", "0", "cboStatus", "", "cboAdmin", "");
                 fields[search[0]] = search[1];
                 string html = admin.Post(fields, "btnSearch");
                 Assert.True(search[2] == (html.Contains("ID=srch_a") ? "a" : "") + (html.Contains("ID=srch_b") ? "b" : ""), search[0] + "=" + search[1]);

@@ -13,13 +13,7 @@ namespace FOAS.Tests
             Assert.DoesNotContain("'", once);
             Assert.NotEqual("Secret'1", once);
             Assert.Equal("Secret'1", UtilService.DecryptText(once));
-        }
-
-        [Fact]
-        public void TextThatIsNotCipherTextDecryptsToTheErrorMarker()
-        {
-            Assert.Equal(FOASCommon.ERROR_STRING, UtilService.DecryptText("not cipher text"));
-            Assert.Equal(FOASCommon.ERROR_STRING, UtilService.DecryptText("ABCD"));
+            // an empty value decrypts to itself (text that is not cipher text: LicenceTests' key that is not valid)
             Assert.Equal("", UtilService.DecryptText(""));
         }
     }

@@ -25,6 +25,10 @@ namespace FOAS.Tests
         public readonly string MailDir;
         public readonly string MailHost;
         public readonly string WebcamUrl;
+        /// <summary>Four characters that differ from one test run to the next, so that what one run adds
+        /// to a database stays apart from another's.</summary>
+        public static readonly string RunId = Guid.NewGuid().ToString("N").Substring(0, 4).ToUpperInvariant();
+        private static int uniqueCounter;
         private readonly string work;
         private readonly List<Process> processes = new List<Process>();
 
@@ -77,6 +81,18 @@ namespace FOAS.Tests
                     Thread.Sleep(500);
                 }
             }
+        }
+
+        /// <summary>A number not handed out before in this test run.</summary>
+        public static int UniqueNumber()
+        {
+            return Interlocked.Increment(ref uniqueCounter);
+        }
+
+        /// <summary>A name not handed out before in this test run: the prefix, the run's ID and a number.</summary>
+        public static string UniqueName(string prefix)
+        {
+            return prefix + RunId + UniqueNumber();
         }
 
         public string DbFile { get { return Path.Combine(WebRoot, "App_Data", "FOAS.db"); } }

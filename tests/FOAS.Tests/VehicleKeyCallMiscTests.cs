@@ -1,6 +1,4 @@
 using System;
-using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using System.Text.RegularExpressions;
 using Xunit;
@@ -18,7 +16,7 @@ namespace FOAS.Tests
         /// <summary>A date and time some minutes from now, as the admin's date picker writes it.</summary>
         private static string Stamp(int minutes)
         {
-            return DateTime.Now.AddMinutes(minutes).ToString("dd/MM/yyyy hh:mm tt", CultureInfo.GetCultureInfo("en-US"));
+            return WebForm.DatePickerText(DateTime.Now.AddMinutes(minutes));
         }
 
         /// <summary>The form name of a control in the grid row that shows the text.</summary>
@@ -32,13 +30,6 @@ namespace FOAS.Tests
 
         private object Value(string sql) { return site.Scalar(sql); }
 
-        private static Dictionary<string, string> Set(params string[] pairs)
-        {
-            Dictionary<string, string> set = new Dictionary<string, string>();
-            for (int i = 0; i < pairs.Length; i += 2) set[pairs[i]] = pairs[i + 1];
-            return set;
-        }
-
         /// <summary>Deletes the grid row that shows the text and checks the row is gone.</summary>
         private void DeleteRow(WebForm web, string html, string rowText, string countSql)
         {
@@ -50,7 +41,7 @@ namespace FOAS.Tests
         private void SearchAndDelete(WebForm web, string page, string field, string value, string rowText, string countSql)
         {
             web.Get("registers/" + page);
-            DeleteRow(web, web.Post(Set(field, value), "btnSearch"), rowText, countSql);
+            DeleteRow(web, web.Post(WebForm.FieldValues(field, value), "btnSearch"), rowText, countSql);
         }
 
         [Fact]
@@ -60,7 +51,7 @@ namespace FOAS.Tests
             site.Exec("Insert Into Employees(Code, Name, LastName, IsActive) Values ('VE1', 'Ravi', 'Kumar', -1)");
             WebForm web = site.Enter();
             web.Get("registers/Vehicles.aspx");
-            string html = web.Post(Set("txtVechRegNo", "VH-101", "txtEmpCode", "VE1", "hdntxtEmpType", "employee", "txtStKm", "1200",
+            string html = web.Post(WebForm.FieldValues("txtVechRegNo", "VH-101", "txtEmpCode", "VE1", "hdntxtEmpType", "employee", "txtStKm", "1200",
                 "txtFuel", "5.5", "txtPurpose", "Bank", "dtExpInTime$txtDate", Stamp(-1)), "btnImgSave");
             string id = Value("Select ID From VehicleRegister Where Purpose = 'Bank'").ToString();
             Assert.Equal(Value("Select ID From Employees Where Code = 'VE1'"), Value("Select EmpID From VehicleRegister Where ID = " + id));
@@ -70,7 +61,7 @@ namespace FOAS.Tests
 
             html = web.Get("registers/Vehicles.aspx?ID=" + id);
             Assert.Equal("Ravi Kumar", WebForm.Fields(html)["txtEmpName"]);
-            web.Post(Set("txtEmpCode", "", "txtEmpName", "Visiting Driver", "txtPurpose", "Airport"), "btnImgSave");
+            web.Post(WebForm.FieldValues("txtEmpCode", "", "txtEmpName", "Visiting Driver", "txtPurpose", "Airport"), "btnImgSave");
             Assert.Equal(1L, Value("Select Count(*) From VehicleRegister Where ID = " + id + " And EmpID Is Null And Name = 'Visiting Driver' And Purpose = 'Airport'"));
 
             html = web.Get("registers/Vehicles.aspx");
@@ -84,13 +75,13 @@ namespace FOAS.Tests
             site.Exec("Insert Into Vehicles(RegNo, Type, Make, IsActive) Values ('VH-301', 601, 'Force', -1)");
             WebForm web = site.Enter();
             web.Get("registers/Vehicles.aspx");
-            Assert.Contains("NOPE! Vehicle No is invalid!", web.Post(Set("txtVechRegNo", "NOPE"), "btnImgSave"));
-            Assert.Contains("Code is invalid!", web.Post(Set("txtVechRegNo", "VH-301", "txtEmpCode", "X9", "hdntxtEmpType", "employee"), "btnImgSave"));
-            Assert.Contains("Token No is invalid!", web.Post(Set("txtVechRegNo", "VH-301", "txtEmpCode", "X9", "hdntxtEmpType", "contractor"), "btnImgSave"));
-            Assert.Contains("DateTime Out cannot be in future!", web.Post(Set("txtVechRegNo", "VH-301", "dtOutTime$txtDate", Stamp(30)), "btnImgSave"));
-            web.Post(Set("txtVechRegNo", "VH-301", "txtEmpCode", "", "txtEmpName", "First Driver", "dtOutTime$txtDate", Stamp(0)), "btnImgSave");
+            Assert.Contains("NOPE! Vehicle No is invalid!", web.Post(WebForm.FieldValues("txtVechRegNo", "NOPE"), "btnImgSave"));
+            Assert.Contains("Code is invalid!", web.Post(WebForm.FieldValues("txtVechRegNo", "VH-301", "txtEmpCode", "X9", "hdntxtEmpType", "employee"), "btnImgSave"));
+            Assert.Contains("Token No is invalid!", web.Post(WebForm.FieldValues("txtVechRegNo", "VH-301", "txtEmpCode", "X9", "hdntxtEmpType", "contractor"), "btnImgSave"));
+            Assert.Contains("DateTime Out cannot be in future!", web.Post(WebForm.FieldValues("txtVechRegNo", "VH-301", "dtOutTime$txtDate", Stamp(30)), "btnImgSave"));
+            web.Post(WebForm.FieldValues("txtVechRegNo", "VH-301", "txtEmpCode", "", "txtEmpName", "First Driver", "dtOutTime$txtDate", Stamp(0)), "btnImgSave");
             web.Get("registers/Vehicles.aspx");
-            Assert.Contains("VH-301! This Vehicle already checked out!", web.Post(Set("txtVechRegNo", "VH-301", "txtEmpName", "Second Driver"), "btnImgSave"));
+            Assert.Contains("VH-301! This Vehicle already checked out!", web.Post(WebForm.FieldValues("txtVechRegNo", "VH-301", "txtEmpName", "Second Driver"), "btnImgSave"));
             Assert.Equal(1L, Value("Select Count(*) From VehicleRegister R Inner Join Vehicles V On V.ID = R.VehicleID Where V.RegNo = 'VH-301'"));
         }
 
@@ -113,16 +104,16 @@ namespace FOAS.Tests
             {
                 web = site.Enter();
                 web.Get("registers/Vehicles.aspx");
-                html = web.Post(Set("txtVechRegNo", "VH-201", "txtEmpCode", "VC1", "hdntxtEmpType", "contractor", "txtStKm", "300"), "btnImgSave");
+                html = web.Post(WebForm.FieldValues("txtVechRegNo", "VH-201", "txtEmpCode", "VC1", "hdntxtEmpType", "contractor", "txtStKm", "300"), "btnImgSave");
                 Assert.Equal(Value("Select ID From ContractWorkers Where TokenNo = 'VC1'"), Value("Select CWID From VehicleRegister Where StartKM = 300"));
                 Assert.Contains("Mohan Das", html);
-                Assert.Contains("DateTime In cannot be in future!", web.Post(Set(InRow(html, "VH-201", "txtActInTime$txtDate"), Stamp(30)), InRow(html, "VH-201", "btnIn")));
-                html = web.Post(Set(InRow(html, "VH-201", "txtActInTime$txtDate"), Stamp(0), InRow(html, "VH-201", "txtEndKM"), "340"), InRow(html, "VH-201", "btnIn"));
+                Assert.Contains("DateTime In cannot be in future!", web.Post(WebForm.FieldValues(InRow(html, "VH-201", "txtActInTime$txtDate"), Stamp(30)), InRow(html, "VH-201", "btnIn")));
+                html = web.Post(WebForm.FieldValues(InRow(html, "VH-201", "txtActInTime$txtDate"), Stamp(0), InRow(html, "VH-201", "txtEndKM"), "340"), InRow(html, "VH-201", "btnIn"));
                 Assert.Equal(1L, Value("Select Count(*) From VehicleRegister Where StartKM = 300 And EndKM = 340 And DateTimeIn Is Not Null"));
                 Assert.DoesNotContain("VH-201", html);
 
                 html = web.Get("registers/Miscellaneous.aspx?SubRegister=40");
-                html = web.Post(Set(InRow(html, "Spare Tyre", "txtTimeOut$txtDate"), "02/01/2024 05:00 PM"), InRow(html, "Spare Tyre", "btnOut"));
+                html = web.Post(WebForm.FieldValues(InRow(html, "Spare Tyre", "txtTimeOut$txtDate"), "02/01/2024 05:00 PM"), InRow(html, "Spare Tyre", "btnOut"));
                 Assert.Equal(new DateTime(2024, 1, 2, 17, 0, 0), Convert.ToDateTime(Value("Select DateTimeOut From MiscellaneousRegister Where Name = 'Spare Tyre'")));
                 Assert.DoesNotContain("Spare Tyre", html);
             }
@@ -139,17 +130,17 @@ namespace FOAS.Tests
             site.Exec("Insert Into ContractWorkers(TokenNo, Name, LastName, IsActive) Values ('KC1', 'Arun', 'Nair', -1)");
             WebForm web = site.Enter();
             web.Get("registers/Keys.aspx");
-            string html = web.Post(Set("txtEmpCode", "KC1", "txtEmpName", "Arun Nair", "txtNoofKeys", "2", "txtKeyNo", "K-11,K-12", "dtInTime$txtDate", Stamp(-1)), "btnSave");
+            string html = web.Post(WebForm.FieldValues("txtEmpCode", "KC1", "txtEmpName", "Arun Nair", "txtNoofKeys", "2", "txtKeyNo", "K-11,K-12", "dtInTime$txtDate", Stamp(-1)), "btnSave");
             string id = Value("Select ID From KeysRegister Where KeyNumbers = 'K-11,K-12'").ToString();
             Assert.Equal(Value("Select ID From ContractWorkers Where TokenNo = 'KC1'"), Value("Select CWID From KeysRegister Where ID = " + id));
             Assert.Matches("background-color:Pink;\">\\s*<td>Arun Nair</td><td>K-11,K-12</td>", html);
 
             Assert.Equal("Arun Nair", WebForm.Fields(web.Get("registers/Keys.aspx?id=" + id))["txtEmpName"]);
-            web.Post(Set("txtEmpCode", "KE1", "hdntxtEmpType", "employee", "txtEmpName", "Sita Raman"), "btnSave");
+            web.Post(WebForm.FieldValues("txtEmpCode", "KE1", "hdntxtEmpType", "employee", "txtEmpName", "Sita Raman"), "btnSave");
             Assert.Equal(1L, Value("Select Count(*) From KeysRegister Where ID = " + id + " And CWID Is Null And EmpID = (Select ID From Employees Where Code = 'KE1')"));
 
             web.Get("registers/Keys.aspx");
-            html = web.Post(Set("txtEmpName", "Night Guard", "txtNoofKeys", "1", "txtKeyNo", "K-13"), "btnSave");
+            html = web.Post(WebForm.FieldValues("txtEmpName", "Night Guard", "txtNoofKeys", "1", "txtKeyNo", "K-13"), "btnSave");
             Assert.Equal(1L, Value("Select Count(*) From KeysRegister Where Name = 'Night Guard' And EmpID Is Null And CWID Is Null"));
             DeleteRow(web, html, "K-13", "Select Count(*) From KeysRegister Where KeyNumbers = 'K-13'");
 
@@ -163,7 +154,7 @@ namespace FOAS.Tests
             string emp = Value("Select ID From Employees Where Code = 'CE1'").ToString();
             WebForm web = site.Enter();
             Assert.Equal("System Administrator", WebForm.Fields(web.Get("registers/Calls.aspx"))["txtAttendBy"]);
-            string html = web.Post(Set("hdntxtEmpID", emp, "txtCallForId", "Meena Iyer", "txtCallFrom", "Vendor", "txtSubject", "Invoice due"), "ImgSave");
+            string html = web.Post(WebForm.FieldValues("hdntxtEmpID", emp, "txtCallForId", "Meena Iyer", "txtCallFrom", "Vendor", "txtSubject", "Invoice due"), "ImgSave");
             string id = Value("Select ID From CallsRegister Where CallSubject = 'Invoice due'").ToString();
             Assert.Equal(1L, Value("Select Count(*) From CallsRegister Where ID = " + id + " And CallForID = " + emp + " And IsItemMailed = -1"));
             Assert.DoesNotContain("Invoice due", html);
@@ -172,22 +163,17 @@ namespace FOAS.Tests
 
             html = web.Get("registers/Calls.aspx?id=" + id);
             Assert.Equal("Meena Iyer", WebForm.Fields(html)["txtCallForId"]);
-            web.Post(Set("txtSubject", "Invoice paid"), "ImgSave");
+            web.Post(WebForm.FieldValues("txtSubject", "Invoice paid"), "ImgSave");
             Assert.Equal(1L, Value("Select Count(*) From CallsRegister Where ID = " + id + " And CallForID = " + emp + " And CallSubject = 'Invoice paid'"));
-        }
 
-        [Fact]
-        public void CallForAnEmployeeWithNoLastNameKeepsItsEmployeeWhenEdited()
-        {
+            // an employee with no last name, handed by the picker as "Gopal ", is kept too, as picked and as loaded
             site.Exec("Insert Into Employees(Code, Name, LastName, IsActive) Values ('CE2', 'Gopal', '', -1)");
-            string emp = Value("Select ID From Employees Where Code = 'CE2'").ToString();
-            WebForm web = site.Enter();
-            web.Get("registers/Calls.aspx");
-            web.Post(Set("hdntxtEmpID", emp, "txtCallForId", "Gopal ", "txtCallFrom", "Vendor", "txtSubject", "Quote sent"), "ImgSave");
-            string id = Value("Select ID From CallsRegister Where CallSubject = 'Quote sent'").ToString();
+            string firstNameOnly = Value("Select ID From Employees Where Code = 'CE2'").ToString();
             web.Get("registers/Calls.aspx?id=" + id);
-            web.Post(Set("txtSubject", "Quote signed"), "ImgSave");
-            Assert.Equal(1L, Value("Select Count(*) From CallsRegister Where ID = " + id + " And CallForID = " + emp + " And CallSubject = 'Quote signed'"));
+            web.Post(WebForm.FieldValues("hdntxtEmpID", firstNameOnly, "txtCallForId", "Gopal "), "ImgSave");
+            web.Get("registers/Calls.aspx?id=" + id);
+            web.Post(WebForm.FieldValues("txtSubject", "Quote signed"), "ImgSave");
+            Assert.Equal(1L, Value("Select Count(*) From CallsRegister Where ID = " + id + " And CallForID = " + firstNameOnly + " And CallSubject = 'Quote signed'"));
         }
 
         [Fact]
@@ -195,9 +181,9 @@ namespace FOAS.Tests
         {
             WebForm web = site.Enter();
             web.Get("registers/Calls.aspx");
-            Assert.Contains("DateTime cannot be in future!", web.Post(Set("txtCallForId", "Guest", "DPDateTime$txtDate", Stamp(30)), "ImgSave"));
-            web.Post(Set("txtCallForId", "Front Desk Guest", "txtCallFrom", "Courier", "txtSubject", "Parcel waiting", "DPDateTime$txtDate", Stamp(0)), "ImgSave");
-            string html = web.Post(Set("txtCallForId", "Lobby Guest", "txtCallFrom", "Taxi", "txtSubject", "Cab arrived"), "ImgSave");
+            Assert.Contains("DateTime cannot be in future!", web.Post(WebForm.FieldValues("txtCallForId", "Guest", "DPDateTime$txtDate", Stamp(30)), "ImgSave"));
+            web.Post(WebForm.FieldValues("txtCallForId", "Front Desk Guest", "txtCallFrom", "Courier", "txtSubject", "Parcel waiting", "DPDateTime$txtDate", Stamp(0)), "ImgSave");
+            string html = web.Post(WebForm.FieldValues("txtCallForId", "Lobby Guest", "txtCallFrom", "Taxi", "txtSubject", "Cab arrived"), "ImgSave");
             Assert.Equal(1L, Value("Select Count(*) From CallsRegister Where CallFor = 'Front Desk Guest' And CallForID Is Null And IsItemMailed = 0"));
             Assert.Contains("Parcel waiting", html);
             DeleteRow(web, html, "Cab arrived", "Select Count(*) From CallsRegister Where CallSubject = 'Cab arrived'");
@@ -210,15 +196,15 @@ namespace FOAS.Tests
         {
             WebForm web = site.Enter();
             web.Get("registers/Miscellaneous.aspx");
-            Assert.Contains("DateTime In cannot be in future!", web.Post(Set("txtName", "Box", "DPDate$txtDate", Stamp(30)), "btnImgSave"));
-            web.Post(Set("txtName", "Courier Box", "txtQty", "3", "txtRemarks", "For stores", "DPDate$txtDate", Stamp(0)), "btnImgSave");
-            string html = web.Post(Set("txtName", "Flower Basket", "txtQty", ""), "btnImgSave");
+            Assert.Contains("DateTime In cannot be in future!", web.Post(WebForm.FieldValues("txtName", "Box", "DPDate$txtDate", Stamp(30)), "btnImgSave"));
+            web.Post(WebForm.FieldValues("txtName", "Courier Box", "txtQty", "3", "txtRemarks", "For stores", "DPDate$txtDate", Stamp(0)), "btnImgSave");
+            string html = web.Post(WebForm.FieldValues("txtName", "Flower Basket", "txtQty", ""), "btnImgSave");
             string id = Value("Select ID From MiscellaneousRegister Where Name = 'Courier Box'").ToString();
             Assert.Equal(0.0, Value("Select Qty From MiscellaneousRegister Where Name = 'Flower Basket'"));
             Assert.Contains("Courier Box", html);
 
             Assert.Equal("3", WebForm.Fields(web.Get("registers/Miscellaneous.aspx?id=" + id))["txtQty"]);
-            html = web.Post(Set("txtQty", "4"), "btnImgSave");
+            html = web.Post(WebForm.FieldValues("txtQty", "4"), "btnImgSave");
             Assert.Equal(4.0, Value("Select Qty From MiscellaneousRegister Where ID = " + id));
             DeleteRow(web, html, "Flower Basket", "Select Count(*) From MiscellaneousRegister Where Name = 'Flower Basket'");
 

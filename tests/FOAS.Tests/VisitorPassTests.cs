@@ -1,4 +1,3 @@
-using System;
 using System.Collections.Generic;
 using System.IO;
 using System.Linq;
@@ -12,24 +11,13 @@ namespace FOAS.Tests
     public class VisitorPassTests
     {
         private readonly Site site;
-        private static int counter;
-        private static readonly string Run = Guid.NewGuid().ToString("N").Substring(0, 4).ToUpperInvariant();
 
         public VisitorPassTests(Site site) { this.site = site; }
-
-        private static string Next(string prefix) { return prefix + Run + (++counter); }
-
-        private static Dictionary<string, string> F(params string[] pairs)
-        {
-            Dictionary<string, string> d = new Dictionary<string, string>();
-            for (int i = 0; i < pairs.Length; i += 2) d[pairs[i]] = pairs[i + 1];
-            return d;
-        }
 
         /// <summary>A checked-in visitor with a photo and a signature on file; returns the pass no.</summary>
         private long Visitor(string first)
         {
-            string photo = Next("v") + ".jpg", sign = Next("s") + ".png";
+            string photo = Site.UniqueName("v") + ".jpg", sign = Site.UniqueName("s") + ".png";
             File.WriteAllBytes(Path.Combine(site.WebRoot, "include", "images", "visitor", photo), new byte[] { 1 });
             File.WriteAllBytes(Path.Combine(site.WebRoot, "include", "images", "sign", sign), new byte[] { 2 });
             site.Exec("Insert into Company(CompanyName) values ('Acme " + first + "')");
@@ -56,7 +44,7 @@ namespace FOAS.Tests
         private static string Delete(WebForm web, string name)
         {
             string button = Regex.Match(Row(web.Html, name), "name=\"([^\"]*imgDelete)\"").Groups[1].Value;
-            return web.Post(F(button + ".x", "3", button + ".y", "3"));
+            return web.Post(WebForm.FieldValues(button + ".x", "3", button + ".y", "3"));
         }
 
         /// <summary>Runs a one-cell wizard with nothing in its cell up to the pass no prompt.</summary>
@@ -70,13 +58,13 @@ namespace FOAS.Tests
         }
 
         /// <summary>Posts the wizard page with the given fields and Next.</summary>
-        private static string Step(WebForm web, params string[] pairs) { return web.Post(F(pairs), "btnNext"); }
+        private static string Step(WebForm web, params string[] pairs) { return web.Post(WebForm.FieldValues(pairs), "btnNext"); }
 
         [Fact]
         public void TheWizardBuildsPreviewsAndSavesANewTemplate()
         {
-            long pass = Visitor(Next("Ann"));
-            string name = Next("Badge");
+            long pass = Visitor(Site.UniqueName("Ann"));
+            string name = Site.UniqueName("Badge");
             WebForm web = site.Enter();
             web.Get("admin/VPDesigner.aspx?new=1");
             string html = Step(web, "txtName", name, "txtDesc", "Wide badge", "txtRowCount", "3", "txtColCount", "2", "txtTopMargin", "10", "txtLeftMargin", "8",
@@ -103,7 +91,7 @@ namespace FOAS.Tests
             Assert.Contains("Enter an existing Pass No for a preview!", html);
             html = Step(web, "txtPassNo", pass.ToString());
             Assert.Contains(">Visitor</td>", html);
-            Assert.Contains("Ann" + Run, html);
+            Assert.Contains("Ann" + Site.RunId, html);
             Assert.Contains("include/images/visitor/", html);
             Assert.Contains("margin-left:8px", html);
             Assert.Contains("Pixel:240 x 90", html);
@@ -123,7 +111,7 @@ namespace FOAS.Tests
             File.WriteAllBytes(Path.Combine(site.WebRoot, "include", "images", "badge.gif"), new byte[] { 3 });
             site.Exec("Update Config set [Value] = 'badge.gif' where Category = 'system' and Name = 'BadgeLogo'");
             site.Reload();
-            string first = Next("Pat");
+            string first = Site.UniqueName("Pat");
             long pass = Visitor(first);
             WebForm web = site.Enter();
             string html = web.Get("PopupPrint.aspx?PassNo=" + pass + "&Print=True");
@@ -146,7 +134,7 @@ namespace FOAS.Tests
         {
             WebForm web = site.Enter();
             web.Get("admin/VPDesigner.aspx?new=1");
-            string html = Step(web, "txtName", Next("Big"), "txtRowCount", "11", "txtColCount", "10");
+            string html = Step(web, "txtName", Site.UniqueName("Big"), "txtRowCount", "11", "txtColCount", "10");
             // Step 1 lists the row heights (last column) and then the column widths (last row).
             List<string> names = Regex.Matches(html, "name=\"(txt[0-9_]+)\"").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
             html = Step(web, names[1], "45", names[11], "150");
@@ -156,7 +144,7 @@ namespace FOAS.Tests
         [Fact]
         public void TheListMarksATemplateSelectedAndDeletesOne()
         {
-            string keep = Next("Keep"), drop = Next("Drop");
+            string keep = Site.UniqueName("Keep"), drop = Site.UniqueName("Drop");
             Template(keep);
             Template(drop);
             WebForm web = site.Enter();
@@ -185,12 +173,12 @@ namespace FOAS.Tests
             Assert.Contains("Visitor Pass Name already exists!", html);
             Assert.Contains("name=\"txtName\"", html);
             web.Get("admin/VPDesigner.aspx?new=1");
-            Step(web, "txtName", Next("Span"), "txtRowCount", "1", "txtColCount", "1");
+            Step(web, "txtName", Site.UniqueName("Span"), "txtRowCount", "1", "txtColCount", "1");
             Step(web);
             Assert.Contains("Invalid value for Column Span!", Step(web, "txt0_0", "2"));
-            Assert.Contains("Enter an existing Pass No for a preview!", ToPassNo(web, Next("Empty")));
+            Assert.Contains("Enter an existing Pass No for a preview!", ToPassNo(web, Site.UniqueName("Empty")));
             Assert.Contains("You did not give a Pass No.!", Step(web, "txtPassNo", " "));
-            ToPassNo(web, Next("Unknown"));
+            ToPassNo(web, Site.UniqueName("Unknown"));
             Assert.Contains("Enter a valid Pass No.!", Step(web, "txtPassNo", "99999999"));
         }
 
@@ -209,7 +197,7 @@ namespace FOAS.Tests
         [Fact]
         public void ARoleWithoutTheRightGetsTheAccessError()
         {
-            string login = Next("gate");
+            string login = Site.UniqueName("gate");
             site.Exec("Insert into SubTypes(Code, Name, SortNo, IsActive) values ('UserRole', 'Gate " + login + "', 9, -1)");
             string role = site.Scalar("Select max(ID) from SubTypes").ToString();
             site.Exec("Insert into UserLogins(LoginID, Pwd, Name, LastName, RoleID, IsActive, IsAdmin, DTFormatID) Select '" + login + "', Pwd, 'Gate', 'User', " + role + ", -1, 0, 1 From UserLogins Where LoginID = 'admin'");

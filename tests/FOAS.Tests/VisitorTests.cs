@@ -13,15 +13,12 @@ namespace FOAS.Tests
 
         public VisitorTests(Site site) { this.site = site; }
 
-        /// <summary>A date in the admin's format, dd/MM/yyyy hh:mm tt.</summary>
-        private static string Date(DateTime d) { return d.ToString("dd/MM/yyyy hh:mm tt", System.Globalization.CultureInfo.InvariantCulture); }
-
         private static Dictionary<string, string> Visitor(string name, string company, DateTime timeIn)
         {
             return new Dictionary<string, string> {
                 { "txtName", name }, { "txtLName", "Visitor" }, { "txtPhone", "555 0101" }, { "txtCompany", company },
                 { "txtAddress", "1 Mill Road" }, { "txtCity", "Pune" }, { "cboPOV", "461" }, { "cboDepartment", "301" },
-                { "txtPerToMet", "Front Desk" }, { "dpkDateTimeIn$txtDate", Date(timeIn) } };
+                { "txtPerToMet", "Front Desk" }, { "dpkDateTimeIn$txtDate", WebForm.DatePickerText(timeIn) } };
         }
 
         /// <summary>Checks a visitor in on the Main Gate register and returns the new entry's ID.</summary>
@@ -130,9 +127,9 @@ namespace FOAS.Tests
                 Assert.Equal(1L, site.Scalar("Select Count(*) From VisitorRegister Where DateTimeOut Is Not Null And ID = " + first));
                 html = web.Get("registers/Visitors.aspx");
                 string outAt = RowField(html, ">Esha Visitor<", "dpkDateTimeOut$txtDate"), button = RowField(html, ">Esha Visitor<", "btnOut");
-                Assert.Contains("Time Out cannot be in future!", web.Post(new Dictionary<string, string> { { outAt, Date(DateTime.Now.AddHours(1)) } }, button));
+                Assert.Contains("Time Out cannot be in future!", web.Post(new Dictionary<string, string> { { outAt, WebForm.DatePickerText(DateTime.Now.AddHours(1)) } }, button));
                 DateTime at = DateTime.Now.AddMinutes(-10);
-                web.Post(new Dictionary<string, string> { { outAt, Date(at) } }, button);
+                web.Post(new Dictionary<string, string> { { outAt, WebForm.DatePickerText(at) } }, button);
                 Assert.Equal(at.ToString("yyyy-MM-dd HH:mm"), site.Scalar("Select substr(DateTimeOut, 1, 16) From VisitorRegister V Inner Join Contacts C On C.ID = V.ContactID Where C.FirstName = 'Esha'"));
 
                 CheckIn(web, "Fay", "", DateTime.Now.AddMinutes(-5));
@@ -205,17 +202,17 @@ namespace FOAS.Tests
             DateTime when = DateTime.Today.AddDays(2).AddHours(10);
             Dictionary<string, string> form = new Dictionary<string, string> {
                 { "txtName", "Gita" }, { "txtLName", "Guest" }, { "txtCompany", "Initech" }, { "cboPOV", "460" }, { "txtPerToMet", "HR Desk" },
-                { "dpkDateTimeIn$txtDate", Date(DateTime.Now.AddHours(-1)) } };
+                { "dpkDateTimeIn$txtDate", WebForm.DatePickerText(DateTime.Now.AddHours(-1)) } };
             web.Get("registers/Appointments.aspx");
             Assert.Contains("Expected DateTime In cannot be in Past!", web.Post(form, "btnSave"));
-            form["dpkDateTimeIn$txtDate"] = Date(when);
+            form["dpkDateTimeIn$txtDate"] = WebForm.DatePickerText(when);
             web.Post(form, "btnSave");
             long id = (long)site.Scalar("Select V.ID From VisitorRegister V Inner Join Contacts C On C.ID = V.ContactID Where C.FirstName = 'Gita'");
             Assert.Equal("-1|" + when.ToString("yyyy-MM-dd HH:mm:ss") + "|Initech", site.Scalar("Select V.IsAppointment || '|' || V.DateTimeInExpected || '|' || Cm.CompanyName From VisitorRegister V Inner Join Company Cm On Cm.ID = V.CompanyID Where V.ID = " + id));
 
             web.Get("registers/Appointments.aspx?id=" + id);
-            Assert.Equal(Date(when), WebForm.Fields(web.Html)["dpkDateTimeIn$txtDate"], StringComparer.OrdinalIgnoreCase);
-            web.Post(new Dictionary<string, string> { { "txtRemarks", "Bring ID" }, { "dpkDateTimeIn$txtDate", Date(when.AddHours(1)) } }, "btnSave");
+            Assert.Equal(WebForm.DatePickerText(when), WebForm.Fields(web.Html)["dpkDateTimeIn$txtDate"], StringComparer.OrdinalIgnoreCase);
+            web.Post(new Dictionary<string, string> { { "txtRemarks", "Bring ID" }, { "dpkDateTimeIn$txtDate", WebForm.DatePickerText(when.AddHours(1)) } }, "btnSave");
             Assert.Equal("Bring ID|" + when.AddHours(1).ToString("yyyy-MM-dd HH:mm:ss"), site.Scalar("Select Remarks || '|' || DateTimeInExpected From VisitorRegister Where ID = " + id));
 
             web.Get("registers/AppointmentsSearch.aspx");

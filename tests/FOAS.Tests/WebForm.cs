@@ -1,5 +1,6 @@
 using System;
 using System.Collections.Generic;
+using System.Globalization;
 using System.Linq;
 using System.Net;
 using System.Net.Http;
@@ -134,6 +135,20 @@ namespace FOAS.Tests
                 if (name != null) fields[name] = WebUtility.HtmlDecode(m.Groups[2].Value.TrimStart('\r', '\n'));
             }
             return fields;
+        }
+
+        /// <summary>Fields to set on a post, from their names and values in turn: name, value, name, value...</summary>
+        public static Dictionary<string, string> FieldValues(params string[] namesAndValues)
+        {
+            Dictionary<string, string> fields = new Dictionary<string, string>();
+            for (int i = 0; i < namesAndValues.Length; i += 2) fields[namesAndValues[i]] = namesAndValues[i + 1];
+            return fields;
+        }
+
+        /// <summary>A date and time as the date picker writes it in the admin's format, dd/MM/yyyy hh:mm tt.</summary>
+        public static string DatePickerText(DateTime moment)
+        {
+            return moment.ToString("dd/MM/yyyy hh:mm tt", CultureInfo.InvariantCulture);
         }
 
         /// <summary>The option values of a drop-down, by its name, with their texts.</summary>

@@ -29,13 +29,6 @@ namespace FOAS.Tests
                 : new Master { Page = page, Table = "ContractWorkers", Grid = "grdMain", Upload = "fluConWorker", Image = "imgContWorker", Folder = "cw", Register = "ContractWorkerRegister", Who = "Contractor", Service = "checkCWTokenExist" };
         }
 
-        private static Dictionary<string, string> F(params string[] pairs)
-        {
-            Dictionary<string, string> d = new Dictionary<string, string>();
-            for (int i = 0; i < pairs.Length; i += 2) d[pairs[i]] = pairs[i + 1];
-            return d;
-        }
-
         private void Insert(Master m, string token, string values)
         {
             site.Exec("Insert into " + m.Table + " (TokenNo, Name, LastName, SRegID, DeptID, SectID, Category, BGrpID, BldgID, FloorID, IsActive, Address, City, DOB, ValidFrom, ValidTo) Values ('" + token + "', " + values + ")");
@@ -53,9 +46,9 @@ namespace FOAS.Tests
             WebForm web = site.Enter();
             web.Get("admin/" + m.Page + ".aspx?new=1");
             Assert.Equal(new[] { "0" }, web.Options("cboSec").Keys);
-            web.PostBack("cboDeptID", "", F("cboDeptID", "300"));
+            web.PostBack("cboDeptID", "", WebForm.FieldValues("cboDeptID", "300"));
             Assert.Equal(new[] { "Front Office", "Accounts" }, web.Options("cboSec").Values.Skip(1));
-            web.Post(F("txtToken", "ADD-1", "txtName", "Asha", "txtLName", "Rao", "cboSec", "321", "cboCategory", m.Page == "NonEmployees" ? "420" : "430",
+            web.Post(WebForm.FieldValues("txtToken", "ADD-1", "txtName", "Asha", "txtLName", "Rao", "cboSec", "321", "cboCategory", m.Page == "NonEmployees" ? "420" : "430",
                 "cboBulding", "440", "cboWork", "451", "cboBusiness", "400", "txtAddress", "1 Hill Road", "txtCity", "Pune",
                 "txtDatePicker$txtDate", "25/12/1990", "txtValidFrom$txtDate", "01/02/2026", "txtValidTo$txtDate", "31/12/2026", "txtRemarks", "night shift"), "btnSave");
             Assert.EndsWith("/admin/" + m.Page + ".aspx", web.Url.AbsolutePath);
@@ -69,7 +62,7 @@ namespace FOAS.Tests
             Assert.Equal("25/12/1990", form["txtDatePicker$txtDate"]);
             Assert.Equal("31/12/2026", form["txtValidTo$txtDate"]);
             Assert.Equal("1", form["cboStatus"]);
-            web.Post(F("txtLName", "Rao-Iyer", "cboStatus", "0", "cboDeptID", "0", "cboSec", "0"), "btnSave");
+            web.Post(WebForm.FieldValues("txtLName", "Rao-Iyer", "cboStatus", "0", "cboDeptID", "0", "cboSec", "0"), "btnSave");
             Assert.EndsWith("/admin/" + m.Page + ".aspx", web.Url.AbsolutePath);
             Assert.Equal(sreg + "|Asha|Rao-Iyer|||440|451|400|Pune|1990-12-25 00:00:00|2026-02-01 00:00:00|2026-12-31 00:00:00|0|night shift", site.Scalar(row.Replace("||'|'||CreatedBy", "")));
             Assert.Equal("admin", site.Scalar("Select LastModifiedBy From " + m.Table + " Where TokenNo = 'ADD-1'"));
@@ -86,36 +79,36 @@ namespace FOAS.Tests
             WebForm web = site.Enter();
             var cases = new List<KeyValuePair<Dictionary<string, string>, string>>
             {
-                new KeyValuePair<Dictionary<string, string>, string>(F(), "NS1 NS2"),
-                new KeyValuePair<Dictionary<string, string>, string>(F("cboSubReg", sreg), "NS1"),
-                new KeyValuePair<Dictionary<string, string>, string>(F("cboWork", "451"), "NS1"),
-                new KeyValuePair<Dictionary<string, string>, string>(F("cboBusiness", "401"), "NS1"),
-                new KeyValuePair<Dictionary<string, string>, string>(F("cboDeptID", "301"), "NS1"),
-                new KeyValuePair<Dictionary<string, string>, string>(F("cboDeptID", "3011"), "NS2"),
-                new KeyValuePair<Dictionary<string, string>, string>(F("cboCategory", catg), "NS1"),
-                new KeyValuePair<Dictionary<string, string>, string>(F("cboBulding", "441"), "NS1"),
-                new KeyValuePair<Dictionary<string, string>, string>(F("cboDeptID", "301", "cboSec", "323"), "NS1"),
-                new KeyValuePair<Dictionary<string, string>, string>(F("txtName", "avi"), "NS1"),
-                new KeyValuePair<Dictionary<string, string>, string>(F("txtLName", "sha"), "NS2"),
-                new KeyValuePair<Dictionary<string, string>, string>(F("cboStatus", "0"), "NS2"),
-                new KeyValuePair<Dictionary<string, string>, string>(F("txtAddress", "hill"), "NS1"),
-                new KeyValuePair<Dictionary<string, string>, string>(F("txtCity", "delhi"), "NS2"),
-                new KeyValuePair<Dictionary<string, string>, string>(F("txtToken", "s2"), "NS2"),
-                new KeyValuePair<Dictionary<string, string>, string>(F("txtDatePicker$txtDate", "04/03/1985"), "NS1"),
-                new KeyValuePair<Dictionary<string, string>, string>(F("txtValidFrom$txtDate", "01/01/2026"), "NS1"),
-                new KeyValuePair<Dictionary<string, string>, string>(F("txtValidTo$txtDate", "31/12/2026"), "NS1"),
+                new KeyValuePair<Dictionary<string, string>, string>(WebForm.FieldValues(), "NS1 NS2"),
+                new KeyValuePair<Dictionary<string, string>, string>(WebForm.FieldValues("cboSubReg", sreg), "NS1"),
+                new KeyValuePair<Dictionary<string, string>, string>(WebForm.FieldValues("cboWork", "451"), "NS1"),
+                new KeyValuePair<Dictionary<string, string>, string>(WebForm.FieldValues("cboBusiness", "401"), "NS1"),
+                new KeyValuePair<Dictionary<string, string>, string>(WebForm.FieldValues("cboDeptID", "301"), "NS1"),
+                new KeyValuePair<Dictionary<string, string>, string>(WebForm.FieldValues("cboDeptID", "3011"), "NS2"),
+                new KeyValuePair<Dictionary<string, string>, string>(WebForm.FieldValues("cboCategory", catg), "NS1"),
+                new KeyValuePair<Dictionary<string, string>, string>(WebForm.FieldValues("cboBulding", "441"), "NS1"),
+                new KeyValuePair<Dictionary<string, string>, string>(WebForm.FieldValues("cboDeptID", "301", "cboSec", "323"), "NS1"),
+                new KeyValuePair<Dictionary<string, string>, string>(WebForm.FieldValues("txtName", "avi"), "NS1"),
+                new KeyValuePair<Dictionary<string, string>, string>(WebForm.FieldValues("txtLName", "sha"), "NS2"),
+                new KeyValuePair<Dictionary<string, string>, string>(WebForm.FieldValues("cboStatus", "0"), "NS2"),
+                new KeyValuePair<Dictionary<string, string>, string>(WebForm.FieldValues("txtAddress", "hill"), "NS1"),
+                new KeyValuePair<Dictionary<string, string>, string>(WebForm.FieldValues("txtCity", "delhi"), "NS2"),
+                new KeyValuePair<Dictionary<string, string>, string>(WebForm.FieldValues("txtToken", "s2"), "NS2"),
+                new KeyValuePair<Dictionary<string, string>, string>(WebForm.FieldValues("txtDatePicker$txtDate", "04/03/1985"), "NS1"),
+                new KeyValuePair<Dictionary<string, string>, string>(WebForm.FieldValues("txtValidFrom$txtDate", "01/01/2026"), "NS1"),
+                new KeyValuePair<Dictionary<string, string>, string>(WebForm.FieldValues("txtValidTo$txtDate", "31/12/2026"), "NS1"),
             };
             foreach (var c in cases)
             {
                 web.Get("admin/" + m.Page + ".aspx?search=1");
-                if (c.Key.ContainsKey("cboSec")) web.PostBack("cboDeptID", "", F("cboDeptID", c.Key["cboDeptID"]));
+                if (c.Key.ContainsKey("cboSec")) web.PostBack("cboDeptID", "", WebForm.FieldValues("cboDeptID", c.Key["cboDeptID"]));
                 string html = web.Post(c.Key, "btnSearch");
                 string found = string.Join(" ", Regex.Matches(html, "TokenNo=(NS\\d)\"").Cast<Match>().Select(x => x.Groups[1].Value).OrderBy(x => x));
                 Assert.True(c.Value == found, string.Join(",", c.Key) + " found " + found);
             }
             // A click on the Token No header sorts the list the other way.
             web.Get("admin/" + m.Page + ".aspx?search=1");
-            web.Post(F("txtToken", "NS"), "btnSearch");
+            web.Post(WebForm.FieldValues("txtToken", "NS"), "btnSearch");
             string sorted = web.PostBack(m.Grid, "Sort$TokenNo");
             int ns2 = sorted.IndexOf("TokenNo=NS2\""), ns1 = sorted.IndexOf("TokenNo=NS1\"");
             Assert.True(ns2 > 0 && ns2 < ns1);
@@ -131,15 +124,15 @@ namespace FOAS.Tests
             WebForm web = site.Enter();
 
             web.Get("admin/" + m.Page + ".aspx?new=1");
-            Assert.Contains("Token No already exists!", web.Post(F("txtToken", "del-1", "txtLName", "X"), "btnSave"));
-            Assert.Contains("Date of Birth cannot be in future!", web.Post(F("txtToken", "DEL-3", "txtLName", "X", "txtDatePicker$txtDate", "01/01/2099"), "btnSave"));
+            Assert.Contains("Token No already exists!", web.Post(WebForm.FieldValues("txtToken", "del-1", "txtLName", "X"), "btnSave"));
+            Assert.Contains("Date of Birth cannot be in future!", web.Post(WebForm.FieldValues("txtToken", "DEL-3", "txtLName", "X", "txtDatePicker$txtDate", "01/01/2099"), "btnSave"));
             Assert.Equal(0L, site.Scalar("Select count(*) From " + m.Table + " Where TokenNo = 'DEL-3'"));
 
             web.Get("admin/" + m.Page + ".aspx?search=1");
-            web.Post(F("txtToken", "DEL-2"), "btnSearch");
+            web.Post(WebForm.FieldValues("txtToken", "DEL-2"), "btnSearch");
             Assert.Contains("Cannot delete this " + m.Who + "! It's being referenced by " + m.Who, web.PostBack(m.Grid, "Delete$0"));
             web.Get("admin/" + m.Page + ".aspx?search=1");
-            web.Post(F("txtToken", "DEL-1"), "btnSearch");
+            web.Post(WebForm.FieldValues("txtToken", "DEL-1"), "btnSearch");
             web.PostBack(m.Grid, "Delete$0");
             Assert.EndsWith("/admin/" + m.Page + ".aspx", web.Url.AbsolutePath);
             Assert.Equal(0L, site.Scalar("Select count(*) From " + m.Table + " Where TokenNo = 'DEL-1'"));
@@ -153,18 +146,18 @@ namespace FOAS.Tests
             WebForm web = site.Enter();
             web.Get("admin/" + m.Page + ".aspx?new=1");
             for (int i = 0; i < 3; i++) // the photo can be taken again
-                Assert.Contains("/" + m.Folder + "/__CAM-1.jpg?time=", web.Post(F("txtToken", "CAM-1"), "btnGetImage"));
-            web.Post(F("txtToken", "CAM-1", "txtLName", "Lens"), "btnSave");
+                Assert.Contains("/" + m.Folder + "/__CAM-1.jpg?time=", web.Post(WebForm.FieldValues("txtToken", "CAM-1"), "btnGetImage"));
+            web.Post(WebForm.FieldValues("txtToken", "CAM-1", "txtLName", "Lens"), "btnSave");
             Assert.Equal("jpg", site.Scalar("Select ImageFileExtn From " + m.Table + " Where TokenNo = 'CAM-1'"));
             Assert.True(File.Exists(ImagePath(m, "CAM-1.jpg")));
             Assert.False(File.Exists(ImagePath(m, "__CAM-1.jpg")));
 
             Assert.Contains("/" + m.Folder + "/CAM-1.jpg?time=", web.Get("admin/" + m.Page + ".aspx?TokenNo=CAM-1"));
-            Assert.Contains("Please select a valid image file to upload", web.Upload(m.Upload, "notes.txt", new byte[] { 65 }, F("__EVENTTARGET", "btn_inline")));
+            Assert.Contains("Please select a valid image file to upload", web.Upload(m.Upload, "notes.txt", new byte[] { 65 }, WebForm.FieldValues("__EVENTTARGET", "btn_inline")));
             byte[] png;
             using (Bitmap b = new Bitmap(8, 8))
             using (MemoryStream s = new MemoryStream()) { b.Save(s, ImageFormat.Png); png = s.ToArray(); }
-            Assert.Contains("/" + m.Folder + "/127.0.0.1.png?time=", web.Upload(m.Upload, "face.png", png, F("__EVENTTARGET", "btn_inline")));
+            Assert.Contains("/" + m.Folder + "/127.0.0.1.png?time=", web.Upload(m.Upload, "face.png", png, WebForm.FieldValues("__EVENTTARGET", "btn_inline")));
             web.Post(null, "btnSave");
             Assert.Equal("png", site.Scalar("Select ImageFileExtn From " + m.Table + " Where TokenNo = 'CAM-1'"));
             Assert.True(File.Exists(ImagePath(m, "CAM-1.png")));
