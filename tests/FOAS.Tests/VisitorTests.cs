@@ -114,7 +114,7 @@ namespace FOAS.Tests
                 Dictionary<string, string> copy = WebForm.Fields(web.Html);
                 Assert.Equal("Globex", copy["txtCompany"]);
                 Assert.Equal("", copy["txtName"]);
-                web.Post(new Dictionary<string, string> { { "txtName", "Esha" }, { "txtLName", "Visitor" } }, "btnSave");
+                web.Post(new Dictionary<string, string> { { "txtName", "Esha" }, { "txtLName", "Visitor" }, { "dpkDateTimeIn$txtDate", WebForm.DatePickerText(DateTime.Now.AddMinutes(-30)) } }, "btnSave");
                 Assert.Equal(1L, site.Scalar("Select Count(Distinct V.CompanyID) From VisitorRegister V Inner Join Contacts C On C.ID = V.ContactID Where C.FirstName In ('Dev', 'Esha')"));
 
                 web.Get("registers/Visitors.aspx?id=" + first);
