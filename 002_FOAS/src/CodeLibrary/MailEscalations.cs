@@ -685,11 +685,11 @@ namespace FOAS.CodeLibrary
         private string getMailID(DataRow dr)
         {
             string mailID = string.Empty;
-            // The pattern has no anchors, so any text that contains an address somewhere passes,
-            // and that whole text is used as the address.
-            RegexStringValidator eMailString = new RegexStringValidator(@"\w+([-+.]\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*");
+            // The pattern is anchored, so only text that is a single address as a whole passes,
+            // and that text is used as the address.
+            RegexStringValidator eMailString = new RegexStringValidator(@"^\w+([-+.]\w+)*@\w+([-.]\w+)*\.\w+([-.]\w+)*$");
             //To send call escalation mail to agency employee of related department
-            string callFor = dr["Call for"].ToString();
+            string callFor = dr["Call for"].ToString().Trim();
 
             // If Call is mapped to a particular Employee record in the Company
             // then take out email address only from Employee parameters
@@ -712,7 +712,7 @@ namespace FOAS.CodeLibrary
                 try
                 {
                     eMailString.Validate(callFor);
-                    mailID = dr["call for"].ToString();
+                    mailID = callFor;
                 }
                 // eMail address can not be obtained from any where because 
                 // it is not avaialable in employee parameters and 
