@@ -196,11 +196,11 @@ namespace FOAS.CodeLibrary
                             {
                                 foreach (DataRow drRowData in dtRowData.Rows)
                                 {
-                                    if (UDFType.Trim() == "Date")
+                                    if (String.Compare(UDFType.Trim(), "Date", true) == 0)
                                     {
                                         dtDate.DateValue = UDFLayout.GetDateOnly(drRowData[UDFCode].ToString());
                                     }
-                                    else if (UDFType.Trim() == "DateTime")
+                                    else if (String.Compare(UDFType.Trim(), "DateTime", true) == 0)
                                     {
                                         dtDate.DateValue = FOASCommon.GetDate_DMY_HM(drRowData[UDFCode].ToString());
                                     }
