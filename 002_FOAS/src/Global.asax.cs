@@ -26,7 +26,8 @@ namespace FOAS
             if (Server.GetLastError() != null)
             {
                 Application["ServerLastError"] = Server.GetLastError();
-                Session["ErrReqURL"] = Request.Url;
+                if (Context.Session != null)
+                    Context.Session["ErrReqURL"] = Request.Url;
                 Server.ClearError();
                 Response.Redirect("~/exception.aspx");
             }

@@ -82,6 +82,12 @@ namespace FOAS.Tests
         }
 
         [Fact]
+        public void AMissingPageEndsAtTheErrorPage()
+        {
+            Assert.Contains("Page Not Found!", site.Enter().Get("nonexistent.aspx"));
+        }
+
+        [Fact]
         public void TestListsTheServerVariables()
         {
             WebForm web = site.Enter();
