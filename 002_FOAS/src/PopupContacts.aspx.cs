@@ -24,8 +24,16 @@ namespace FOAS
         protected System.Web.UI.WebControls.GridView grdMain;
 
         // variables
-        private static string LastSortColumn;
-        private static string LastSortDirection;
+        private string LastSortColumn
+        {
+            get { return ViewState["LastSortColumn"] as string; }
+            set { ViewState["LastSortColumn"] = value; }
+        }
+        private string LastSortDirection
+        {
+            get { return ViewState["LastSortDirection"] as string; }
+            set { ViewState["LastSortDirection"] = value; }
+        }
         #endregion
 
         #region Page Load
