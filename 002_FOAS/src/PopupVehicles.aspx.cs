@@ -15,8 +15,16 @@ namespace FOAS
         private const string ST_CODE_SUB_REGISTER = @"VehType";
                
 
-        private static string LastSortColumn;
-        private static string LastSortDirection;
+        private string LastSortColumn
+        {
+            get { return (string)ViewState["LastSortColumn"]; }
+            set { ViewState["LastSortColumn"] = value; }
+        }
+        private string LastSortDirection
+        {
+            get { return (string)ViewState["LastSortDirection"]; }
+            set { ViewState["LastSortDirection"] = value; }
+        }
        
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -83,8 +91,8 @@ namespace FOAS
                 // OLE DB binds "?" markers by position, so each parameter must be added in the
                 // same order as its clause is appended.
                 sCommandText += @" And  V.Type Like ? ";
-                // Wrapping the value in % makes this a contains match, e.g. "3" becomes "%3%".
-                parameters.Add(new OleDbParameter("@Type", "%" + stemp + "%"));
+                // Without wildcards this Like matches the ID exactly, e.g. "3" matches only 3.
+                parameters.Add(new OleDbParameter("@Type", stemp));
             }
             //Filter by RegisterNo
             sRegNo = txtRegNo.Text.Trim();

@@ -67,6 +67,10 @@ namespace FOAS.Tests
             html = web.Get("registers/Vehicles.aspx");
             DeleteRow(web, html, "VH-101", "Select Count(*) From VehicleRegister Where ID = " + id);
             Assert.Contains("VH-101", web.Get("PopupVehicles.aspx"));
+            // a type whose ID is part of the car's (600) lists no car
+            site.Exec("Insert Into SubTypes(ID, Code, Name, SortNo, IsActive) Values (60, 'VehType', 'Bus', 3, -1)");
+            web.Get("PopupVehicles.aspx");
+            Assert.DoesNotContain("VH-101", web.Post(WebForm.FieldValues("cboVechType", "60"), "btnSearch"));
         }
 
         [Fact]
