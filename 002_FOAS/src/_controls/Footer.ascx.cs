@@ -17,10 +17,10 @@ namespace FOAS._controls
     public class Footer : System.Web.UI.UserControl
     {
         /// <summary>
-        /// Static, so the value is shared by every request in the application and persists between
-        /// them. If no FOASHeader is found, the footer from an earlier request is shown.
+        /// Held per control instance, so each request builds its own markup. If no FOASHeader is
+        /// found, the footer stays empty.
         /// </summary>
-        protected static string TdValues = String.Empty;
+        protected string TdValues = String.Empty;
 
         protected void Page_Load(object sender, EventArgs e)
         {
