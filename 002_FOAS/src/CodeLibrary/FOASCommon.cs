@@ -1899,6 +1899,12 @@ namespace FOAS.CodeLibrary
             return true;
 		}
 
+		public static bool IsImageFileName(string fileName)
+		{
+			string ext = fileName.Substring(fileName.LastIndexOf(".") + 1).ToLower();
+			return ext == "jpg" || ext == "jpeg" || ext == "gif" || ext == "png" || ext == "bmp";
+		}
+
 		public static string ValidateImageFile(HttpPostedFile ThisFile)
 		{
 			//vSelectedEx is of the form  .FILEEXTENSION e.g. .JPG

@@ -62,6 +62,8 @@ namespace FOAS.admin
             {
                 btnUpload.Visible = false;
                 btnCancel.Visible = false;
+                btnClearCompLogo.Visible = false;
+                btnClearBadgeLogo.Visible = false;
                 FOASAccessError.ErrorMessage = AccessMessage;
             }
             AccessMessage = CodeLibrary.FOASCommon.GetUserAccess(MODULE_NAME, "I");
@@ -69,6 +71,8 @@ namespace FOAS.admin
             {
                 btnUpload.Visible = false;
                 btnCancel.Visible = false;
+                btnClearCompLogo.Visible = false;
+                btnClearBadgeLogo.Visible = false;
                 FOASAccessError.ErrorMessage = AccessMessage;
             }
 
@@ -96,7 +100,7 @@ namespace FOAS.admin
                 //------------------------------------------Company Logo
                 if (myFile.ContentLength > 0)
                 {
-                    if (myFile.ContentType.ToString().ToLower().Substring(0, 5) == "image")
+                    if (myFile.ContentType.ToString().ToLower().Substring(0, 5) == "image" && FOASCommon.IsImageFileName(myFile.FileName))
                     {
                         if ((myFile.ContentLength / 1024) <= iFileSizeMax)
                         {
@@ -127,7 +131,7 @@ namespace FOAS.admin
                 //------------------------------------------Badge Logo
                 if (fluBadgeLogo.PostedFile.ContentLength > 0)
                 {
-                    if (badgeFile.ContentType.ToString().ToLower().Substring(0, 5) == "image")
+                    if (badgeFile.ContentType.ToString().ToLower().Substring(0, 5) == "image" && FOASCommon.IsImageFileName(badgeFile.FileName))
                     {
                         if ((badgeFile.ContentLength / 1024) <= iFileSizeMax)
                         {
@@ -232,8 +236,15 @@ namespace FOAS.admin
             catch
             { }
         }
+        private static bool HasChangeRights()
+        {
+            return CodeLibrary.FOASCommon.GetUserAccess(MODULE_NAME, "U") == "" && CodeLibrary.FOASCommon.GetUserAccess(MODULE_NAME, "I") == "";
+        }
+
         protected void btnClearCompLogo_Click(object sender, System.EventArgs e)
         {
+            if (!HasChangeRights())
+                return;
             imgCompanyLogo.ImageUrl = string.Empty;
             CodeLibrary.FOASCommon.UpdateSystemSetting("CompanyLogo", string.Empty);
             ShowExistingImages();
@@ -241,6 +252,8 @@ namespace FOAS.admin
 
         protected void btnClearBadgeLogo_Click(object sender, System.EventArgs e)
         {
+            if (!HasChangeRights())
+                return;
             imgBadgeLogo.ImageUrl = string.Empty;
             CodeLibrary.FOASCommon.UpdateSystemSetting("BadgeLogo", string.Empty);
             ShowExistingImages();
