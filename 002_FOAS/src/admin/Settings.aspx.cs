@@ -17,11 +17,19 @@ namespace FOAS.admin
         protected string AccessMessage = string.Empty;
 
         /// <summary>
-        /// Static fields are shared by every request and every user of this page, so one
-        /// administrator's sort choice also applies to the grids of all others.
+        /// Sort state is kept in the page's view state, so each administrator's grid keeps its
+        /// own order.
         /// </summary>
-        static string LastSortColumn;
-        static string LastSortDirection;
+        string LastSortColumn
+        {
+            get { return (string)ViewState["LastSortColumn"]; }
+            set { ViewState["LastSortColumn"] = value; }
+        }
+        string LastSortDirection
+        {
+            get { return (string)ViewState["LastSortDirection"]; }
+            set { ViewState["LastSortDirection"] = value; }
+        }
 
         protected FOAS._controls.MetaHeader FOASMetaHeader;
         protected HtmlForm form1;
