@@ -95,6 +95,21 @@ namespace FOAS.admin
         {
             if (e.CommandName == "Save")
             {
+                // The list may be saved with any of the insert, update and delete rights.
+                string sAccess = CodeLibrary.FOASCommon.GetUserAccess(MODULE_NAME, "I");
+                if (sAccess != string.Empty)
+                {
+                    sAccess = CodeLibrary.FOASCommon.GetUserAccess(MODULE_NAME, "U");
+                }
+                if (sAccess != string.Empty)
+                {
+                    sAccess = CodeLibrary.FOASCommon.GetUserAccess(MODULE_NAME, "D");
+                }
+                if (sAccess != string.Empty)
+                {
+                    lblMsg.Text = sAccess;
+                    return;
+                }
                 string sResult = string.Empty;
                 string sSQL = string.Empty;
 
