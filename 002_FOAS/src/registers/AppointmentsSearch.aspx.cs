@@ -17,11 +17,18 @@ namespace FOAS.registers
     {
         private const string MODULE_NAME = "Appointment";
         /// <summary>
-        /// Static, so the sort column and direction are shared by every user and session in the
-        /// application, not kept per page.
+        /// Kept in view state, so the sort column and direction belong to this page and user.
         /// </summary>
-        private static string LastSortColumn;
-        private static string LastSortDirection;
+        private string LastSortColumn
+        {
+            get { return ViewState["LastSortColumn"] as string; }
+            set { ViewState["LastSortColumn"] = value; }
+        }
+        private string LastSortDirection
+        {
+            get { return ViewState["LastSortDirection"] as string; }
+            set { ViewState["LastSortDirection"] = value; }
+        }
         protected string AccessMessage = string.Empty;
         protected string DEFAULT_REG = "";
         protected void Page_Load(object sender, EventArgs e)
@@ -451,7 +458,7 @@ namespace FOAS.registers
         }
 
         /// <summary>
-        /// Lists the appointments for the clicked day. The filters are ignored, but the shared sort
+        /// Lists the appointments for the clicked day. The filters are ignored, but the page's sort
         /// is still applied. The date pickers are then set to that day.
         /// </summary>
         protected void calAppDate_SelectionChanged(object sender, EventArgs e)
