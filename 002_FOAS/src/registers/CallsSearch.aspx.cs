@@ -22,8 +22,16 @@ namespace FOAS.registers
         //main table
         private const string MODULE_NAME = "Call Register";
 
-        private static string LastSortColumn;
-        private static string LastSortDirection;
+        private string LastSortColumn
+        {
+            get { return ViewState["LastSortColumn"] as string; }
+            set { ViewState["LastSortColumn"] = value; }
+        }
+        private string LastSortDirection
+        {
+            get { return ViewState["LastSortDirection"] as string; }
+            set { ViewState["LastSortDirection"] = value; }
+        }
         
         protected string DEFAULT_REG = "";
 
