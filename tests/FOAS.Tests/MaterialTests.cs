@@ -111,6 +111,7 @@ namespace FOAS.Tests
         public void APassIsEditedUntilAReturnEntryExists()
         {
             long id = Pass("MT-120", Outward, true, Admin, "MTA", "MTB", -2, 3, "#:1", "Cables:3", "Mouse:2");
+            long other = Pass("MT-120", Inward, false, Security, null, null, -1, -1, "Chairs:2");
             WebForm web = site.Enter();
             var f = WebForm.Fields(web.Get("registers/Materials.aspx?ID=" + id));
             Assert.Equal("MT-120", f["txtGp"]);
@@ -123,6 +124,8 @@ namespace FOAS.Tests
                 { "hdnDel", "Mouse^2^0^Mouse^^^^|" } }, "btnSave");
             Assert.EndsWith("/registers/Materials.aspx", web.Url.AbsolutePath);
             Assert.Equal("repaired|MTA|admin", site.Scalar("Select Remarks1 || '|' || TakenByCode || '|' || LastModifiedBy From MaterialRegister Where ID = " + id));
+            // another pass under the same number is left as it was
+            Assert.Equal("35|", site.Scalar("Select SRegID || '|' || IfNull(Remarks1, '') From MaterialRegister Where ID = " + other));
             Assert.Equal("Cables:5|Toner:1", site.Scalar("Select group_concat(MtrlDesc || ':' || Cast(Qty As Int), '|') From (Select * From MaterialRegisterDetail Where EID = " + id + " And MtrlID Is Null Order By SLNo)"));
 
             Pass("MT-120", Outward, true, Admin, null, null, 0, 0, "Cables:1");

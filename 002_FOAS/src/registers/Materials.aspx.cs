@@ -733,9 +733,8 @@ namespace FOAS.registers
                 sSQL += "',Remarks2='" + SqlText(txtMoveTo.Text.Trim());
                 sSQL += "',LastModifiedBy = '" + Session["LoginID"].ToString();
                 sSQL = sSQL + "',LastModifiedOn = now()";
-                // The header row is matched by GPNo, which is read-only while editing. Detail rows
-                // are matched by the record ID in hdnID.
-                sSQL = sSQL + "  Where GPNo='" + SqlText(this.txtGp.Text.Trim()) + "'!|~|";
+                // The header row and the detail rows are matched by the record ID in hdnID.
+                sSQL = sSQL + "  Where ID=" + SqlNumber(hdnID.Value) + "!|~|";
                 
                 // SqlNumber turns a non-numeric ID into 0 before it is used without quotes.
                 string eid = SqlNumber(hdnID.Value);
