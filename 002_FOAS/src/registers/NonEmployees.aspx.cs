@@ -222,7 +222,6 @@ namespace FOAS.registers
                             {
                                 lblMsg.Text = FOASCommon.GetErrorDescription(Result);
                             }
-                            Result = dataService.ExecCommand(Qry);
 
                             if (Result == string.Empty)
                                 Response.Redirect("NonEmployees.aspx?");
