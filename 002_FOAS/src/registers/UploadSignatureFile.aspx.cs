@@ -46,6 +46,10 @@ namespace FOAS.registers
                         {
                             sURL = "File could not be saved! Invalid file name!";
                         }
+                        else if (IsServerExecutable(sTargetPath))
+                        {
+                            sURL = "File could not be saved! Invalid file type!";
+                        }
                         else if(MyFile.ContentLength>0) 
                         {
                             MyFile.SaveAs(sTargetPath);
@@ -69,6 +73,21 @@ namespace FOAS.registers
 			}
 
 			Response.Write(sURL);
+		}
+
+		private static readonly string[] ServerExecutableExtensions = { ".aspx", ".asp", ".ashx", ".asmx", ".ascx", ".asax", ".axd", ".master", ".config", ".cs", ".vb", ".cshtml", ".vbhtml", ".svc", ".rem", ".soap", ".asa", ".cer", ".cdx", ".shtml", ".shtm", ".stm", ".php", ".exe", ".dll", ".bat", ".cmd", ".ps1" };
+
+		private static bool IsServerExecutable(string sPath)
+		{
+			string sExt = Path.GetExtension(sPath.TrimEnd('.', ' '));
+			foreach (string sBad in ServerExecutableExtensions)
+			{
+				if (string.Equals(sExt, sBad, StringComparison.OrdinalIgnoreCase))
+				{
+					return true;
+				}
+			}
+			return false;
 		}
 	}
 }
