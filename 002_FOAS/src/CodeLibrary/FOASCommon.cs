@@ -1908,7 +1908,7 @@ namespace FOAS.CodeLibrary
 		public static string ValidateImageFile(HttpPostedFile ThisFile)
 		{
 			//vSelectedEx is of the form  .FILEEXTENSION e.g. .JPG
-			if (ThisFile.ContentType.ToString().ToLower().Substring(0, 5) != "image")
+			if (ThisFile.ContentType.ToString().ToLower().Substring(0, 5) != "image" || !IsImageFileName(ThisFile.FileName))
 			{
 				return "Please select a valid image file to upload (jpeg/gif, etc.)!";
 			}
