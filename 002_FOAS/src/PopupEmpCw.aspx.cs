@@ -20,11 +20,19 @@ namespace FOAS
 
         private string popupgv = string.Empty;
         /// <summary>
-        /// These static fields hold the last grid sort and are reused by every bind method on this
-        /// page.
+        /// These view state values hold the last grid sort and are reused by every bind method on
+        /// this page.
         /// </summary>
-        private static string LastSortColumn;
-        private static string LastSortDirection;
+        private string LastSortColumn
+        {
+            get { return (string)ViewState["LastSortColumn"]; }
+            set { ViewState["LastSortColumn"] = value; }
+        }
+        private string LastSortDirection
+        {
+            get { return (string)ViewState["LastSortDirection"]; }
+            set { ViewState["LastSortDirection"] = value; }
+        }
 
         /// <summary>
         /// sTitle and Search are set by each bind method and are read by the markup for the heading

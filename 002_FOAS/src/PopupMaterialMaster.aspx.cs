@@ -18,14 +18,22 @@ namespace FOAS
 
     #endregion
 
-    #region Private static variables
+    #region Private sort state
 
     /// <summary>
-    /// Static, so the sort state is shared across all users and requests of this popup.
+    /// Kept in view state, so each user's popup keeps its own sort.
     /// </summary>
-    private static string LastSortColumn;
+    private string LastSortColumn
+    {
+        get { return (string)ViewState["LastSortColumn"]; }
+        set { ViewState["LastSortColumn"] = value; }
+    }
 
-    private static string LastSortDirection;
+    private string LastSortDirection
+    {
+        get { return (string)ViewState["LastSortDirection"]; }
+        set { ViewState["LastSortDirection"] = value; }
+    }
 
     #endregion
 
@@ -141,17 +149,17 @@ namespace FOAS
 
     protected void grdMain_Sorting(object sender, GridViewSortEventArgs e)
     {
-      PopupMaterialMaster.LastSortColumn = e.SortExpression;
+      LastSortColumn = e.SortExpression;
       // The direction flips on every click, even when the column changes; the first click gives
       // DESC.
-      if (PopupMaterialMaster.LastSortDirection != " DESC")
+      if (LastSortDirection != " DESC")
       {
-        PopupMaterialMaster.LastSortDirection = " DESC";
+        LastSortDirection = " DESC";
         BindGrid();
       }
       else
       {
-        PopupMaterialMaster.LastSortDirection = " ASC";
+        LastSortDirection = " ASC";
         BindGrid();
       }
     }

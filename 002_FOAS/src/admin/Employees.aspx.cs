@@ -18,15 +18,23 @@ namespace FOAS.admin
         private const string MODULE_NAME = "Employee";
 
         /// <summary>
-        /// These static fields are shared by every request and user in the application domain, so
-        /// one user's sort column and direction also apply to the next grid bind for everyone.
+        /// Kept in view state, so each user's sort column and direction apply to that user's grid
+        /// only.
         /// </summary>
-        private static string LastSortColumn = null;
+        private string LastSortColumn
+        {
+            get { return (string)ViewState["LastSortColumn"]; }
+            set { ViewState["LastSortColumn"] = value; }
+        }
         /// <summary>
         /// Holds " DESC" or " ASC" with a leading space, so it can be appended directly to the
         /// column name in the DataView sort string.
         /// </summary>
-        private static string LastSortDirection = null;
+        private string LastSortDirection
+        {
+            get { return (string)ViewState["LastSortDirection"]; }
+            set { ViewState["LastSortDirection"] = value; }
+        }
 
         protected FOAS._controls.MetaHeader FOASMetaHeader;
         protected System.Web.UI.HtmlControls.HtmlForm form1;

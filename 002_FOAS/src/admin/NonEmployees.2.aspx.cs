@@ -844,8 +844,16 @@ namespace FOAS.admin
             BindGridview();
         }
 
-        private static string LastSortColumn;
-        private static string LastSortDirection;
+        private string LastSortColumn
+        {
+            get { return (string)ViewState["LastSortColumn"]; }
+            set { ViewState["LastSortColumn"] = value; }
+        }
+        private string LastSortDirection
+        {
+            get { return (string)ViewState["LastSortDirection"]; }
+            set { ViewState["LastSortDirection"] = value; }
+        }
 
         protected void gvNonEmployees_RowDataBound(object sender, GridViewRowEventArgs e)
         {

@@ -11,8 +11,16 @@ namespace FOAS.admin
     public class UserRoles : FOAS.CodeLibrary.basePage
     {
         private const string MODULE_NAME = "User Role";
-        static string LastSortColumn;
-        static string LastSortDirection;
+        string LastSortColumn
+        {
+            get { return (string)ViewState["LastSortColumn"]; }
+            set { ViewState["LastSortColumn"] = value; }
+        }
+        string LastSortDirection
+        {
+            get { return (string)ViewState["LastSortDirection"]; }
+            set { ViewState["LastSortDirection"] = value; }
+        }
         protected string AccessMessage = string.Empty;
 
         protected FOAS._controls.MetaHeader FOASMetaHeader;

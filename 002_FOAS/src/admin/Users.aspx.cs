@@ -463,8 +463,16 @@ namespace FOAS.admin
             bindDataToGrid();
         }
 
-        private static string LastSortColumn;
-        private static string LastSortDirection;
+        private string LastSortColumn
+        {
+            get { return (string)ViewState["LastSortColumn"]; }
+            set { ViewState["LastSortColumn"] = value; }
+        }
+        private string LastSortDirection
+        {
+            get { return (string)ViewState["LastSortDirection"]; }
+            set { ViewState["LastSortDirection"] = value; }
+        }
         protected void gvwUsers_Sorting(object sender, GridViewSortEventArgs e)
         {
             LastSortColumn = e.SortExpression;

@@ -18,11 +18,18 @@ namespace FOAS.admin
         protected string AccessMessage = String.Empty;
 
         /// <summary>
-        /// Sort state is static, so it is shared by every user and request of this page, not kept
-        /// per session.
+        /// Sort state is kept in view state, so each user's grid keeps its own order.
         /// </summary>
-        private static string LastSortColumn;
-        private static string LastSortDirection;
+        private string LastSortColumn
+        {
+            get { return (string)ViewState["LastSortColumn"]; }
+            set { ViewState["LastSortColumn"] = value; }
+        }
+        private string LastSortDirection
+        {
+            get { return (string)ViewState["LastSortDirection"]; }
+            set { ViewState["LastSortDirection"] = value; }
+        }
         
 
         /// <summary>
@@ -473,7 +480,7 @@ namespace FOAS.admin
                 DataTable _dtView = dataService.GetDataTable(_search_query);
                 DataView _dvEmp = _dtView.DefaultView;
 
-                // The static sort fields start as null, not empty, so on the first bind the check
+                // The sort values start as null, not empty, so on the first bind the check
                 // passes and Sort becomes an empty string, keeping the query's own name order.
                 if ((LastSortDirection != string.Empty) && (LastSortColumn != string.Empty))
                 {

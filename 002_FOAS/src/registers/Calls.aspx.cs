@@ -476,11 +476,18 @@ namespace FOAS.registers
 		protected string DEFAULT_REG="";
 		private const string MODULE_NAME = "Call Register";
 		/// <summary>
-		/// These are static, so one user's sort column and direction are shared by every session
-		/// using the page until the application restarts.
+		/// Kept in view state, so each user's sort column and direction stay with that user's page.
 		/// </summary>
-		private static string LastSortColumn;
-		private static string LastSortDirection;
+		private string LastSortColumn
+		{
+		    get { return (string)ViewState["LastSortColumn"]; }
+		    set { ViewState["LastSortColumn"] = value; }
+		}
+		private string LastSortDirection
+		{
+		    get { return (string)ViewState["LastSortDirection"]; }
+		    set { ViewState["LastSortDirection"] = value; }
+		}
 
 		protected void gvCalls_Sorting(object sender, GridViewSortEventArgs e)
 		{

@@ -328,8 +328,16 @@ namespace FOAS.registers
             this.GridViewBind();
         }
 
-        private static String LastSortColumn;
-        private static String LastSortDirection;
+        private string LastSortColumn
+        {
+            get { return (string)ViewState["LastSortColumn"]; }
+            set { ViewState["LastSortColumn"] = value; }
+        }
+        private string LastSortDirection
+        {
+            get { return (string)ViewState["LastSortDirection"]; }
+            set { ViewState["LastSortDirection"] = value; }
+        }
         protected void gvMaterialSearch_Sorting(object sender, GridViewSortEventArgs e)
         {
             LastSortColumn = e.SortExpression;

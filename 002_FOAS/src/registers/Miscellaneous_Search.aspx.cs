@@ -58,8 +58,16 @@ namespace FOAS.registers
         protected FOAS._controls.Footer FOASFooter;
 
         // variables
-        private static string LastSortColumn;
-        private static string LastSortDirection;
+        private string LastSortColumn
+        {
+            get { return (string)ViewState["LastSortColumn"]; }
+            set { ViewState["LastSortColumn"] = value; }
+        }
+        private string LastSortDirection
+        {
+            get { return (string)ViewState["LastSortDirection"]; }
+            set { ViewState["LastSortDirection"] = value; }
+        }
 		#endregion
 
 		#region page events

@@ -14,14 +14,21 @@ namespace FOAS.registers
     protected string DEFAULT_REG = "";
     #endregion
 
-    #region Private static variables
+    #region Private sort state
     /// <summary>
-    /// Static, so the sort column and direction are shared by every user and request of this page
-    /// in the application, not kept per session.
+    /// Kept in view state, so the sort column and direction belong to this user's page.
     /// </summary>
-    private static string LastSortColumn;
+    private string LastSortColumn
+    {
+        get { return (string)ViewState["LastSortColumn"]; }
+        set { ViewState["LastSortColumn"] = value; }
+    }
 
-    private static string LastSortDirection;
+    private string LastSortDirection
+    {
+        get { return (string)ViewState["LastSortDirection"]; }
+        set { ViewState["LastSortDirection"] = value; }
+    }
 
     #endregion
 
@@ -268,17 +275,17 @@ namespace FOAS.registers
 
     protected void gvNonEmployeesReg_Sorting(object sender, GridViewSortEventArgs e)
     {
-      NonEmployeesSearch.LastSortColumn = e.SortExpression;
+      LastSortColumn = e.SortExpression;
       // Every sort click flips the direction whatever the column, so the first click on any column
       // sorts descending.
-      if (NonEmployeesSearch.LastSortDirection != " DESC")
+      if (LastSortDirection != " DESC")
       {
-        NonEmployeesSearch.LastSortDirection = " DESC";
+        LastSortDirection = " DESC";
         GridViewBind();
       }
       else
       {
-        NonEmployeesSearch.LastSortDirection = " ASC";
+        LastSortDirection = " ASC";
         GridViewBind();
       }
     }
@@ -290,7 +297,7 @@ namespace FOAS.registers
       {
         // "DateTime In" is passed as the header for the default sort, matching the ORDER BY of the
         // query.
-        FOASCommon.MakeGridViewHeaderClickable(gvNonEmployeesReg, e.Row, NonEmployeesSearch.LastSortColumn, NonEmployeesSearch.LastSortDirection, "DateTime In");
+        FOASCommon.MakeGridViewHeaderClickable(gvNonEmployeesReg, e.Row, LastSortColumn, LastSortDirection, "DateTime In");
       }
     }
     #endregion

@@ -1516,8 +1516,16 @@ namespace FOAS.registers
             Response.Redirect("Visitors.aspx?SubRegister=" + cboSubRegister.SelectedValue);
         }
 
-        private static string LastSortColumn;
-        private static string LastSortDirection;
+        private string LastSortColumn
+        {
+            get { return (string)ViewState["LastSortColumn"]; }
+            set { ViewState["LastSortColumn"] = value; }
+        }
+        private string LastSortDirection
+        {
+            get { return (string)ViewState["LastSortDirection"]; }
+            set { ViewState["LastSortDirection"] = value; }
+        }
 
         protected void gvVisitorPass_PageIndexChanging(object sender, GridViewPageEventArgs e)
         {
