@@ -453,6 +453,12 @@ namespace FOAS.admin
 
         protected void grdMain_RowDeleting(object sender, GridViewDeleteEventArgs e)
         {
+            AccessMessage = FOASCommon.GetUserAccess(MODULE_NAME, "D");
+            if (AccessMessage != "")
+            {
+                lblMsg.Text = AccessMessage;
+                return;
+            }
             string Ids = grdMain.Rows[e.RowIndex].Cells[0].Text.Trim();
             String Sql = String.Empty;
             String ErrMesg = String.Empty;

@@ -805,6 +805,12 @@ namespace FOAS.admin
 
         protected void grdMain_RowDeleting1(object sender, GridViewDeleteEventArgs e)
         {
+            AccessMessage = FOAS.CodeLibrary.FOASCommon.GetUserAccess(MODULE_NAME, "D");
+            if (AccessMessage != "")
+            {
+                lblMsg.Text = AccessMessage;
+                return;
+            }
             string strMsg = dataService.ExecCommand("Delete from ContractWorkers where ID = " +
                             grdMain.Rows[e.RowIndex].Cells[0].Text).Trim();
             if (strMsg == string.Empty)

@@ -668,6 +668,12 @@ namespace FOAS.admin
 
         protected void grdMain_RowDeleting(object sender, GridViewDeleteEventArgs e)
         {
+            AccessMessage = FOASCommon.GetUserAccess(MODULE_NAME, "D");
+            if ((AccessMessage != ""))
+            {
+                this.lblMsg.Text = AccessMessage;
+                return;
+            }
             string strDeleteMsg = string.Empty;
             // Each material register row is joined to the taker (E) and the authorizer (Emp) by
             // code. The iif picks whichever side is not this employee, but only the row count is

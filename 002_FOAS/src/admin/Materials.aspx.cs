@@ -429,6 +429,12 @@ namespace FOAS.admin
 
         protected void grdMain_RowDeleting(object sender, System.Web.UI.WebControls.GridViewDeleteEventArgs e)
         {
+            AccessMessage = FOASCommon.GetUserAccess(MODULE_NAME, "D");
+            if (AccessMessage != "")
+            {
+                lblMsg.Text = AccessMessage;
+                return;
+            }
             string delCommand = "Delete from Materials where ID =" + this.grdMain.Rows[e.RowIndex].Cells[0].Text.Trim();
             string SqlExceptionMessage = dataService.ExecCommand(delCommand);
 

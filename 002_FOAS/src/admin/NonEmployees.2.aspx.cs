@@ -770,6 +770,12 @@ namespace FOAS.admin
 
         protected void gvNonEmployees_RowDeleting(object sender, GridViewDeleteEventArgs e)
         {
+            AccessMessage = FOASCommon.GetUserAccess(MODULE_NAME, "D");
+            if (AccessMessage != "")
+            {
+                lblMsg.Text = AccessMessage;
+                return;
+            }
             string id = gvNonEmployees.Rows[e.RowIndex].Cells[0].Text;
             string Message = dataService.ExecCommand("Delete from NonEmployees where ID = " + id);
             if (Message == string.Empty)

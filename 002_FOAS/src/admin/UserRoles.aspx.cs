@@ -338,6 +338,12 @@ namespace FOAS.admin
         /// <param name="e"></param>
         protected void grdRole_RowDeleting(Object sender, GridViewDeleteEventArgs e)
         {
+            AccessMessage = CodeLibrary.FOASCommon.GetUserAccess(MODULE_NAME, "D");
+            if (AccessMessage != "")
+            {
+                lblMsg.Text = AccessMessage;
+                return;
+            }
             string strSQL;
             string strResult;
 

@@ -421,6 +421,12 @@ namespace FOAS.admin
 
         protected void gvwUsers_RowDeleting(object sender, GridViewDeleteEventArgs e)
         {
+            AccessMessage = CodeLibrary.FOASCommon.GetUserAccess(MODULE_NAME, "D");
+            if (AccessMessage != "")
+            {
+                lblMsg.Text = AccessMessage;
+                return;
+            }
             #region demo
             string strChkVersion = System.Configuration.ConfigurationManager.AppSettings["AppVersion"].ToString();
             if (strChkVersion == "OLD")

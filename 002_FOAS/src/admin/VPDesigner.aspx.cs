@@ -1720,6 +1720,12 @@ namespace FOAS.admin
 
         protected void grdMain_RowDeleting(object sender, GridViewDeleteEventArgs e)
         {
+            AccessMessage = FOAS.CodeLibrary.FOASCommon.GetUserAccess(MODULE_NAME, "D");
+            if (AccessMessage != "")
+            {
+                lblMessage.Text = AccessMessage;
+                return;
+            }
             string sErrMsg = string.Empty;
             string sSql = string.Empty;
             bool blDefault = false;

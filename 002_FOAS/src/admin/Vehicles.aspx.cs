@@ -376,6 +376,12 @@ namespace FOAS.admin
         }
         protected void grdMain_RowDeleting(object sender, GridViewDeleteEventArgs e)
         {
+            AccessMessage = FOASCommon.GetUserAccess(MODULE_NAME, "D");
+            if (AccessMessage != "")
+            {
+                lblMessage.Text = AccessMessage;
+                return;
+            }
             string strMessage = dataService.ExecCommand("Delete from Vehicles where ID = " + SqlNumber(grdMain.Rows[e.RowIndex].Cells[0].Text));
             if (strMessage == string.Empty)
             {

@@ -583,6 +583,12 @@ namespace FOAS.admin
 
         protected void grdMain_RowDeleting(object sender, GridViewDeleteEventArgs e)
         {
+                AccessMessage = FOASCommon.GetUserAccess(MODULE_NAME, "D");
+                if (!AccessMessage.Equals(""))
+                {
+                    lblMsg.Text = AccessMessage;
+                    return;
+                }
                 // The id comes from the rendered text of hidden column 0 and is concatenated
                 // without SqlNumber.
                 string _prog_id = grdMain.Rows[e.RowIndex].Cells[0].Text.Trim();

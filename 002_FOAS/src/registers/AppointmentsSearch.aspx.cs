@@ -342,6 +342,12 @@ namespace FOAS.registers
        #endregion
         protected void gvAppointments_RowDeleting(object sender, GridViewDeleteEventArgs e)
         {
+            AccessMessage = FOASCommon.GetUserAccess(MODULE_NAME, "D");
+            if (AccessMessage != string.Empty)
+            {
+                lblErrMsg.Text = AccessMessage;
+                return;
+            }
             String strResult = "";
             String strSQL = string.Empty;
             // IsAppointment=True in the WHERE clause stops this delete from removing ordinary

@@ -349,6 +349,12 @@ namespace FOAS.registers
 			}
 			else if (e.CommandName=="Delete") 
 			{
+				this.AccessMessage = FOASCommon.GetUserAccess(MODULE_NAME, "D");
+				if(this.AccessMessage != "")
+				{
+					lblMesg.Text = this.AccessMessage;
+					return;
+				}
 				string sqlDelete;
 				string Mesg;
 

@@ -95,6 +95,12 @@ namespace FOAS.registers
                     GridViewBind();
                     break;
                 case "Delete":
+                    AccessMessage = FOASCommon.GetUserAccess(MODULE_NAME, "D");
+                    if (AccessMessage != "")
+                    {
+                        lblMesg.Text = AccessMessage;
+                        return;
+                    }
                     // identify the id of the record sent for deletion
                     GridViewRow gr = (GridViewRow)gvCalls.Rows[int.Parse(e.CommandArgument.ToString()) - 1];
                     string hId = gr.Cells[0].Text;

@@ -108,6 +108,12 @@ namespace FOAS.registers
             }
             if (e.CommandName == "DeleteEntry")
             {
+                AccessMessage = FOASCommon.GetUserAccess(MODULE_NAME, "D");
+                if (AccessMessage != "")
+                {
+                    lblMsg.Text = AccessMessage;
+                    return;
+                }
                 string ID = string.Empty;
                 GridViewRow row = gvContractWorkerReg.Rows[int.Parse(e.CommandArgument.ToString()) - 1];
                 ID = row.Cells[0].Text;

@@ -368,6 +368,12 @@ namespace FOAS.registers
             }
             if (e.CommandName == "Delete")
             {
+                AccessMessage = FOASCommon.GetUserAccess(MODULE_NAME, "D");
+                if (AccessMessage != "")
+                {
+                    lblMsg.Text = AccessMessage;
+                    return;
+                }
                 System.Web.UI.WebControls.GridViewRow dgItem;
                 dgItem = (System.Web.UI.WebControls.GridViewRow)gvContractWorkerReg.Rows[Convert.ToInt32(e.CommandArgument.ToString()) - 1];
                 string lsID = dgItem.Cells[0].Text;

@@ -209,6 +209,12 @@ namespace FOAS.registers
 
             if (e.CommandName == "DeleteEmployee")
             {
+                AccessMessage = FOASCommon.GetUserAccess(MODULE_NAME, "D");
+                if (AccessMessage != "")
+                {
+                    lblMesg.Text = AccessMessage;
+                    return;
+                }
                 string ID = string.Empty;
                 GridViewRow row = gvEmployeesReg.Rows[int.Parse(e.CommandArgument.ToString()) - 1];
                 ID = row.Cells[0].Text;

@@ -546,6 +546,12 @@ namespace FOAS.registers
 
 			if (e.CommandName == "Delete")
 			{   
+				AccessMessage = FOASCommon.GetUserAccess(MODULE_NAME,"D");
+				if (AccessMessage != "")
+				{
+					lblMesg.Text = AccessMessage;
+					return;
+				}
 				
 				GridViewRow lRow = this.gvKeysReg.Rows[Int32.Parse(e.CommandArgument.ToString())-1];
 

@@ -289,6 +289,12 @@ namespace FOAS.registers
             }
             if (e.CommandName == "DeleteMaterial")
             {
+                AccessMessage = FOASCommon.GetUserAccess(MODULE_NAME, "D");
+                if (AccessMessage != "")
+                {
+                    lblMesg.Text = AccessMessage;
+                    return;
+                }
                 GridViewRow g = gvMaterialSearch.Rows[int.Parse(e.CommandArgument.ToString()) - 1];
                 String sGP = g.Cells[0].Text.Replace("'", "''");
 

@@ -443,6 +443,12 @@ namespace FOAS.registers
 
             if (e.CommandName == "Delete")
             {
+                AccessMessage = FOASCommon.GetUserAccess(MODULE_NAME, "D");
+                if (AccessMessage != "")
+                {
+                    lblMessg.Text = AccessMessage;
+                    return;
+                }
                 GridViewRow row = gvMiscelleous.Rows[int.Parse(e.CommandArgument.ToString()) - 1];
                 string str = row.Cells[0].Text;
                 string result = dataService.ExecCommand("Delete from Miscellaneousregister where ID=" + SqlNumber(str));

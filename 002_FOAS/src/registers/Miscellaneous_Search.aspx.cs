@@ -124,6 +124,12 @@ namespace FOAS.registers
 
             if (e.CommandName == "DeleteEntry")
             {
+                AccessMessage = FOASCommon.GetUserAccess(MODULE_NAME, "D");
+                if (AccessMessage != "")
+                {
+                    lblMessg.Text = AccessMessage;
+                    return;
+                }
                 int iRow = int.Parse(e.CommandArgument.ToString()) - 1;
                 GridViewRow dr = gvMiscelleous.Rows[iRow];
                 string id = dr.Cells[0].Text;

@@ -330,6 +330,12 @@ namespace FOAS.registers
 
             if (e.CommandName == "Delete")
             {
+                AccessMessage = FOASCommon.GetUserAccess(MODULE_NAME, "D");
+                if (AccessMessage != string.Empty)
+                {
+                    lblMsg.Text = AccessMessage;
+                    return;
+                }
                 GridViewRow gvw = gvNonEmployeesReg.Rows[(Int32.Parse(e.CommandArgument.ToString()) - 1)];
 
                 string ID = gvw.Cells[0].Text;

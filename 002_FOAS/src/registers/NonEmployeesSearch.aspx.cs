@@ -106,6 +106,12 @@ namespace FOAS.registers
 
       if (e.CommandName == "DeleteEntry")
       {
+        AccessMessage = FOASCommon.GetUserAccess(MODULE_NAME, "D");
+        if (AccessMessage != string.Empty)
+        {
+          lblMsg.Text = AccessMessage;
+          return;
+        }
         // CommandArgument is read as a 1-based row number within the current grid page, so 1
         // selects Rows[0].
         GridViewRow meRow = gvNonEmployeesReg.Rows[int.Parse(e.CommandArgument.ToString()) - 1];

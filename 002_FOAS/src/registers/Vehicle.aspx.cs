@@ -532,6 +532,12 @@ namespace FOAS.registers
 			}
 			if(e.CommandName == "Delete")
 			{
+				AccessMessage = FOASCommon.GetUserAccess(Vehicle.MODULE_NAME, "D");
+				if(AccessMessage!="")
+				{
+					lblMesg.Text = AccessMessage;
+					return;
+				}
 				GridViewRow gvrQuickEntry = gvVehicleReg.Rows[int.Parse(e.CommandArgument.ToString())-1]; 
 				//The Command argument passed is Index+1 of the Row.
 				string id = gvrQuickEntry.Cells[0].Text;

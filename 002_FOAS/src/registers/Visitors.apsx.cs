@@ -338,6 +338,12 @@ namespace FOAS.registers
 
             else if (e.CommandName == "DeleteEntry")
             {
+                AccessMessage = FOASCommon.GetUserAccess(MODULE_NAME, "D");
+                if (AccessMessage != "")
+                {
+                    lblErrMsg.Text = AccessMessage;
+                    return;
+                }
                 GridViewRow grvRow = gvVisitorPass.Rows[int.Parse(e.CommandArgument.ToString()) - 1];
                 sLastInsertedID = grvRow.Cells[0].Text;
                 FOASAccessError.ErrorMessage = FOASCommon.IsEntryDeletable(MODULE_NAME, sLastInsertedID);

@@ -438,6 +438,12 @@ namespace FOAS.registers
 
             if (e.CommandName == "Delete")
             {
+                AccessMessage = CodeLibrary.FOASCommon.GetUserAccess(MODULE_NAME, "D");
+                if (AccessMessage != "")
+                {
+                    lblMesg.Text = AccessMessage;
+                    return;
+                }
                 GridViewRow tr = gvEmployeesReg.Rows[(Int32.Parse(e.CommandArgument.ToString())) - 1];
 
                 string stRecID = tr.Cells[0].Text;
