@@ -23,16 +23,6 @@ namespace FOAS
 		protected System.Web.UI.WebControls.Button btnCancel;
 		protected System.Web.UI.WebControls.Label lblMsg;
 		protected System.Web.UI.WebControls.GridView grdMain;
-        private string LastSortColumn
-        {
-            get { return (string)ViewState["LastSortColumn"]; }
-            set { ViewState["LastSortColumn"] = value; }
-        }
-        private string LastSortDirection
-        {
-            get { return (string)ViewState["LastSortDirection"]; }
-            set { ViewState["LastSortDirection"] = value; }
-        }
 
 		protected void Page_Load(object sender, System.EventArgs e)
 		{

@@ -24,16 +24,6 @@ namespace FOAS
         protected System.Web.UI.WebControls.GridView grdMain;
 
         // variables
-        private string LastSortColumn
-        {
-            get { return ViewState["LastSortColumn"] as string; }
-            set { ViewState["LastSortColumn"] = value; }
-        }
-        private string LastSortDirection
-        {
-            get { return ViewState["LastSortDirection"] as string; }
-            set { ViewState["LastSortDirection"] = value; }
-        }
         #endregion
 
         #region Page Load

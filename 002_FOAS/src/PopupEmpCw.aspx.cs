@@ -20,21 +20,6 @@ namespace FOAS
 
         private string popupgv = string.Empty;
         /// <summary>
-        /// These view state values hold the last grid sort and are reused by every bind method on
-        /// this page.
-        /// </summary>
-        private string LastSortColumn
-        {
-            get { return (string)ViewState["LastSortColumn"]; }
-            set { ViewState["LastSortColumn"] = value; }
-        }
-        private string LastSortDirection
-        {
-            get { return (string)ViewState["LastSortDirection"]; }
-            set { ViewState["LastSortDirection"] = value; }
-        }
-
-        /// <summary>
         /// sTitle and Search are set by each bind method and are read by the markup for the heading
         /// texts.
         /// </summary>

@@ -164,16 +164,6 @@ namespace FOAS
         }
 
 
-        private string LastSortColumn
-        {
-            get { return (string)ViewState["LastSortColumn"]; }
-            set { ViewState["LastSortColumn"] = value; }
-        }
-        private string LastSortDirection
-        {
-            get { return (string)ViewState["LastSortDirection"]; }
-            set { ViewState["LastSortDirection"] = value; }
-        }
 
         protected void grdMain_Sorting(object sender, GridViewSortEventArgs e)
         {

@@ -18,25 +18,6 @@ namespace FOAS
 
     #endregion
 
-    #region Private sort state
-
-    /// <summary>
-    /// Kept in view state, so each user's popup keeps its own sort.
-    /// </summary>
-    private string LastSortColumn
-    {
-        get { return (string)ViewState["LastSortColumn"]; }
-        set { ViewState["LastSortColumn"] = value; }
-    }
-
-    private string LastSortDirection
-    {
-        get { return (string)ViewState["LastSortDirection"]; }
-        set { ViewState["LastSortDirection"] = value; }
-    }
-
-    #endregion
-
     protected void Page_Load(object sender, EventArgs e)
     {
       txtCode.Attributes.Add("onkeypress", "return isAlphaNumeric_code(event);");

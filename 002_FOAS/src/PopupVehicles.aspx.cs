@@ -15,16 +15,6 @@ namespace FOAS
         private const string ST_CODE_SUB_REGISTER = @"VehType";
                
 
-        private string LastSortColumn
-        {
-            get { return (string)ViewState["LastSortColumn"]; }
-            set { ViewState["LastSortColumn"] = value; }
-        }
-        private string LastSortDirection
-        {
-            get { return (string)ViewState["LastSortDirection"]; }
-            set { ViewState["LastSortDirection"] = value; }
-        }
        
         protected void Page_Load(object sender, EventArgs e)
         {

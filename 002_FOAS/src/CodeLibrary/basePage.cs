@@ -17,6 +17,23 @@ namespace FOAS.CodeLibrary
         {
         }
 
+        // Most of the pages show data in grid. If the user wants to sort the displayed records
+        // using the column header, these two values store the sort column and the direction
+        // (" ASC" or " DESC", with its leading space) in the page's view state from one PostBack
+        // to the next, so each user's grid keeps its own order. The gridview *MUST* be sorted
+        // using these two values whenever it is bound.
+        protected string LastSortColumn
+        {
+            get { return (string)ViewState["LastSortColumn"]; }
+            set { ViewState["LastSortColumn"] = value; }
+        }
+
+        protected string LastSortDirection
+        {
+            get { return (string)ViewState["LastSortDirection"]; }
+            set { ViewState["LastSortDirection"] = value; }
+        }
+
 
         /// <summary>
         /// Sends users back to the start page when their session has expired, and marks every

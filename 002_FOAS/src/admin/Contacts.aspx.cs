@@ -18,16 +18,6 @@ namespace FOAS.admin
         //main table
         private const string MODULE_NAME = "Contact";
 
-        private string LastSortColumn
-        {
-            get { return (string)ViewState["LastSortColumn"]; }
-            set { ViewState["LastSortColumn"] = value; }
-        }
-        private string LastSortDirection
-        {
-            get { return (string)ViewState["LastSortDirection"]; }
-            set { ViewState["LastSortDirection"] = value; }
-        }
         #endregion
         protected void Page_Load(object sender, EventArgs e)
         {

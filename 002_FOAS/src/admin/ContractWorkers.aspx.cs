@@ -22,16 +22,6 @@ namespace FOAS.admin
         protected string AccessMessage = string.Empty;
         protected string DEFAULT_REG = "";
 
-        private string LastSortColumn
-        {
-            get { return (string)ViewState["LastSortColumn"]; }
-            set { ViewState["LastSortColumn"] = value; }
-        }
-        private string LastSortDirection
-        {
-            get { return (string)ViewState["LastSortDirection"]; }
-            set { ViewState["LastSortDirection"] = value; }
-        }
 
         protected FOAS._controls.MetaHeader FOASMetaHeader;
         protected HtmlForm form1;

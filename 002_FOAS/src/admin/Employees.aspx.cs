@@ -17,25 +17,6 @@ namespace FOAS.admin
 
         private const string MODULE_NAME = "Employee";
 
-        /// <summary>
-        /// Kept in view state, so each user's sort column and direction apply to that user's grid
-        /// only.
-        /// </summary>
-        private string LastSortColumn
-        {
-            get { return (string)ViewState["LastSortColumn"]; }
-            set { ViewState["LastSortColumn"] = value; }
-        }
-        /// <summary>
-        /// Holds " DESC" or " ASC" with a leading space, so it can be appended directly to the
-        /// column name in the DataView sort string.
-        /// </summary>
-        private string LastSortDirection
-        {
-            get { return (string)ViewState["LastSortDirection"]; }
-            set { ViewState["LastSortDirection"] = value; }
-        }
-
         protected FOAS._controls.MetaHeader FOASMetaHeader;
         protected System.Web.UI.HtmlControls.HtmlForm form1;
         protected FOAS._controls.Header FOASHeader;

@@ -12,16 +12,6 @@ namespace FOAS.admin
         private const string MODULE_NAME = "Material";
         protected string AccessMessage = string.Empty; 
 
-        private string LastSortColumn
-        {
-            get { return (string)ViewState["LastSortColumn"]; }
-            set { ViewState["LastSortColumn"] = value; }
-        }
-        private string LastSortDirection
-        {
-            get { return (string)ViewState["LastSortDirection"]; }
-            set { ViewState["LastSortDirection"] = value; }
-        }
 
         private static string SqlText(string value)
         {

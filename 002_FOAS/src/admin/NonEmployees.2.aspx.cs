@@ -850,16 +850,6 @@ namespace FOAS.admin
             BindGridview();
         }
 
-        private string LastSortColumn
-        {
-            get { return (string)ViewState["LastSortColumn"]; }
-            set { ViewState["LastSortColumn"] = value; }
-        }
-        private string LastSortDirection
-        {
-            get { return (string)ViewState["LastSortDirection"]; }
-            set { ViewState["LastSortDirection"] = value; }
-        }
 
         protected void gvNonEmployees_RowDataBound(object sender, GridViewRowEventArgs e)
         {

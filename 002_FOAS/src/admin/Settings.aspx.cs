@@ -16,21 +16,6 @@ namespace FOAS.admin
 
         protected string AccessMessage = string.Empty;
 
-        /// <summary>
-        /// Sort state is kept in the page's view state, so each administrator's grid keeps its
-        /// own order.
-        /// </summary>
-        string LastSortColumn
-        {
-            get { return (string)ViewState["LastSortColumn"]; }
-            set { ViewState["LastSortColumn"] = value; }
-        }
-        string LastSortDirection
-        {
-            get { return (string)ViewState["LastSortDirection"]; }
-            set { ViewState["LastSortDirection"] = value; }
-        }
-
         protected FOAS._controls.MetaHeader FOASMetaHeader;
         protected HtmlForm form1;
         protected FOAS._controls.Header FOASHeader;

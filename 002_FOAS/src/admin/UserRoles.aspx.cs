@@ -11,16 +11,6 @@ namespace FOAS.admin
     public class UserRoles : FOAS.CodeLibrary.basePage
     {
         private const string MODULE_NAME = "User Role";
-        string LastSortColumn
-        {
-            get { return (string)ViewState["LastSortColumn"]; }
-            set { ViewState["LastSortColumn"] = value; }
-        }
-        string LastSortDirection
-        {
-            get { return (string)ViewState["LastSortDirection"]; }
-            set { ViewState["LastSortDirection"] = value; }
-        }
         protected string AccessMessage = string.Empty;
 
         protected FOAS._controls.MetaHeader FOASMetaHeader;

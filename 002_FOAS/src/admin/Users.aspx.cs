@@ -469,16 +469,6 @@ namespace FOAS.admin
             bindDataToGrid();
         }
 
-        private string LastSortColumn
-        {
-            get { return (string)ViewState["LastSortColumn"]; }
-            set { ViewState["LastSortColumn"] = value; }
-        }
-        private string LastSortDirection
-        {
-            get { return (string)ViewState["LastSortDirection"]; }
-            set { ViewState["LastSortDirection"] = value; }
-        }
         protected void gvwUsers_Sorting(object sender, GridViewSortEventArgs e)
         {
             LastSortColumn = e.SortExpression;

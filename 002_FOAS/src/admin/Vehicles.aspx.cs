@@ -16,16 +16,6 @@ namespace FOAS.admin
     {
        private const string MODULE_NAME = "Vehicle";
        protected string AccessMessage = string.Empty;
-        private string LastSortColumn
-        {
-            get { return (string)ViewState["LastSortColumn"]; }
-            set { ViewState["LastSortColumn"] = value; }
-        }
-        private string LastSortDirection
-        {
-            get { return (string)ViewState["LastSortDirection"]; }
-            set { ViewState["LastSortDirection"] = value; }
-        }
 
         protected FOAS._controls.MetaHeader FOASMetaHeader;
         protected HtmlForm form1;

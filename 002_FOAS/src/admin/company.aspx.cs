@@ -17,19 +17,6 @@ namespace FOAS.admin
         private const string MODULE_NAME = "Company";
         protected string AccessMessage = String.Empty;
 
-        /// <summary>
-        /// Sort state is kept in view state, so each user's grid keeps its own order.
-        /// </summary>
-        private string LastSortColumn
-        {
-            get { return (string)ViewState["LastSortColumn"]; }
-            set { ViewState["LastSortColumn"] = value; }
-        }
-        private string LastSortDirection
-        {
-            get { return (string)ViewState["LastSortDirection"]; }
-            set { ViewState["LastSortDirection"] = value; }
-        }
         
 
         /// <summary>

@@ -16,19 +16,6 @@ namespace FOAS.registers
     public partial class AppointmentsSearch : basePage        
     {
         private const string MODULE_NAME = "Appointment";
-        /// <summary>
-        /// Kept in view state, so the sort column and direction belong to this page and user.
-        /// </summary>
-        private string LastSortColumn
-        {
-            get { return ViewState["LastSortColumn"] as string; }
-            set { ViewState["LastSortColumn"] = value; }
-        }
-        private string LastSortDirection
-        {
-            get { return ViewState["LastSortDirection"] as string; }
-            set { ViewState["LastSortDirection"] = value; }
-        }
         protected string AccessMessage = string.Empty;
         protected string DEFAULT_REG = "";
         protected void Page_Load(object sender, EventArgs e)

@@ -481,20 +481,6 @@ namespace FOAS.registers
 
 		protected string DEFAULT_REG="";
 		private const string MODULE_NAME = "Call Register";
-		/// <summary>
-		/// Kept in view state, so each user's sort column and direction stay with that user's page.
-		/// </summary>
-		private string LastSortColumn
-		{
-		    get { return (string)ViewState["LastSortColumn"]; }
-		    set { ViewState["LastSortColumn"] = value; }
-		}
-		private string LastSortDirection
-		{
-		    get { return (string)ViewState["LastSortDirection"]; }
-		    set { ViewState["LastSortDirection"] = value; }
-		}
-
 		protected void gvCalls_Sorting(object sender, GridViewSortEventArgs e)
 		{
 			LastSortColumn=e.SortExpression;

@@ -22,16 +22,6 @@ namespace FOAS.registers
         //main table
         private const string MODULE_NAME = "Call Register";
 
-        private string LastSortColumn
-        {
-            get { return ViewState["LastSortColumn"] as string; }
-            set { ViewState["LastSortColumn"] = value; }
-        }
-        private string LastSortDirection
-        {
-            get { return ViewState["LastSortDirection"] as string; }
-            set { ViewState["LastSortDirection"] = value; }
-        }
         
         protected string DEFAULT_REG = "";
 

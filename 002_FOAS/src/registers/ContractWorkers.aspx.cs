@@ -433,16 +433,6 @@ namespace FOAS.registers
             }
         }
 
-        private string LastSortColumn
-        {
-            get { return ViewState["LastSortColumn"] as string; }
-            set { ViewState["LastSortColumn"] = value; }
-        }
-        private string LastSortDirection
-        {
-            get { return ViewState["LastSortDirection"] as string; }
-            set { ViewState["LastSortDirection"] = value; }
-        }
         protected void gvContractWorkerReg_Sorting(object sender, System.Web.UI.WebControls.GridViewSortEventArgs e)
         {
             LastSortColumn = e.SortExpression;

@@ -12,16 +12,6 @@ namespace FOAS.registers
         protected string AccessMessage = string.Empty;
         protected string DEFAULT_REG = "";
         private const string MODULE_NAME = "Employee Register";
-        private string LastSortColumn
-        {
-            get { return (string)ViewState["LastSortColumn"]; }
-            set { ViewState["LastSortColumn"] = value; }
-        }
-        private string LastSortDirection
-        {
-            get { return (string)ViewState["LastSortDirection"]; }
-            set { ViewState["LastSortDirection"] = value; }
-        }
 
         protected FOAS._controls.MetaHeader FOASMetaHeader;
         protected HtmlForm form1;

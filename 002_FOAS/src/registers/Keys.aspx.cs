@@ -62,16 +62,6 @@ namespace FOAS.registers
 		protected System.Web.UI.WebControls.Image image4;
 		protected System.Web.UI.HtmlControls.HtmlTable KeysSearchTable;
 		protected System.Web.UI.HtmlControls.HtmlTableCell tdRegListCaption;
-		private string LastSortColumn
-		{
-		    get { return (string)ViewState["LastSortColumn"]; }
-		    set { ViewState["LastSortColumn"] = value; }
-		}
-		private string LastSortDirection
-		{
-		    get { return (string)ViewState["LastSortDirection"]; }
-		    set { ViewState["LastSortDirection"] = value; }
-		}
 		protected string DEFAULT_REG = "";
 		protected System.Web.UI.WebControls.GridView gvKeysReg;
 		protected FOAS._controls.Footer FOASFooter;

@@ -25,22 +25,6 @@ namespace FOAS.registers
         protected string AccessMessage = string.Empty;
         protected string DEFAULT_REG = "";
 
-        // Most of the pages show data in grid. If the user wants to sort the
-        // displayed records using the column header, the following ViewState-backed
-        // properties will store the Sort parameters from one PostBack to the
-        // next so the currently set order (Ascending/Descending) is maintained.
-        // In page_Load event, the gridview *MUST* be be sorted using these
-        // two values.
-        private string LastSortColumn
-        {
-            get { return (string)ViewState["LastSortColumn"]; }
-            set { ViewState["LastSortColumn"] = value; }
-        }
-        private string LastSortDirection
-        {
-            get { return (string)ViewState["LastSortDirection"]; }
-            set { ViewState["LastSortDirection"] = value; }
-        }
 
         #endregion
 

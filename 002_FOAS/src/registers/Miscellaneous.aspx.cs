@@ -18,16 +18,6 @@ namespace FOAS.registers
         private const string MODULE_NAME = "Miscellaneous Register";
         protected string AccessMessage = string.Empty;
         protected string DEFAULT_REG = "";
-        string LastSortColumn
-        {
-            get { return ViewState["LastSortColumn"] as string; }
-            set { ViewState["LastSortColumn"] = value; }
-        }
-        string LastSortDirection
-        {
-            get { return ViewState["LastSortDirection"] as string; }
-            set { ViewState["LastSortDirection"] = value; }
-        }
         #endregion
 
         #region Events

@@ -58,16 +58,6 @@ namespace FOAS.registers
         protected FOAS._controls.Footer FOASFooter;
 
         // variables
-        private string LastSortColumn
-        {
-            get { return (string)ViewState["LastSortColumn"]; }
-            set { ViewState["LastSortColumn"] = value; }
-        }
-        private string LastSortDirection
-        {
-            get { return (string)ViewState["LastSortDirection"]; }
-            set { ViewState["LastSortDirection"] = value; }
-        }
 		#endregion
 
 		#region page events

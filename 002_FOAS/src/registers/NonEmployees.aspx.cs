@@ -16,16 +16,6 @@ namespace FOAS.registers
         private const string MODULE_NAME = "NonEmployee Register";
         protected string AccessMessage = string.Empty;
         protected string DEFAULT_REG = "";
-        private string LastSortColumn
-        {
-            get { return (string)ViewState["LastSortColumn"]; }
-            set { ViewState["LastSortColumn"] = value; }
-        }
-        private string LastSortDirection
-        {
-            get { return (string)ViewState["LastSortDirection"]; }
-            set { ViewState["LastSortDirection"] = value; }
-        }
 
         protected void Page_Load(object sender, EventArgs e)
         {

@@ -14,24 +14,6 @@ namespace FOAS.registers
     protected string DEFAULT_REG = "";
     #endregion
 
-    #region Private sort state
-    /// <summary>
-    /// Kept in view state, so the sort column and direction belong to this user's page.
-    /// </summary>
-    private string LastSortColumn
-    {
-        get { return (string)ViewState["LastSortColumn"]; }
-        set { ViewState["LastSortColumn"] = value; }
-    }
-
-    private string LastSortDirection
-    {
-        get { return (string)ViewState["LastSortDirection"]; }
-        set { ViewState["LastSortDirection"] = value; }
-    }
-
-    #endregion
-
     #region Overrides
     protected void Page_Load(object sender, EventArgs e)
     {

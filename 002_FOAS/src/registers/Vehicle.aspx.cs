@@ -62,16 +62,6 @@ namespace FOAS.registers
 		protected _controls.Footer FOASFooter;
 		protected string AccessMessage = string.Empty;		
 		protected string DEFAULT_REG="";
-		private string LastSortColumn
-		{
-		    get { return (string)ViewState["LastSortColumn"]; }
-		    set { ViewState["LastSortColumn"] = value; }
-		}
-		private string LastSortDirection
-		{
-		    get { return (string)ViewState["LastSortDirection"]; }
-		    set { ViewState["LastSortDirection"] = value; }
-		}
 
 		//Escapes a text value for use inside a quoted SQL literal
 		private static string SqlText(string value)

@@ -1522,16 +1522,6 @@ namespace FOAS.registers
             Response.Redirect("Visitors.aspx?SubRegister=" + cboSubRegister.SelectedValue);
         }
 
-        private string LastSortColumn
-        {
-            get { return (string)ViewState["LastSortColumn"]; }
-            set { ViewState["LastSortColumn"] = value; }
-        }
-        private string LastSortDirection
-        {
-            get { return (string)ViewState["LastSortDirection"]; }
-            set { ViewState["LastSortDirection"] = value; }
-        }
 
         protected void gvVisitorPass_PageIndexChanging(object sender, GridViewPageEventArgs e)
         {

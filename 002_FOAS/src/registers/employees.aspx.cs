@@ -16,16 +16,6 @@ namespace FOAS.registers
     {
         private const string MODULE_NAME = "Employee Register";
 
-        private string LastSortColumn
-        {
-            get { return (string)ViewState["LastSortColumn"]; }
-            set { ViewState["LastSortColumn"] = value; }
-        }
-        private string LastSortDirection
-        {
-            get { return (string)ViewState["LastSortDirection"]; }
-            set { ViewState["LastSortDirection"] = value; }
-        }
 
         protected FOAS._controls.MetaHeader FOASMetaHeader;
         protected System.Web.UI.HtmlControls.HtmlForm form1;
