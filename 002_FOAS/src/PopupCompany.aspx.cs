@@ -23,8 +23,6 @@ namespace FOAS
 		protected System.Web.UI.WebControls.Button btnCancel;
 		protected System.Web.UI.WebControls.Label lblMsg;
 		protected System.Web.UI.WebControls.GridView grdMain;
-        private static string LastSortColumn;
-        private static string LastSortDirection;
 
 		protected void Page_Load(object sender, System.EventArgs e)
 		{

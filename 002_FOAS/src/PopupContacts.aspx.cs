@@ -24,8 +24,6 @@ namespace FOAS
         protected System.Web.UI.WebControls.GridView grdMain;
 
         // variables
-        private static string LastSortColumn;
-        private static string LastSortDirection;
         #endregion
 
         #region Page Load

@@ -20,13 +20,6 @@ namespace FOAS
 
         private string popupgv = string.Empty;
         /// <summary>
-        /// These static fields hold the last grid sort and are reused by every bind method on this
-        /// page.
-        /// </summary>
-        private static string LastSortColumn;
-        private static string LastSortDirection;
-
-        /// <summary>
         /// sTitle and Search are set by each bind method and are read by the markup for the heading
         /// texts.
         /// </summary>

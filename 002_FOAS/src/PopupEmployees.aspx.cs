@@ -164,8 +164,6 @@ namespace FOAS
         }
 
 
-        private static String LastSortColumn;
-        private static String LastSortDirection;
 
         protected void grdMain_Sorting(object sender, GridViewSortEventArgs e)
         {

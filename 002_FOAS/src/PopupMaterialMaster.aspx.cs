@@ -18,17 +18,6 @@ namespace FOAS
 
     #endregion
 
-    #region Private static variables
-
-    /// <summary>
-    /// Static, so the sort state is shared across all users and requests of this popup.
-    /// </summary>
-    private static string LastSortColumn;
-
-    private static string LastSortDirection;
-
-    #endregion
-
     protected void Page_Load(object sender, EventArgs e)
     {
       txtCode.Attributes.Add("onkeypress", "return isAlphaNumeric_code(event);");
@@ -141,17 +130,17 @@ namespace FOAS
 
     protected void grdMain_Sorting(object sender, GridViewSortEventArgs e)
     {
-      PopupMaterialMaster.LastSortColumn = e.SortExpression;
+      LastSortColumn = e.SortExpression;
       // The direction flips on every click, even when the column changes; the first click gives
       // DESC.
-      if (PopupMaterialMaster.LastSortDirection != " DESC")
+      if (LastSortDirection != " DESC")
       {
-        PopupMaterialMaster.LastSortDirection = " DESC";
+        LastSortDirection = " DESC";
         BindGrid();
       }
       else
       {
-        PopupMaterialMaster.LastSortDirection = " ASC";
+        LastSortDirection = " ASC";
         BindGrid();
       }
     }

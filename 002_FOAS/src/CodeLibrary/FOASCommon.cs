@@ -1899,10 +1899,16 @@ namespace FOAS.CodeLibrary
             return true;
 		}
 
+		public static bool IsImageFileName(string fileName)
+		{
+			string ext = fileName.Substring(fileName.LastIndexOf(".") + 1).ToLower();
+			return ext == "jpg" || ext == "jpeg" || ext == "gif" || ext == "png" || ext == "bmp";
+		}
+
 		public static string ValidateImageFile(HttpPostedFile ThisFile)
 		{
 			//vSelectedEx is of the form  .FILEEXTENSION e.g. .JPG
-			if (ThisFile.ContentType.ToString().ToLower().Substring(0, 5) != "image")
+			if (ThisFile.ContentType.ToString().ToLower().Substring(0, 5) != "image" || !IsImageFileName(ThisFile.FileName))
 			{
 				return "Please select a valid image file to upload (jpeg/gif, etc.)!";
 			}

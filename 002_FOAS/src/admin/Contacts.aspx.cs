@@ -18,8 +18,6 @@ namespace FOAS.admin
         //main table
         private const string MODULE_NAME = "Contact";
 
-        private static string LastSortColumn;
-        private static string LastSortDirection;
         #endregion
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -445,6 +443,12 @@ namespace FOAS.admin
 
         protected void grdMain_RowDeleting(object sender, GridViewDeleteEventArgs e)
         {
+            AccessMessage = FOASCommon.GetUserAccess(MODULE_NAME, "D");
+            if (AccessMessage != "")
+            {
+                lblMsg.Text = AccessMessage;
+                return;
+            }
             string Ids = grdMain.Rows[e.RowIndex].Cells[0].Text.Trim();
             String Sql = String.Empty;
             String ErrMesg = String.Empty;

@@ -22,8 +22,6 @@ namespace FOAS.admin
         protected string AccessMessage = string.Empty;
         protected string DEFAULT_REG = "";
 
-        private static string LastSortColumn;
-        private static string LastSortDirection;
 
         protected FOAS._controls.MetaHeader FOASMetaHeader;
         protected HtmlForm form1;
@@ -797,6 +795,12 @@ namespace FOAS.admin
 
         protected void grdMain_RowDeleting1(object sender, GridViewDeleteEventArgs e)
         {
+            AccessMessage = FOAS.CodeLibrary.FOASCommon.GetUserAccess(MODULE_NAME, "D");
+            if (AccessMessage != "")
+            {
+                lblMsg.Text = AccessMessage;
+                return;
+            }
             string strMsg = dataService.ExecCommand("Delete from ContractWorkers where ID = " +
                             grdMain.Rows[e.RowIndex].Cells[0].Text).Trim();
             if (strMsg == string.Empty)

@@ -17,17 +17,6 @@ namespace FOAS.admin
 
         private const string MODULE_NAME = "Employee";
 
-        /// <summary>
-        /// These static fields are shared by every request and user in the application domain, so
-        /// one user's sort column and direction also apply to the next grid bind for everyone.
-        /// </summary>
-        private static string LastSortColumn = null;
-        /// <summary>
-        /// Holds " DESC" or " ASC" with a leading space, so it can be appended directly to the
-        /// column name in the DataView sort string.
-        /// </summary>
-        private static string LastSortDirection = null;
-
         protected FOAS._controls.MetaHeader FOASMetaHeader;
         protected System.Web.UI.HtmlControls.HtmlForm form1;
         protected FOAS._controls.Header FOASHeader;
@@ -660,6 +649,12 @@ namespace FOAS.admin
 
         protected void grdMain_RowDeleting(object sender, GridViewDeleteEventArgs e)
         {
+            AccessMessage = FOASCommon.GetUserAccess(MODULE_NAME, "D");
+            if ((AccessMessage != ""))
+            {
+                this.lblMsg.Text = AccessMessage;
+                return;
+            }
             string strDeleteMsg = string.Empty;
             // Each material register row is joined to the taker (E) and the authorizer (Emp) by
             // code. The iif picks whichever side is not this employee, but only the row count is

@@ -12,8 +12,6 @@ namespace FOAS.admin
         private const string MODULE_NAME = "Material";
         protected string AccessMessage = string.Empty; 
 
-        private static string LastSortColumn;
-        private static string LastSortDirection;
 
         private static string SqlText(string value)
         {
@@ -421,6 +419,12 @@ namespace FOAS.admin
 
         protected void grdMain_RowDeleting(object sender, System.Web.UI.WebControls.GridViewDeleteEventArgs e)
         {
+            AccessMessage = FOASCommon.GetUserAccess(MODULE_NAME, "D");
+            if (AccessMessage != "")
+            {
+                lblMsg.Text = AccessMessage;
+                return;
+            }
             string delCommand = "Delete from Materials where ID =" + this.grdMain.Rows[e.RowIndex].Cells[0].Text.Trim();
             string SqlExceptionMessage = dataService.ExecCommand(delCommand);
 

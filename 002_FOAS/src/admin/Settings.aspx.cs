@@ -16,13 +16,6 @@ namespace FOAS.admin
 
         protected string AccessMessage = string.Empty;
 
-        /// <summary>
-        /// Static fields are shared by every request and every user of this page, so one
-        /// administrator's sort choice also applies to the grids of all others.
-        /// </summary>
-        static string LastSortColumn;
-        static string LastSortDirection;
-
         protected FOAS._controls.MetaHeader FOASMetaHeader;
         protected HtmlForm form1;
         protected FOAS._controls.Header FOASHeader;

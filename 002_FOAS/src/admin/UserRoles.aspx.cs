@@ -11,8 +11,6 @@ namespace FOAS.admin
     public class UserRoles : FOAS.CodeLibrary.basePage
     {
         private const string MODULE_NAME = "User Role";
-        static string LastSortColumn;
-        static string LastSortDirection;
         protected string AccessMessage = string.Empty;
 
         protected FOAS._controls.MetaHeader FOASMetaHeader;
@@ -330,6 +328,12 @@ namespace FOAS.admin
         /// <param name="e"></param>
         protected void grdRole_RowDeleting(Object sender, GridViewDeleteEventArgs e)
         {
+            AccessMessage = CodeLibrary.FOASCommon.GetUserAccess(MODULE_NAME, "D");
+            if (AccessMessage != "")
+            {
+                lblMsg.Text = AccessMessage;
+                return;
+            }
             string strSQL;
             string strResult;
 

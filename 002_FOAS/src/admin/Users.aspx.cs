@@ -421,6 +421,12 @@ namespace FOAS.admin
 
         protected void gvwUsers_RowDeleting(object sender, GridViewDeleteEventArgs e)
         {
+            AccessMessage = CodeLibrary.FOASCommon.GetUserAccess(MODULE_NAME, "D");
+            if (AccessMessage != "")
+            {
+                lblMsg.Text = AccessMessage;
+                return;
+            }
             #region demo
             string strChkVersion = System.Configuration.ConfigurationManager.AppSettings["AppVersion"].ToString();
             if (strChkVersion == "OLD")
@@ -463,8 +469,6 @@ namespace FOAS.admin
             bindDataToGrid();
         }
 
-        private static string LastSortColumn;
-        private static string LastSortDirection;
         protected void gvwUsers_Sorting(object sender, GridViewSortEventArgs e)
         {
             LastSortColumn = e.SortExpression;

@@ -16,8 +16,6 @@ namespace FOAS.admin
     {
        private const string MODULE_NAME = "Vehicle";
        protected string AccessMessage = string.Empty;
-        private static string LastSortColumn;
-        private static string LastSortDirection;
 
         protected FOAS._controls.MetaHeader FOASMetaHeader;
         protected HtmlForm form1;
@@ -368,6 +366,12 @@ namespace FOAS.admin
         }
         protected void grdMain_RowDeleting(object sender, GridViewDeleteEventArgs e)
         {
+            AccessMessage = FOASCommon.GetUserAccess(MODULE_NAME, "D");
+            if (AccessMessage != "")
+            {
+                lblMessage.Text = AccessMessage;
+                return;
+            }
             string strMessage = dataService.ExecCommand("Delete from Vehicles where ID = " + SqlNumber(grdMain.Rows[e.RowIndex].Cells[0].Text));
             if (strMessage == string.Empty)
             {

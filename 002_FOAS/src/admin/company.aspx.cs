@@ -17,12 +17,6 @@ namespace FOAS.admin
         private const string MODULE_NAME = "Company";
         protected string AccessMessage = String.Empty;
 
-        /// <summary>
-        /// Sort state is static, so it is shared by every user and request of this page, not kept
-        /// per session.
-        /// </summary>
-        private static string LastSortColumn;
-        private static string LastSortDirection;
         
 
         /// <summary>
@@ -473,7 +467,7 @@ namespace FOAS.admin
                 DataTable _dtView = dataService.GetDataTable(_search_query);
                 DataView _dvEmp = _dtView.DefaultView;
 
-                // The static sort fields start as null, not empty, so on the first bind the check
+                // The sort values start as null, not empty, so on the first bind the check
                 // passes and Sort becomes an empty string, keeping the query's own name order.
                 if ((LastSortDirection != string.Empty) && (LastSortColumn != string.Empty))
                 {
@@ -576,6 +570,12 @@ namespace FOAS.admin
 
         protected void grdMain_RowDeleting(object sender, GridViewDeleteEventArgs e)
         {
+                AccessMessage = FOASCommon.GetUserAccess(MODULE_NAME, "D");
+                if (!AccessMessage.Equals(""))
+                {
+                    lblMsg.Text = AccessMessage;
+                    return;
+                }
                 // The id comes from the rendered text of hidden column 0 and is concatenated
                 // without SqlNumber.
                 string _prog_id = grdMain.Rows[e.RowIndex].Cells[0].Text.Trim();

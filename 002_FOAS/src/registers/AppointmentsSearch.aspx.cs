@@ -16,12 +16,6 @@ namespace FOAS.registers
     public partial class AppointmentsSearch : basePage        
     {
         private const string MODULE_NAME = "Appointment";
-        /// <summary>
-        /// Static, so the sort column and direction are shared by every user and session in the
-        /// application, not kept per page.
-        /// </summary>
-        private static string LastSortColumn;
-        private static string LastSortDirection;
         protected string AccessMessage = string.Empty;
         protected string DEFAULT_REG = "";
         protected void Page_Load(object sender, EventArgs e)
@@ -335,6 +329,12 @@ namespace FOAS.registers
        #endregion
         protected void gvAppointments_RowDeleting(object sender, GridViewDeleteEventArgs e)
         {
+            AccessMessage = FOASCommon.GetUserAccess(MODULE_NAME, "D");
+            if (AccessMessage != string.Empty)
+            {
+                lblErrMsg.Text = AccessMessage;
+                return;
+            }
             String strResult = "";
             String strSQL = string.Empty;
             // IsAppointment=True in the WHERE clause stops this delete from removing ordinary
@@ -451,7 +451,7 @@ namespace FOAS.registers
         }
 
         /// <summary>
-        /// Lists the appointments for the clicked day. The filters are ignored, but the shared sort
+        /// Lists the appointments for the clicked day. The filters are ignored, but the page's sort
         /// is still applied. The date pickers are then set to that day.
         /// </summary>
         protected void calAppDate_SelectionChanged(object sender, EventArgs e)

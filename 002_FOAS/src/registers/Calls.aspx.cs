@@ -349,6 +349,12 @@ namespace FOAS.registers
 			}
 			else if (e.CommandName=="Delete") 
 			{
+				this.AccessMessage = FOASCommon.GetUserAccess(MODULE_NAME, "D");
+				if(this.AccessMessage != "")
+				{
+					lblMesg.Text = this.AccessMessage;
+					return;
+				}
 				string sqlDelete;
 				string Mesg;
 
@@ -475,13 +481,6 @@ namespace FOAS.registers
 
 		protected string DEFAULT_REG="";
 		private const string MODULE_NAME = "Call Register";
-		/// <summary>
-		/// These are static, so one user's sort column and direction are shared by every session
-		/// using the page until the application restarts.
-		/// </summary>
-		private static string LastSortColumn;
-		private static string LastSortDirection;
-
 		protected void gvCalls_Sorting(object sender, GridViewSortEventArgs e)
 		{
 			LastSortColumn=e.SortExpression;

@@ -22,8 +22,6 @@ namespace FOAS.registers
         //main table
         private const string MODULE_NAME = "Call Register";
 
-        private static string LastSortColumn;
-        private static string LastSortDirection;
         
         protected string DEFAULT_REG = "";
 
@@ -87,6 +85,12 @@ namespace FOAS.registers
                     GridViewBind();
                     break;
                 case "Delete":
+                    AccessMessage = FOASCommon.GetUserAccess(MODULE_NAME, "D");
+                    if (AccessMessage != "")
+                    {
+                        lblMesg.Text = AccessMessage;
+                        return;
+                    }
                     // identify the id of the record sent for deletion
                     GridViewRow gr = (GridViewRow)gvCalls.Rows[int.Parse(e.CommandArgument.ToString()) - 1];
                     string hId = gr.Cells[0].Text;

@@ -12,8 +12,6 @@ namespace FOAS.registers
         protected string AccessMessage = string.Empty;
         protected string DEFAULT_REG = "";
         private const string MODULE_NAME = "Contractor Register";
-        private static string LastSortColumn;
-        private static string LastSortDirection;
 
         protected FOAS._controls.MetaHeader FOASMetaHeader;
         protected HtmlForm form1;
@@ -100,6 +98,12 @@ namespace FOAS.registers
             }
             if (e.CommandName == "DeleteEntry")
             {
+                AccessMessage = FOASCommon.GetUserAccess(MODULE_NAME, "D");
+                if (AccessMessage != "")
+                {
+                    lblMsg.Text = AccessMessage;
+                    return;
+                }
                 string ID = string.Empty;
                 GridViewRow row = gvContractWorkerReg.Rows[int.Parse(e.CommandArgument.ToString()) - 1];
                 ID = row.Cells[0].Text;

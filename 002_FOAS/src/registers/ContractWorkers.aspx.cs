@@ -368,6 +368,12 @@ namespace FOAS.registers
             }
             if (e.CommandName == "Delete")
             {
+                AccessMessage = FOASCommon.GetUserAccess(MODULE_NAME, "D");
+                if (AccessMessage != "")
+                {
+                    lblMsg.Text = AccessMessage;
+                    return;
+                }
                 System.Web.UI.WebControls.GridViewRow dgItem;
                 dgItem = (System.Web.UI.WebControls.GridViewRow)gvContractWorkerReg.Rows[Convert.ToInt32(e.CommandArgument.ToString()) - 1];
                 string lsID = dgItem.Cells[0].Text;
@@ -427,8 +433,6 @@ namespace FOAS.registers
             }
         }
 
-        private static string LastSortColumn;
-        private static string LastSortDirection;
         protected void gvContractWorkerReg_Sorting(object sender, System.Web.UI.WebControls.GridViewSortEventArgs e)
         {
             LastSortColumn = e.SortExpression;

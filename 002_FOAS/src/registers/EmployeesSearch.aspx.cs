@@ -12,8 +12,6 @@ namespace FOAS.registers
         protected string AccessMessage = string.Empty;
         protected string DEFAULT_REG = "";
         private const string MODULE_NAME = "Employee Register";
-        private static string LastSortColumn;
-        private static string LastSortDirection;
 
         protected FOAS._controls.MetaHeader FOASMetaHeader;
         protected HtmlForm form1;
@@ -201,6 +199,12 @@ namespace FOAS.registers
 
             if (e.CommandName == "DeleteEmployee")
             {
+                AccessMessage = FOASCommon.GetUserAccess(MODULE_NAME, "D");
+                if (AccessMessage != "")
+                {
+                    lblMesg.Text = AccessMessage;
+                    return;
+                }
                 string ID = string.Empty;
                 GridViewRow row = gvEmployeesReg.Rows[int.Parse(e.CommandArgument.ToString()) - 1];
                 ID = row.Cells[0].Text;

@@ -62,8 +62,6 @@ namespace FOAS.registers
 		protected System.Web.UI.WebControls.Image image4;
 		protected System.Web.UI.HtmlControls.HtmlTable KeysSearchTable;
 		protected System.Web.UI.HtmlControls.HtmlTableCell tdRegListCaption;
-		private static string LastSortColumn;
-		private static string LastSortDirection;
 		protected string DEFAULT_REG = "";
 		protected System.Web.UI.WebControls.GridView gvKeysReg;
 		protected FOAS._controls.Footer FOASFooter;
@@ -538,6 +536,12 @@ namespace FOAS.registers
 
 			if (e.CommandName == "Delete")
 			{   
+				AccessMessage = FOASCommon.GetUserAccess(MODULE_NAME,"D");
+				if (AccessMessage != "")
+				{
+					lblMesg.Text = AccessMessage;
+					return;
+				}
 				
 				GridViewRow lRow = this.gvKeysReg.Rows[Int32.Parse(e.CommandArgument.ToString())-1];
 

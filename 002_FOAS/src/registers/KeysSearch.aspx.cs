@@ -25,14 +25,6 @@ namespace FOAS.registers
         protected string AccessMessage = string.Empty;
         protected string DEFAULT_REG = "";
 
-        // Most of the pages show data in grid. If the user wants to sort the
-        // displayed records using the column header, the following static
-        // variables will store the Sort parameters from one PostBack to the
-        // next so the currently set order (Ascending/Descending) is maintained.
-        // In page_Load event, the gridview *MUST* be be sorted using these
-        // two values.
-        private static string LastSortColumn;
-        private static string LastSortDirection;
 
         #endregion
 
@@ -92,6 +84,12 @@ namespace FOAS.registers
             }
             else if (e.CommandName.ToString() == "DeleteEntry")
             {
+                AccessMessage = FOASCommon.GetUserAccess(MODULE_NAME, "D");
+                if (AccessMessage != string.Empty)
+                {
+                    lblMesg.Text = AccessMessage;
+                    return;
+                }
                 GridViewRow row = gvKeysReg.Rows[int.Parse(e.CommandArgument.ToString()) - 1];
                 string id = row.Cells[0].Text;
                 AccessMessage = FOASCommon.IsEntryDeletable(MODULE_NAME, id);

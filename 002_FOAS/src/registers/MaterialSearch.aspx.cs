@@ -289,6 +289,12 @@ namespace FOAS.registers
             }
             if (e.CommandName == "DeleteMaterial")
             {
+                AccessMessage = FOASCommon.GetUserAccess(MODULE_NAME, "D");
+                if (AccessMessage != "")
+                {
+                    lblMesg.Text = AccessMessage;
+                    return;
+                }
                 GridViewRow g = gvMaterialSearch.Rows[int.Parse(e.CommandArgument.ToString()) - 1];
                 String sGP = g.Cells[0].Text.Replace("'", "''");
 
@@ -328,8 +334,6 @@ namespace FOAS.registers
             this.GridViewBind();
         }
 
-        private static String LastSortColumn;
-        private static String LastSortDirection;
         protected void gvMaterialSearch_Sorting(object sender, GridViewSortEventArgs e)
         {
             LastSortColumn = e.SortExpression;

@@ -18,8 +18,6 @@ namespace FOAS.registers
         private const string MODULE_NAME = "Miscellaneous Register";
         protected string AccessMessage = string.Empty;
         protected string DEFAULT_REG = "";
-        static string LastSortColumn;
-        static string LastSortDirection;
         #endregion
 
         #region Events
@@ -435,6 +433,12 @@ namespace FOAS.registers
 
             if (e.CommandName == "Delete")
             {
+                AccessMessage = FOASCommon.GetUserAccess(MODULE_NAME, "D");
+                if (AccessMessage != "")
+                {
+                    lblMessg.Text = AccessMessage;
+                    return;
+                }
                 GridViewRow row = gvMiscelleous.Rows[int.Parse(e.CommandArgument.ToString()) - 1];
                 string str = row.Cells[0].Text;
                 string result = dataService.ExecCommand("Delete from Miscellaneousregister where ID=" + SqlNumber(str));

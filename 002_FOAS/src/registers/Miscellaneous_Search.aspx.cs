@@ -58,8 +58,6 @@ namespace FOAS.registers
         protected FOAS._controls.Footer FOASFooter;
 
         // variables
-        private static string LastSortColumn;
-        private static string LastSortDirection;
 		#endregion
 
 		#region page events
@@ -116,6 +114,12 @@ namespace FOAS.registers
 
             if (e.CommandName == "DeleteEntry")
             {
+                AccessMessage = FOASCommon.GetUserAccess(MODULE_NAME, "D");
+                if (AccessMessage != "")
+                {
+                    lblMessg.Text = AccessMessage;
+                    return;
+                }
                 int iRow = int.Parse(e.CommandArgument.ToString()) - 1;
                 GridViewRow dr = gvMiscelleous.Rows[iRow];
                 string id = dr.Cells[0].Text;

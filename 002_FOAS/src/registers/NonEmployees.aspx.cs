@@ -16,8 +16,6 @@ namespace FOAS.registers
         private const string MODULE_NAME = "NonEmployee Register";
         protected string AccessMessage = string.Empty;
         protected string DEFAULT_REG = "";
-        private static string LastSortColumn;
-        private static string LastSortDirection;
 
         protected void Page_Load(object sender, EventArgs e)
         {
@@ -222,7 +220,6 @@ namespace FOAS.registers
                             {
                                 lblMsg.Text = FOASCommon.GetErrorDescription(Result);
                             }
-                            Result = dataService.ExecCommand(Qry);
 
                             if (Result == string.Empty)
                                 Response.Redirect("NonEmployees.aspx?");
@@ -323,6 +320,12 @@ namespace FOAS.registers
 
             if (e.CommandName == "Delete")
             {
+                AccessMessage = FOASCommon.GetUserAccess(MODULE_NAME, "D");
+                if (AccessMessage != string.Empty)
+                {
+                    lblMsg.Text = AccessMessage;
+                    return;
+                }
                 GridViewRow gvw = gvNonEmployeesReg.Rows[(Int32.Parse(e.CommandArgument.ToString()) - 1)];
 
                 string ID = gvw.Cells[0].Text;

@@ -14,17 +14,6 @@ namespace FOAS.registers
     protected string DEFAULT_REG = "";
     #endregion
 
-    #region Private static variables
-    /// <summary>
-    /// Static, so the sort column and direction are shared by every user and request of this page
-    /// in the application, not kept per session.
-    /// </summary>
-    private static string LastSortColumn;
-
-    private static string LastSortDirection;
-
-    #endregion
-
     #region Overrides
     protected void Page_Load(object sender, EventArgs e)
     {
@@ -99,6 +88,12 @@ namespace FOAS.registers
 
       if (e.CommandName == "DeleteEntry")
       {
+        AccessMessage = FOASCommon.GetUserAccess(MODULE_NAME, "D");
+        if (AccessMessage != string.Empty)
+        {
+          lblMsg.Text = AccessMessage;
+          return;
+        }
         // CommandArgument is read as a 1-based row number within the current grid page, so 1
         // selects Rows[0].
         GridViewRow meRow = gvNonEmployeesReg.Rows[int.Parse(e.CommandArgument.ToString()) - 1];
@@ -268,17 +263,17 @@ namespace FOAS.registers
 
     protected void gvNonEmployeesReg_Sorting(object sender, GridViewSortEventArgs e)
     {
-      NonEmployeesSearch.LastSortColumn = e.SortExpression;
+      LastSortColumn = e.SortExpression;
       // Every sort click flips the direction whatever the column, so the first click on any column
       // sorts descending.
-      if (NonEmployeesSearch.LastSortDirection != " DESC")
+      if (LastSortDirection != " DESC")
       {
-        NonEmployeesSearch.LastSortDirection = " DESC";
+        LastSortDirection = " DESC";
         GridViewBind();
       }
       else
       {
-        NonEmployeesSearch.LastSortDirection = " ASC";
+        LastSortDirection = " ASC";
         GridViewBind();
       }
     }
@@ -290,7 +285,7 @@ namespace FOAS.registers
       {
         // "DateTime In" is passed as the header for the default sort, matching the ORDER BY of the
         // query.
-        FOASCommon.MakeGridViewHeaderClickable(gvNonEmployeesReg, e.Row, NonEmployeesSearch.LastSortColumn, NonEmployeesSearch.LastSortDirection, "DateTime In");
+        FOASCommon.MakeGridViewHeaderClickable(gvNonEmployeesReg, e.Row, LastSortColumn, LastSortDirection, "DateTime In");
       }
     }
     #endregion

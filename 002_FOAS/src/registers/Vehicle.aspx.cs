@@ -62,8 +62,6 @@ namespace FOAS.registers
 		protected _controls.Footer FOASFooter;
 		protected string AccessMessage = string.Empty;		
 		protected string DEFAULT_REG="";
-		private static string LastSortColumn;
-		private static string LastSortDirection;
 
 		//Escapes a text value for use inside a quoted SQL literal
 		private static string SqlText(string value)
@@ -524,6 +522,12 @@ namespace FOAS.registers
 			}
 			if(e.CommandName == "Delete")
 			{
+				AccessMessage = FOASCommon.GetUserAccess(Vehicle.MODULE_NAME, "D");
+				if(AccessMessage!="")
+				{
+					lblMesg.Text = AccessMessage;
+					return;
+				}
 				GridViewRow gvrQuickEntry = gvVehicleReg.Rows[int.Parse(e.CommandArgument.ToString())-1]; 
 				//The Command argument passed is Index+1 of the Row.
 				string id = gvrQuickEntry.Cells[0].Text;

@@ -338,6 +338,12 @@ namespace FOAS.registers
 
             else if (e.CommandName == "DeleteEntry")
             {
+                AccessMessage = FOASCommon.GetUserAccess(MODULE_NAME, "D");
+                if (AccessMessage != "")
+                {
+                    lblErrMsg.Text = AccessMessage;
+                    return;
+                }
                 GridViewRow grvRow = gvVisitorPass.Rows[int.Parse(e.CommandArgument.ToString()) - 1];
                 sLastInsertedID = grvRow.Cells[0].Text;
                 FOASAccessError.ErrorMessage = FOASCommon.IsEntryDeletable(MODULE_NAME, sLastInsertedID);
@@ -1516,8 +1522,6 @@ namespace FOAS.registers
             Response.Redirect("Visitors.aspx?SubRegister=" + cboSubRegister.SelectedValue);
         }
 
-        private static string LastSortColumn;
-        private static string LastSortDirection;
 
         protected void gvVisitorPass_PageIndexChanging(object sender, GridViewPageEventArgs e)
         {

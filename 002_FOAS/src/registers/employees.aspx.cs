@@ -16,8 +16,6 @@ namespace FOAS.registers
     {
         private const string MODULE_NAME = "Employee Register";
 
-        private static string LastSortColumn;
-        private static string LastSortDirection;
 
         protected FOAS._controls.MetaHeader FOASMetaHeader;
         protected System.Web.UI.HtmlControls.HtmlForm form1;
@@ -430,6 +428,12 @@ namespace FOAS.registers
 
             if (e.CommandName == "Delete")
             {
+                AccessMessage = CodeLibrary.FOASCommon.GetUserAccess(MODULE_NAME, "D");
+                if (AccessMessage != "")
+                {
+                    lblMesg.Text = AccessMessage;
+                    return;
+                }
                 GridViewRow tr = gvEmployeesReg.Rows[(Int32.Parse(e.CommandArgument.ToString())) - 1];
 
                 string stRecID = tr.Cells[0].Text;
