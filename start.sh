@@ -1,12 +1,12 @@
 #!/usr/bin/env bash
 # Starts FOAS: builds it if needed, makes the database from App_Data's SQL when it is missing,
 # and serves the web root with fastcgi-mono-server4 behind nginx, both on 127.0.0.1 only.
-#   ./start.sh                  serve 002_FOAS/src on port $FOAS_PORT (default 8080) until stopped
+#   ./start.sh                  serve FOAS on port $FOAS_PORT (default 8080) until stopped
 #   ./start.sh makedb FILE      only make the database FILE from App_Data's SQL
 # FOAS_WEBROOT serves another copy of the web root (the tests use their own).
 set -euo pipefail
 here=$(cd "$(dirname "$0")" && pwd)
-web=$(cd "${FOAS_WEBROOT:-$here/002_FOAS/src}" && pwd)
+web=$(cd "${FOAS_WEBROOT:-$here/FOAS}" && pwd)
 port=${FOAS_PORT:-8080}
 
 makedb() { # $1 = database file

@@ -36,7 +36,7 @@ namespace FOAS.Tests
         {
             work = Path.Combine(Path.GetTempPath(), "foas-test-" + Guid.NewGuid().ToString("N"));
             WebRoot = Path.Combine(work, "web");
-            Copy(Path.Combine(Root, "002_FOAS", "src"), WebRoot);
+            Copy(Path.Combine(Root, "FOAS"), WebRoot);
             Copy(Path.Combine(Root, "tests", "FOAS.Tests", "web"), WebRoot);
             string config = Path.Combine(WebRoot, "web.config");
             foreach (string page in new[] { "TestEntry.aspx", "TestReload.aspx" })

@@ -1,5 +1,5 @@
 -- FOAS database, written as plain SQLite SQL (sqlite3 3.40). It stands in for the MS Access
--- (.mdb) database that the code of 002_FOAS/src reads and writes through the Jet stand-in.
+-- (.mdb) database that the code of FOAS reads and writes through the Jet stand-in.
 --
 -- Declared types follow Access, because the stand-in (Mono.Data.Sqlite) reads values back by
 -- declared type:
