@@ -290,16 +290,16 @@ namespace FOAS.registers
 		{
 			string strSQL="";
 			string strSQLDepartment="";
-			string strExec="";
+			string strErrMsg="";
 			string strName="";
-			string strName2="";
+			string strLName="";
 			string strLastVisitorID="";
 
 			string strCompanyID="";
 			string strContactID="";
 
 			strName=txtName.Text.Trim();
-			strName2=txtLName.Text.Trim();
+			strLName=txtLName.Text.Trim();
 
 			//Check UDF Code			
 			string strValidate= UDFLayout.ValidateBuildControls(MODULE_NAME, tblMain);
@@ -368,11 +368,11 @@ namespace FOAS.registers
 				if (txtCompany.Text != string.Empty)
 				{
 					//Check for duplicate company
-					string strCheckCompanyName;
-					strCheckCompanyName=dataService.GetScalar("Select ID from Company where CompanyName='" + SqlText(txtCompany.Text) + "'");
-					if (strCheckCompanyName !="")
+					string strCompanyIDByName;
+					strCompanyIDByName=dataService.GetScalar("Select ID from Company where CompanyName='" + SqlText(txtCompany.Text) + "'");
+					if (strCompanyIDByName !="")
 					{
-						strCompanyID=strCheckCompanyName;
+						strCompanyID=strCompanyIDByName;
 					}
 					else
 					{
@@ -380,10 +380,10 @@ namespace FOAS.registers
 						strSQL=" Insert into Company (CompanyName,AddressLine1,AddressLine2,City,PIN,IsActive,CreatedBy,CreatedOn) ";
 						strSQL=strSQL + " Values('" + SqlText(txtCompany.Text.Trim())+ "','"+ SqlText(txtAddress.Text.Trim()) + "','";
 						strSQL=strSQL + SqlText(txtAddress2.Text.Trim())+ "','"+ SqlText(txtCity.Text.Trim()) + "','" + SqlText(txtPinCode.Text.Trim()) + "','1','"+ Session["LoginID"].ToString() +"',now()) !|~|  ";
-						strExec=dataService.ExecCommand(strSQL,ref strCompanyID);
-						if (strExec != string.Empty)
+						strErrMsg=dataService.ExecCommand(strSQL,ref strCompanyID);
+						if (strErrMsg != string.Empty)
 						{
-							lblErrMsg.Text=FOASCommon.GetErrorDescription(strExec);												
+							lblErrMsg.Text=FOASCommon.GetErrorDescription(strErrMsg);												
 							return false;
 						}
 						strSQL="";
@@ -394,12 +394,12 @@ namespace FOAS.registers
 				if (hdnContactID.Value.Trim() == string.Empty)
 				{
 					strSQL=" Insert into Contacts(FirstName,LastName,PhoneWork,Mail1,IsActive,CreatedBy,CreatedOn) ";
-					strSQL=strSQL + " Values('" + SqlText(strName.Trim()) + "','" + SqlText(strName2.Trim()) + "','";
+					strSQL=strSQL + " Values('" + SqlText(strName.Trim()) + "','" + SqlText(strLName.Trim()) + "','";
 					strSQL=strSQL + SqlText(txtPhone.Text.Trim()) + "','" + SqlText(txtEmailID.Text.Trim())+ "','1','"+ Session["LoginID"].ToString() +"',now()) !|~|  ";					
-					strExec=dataService.ExecCommand(strSQL,ref strContactID); 
-					if (strExec != string.Empty)
+					strErrMsg=dataService.ExecCommand(strSQL,ref strContactID); 
+					if (strErrMsg != string.Empty)
 					{
-						lblErrMsg.Text=FOASCommon.GetErrorDescription(strExec);						
+						lblErrMsg.Text=FOASCommon.GetErrorDescription(strErrMsg);						
 						return false;
 					}
 					strSQL="";
@@ -426,10 +426,10 @@ namespace FOAS.registers
 				strSQL=strSQL + DateFunctions.ConvertDtFormat(dpkDateTimeIn.DateValue) + "',1,'";
 				strSQL=strSQL + Session["LoginID"].ToString() + "',Now(),'" + Session["LoginID"].ToString() +"',Now()) !|~|";
 
-				strExec=dataService.ExecCommand(strSQL,ref strLastVisitorID); 
-				if (strExec != string.Empty)
+				strErrMsg=dataService.ExecCommand(strSQL,ref strLastVisitorID); 
+				if (strErrMsg != string.Empty)
 				{
-					lblErrMsg.Text=FOASCommon.GetErrorDescription(strExec);					
+					lblErrMsg.Text=FOASCommon.GetErrorDescription(strErrMsg);					
 					return false;
 				}
 				strSQL="";
@@ -475,7 +475,7 @@ namespace FOAS.registers
 				else
 				{
 					strSQL=strSQL + " Update Contacts ";
-					strSQL=strSQL + " Set FirstName ='" + SqlText(strName.Trim()) + "', LastName='"+ SqlText(strName2.Trim()) +"',";															
+					strSQL=strSQL + " Set FirstName ='" + SqlText(strName.Trim()) + "', LastName='"+ SqlText(strLName.Trim()) +"',";															
 					strSQL=strSQL + " PhoneWork='" + SqlText(txtPhone.Text.Trim()) + "',";
 					strSQL=strSQL + " Mail1='" + SqlText(txtEmailID.Text.Trim()) + "',";
 					strSQL=strSQL + " LastModifiedBy='" + Session["LoginID"].ToString() + "',";
@@ -528,10 +528,10 @@ namespace FOAS.registers
 
 				strSQL=strSQL + " " + FOAS.CodeLibrary.UDFLayout.updateBuildControl(MODULE_NAME, tblMain, strLastVisitorID);
 
-				strExec=dataService.ExecCommand(strSQL); 
-				if (strExec != string.Empty)
+				strErrMsg=dataService.ExecCommand(strSQL); 
+				if (strErrMsg != string.Empty)
 				{
-					lblErrMsg.Text=FOASCommon.GetErrorDescription(strExec);					
+					lblErrMsg.Text=FOASCommon.GetErrorDescription(strErrMsg);					
 					return false;
 				}		
 				return true;
@@ -540,7 +540,7 @@ namespace FOAS.registers
 			/////////////////////////////////////////////////////////////////////
 			//Updating in Company Table
 			string strLastCompanyName="";
-			string strCheckCompanyName1="";
+			string strCompanyIDByNewName="";
 			string strCurrentCompanyID="";
 			strCurrentCompanyID=dataService.GetScalar("Select CompanyID from VisitorRegister where id=" + SqlNumber(txtID.Value.Trim()));
 			if (txtCompany.Text != string.Empty)
@@ -553,8 +553,8 @@ namespace FOAS.registers
 					}
 					if (strLastCompanyName.ToLower()!=txtCompany.Text.Trim().ToLower())
 					{
-						strCheckCompanyName1=dataService.GetScalar("Select ID from Company where CompanyName='" + SqlText(txtCompany.Text.Trim().ToLower()) + "'");
-						if (strCheckCompanyName1!=string.Empty)
+						strCompanyIDByNewName=dataService.GetScalar("Select ID from Company where CompanyName='" + SqlText(txtCompany.Text.Trim().ToLower()) + "'");
+						if (strCompanyIDByNewName!=string.Empty)
 						{
 							strSQL=strSQL + " Update Company ";
 							strSQL=strSQL + " Set CompanyName='" + SqlText(txtCompany.Text.Trim()) + "',";
@@ -564,22 +564,22 @@ namespace FOAS.registers
 							strSQL=strSQL + " PIN='" + SqlText(txtPinCode.Text.Trim()) + "',";
 							strSQL=strSQL + " LastModifiedBy='" + Session["LoginID"].ToString() + "',";
 							strSQL=strSQL + " LastModifiedOn=Now() ";
-							strSQL=strSQL + " Where ID=" + strCheckCompanyName1.ToString() +  "!|~|";
-							strCompanyID=strCheckCompanyName1.ToString();
+							strSQL=strSQL + " Where ID=" + strCompanyIDByNewName +  "!|~|";
+							strCompanyID=strCompanyIDByNewName;
 						}
 						else
 						{
 							strSQL=" Insert into Company (CompanyName,AddressLine1,AddressLine2,City,PIN,IsActive,CreatedBy,CreatedOn) ";
 							strSQL=strSQL + " Values('" + SqlText(txtCompany.Text.Trim())+ "','"+ SqlText(txtAddress.Text.Trim()) + "','";
 							strSQL=strSQL + SqlText(txtAddress2.Text.Trim())+ "','"+ SqlText(txtCity.Text.Trim()) + "','" + SqlText(txtPinCode.Text.Trim()) + "','1','"+ Session["LoginID"].ToString() +"',Now()) !|~|  ";
-							strExec=dataService.ExecCommand(strSQL);
-							if (strExec==string.Empty)
+							strErrMsg=dataService.ExecCommand(strSQL);
+							if (strErrMsg==string.Empty)
 							{
 								strCompanyID=dataService.GetScalar("Select max(ID) from Company");								
 							}
 							else
 							{
-								lblErrMsg.Text=FOASCommon.GetErrorDescription(strExec);								
+								lblErrMsg.Text=FOASCommon.GetErrorDescription(strErrMsg);								
 								return false;
 							}
 							strSQL="";		
@@ -596,16 +596,16 @@ namespace FOAS.registers
 						strSQL=strSQL + " LastModifiedBy='" + Session["LoginID"].ToString() + "',";
 						strSQL=strSQL + " LastModifiedOn=Now() ";
 						strSQL=strSQL + " Where ID=" + strCurrentCompanyID.Trim() +  "!|~|";
-						strCompanyID=strCurrentCompanyID.ToString();
+						strCompanyID=strCurrentCompanyID;
 					}
 				}
 				else
 				{
 					//Check for duplicate company
-					string strCheckCompanyName2;
-					strCheckCompanyName2=dataService.GetScalar("Select ID from Company where CompanyName = '" + SqlText(txtCompany.Text.Trim()) + "'");
+					string strCompanyIDByName;
+					strCompanyIDByName=dataService.GetScalar("Select ID from Company where CompanyName = '" + SqlText(txtCompany.Text.Trim()) + "'");
 
-					if (strCheckCompanyName2!=string.Empty)
+					if (strCompanyIDByName!=string.Empty)
 					{						
 						strSQL=strSQL + " Update Company ";
 						strSQL=strSQL + " Set CompanyName='" + SqlText(txtCompany.Text.Trim()) + "',";
@@ -615,8 +615,8 @@ namespace FOAS.registers
 						strSQL=strSQL + " PIN='" + SqlText(txtPinCode.Text.Trim()) + "',";
 						strSQL=strSQL + " LastModifiedBy='" + Session["LoginID"].ToString() + "',";
 						strSQL=strSQL + " LastModifiedOn=Now() ";
-						strSQL=strSQL + " Where ID=" + SqlNumber(strCheckCompanyName2) +  "!|~|";
-						strCompanyID=SqlNumber(strCheckCompanyName2);
+						strSQL=strSQL + " Where ID=" + SqlNumber(strCompanyIDByName) +  "!|~|";
+						strCompanyID=SqlNumber(strCompanyIDByName);
 
 					}
 					else
@@ -625,10 +625,10 @@ namespace FOAS.registers
 						strSQL=" Insert into Company (CompanyName,AddressLine1,AddressLine2,City,PIN,IsActive,CreatedBy,CreatedOn) ";
 						strSQL=strSQL + " Values('" + SqlText(txtCompany.Text.Trim())+ "','"+ SqlText(txtAddress.Text.Trim()) + "','";
 						strSQL=strSQL + SqlText(txtAddress2.Text.Trim())+ "','"+ SqlText(txtCity.Text.Trim()) + "','" + SqlText(txtPinCode.Text.Trim()) + "','1','"+ Session["LoginID"].ToString() +"',Now())!|~|  ";
-						strExec=dataService.ExecCommand(strSQL,ref strCompanyID);
-						if (strExec != string.Empty)
+						strErrMsg=dataService.ExecCommand(strSQL,ref strCompanyID);
+						if (strErrMsg != string.Empty)
 						{
-							lblErrMsg.Text=FOASCommon.GetErrorDescription(strExec);							
+							lblErrMsg.Text=FOASCommon.GetErrorDescription(strErrMsg);							
 							return false;
 						}
 						strSQL="";
@@ -640,7 +640,7 @@ namespace FOAS.registers
 
 			//Updating in Contacts Table	
 			strSQL=strSQL + " Update Contacts ";
-			strSQL=strSQL + " Set FirstName ='" + SqlText(strName.Trim()) + "', LastName='"+ SqlText(strName2.Trim()) +"',";											
+			strSQL=strSQL + " Set FirstName ='" + SqlText(strName.Trim()) + "', LastName='"+ SqlText(strLName.Trim()) +"',";											
 			strSQL=strSQL + " PhoneWork='" + SqlText(txtPhone.Text.Trim()) + "',";
 			strSQL=strSQL + " Mail1='" + SqlText(txtEmailID.Text.Trim()) + "',";
 			strSQL=strSQL + " LastModifiedBy='" + Session["LoginID"].ToString() + "',";
@@ -700,7 +700,7 @@ namespace FOAS.registers
 				{
 					string strMeetPersonFirstName="";
 					strMeetPersonFirstName=dataService.GetScalar("select iif(isnull(Name),LastName,Name & ' ' & LastName) from employees where id=" + SqlNumber(hdnToMeetPersonID.Value.Trim()));
-					if (strMeetPersonFirstName != txtPerToMet.Text.ToString().Trim())
+					if (strMeetPersonFirstName != txtPerToMet.Text.Trim())
 					{
 						strSQL=strSQL + " Update VisitorRegister ";
 						strSQL=strSQL + " Set ToMeetPersonID=null,ToMeetPersonName='" + SqlText(txtPerToMet.Text.Trim()) + "'" ;
@@ -726,10 +726,10 @@ namespace FOAS.registers
 			//Updating User Defined Fields
 			strSQL=strSQL + UDFLayout.updateBuildControl(MODULE_NAME, tblMain, Request["id"].ToString());
 
-			strExec=dataService.ExecCommand(strSQL); 
-			if (strExec != string.Empty)
+			strErrMsg=dataService.ExecCommand(strSQL); 
+			if (strErrMsg != string.Empty)
 			{
-				lblErrMsg.Text=FOASCommon.GetErrorDescription(strExec);				
+				lblErrMsg.Text=FOASCommon.GetErrorDescription(strErrMsg);				
 				return false;
 			}
 			return true;

@@ -236,13 +236,13 @@ namespace FOAS.registers
                 strSQL = strSQL + " and (ToMeetPersonName Like " + "'%" + txtPerToMet.Text.Trim().Replace("'", "''") + "%'" +
                                    " or (iif(isnull(ToMeetPersonID)," + "[ToMeetPersonName]" +
                                    ",ltrim(rtrim(E.Name) & ' ' & E.LastName))) like " + "'%" +
-                                   txtPerToMet.Text.ToString().Trim().Replace("'", "''") + "%') ";
+                                   txtPerToMet.Text.Trim().Replace("'", "''") + "%') ";
             }
 
             // An empty date picker turns into an empty string here, and that side of the range is
             // then left open.
-            sDateIn = DateFunctions.ConvertDtFormat(dpkDateTimeInFrom.DateValue.ToString().Trim());
-            sDateOut = DateFunctions.ConvertDtFormat(dpkDateTimeInTo.DateValue.ToString().Trim());
+            sDateIn = DateFunctions.ConvertDtFormat(dpkDateTimeInFrom.DateValue.Trim());
+            sDateOut = DateFunctions.ConvertDtFormat(dpkDateTimeInTo.DateValue.Trim());
             if (sDateIn != string.Empty)
             {
                 strSQL = strSQL + " and v.DateTimeInExpected >=#" + sDateIn + "#";

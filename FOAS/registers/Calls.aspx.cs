@@ -261,7 +261,7 @@ namespace FOAS.registers
 						sqlInsert += " Insert into CallsRegister (SregID,[DateTime],CallFor,CallForID,CallFrom,";
 						sqlInsert +=" CallSubject,CallInfo,AttendedBy,CreatedBy,CreatedOn) ";
 							
-                        sqlInsert += " Values (" + SqlId(cboSubReg.SelectedValue.ToString()) + ",'";
+                        sqlInsert += " Values (" + SqlId(cboSubReg.SelectedValue) + ",'";
 						sqlInsert += SqlText(DateFunctions.ConvertDtFormat(DPDateTime.DateValue)) + "','";
 						// CallFor and CallForID are mutually exclusive: a picked employee stores
 						// only the id, and free text stores only the name with a null id.
@@ -269,8 +269,8 @@ namespace FOAS.registers
 						sqlInsert += (hdntxtEmpID.Value.Trim() == string.Empty ? "null" : SqlId(hdntxtEmpID.Value.Trim())) +",'";
 						sqlInsert +=  SqlText(txtCallFrom.Text) +"','";
 						
-						sqlInsert +=SqlText(txtSubject.Text.ToString())+"','";
-						sqlInsert +=SqlText(txtCallInfo.Text.ToString())+"','";
+						sqlInsert +=SqlText(txtSubject.Text)+"','";
+						sqlInsert +=SqlText(txtCallInfo.Text)+"','";
 						sqlInsert +=SqlText(txtAttendBy.Text) +"','";
 						sqlInsert += SqlText(Session["LoginID"].ToString());
 						sqlInsert += "',now())";
@@ -308,10 +308,10 @@ namespace FOAS.registers
 						}
 						sqlUpdate += " ,CallFor = '"+ SqlText(hdntxtEmpID.Value.Trim() == string.Empty ? txtCallForId.Text.Trim() : "") ;
 						sqlUpdate += "',CallForID = "+ (hdntxtEmpID.Value.Trim() == string.Empty ? "null" : SqlId(hdntxtEmpID.Value.Trim()));
-						sqlUpdate += " ,CallFrom = '"+SqlText(txtCallFrom.Text.ToString());
-						sqlUpdate +="',CallSubject = '"+SqlText(txtSubject.Text.ToString());
-						sqlUpdate +="',CallInfo = '"+SqlText(txtCallInfo.Text.ToString());
-						sqlUpdate +="',AttendedBy = '"+SqlText(txtAttendBy.Text.ToString());;
+						sqlUpdate += " ,CallFrom = '"+SqlText(txtCallFrom.Text);
+						sqlUpdate +="',CallSubject = '"+SqlText(txtSubject.Text);
+						sqlUpdate +="',CallInfo = '"+SqlText(txtCallInfo.Text);
+						sqlUpdate +="',AttendedBy = '"+SqlText(txtAttendBy.Text);;
 						sqlUpdate += "',LastModifiedBy = '"+ SqlText(Session["LoginID"].ToString());
 						sqlUpdate += "',LastModifiedOn = now() ";
 

@@ -92,7 +92,7 @@ namespace FOAS.registers
                         return;
                     }
                     // identify the id of the record sent for deletion
-                    GridViewRow gr = (GridViewRow)gvCalls.Rows[int.Parse(e.CommandArgument.ToString()) - 1];
+                    GridViewRow gr = gvCalls.Rows[int.Parse(e.CommandArgument.ToString()) - 1];
                     string hId = gr.Cells[0].Text;
                     string tmpQry = dataService.ExecCommand("Delete from CallsRegister where ID=" + hId);
                     if (tmpQry != string.Empty)
@@ -144,7 +144,7 @@ namespace FOAS.registers
             string p_callFrom = string.Empty;
             string p_callSubject = string.Empty;
             string p_attendedBy = string.Empty;
-            string cDateTime = string.Empty;
+            string cDateTimeTo = string.Empty;
             string cDateTimeFrom = string.Empty;
 
             // Build Select query string
@@ -180,7 +180,7 @@ namespace FOAS.registers
             #endregion
 
             #region "Callsubject"
-            p_callSubject = SqlText(txtSubject.Text.ToString().Trim());
+            p_callSubject = SqlText(txtSubject.Text.Trim());
             if (p_callSubject != string.Empty)
             {
                 tmpQry = tmpQry + " and CallSubject Like '%" + p_callSubject + "%' ";
@@ -196,8 +196,8 @@ namespace FOAS.registers
             #endregion
 
             #region "CallDateDateFrom"
-            cDateTimeFrom = DateFunctions.ConvertDtFormat(DPDateTimeFrom.DateValue.ToString().Trim());
-            cDateTime = DateFunctions.ConvertDtFormat(DPDateTimeTo.DateValue.ToString().Trim());
+            cDateTimeFrom = DateFunctions.ConvertDtFormat(DPDateTimeFrom.DateValue.Trim());
+            cDateTimeTo = DateFunctions.ConvertDtFormat(DPDateTimeTo.DateValue.Trim());
             if (cDateTimeFrom != string.Empty)
             {
                 tmpQry = tmpQry + " and DateTime >=#" + cDateTimeFrom + "#";
@@ -206,9 +206,9 @@ namespace FOAS.registers
             #endregion
 
             #region "CallDateDateTo"
-            if (cDateTime != string.Empty)
+            if (cDateTimeTo != string.Empty)
             {
-                tmpQry = tmpQry + " and DateTime <=#" + cDateTime + "#";
+                tmpQry = tmpQry + " and DateTime <=#" + cDateTimeTo + "#";
             }
             #endregion
 

@@ -183,14 +183,14 @@ namespace FOAS.registers
                 strSelectCmd = strSelectCmd + " and C.DEPTID =" + long.Parse(seldep);
             }
 
-            selfromdt = DateFunctions.ConvertDtFormat(DPTimeInFrom.DateValue.ToString().Trim());
-            seltodt = DateFunctions.ConvertDtFormat(DPTimeInTo.DateValue.ToString().Trim());
+            selfromdt = DateFunctions.ConvertDtFormat(DPTimeInFrom.DateValue.Trim());
+            seltodt = DateFunctions.ConvertDtFormat(DPTimeInTo.DateValue.Trim());
 
             if (selfromdt != string.Empty) strSelectCmd = strSelectCmd + " and CW.DateTimeIN >=#" + selfromdt + "#";
             if (seltodt != string.Empty) strSelectCmd = strSelectCmd + " and CW.DateTimeIN <=#" + seltodt + "#";
 
-            selfromdt1 = DateFunctions.ConvertDtFormat(DPTimeOutFrom.DateValue.ToString().Trim());
-            seltodt1 = DateFunctions.ConvertDtFormat(DPTimeOutTo.DateValue.ToString().Trim());
+            selfromdt1 = DateFunctions.ConvertDtFormat(DPTimeOutFrom.DateValue.Trim());
+            seltodt1 = DateFunctions.ConvertDtFormat(DPTimeOutTo.DateValue.Trim());
 
             if (selfromdt1 != string.Empty) strSelectCmd = strSelectCmd + " and CW.DateTimeOut >=#" + selfromdt1 + "#";
             if (seltodt1 != string.Empty) strSelectCmd = strSelectCmd + " and CW.DateTimeOut <=#" + seltodt1 + "#";

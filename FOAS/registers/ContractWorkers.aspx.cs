@@ -204,10 +204,9 @@ namespace FOAS.registers
             if (e.CommandName == "Save")
             {
                 string lsSql = string.Empty;
-                string lsSql1 = string.Empty;
                 string lsMsg = string.Empty;
                 string lsID = string.Empty;
-                string lsSubRegID=GetCboSubregisterID(txtSubRegister.Value.ToString());
+                string lsSubRegID=GetCboSubregisterID(txtSubRegister.Value);
                 string lsReturnID = string.Empty;
                 lsMsg = UDFLayout.ValidateBuildControls(MODULE_NAME, Table1);
                 System.DateTime ldtDateIn = Convert.ToDateTime(DateFunctions.ConvertDtFormat(this.DPTimeIn.DateValue));
@@ -241,7 +240,7 @@ namespace FOAS.registers
                             }
                             lsSql = "Insert into Contractworkerregister(SRegID,TokenNo,DateTimeIn,Remarks,CreatedBy,CreatedOn) values ";
                             lsSql = lsSql + "('" + lsSubRegID + "','" + SqlText(txtTokenNo.Text.Trim());
-                            lsSql = lsSql + "','" + DateFunctions.ConvertDtFormat(DPTimeIn.DateValue.ToString()) + "','";
+                            lsSql = lsSql + "','" + DateFunctions.ConvertDtFormat(DPTimeIn.DateValue) + "','";
                             lsSql = lsSql + SqlText(txtRemarks.Text) + "','" + Session["LoginID"].ToString() + "',now())";
 
                             lsMsg = dataService.ExecCommand(lsSql, ref lsReturnID);
@@ -254,7 +253,7 @@ namespace FOAS.registers
                             }
                             else
                             {
-                                lblMsg.Text = FOASCommon.GetErrorDescription(lsMsg.ToString());
+                                lblMsg.Text = FOASCommon.GetErrorDescription(lsMsg);
                             }
 
                             if (lsMsg == string.Empty)
@@ -269,7 +268,7 @@ namespace FOAS.registers
                                 }
                                 else
                                 {
-                                    lblMsg.Text = FOASCommon.GetErrorDescription(lsMsg.ToString());
+                                    lblMsg.Text = FOASCommon.GetErrorDescription(lsMsg);
                                 }
                             }
                         }
@@ -282,8 +281,8 @@ namespace FOAS.registers
                             lblMsg.Text = lsValid;
                             return;
                         }
-                        string lstblname = dataService.GetScalar("Select TokenNo  from Contractworkerregister where DateTimeOut is  Null and TokenNo='" + SqlText(txtTokenNo.Text.Trim()) + "' and ID <> " + SqlNumber(lsID));
-                        if (lstblname.ToLower() == txtTokenNo.Text.ToLower())
+                        string lsTokenno = dataService.GetScalar("Select TokenNo  from Contractworkerregister where DateTimeOut is  Null and TokenNo='" + SqlText(txtTokenNo.Text.Trim()) + "' and ID <> " + SqlNumber(lsID));
+                        if (lsTokenno.ToLower() == txtTokenNo.Text.ToLower())
                         {
                             lblMsg.Text = txtTokenNo.Text + ". This Contractor is already checked in!";
                             return;
@@ -293,7 +292,7 @@ namespace FOAS.registers
                             lblMsg.Text = "DateTime In cannot be in future!";
                             return;
                         }
-                        lsSql = "Update Contractworkerregister SET SRegID='" + lsSubRegID + "', TokenNo='" + SqlText(txtTokenNo.Text.Trim().ToString()) + "', DateTimeIn = '" + DateFunctions.ConvertDtFormat(DPTimeIn.DateValue.ToString().Trim()) + "',Remarks  = '" + SqlText(txtRemarks.Text) + "',LastModifiedBy = '" + Session["LoginID"].ToString() + "',LastModifiedOn = now() where ID=" + SqlNumber(lsID) + "!|~|";
+                        lsSql = "Update Contractworkerregister SET SRegID='" + lsSubRegID + "', TokenNo='" + SqlText(txtTokenNo.Text.Trim()) + "', DateTimeIn = '" + DateFunctions.ConvertDtFormat(DPTimeIn.DateValue.Trim()) + "',Remarks  = '" + SqlText(txtRemarks.Text) + "',LastModifiedBy = '" + Session["LoginID"].ToString() + "',LastModifiedOn = now() where ID=" + SqlNumber(lsID) + "!|~|";
 
                         lsSql = lsSql + UDFLayout.updateBuildControl(MODULE_NAME, Table1, lsID);
 
@@ -304,13 +303,13 @@ namespace FOAS.registers
                         }
                         else
                         {
-                            lblMsg.Text = FOASCommon.GetErrorDescription(lsMsg.ToString());
+                            lblMsg.Text = FOASCommon.GetErrorDescription(lsMsg);
                         }
                     }
                 }
                 else
                 {
-                    lblMsg.Text = FOASCommon.GetErrorDescription(lsMsg.ToString());
+                    lblMsg.Text = FOASCommon.GetErrorDescription(lsMsg);
 
                 }
             }
@@ -321,40 +320,39 @@ namespace FOAS.registers
             if (e.CommandName == "UpdateOutDateTime")
             {
                 System.Web.UI.WebControls.GridViewRow dgItem;
-                dgItem = (System.Web.UI.WebControls.GridViewRow)gvContractWorkerReg.Rows[Convert.ToInt32(e.CommandArgument.ToString()) - 1];
-                string lsTimeOut = string.Empty;
+                dgItem = gvContractWorkerReg.Rows[Convert.ToInt32(e.CommandArgument.ToString()) - 1];
 
                 string sSQL = string.Empty;
-                string lsSubRegID = GetCboSubregisterID(txtSubRegister.Value.ToString());
+                string lsSubRegID = GetCboSubregisterID(txtSubRegister.Value);
                 string lsID = dgItem.Cells[0].Text;
-                string sTime = string.Empty;
+                string sErrMsg = string.Empty;
                 FOAS._controls.DatePicker ldtTimeout = (FOAS._controls.DatePicker)dgItem.FindControl("txtActOUTTime");
-                string lsTimeIn = string.Empty;
+                string lsTimeOut = string.Empty;
                 
                 if (ldtTimeout.DateValue.Trim() == "")
                 {
-                    lsTimeIn = "'" + DateFunctions.ConvertDtFormat(FOASCommon.GetCurrentDate_DMY_HM()) + "'";
+                    lsTimeOut = "'" + DateFunctions.ConvertDtFormat(FOASCommon.GetCurrentDate_DMY_HM()) + "'";
                 }
                 else
                 {
-                    lsTimeIn = "'" + DateFunctions.ConvertDtFormat(ldtTimeout.DateValue) + "'";
-                    System.DateTime rdtIn = Convert.ToDateTime(DateFunctions.ConvertDtFormat(ldtTimeout.DateValue));
+                    lsTimeOut = "'" + DateFunctions.ConvertDtFormat(ldtTimeout.DateValue) + "'";
+                    System.DateTime rdtOut = Convert.ToDateTime(DateFunctions.ConvertDtFormat(ldtTimeout.DateValue));
                     System.DateTime rdtCurrDateTime = new DateTime(DateTime.Now.Year, DateTime.Now.Month, DateTime.Now.Day, DateTime.Now.Hour, DateTime.Now.Minute, 0);
-                    if (rdtCurrDateTime.CompareTo(rdtIn) < 0)
+                    if (rdtCurrDateTime.CompareTo(rdtOut) < 0)
                     {
                         lblMsg.Text = "DateTime Out cannot be in future!";
                         return;
                     }
                 }
-                sSQL = "Update ContractWorkerRegister SET DateTimeOut=" + lsTimeIn + ",LastModifiedBy='" + Session["LoginID"].ToString() + "',LastModifiedOn=now() where ID=" + lsID;
-                sTime = dataService.ExecCommand(sSQL);
-                if (sTime == string.Empty)
+                sSQL = "Update ContractWorkerRegister SET DateTimeOut=" + lsTimeOut + ",LastModifiedBy='" + Session["LoginID"].ToString() + "',LastModifiedOn=now() where ID=" + lsID;
+                sErrMsg = dataService.ExecCommand(sSQL);
+                if (sErrMsg == string.Empty)
                 {
                     Response.Redirect("Contractworkers.aspx?");
                 }
                 else
                 {
-                    string lLowerCase = sTime.ToLower();
+                    string lLowerCase = sErrMsg.ToLower();
 
                     if (lLowerCase.Contains("ck_contractworkerregister_timecheck"))
                     {
@@ -362,7 +360,7 @@ namespace FOAS.registers
                     }
                     else
                     {
-                        lblMsg.Text = FOASCommon.GetErrorDescription(sTime.ToString());
+                        lblMsg.Text = FOASCommon.GetErrorDescription(sErrMsg);
                     }
                 }
             }
@@ -375,18 +373,18 @@ namespace FOAS.registers
                     return;
                 }
                 System.Web.UI.WebControls.GridViewRow dgItem;
-                dgItem = (System.Web.UI.WebControls.GridViewRow)gvContractWorkerReg.Rows[Convert.ToInt32(e.CommandArgument.ToString()) - 1];
+                dgItem = gvContractWorkerReg.Rows[Convert.ToInt32(e.CommandArgument.ToString()) - 1];
                 string lsID = dgItem.Cells[0].Text;
                 string sSQL = string.Empty;
                 sSQL = "Delete from ContractWorkerRegister where ID=" + lsID;
-                string Delete_Command = dataService.ExecCommand(sSQL);
-                if (Delete_Command == string.Empty)
+                string sErrMsg = dataService.ExecCommand(sSQL);
+                if (sErrMsg == string.Empty)
                 {
 
                     Response.Redirect("ContractWorkers.aspx?");
                     return;
                 }
-                lblMsg.Text = FOASCommon.GetErrorDescription(Delete_Command.ToString());
+                lblMsg.Text = FOASCommon.GetErrorDescription(sErrMsg);
             }
         }
         
@@ -401,7 +399,7 @@ namespace FOAS.registers
         }
         private string IsValidContractor()
         {
-            string sRev = string.Empty;
+            string sErrMsg = string.Empty;
             string lsWorkerID = txtTokenNo.Text.Trim();
             string lsSQL = " SELECT CW.Name,CW.IsActive, CW.ValidFrom, CW.ValidTo, ";
             lsSQL += " iif((date() >= CW.ValidFrom and date() <= CW.ValidTo), 0, 1) as Expired ";
@@ -414,18 +412,18 @@ namespace FOAS.registers
                 {
                     if (dtbl.Rows[0]["IsActive"].ToString().ToLower() == "false")
                     {
-                        sRev = lsWorkerID + ". This Contractor's status is inactive!";
+                        sErrMsg = lsWorkerID + ". This Contractor's status is inactive!";
                     }
                     else if (dtbl.Rows[0]["ValidFrom"].ToString() != "" && dtbl.Rows[0]["ValidTo"].ToString() != "" && dtbl.Rows[0]["Expired"].ToString() != "0")
                     {
-                        sRev = lsWorkerID + ". This Contractor's period has expired!";
+                        sErrMsg = lsWorkerID + ". This Contractor's period has expired!";
                     }
                 }
                 else
                 {
-                    sRev = lsWorkerID + ". This Token No. is invalid!";
+                    sErrMsg = lsWorkerID + ". This Token No. is invalid!";
                 }
-                return sRev;
+                return sErrMsg;
             }
             catch (Exception ex)
             {

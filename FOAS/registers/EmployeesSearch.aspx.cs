@@ -123,7 +123,7 @@ namespace FOAS.registers
             strSelectCmd += " Left Join SubTypes E2 on E.SectID=E2.ID ";
             strSelectCmd += " Where 1=1 ";
 
-            selsubreg = cboSubReg.SelectedValue.ToString().Trim();
+            selsubreg = cboSubReg.SelectedValue.Trim();
             if (selsubreg != "0")
             {
                 strSelectCmd = strSelectCmd + " and ER.SRegID =" + long.Parse(selsubreg);
@@ -146,14 +146,14 @@ namespace FOAS.registers
                 strSelectCmd = strSelectCmd + " and E.DeptId =" + long.Parse(seldep);
             }
 
-            selfromdt = DateFunctions.ConvertDtFormat(DPDateTimeInFrom.DateValue.ToString().Trim());
-            seltodt = DateFunctions.ConvertDtFormat(DPDateTimeInTo.DateValue.ToString().Trim());
+            selfromdt = DateFunctions.ConvertDtFormat(DPDateTimeInFrom.DateValue.Trim());
+            seltodt = DateFunctions.ConvertDtFormat(DPDateTimeInTo.DateValue.Trim());
 
             if (selfromdt != string.Empty) strSelectCmd = strSelectCmd + " and ER.DateTimeIn >=#" + selfromdt + "#";
             if (seltodt != string.Empty) strSelectCmd = strSelectCmd + " and ER.DateTimeIn <=#" + seltodt + "#";
 
-            selfromdt1 = DateFunctions.ConvertDtFormat(DPDateTimeOutFrom.DateValue.ToString().Trim());
-            seltodt1 = DateFunctions.ConvertDtFormat(DPDateTimeOutTo.DateValue.ToString().Trim());
+            selfromdt1 = DateFunctions.ConvertDtFormat(DPDateTimeOutFrom.DateValue.Trim());
+            seltodt1 = DateFunctions.ConvertDtFormat(DPDateTimeOutTo.DateValue.Trim());
 
             if (selfromdt1 != string.Empty) strSelectCmd = strSelectCmd + " and ER.DateTimeOut >=#" + selfromdt1 + "#";
             if (seltodt1 != string.Empty) strSelectCmd = strSelectCmd + " and ER.DateTimeOut <=#" + seltodt1 + "#";

@@ -271,10 +271,10 @@ namespace FOAS.registers
 
 				if (txtEmpCode.Value != string.Empty)
 				{
-					string  lscalarEmpId = dataService.GetScalar("Select ID from Employees where Code='" + SqlText(this.txtEmpCode.Value) + "' and IsActive = True");
-					string  lscalarCWId = dataService.GetScalar("Select ID from ContractWorkers where TokenNo='" + SqlText(this.txtEmpCode.Value) + "' and IsActive = True");
+					string  lEmployeeId = dataService.GetScalar("Select ID from Employees where Code='" + SqlText(this.txtEmpCode.Value) + "' and IsActive = True");
+					string  lContractWorkerId = dataService.GetScalar("Select ID from ContractWorkers where TokenNo='" + SqlText(this.txtEmpCode.Value) + "' and IsActive = True");
 
-					if (lscalarEmpId == string.Empty & lscalarCWId == string.Empty)
+					if (lEmployeeId == string.Empty & lContractWorkerId == string.Empty)
 					{
 						string EmpType = this.hdntxtEmpType.Value;
 						if (EmpType.ToLower()== "employee")
@@ -289,28 +289,28 @@ namespace FOAS.registers
 						}
 
 					}
-					else if (lscalarEmpId != string.Empty && lscalarCWId == string.Empty)
+					else if (lEmployeeId != string.Empty && lContractWorkerId == string.Empty)
 					{
-						lEmpId = lscalarEmpId;
+						lEmpId = lEmployeeId;
 						this.hdntxtEmpType.Value = "employees";
 					}
-					else if (lscalarEmpId != string.Empty && lscalarCWId != string.Empty)
+					else if (lEmployeeId != string.Empty && lContractWorkerId != string.Empty)
 					{
-						string lhdntxtEmpId = this.hdntxtEmpType.Value;
-						if (lhdntxtEmpId.ToLower() == "employee")
+						string lEmpType = this.hdntxtEmpType.Value;
+						if (lEmpType.ToLower() == "employee")
 						{
-							lEmpId = lscalarEmpId;
+							lEmpId = lEmployeeId;
 							this.hdntxtEmpType.Value = "Employees";
 						}
-						else if (lhdntxtEmpId.ToLower()== "contractor")
+						else if (lEmpType.ToLower()== "contractor")
 						{
-							lEmpId = lscalarCWId;
+							lEmpId = lContractWorkerId;
 							this.hdntxtEmpType.Value = "Contractworkers";
 						}
 					}
-					else if (lscalarEmpId == string.Empty && lscalarCWId != string.Empty)
+					else if (lEmployeeId == string.Empty && lContractWorkerId != string.Empty)
 					{
-						lEmpId = lscalarCWId;
+						lEmpId = lContractWorkerId;
 						this.hdntxtEmpType.Value = "contractworkers";
 					}
 				}
@@ -652,15 +652,15 @@ namespace FOAS.registers
 
 				bool DoNotAllowCheckOutTimeGreater = Boolean.Parse(FOASCommon.GetApplicationVarValue("system/Do_Not_Allow_Back_Dated_Checkouts"));
 
-				DataTable Dtlpgen = dataService.GetDataTable(lscommand);			
-				DataView DVpgen = Dtlpgen.DefaultView;
+				DataTable dtOpenKeys = dataService.GetDataTable(lscommand);			
+				DataView dvOpenKeys = dtOpenKeys.DefaultView;
 
 				if(LastSortDirection != string.Empty && LastSortColumn != string.Empty)
 				{
-					DVpgen.Sort = LastSortColumn + LastSortDirection;
+					dvOpenKeys.Sort = LastSortColumn + LastSortDirection;
 				}
 
-				this.gvKeysReg.DataSource = DVpgen;
+				this.gvKeysReg.DataSource = dvOpenKeys;
 		
 				this.gvKeysReg.Columns[0].Visible = true;
 				this.gvKeysReg.DataBind();

@@ -78,11 +78,11 @@ namespace FOAS.registers
         /// </summary>
         protected void Page_Command(object sender, CommandEventArgs e)
         {
-            if (e.CommandName.ToString() == "Search")
+            if (e.CommandName == "Search")
             {
                 GridViewBind();
             }
-            else if (e.CommandName.ToString() == "DeleteEntry")
+            else if (e.CommandName == "DeleteEntry")
             {
                 AccessMessage = FOASCommon.GetUserAccess(MODULE_NAME, "D");
                 if (AccessMessage != string.Empty)
@@ -141,7 +141,7 @@ namespace FOAS.registers
             string dateOutFrom = string.Empty;
             string dateOutTo = string.Empty;
             string dateInFrom = string.Empty;
-            string datenInTo = string.Empty;
+            string dateInTo = string.Empty;
 
             sqlquery += " Select KR.*, Switch(Not IsNull(KR.EmpId), ltrim(trim(E.Name) & ' ' & trim(E.LastName)), ";
             sqlquery += " Not IsNull(KR.CWId), ltrim(trim(C.Name) & ' ' & trim(C.LastName)), ";
@@ -200,8 +200,8 @@ namespace FOAS.registers
                 sqlquery = sqlquery + " and KeyCount =" + keyCountValue;
             }
 
-            dateOutFrom = DateFunctions.ConvertDtFormat(dpDateTimeOutFrom.DateValue.ToString().Trim());
-            dateOutTo = DateFunctions.ConvertDtFormat(dpDateTimeOutTo.DateValue.ToString().Trim());
+            dateOutFrom = DateFunctions.ConvertDtFormat(dpDateTimeOutFrom.DateValue.Trim());
+            dateOutTo = DateFunctions.ConvertDtFormat(dpDateTimeOutTo.DateValue.Trim());
 
             if (dateOutFrom != string.Empty)
             {
@@ -213,17 +213,17 @@ namespace FOAS.registers
                 sqlquery = sqlquery + " and DateTimeOut <=#" + dateOutTo + "#";
             }
 
-            dateInFrom = DateFunctions.ConvertDtFormat(dpDateTimeInFrom.DateValue.ToString().Trim());
-            datenInTo = DateFunctions.ConvertDtFormat(dpDatetimeInTo.DateValue.ToString().Trim());
+            dateInFrom = DateFunctions.ConvertDtFormat(dpDateTimeInFrom.DateValue.Trim());
+            dateInTo = DateFunctions.ConvertDtFormat(dpDatetimeInTo.DateValue.Trim());
 
             if (dateInFrom != string.Empty)
             {
                 sqlquery = sqlquery + " and DateTimeIn >=#" + dateInFrom + "#";
             }
 
-            if (datenInTo != string.Empty)
+            if (dateInTo != string.Empty)
             {
-                sqlquery = sqlquery + " and DateTimeIn <=#" + datenInTo + "#";
+                sqlquery = sqlquery + " and DateTimeIn <=#" + dateInTo + "#";
             }
 
             sqlquery += UDFLayout.SearchControl(MODULE_NAME, Table1);

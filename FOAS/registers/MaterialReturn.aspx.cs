@@ -149,45 +149,45 @@ namespace FOAS.registers
             sqlquery += " inner join SubTypes St on st.id=m.deptid";
             sqlquery += " Where m.isreturnentry=False";
 
-            subregID = cboSubReg.SelectedValue.ToString().Trim();
+            subregID = cboSubReg.SelectedValue.Trim();
             int subregIDValue;
             if (subregID != "0" && int.TryParse(subregID, out subregIDValue))
             {
                 sqlquery = sqlquery + " and M.SregID =" + subregIDValue;
             }
 
-            DeptId = cboDept.SelectedValue.ToString().Trim();
+            DeptId = cboDept.SelectedValue.Trim();
             if (DeptId != "0")
             {
                 sqlquery = sqlquery + " and M.DeptID = " + long.Parse(DeptId);
             }
 
-            gpNo = txtGpNo.Text.ToString().Trim();
+            gpNo = txtGpNo.Text.Trim();
             if (gpNo != string.Empty)
             {
                 sqlquery = sqlquery + " and M.GpNo Like '%" + gpNo.Replace("'", "''") + "%'";
             }
 
-            dcNo = txtDcNo.Text.ToString().Trim();
+            dcNo = txtDcNo.Text.Trim();
             if (dcNo != string.Empty)
             {
                 sqlquery = sqlquery + " and M.DCNo Like '%" + dcNo.Replace("'", "''") + "%'";
             }
 
-            takenBy = txtTakenBy.Text.ToString().Trim();
+            takenBy = txtTakenBy.Text.Trim();
             if (takenBy != string.Empty)
             {
                 sqlquery = sqlquery + " and (ltrim(trim(e.Name) & ' ' & trim(e.LastName)) like '%" + takenBy.Replace("'", "''") + "%')";
             }
 
-            authBy = txtAuthBy.Text.ToString().Trim();
+            authBy = txtAuthBy.Text.Trim();
             if (authBy != string.Empty)
             {
                 sqlquery = sqlquery + " and (ltrim(trim(emp.Name) & ' ' & trim(emp.LastName)) like '%" + authBy.Replace("'", "''") + "%') ";
             }
 
-            gpFrom = DateFunctions.ConvertDtFormat(dpGpDTFrom.DateValue.ToString().Trim());
-            gpTo = DateFunctions.ConvertDtFormat(dpGpDTTo.DateValue.ToString().Trim());
+            gpFrom = DateFunctions.ConvertDtFormat(dpGpDTFrom.DateValue.Trim());
+            gpTo = DateFunctions.ConvertDtFormat(dpGpDTTo.DateValue.Trim());
 
             if (gpFrom != string.Empty)
             {
@@ -199,8 +199,8 @@ namespace FOAS.registers
                 sqlquery = sqlquery + " and GPDt <=#" + gpTo + "#";
             }
 
-            dcFrom = DateFunctions.ConvertDtFormat(dpDCDTFrom.DateValue.ToString().Trim());
-            dcTo = DateFunctions.ConvertDtFormat(dpDCDTTo.DateValue.ToString().Trim());
+            dcFrom = DateFunctions.ConvertDtFormat(dpDCDTFrom.DateValue.Trim());
+            dcTo = DateFunctions.ConvertDtFormat(dpDCDTTo.DateValue.Trim());
 
             if (dcFrom != string.Empty)
             {
@@ -212,8 +212,8 @@ namespace FOAS.registers
                 sqlquery = sqlquery + " and DCDt <=#" + dcTo + "#";
             }
 
-            dueFrom = DateFunctions.ConvertDtFormat(dpDueDTFrom.DateValue.ToString().Trim());
-            dueTo = DateFunctions.ConvertDtFormat(dpDueDTTo.DateValue.ToString().Trim());
+            dueFrom = DateFunctions.ConvertDtFormat(dpDueDTFrom.DateValue.Trim());
+            dueTo = DateFunctions.ConvertDtFormat(dpDueDTTo.DateValue.Trim());
 
             if (dueFrom != string.Empty)
             {

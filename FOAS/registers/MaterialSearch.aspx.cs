@@ -171,50 +171,50 @@ namespace FOAS.registers
             sSQLString += " LEFT JOIN SubTypes S2 ON MR.DeptID = S2.ID ";
             sSQLString += " Where IsReturnEntry = False ";
 
-            sSubReg = cboSubReg.SelectedValue.ToString().Trim();
+            sSubReg = cboSubReg.SelectedValue.Trim();
             if (sSubReg != "0")
             {
                 sSQLString = sSQLString + " and MR.SregID = " + long.Parse(sSubReg);
             }
 
-            sType = cboType.SelectedValue.ToString().Trim();
+            sType = cboType.SelectedValue.Trim();
             if (sType != "")
             {
                 sSQLString = sSQLString + " and MR.IsReturnable Like '%" + sType.Replace("'", "''") + "%'";
             }
 
-            sDept = cboDept.SelectedValue.ToString().Trim();
+            sDept = cboDept.SelectedValue.Trim();
             if (sDept != "0")
             {
                 sSQLString = sSQLString + " and MR.DeptID = " + long.Parse(sDept);
             }
 
-            sGpNo = txtGpNo.Text.ToString().Trim();
+            sGpNo = txtGpNo.Text.Trim();
             if (sGpNo != String.Empty)
             {
                 sSQLString = sSQLString + " and MR.GpNo Like '%" + sGpNo.Replace("'", "''") + "%'";
             }
 
-            sDcNo = txtDcNo.Text.ToString().Trim();
+            sDcNo = txtDcNo.Text.Trim();
             if (sDcNo != String.Empty)
             {
                 sSQLString = sSQLString + " and MR.DCNo Like '%" + sDcNo.Replace("'", "''") + "%'";
             }
 
-            sTakenBy = txtTakenBy.Text.ToString().Trim();
+            sTakenBy = txtTakenBy.Text.Trim();
             if (sTakenBy != String.Empty)
             {
                 sSQLString = sSQLString + " and (ltrim(trim(E2.Name) & ' ' & trim(E2.LastName)) Like '%" + sTakenBy.Replace("'", "''") + "%') ";
             }
 
-            sAuthBy = txtAuthBy.Text.ToString().Trim();
+            sAuthBy = txtAuthBy.Text.Trim();
             if (sAuthBy != String.Empty)
             {
                 sSQLString = sSQLString + " and (ltrim(trim(E1.Name) & ' ' & trim(E1.LastName)) Like '%" + sAuthBy.Replace("'", "''") + "%') ";
             }
 
-            sGpDtFrom = DateFunctions.ConvertDtFormat(dpGpDTFrom.DateValue.ToString().Trim());
-            sGpDtTo = DateFunctions.ConvertDtFormat(dpGpDTTo.DateValue.ToString().Trim());
+            sGpDtFrom = DateFunctions.ConvertDtFormat(dpGpDTFrom.DateValue.Trim());
+            sGpDtTo = DateFunctions.ConvertDtFormat(dpGpDTTo.DateValue.Trim());
             if (sGpDtFrom != String.Empty)
             {
                 sSQLString = sSQLString + " and GPDt >=#" + sGpDtFrom + "#";
@@ -224,8 +224,8 @@ namespace FOAS.registers
                 sSQLString = sSQLString + " and GPDt <=#" + sGpDtTo + "#";
             }
 
-            sDcDtFrom = DateFunctions.ConvertDtFormat(dpDCDTFrom.DateValue.ToString().Trim());
-            sDcDtTo = DateFunctions.ConvertDtFormat(dpDCDTTo.DateValue.ToString().Trim());
+            sDcDtFrom = DateFunctions.ConvertDtFormat(dpDCDTFrom.DateValue.Trim());
+            sDcDtTo = DateFunctions.ConvertDtFormat(dpDCDTTo.DateValue.Trim());
             if (sDcDtFrom != String.Empty)
             {
                 sSQLString = sSQLString + " and DCDt >=#" + sDcDtFrom + "#";
@@ -235,8 +235,8 @@ namespace FOAS.registers
                 sSQLString = sSQLString + " and DCDt <=#" + sDcDtTo + "#";
             }
 
-            sDueDtFrom = DateFunctions.ConvertDtFormat(dpDueDTFrom.DateValue.ToString().Trim());
-            sDueDtTo = DateFunctions.ConvertDtFormat(dpDueDTTo.DateValue.ToString().Trim());
+            sDueDtFrom = DateFunctions.ConvertDtFormat(dpDueDTFrom.DateValue.Trim());
+            sDueDtTo = DateFunctions.ConvertDtFormat(dpDueDTTo.DateValue.Trim());
 
             if (sDueDtFrom != String.Empty)
             {

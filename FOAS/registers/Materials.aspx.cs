@@ -271,10 +271,10 @@ namespace FOAS.registers
                                 // Once a return entry exists for this GP number, saving and
                                 // changing the people are blocked. hdnCheckMaterial tells the
                                 // client script to lock the item lines.
-                                string check = "select * from materialregister where GPNo='"+SqlText(dr["GPNo"].ToString())+"' and IsreturnEntry=True"; 
+                                string sReturnEntrySQL = "select * from materialregister where GPNo='"+SqlText(dr["GPNo"].ToString())+"' and IsreturnEntry=True"; 
                                 
-                                DataTable check2=dataService.GetDataTable(check);
-                                if(check2.Rows.Count!=0)
+                                DataTable dtReturnEntry=dataService.GetDataTable(sReturnEntrySQL);
+                                if(dtReturnEntry.Rows.Count!=0)
                                 {
                                     hdnCheckMaterial.Value="1";
                                     FOASAccessError.ErrorMessage="Return entry exists! Material details cannot be edited!";
@@ -518,7 +518,7 @@ namespace FOAS.registers
 
                 if (todayDt.CompareTo(iGpDc) < 0)
                 {
-                    if (cboSubRegID.SelectedItem.Text.ToString().ToLower() == "inward")
+                    if (cboSubRegID.SelectedItem.Text.ToLower() == "inward")
                     {
                         lblMsg.Text = "GRN Date cannot be in future!";
                     
@@ -564,7 +564,7 @@ namespace FOAS.registers
             }
             
             // A returnable pass needs both an authorizer and a carrier picked from the list.
-            if (cboReturnType.SelectedItem.Text.ToString().ToLower() == "returnable")
+            if (cboReturnType.SelectedItem.Text.ToLower() == "returnable")
             {
                 if (hdnAuthorizer.Value.Trim() == string.Empty)
                 {
@@ -627,7 +627,7 @@ namespace FOAS.registers
             if (sID == string.Empty)
             {
                 /// Generate SQL for insert
-                string Identify = string.Empty;
+                string sNewEntryID = string.Empty;
                 string sGpNo;
 
                 sGpNo = dataService.GetScalar("Select GPNo from MaterialRegister where GPNo='" + SqlText(txtGp.Text.Trim()) + "'");
@@ -646,22 +646,22 @@ namespace FOAS.registers
 
                 sSQL = " Insert into MaterialRegister(SRegID,GPNo,GPDt,DCNo,DCDt,IsReturnable,IsReturnEntry,";
                 sSQL += " DueDt,TakenByCode,AuthorizedByCode,DeptID,Remarks1,Remarks2,CreatedBy,CreatedOn) ";
-                sSQL += " values('" + cboSubRegID.SelectedItem.Value.ToString() + "','";
+                sSQL += " values('" + cboSubRegID.SelectedItem.Value + "','";
                 sSQL += SqlText(txtGp.Text.Trim()) + "','";
                 sSQL += SqlText(sGpDate) + "','";
                 sSQL += SqlText(txtDCNo.Text.Trim()) + "',";
                 sSQL += sDcDate + ",'";
-                sSQL += cboReturnType.SelectedValue.ToString() + "','0',";
+                sSQL += cboReturnType.SelectedValue + "','0',";
                 sSQL += sDueDate + ",";
                 sSQL += sTakenBy + ",";
                 sSQL += sAuthorizer + ",'";
-                sSQL += cboDept.SelectedItem.Value.ToString() + "','";
+                sSQL += cboDept.SelectedItem.Value + "','";
                 sSQL += SqlText(txtRemarks.Text.Trim()) + "','";
                 sSQL += SqlText(txtMoveTo.Text.Trim()) + "','";
                 sSQL += Session["LoginID"].ToString() + "',now())";
 
                 /// Execute SQL command to insert and return the inserted record ID
-                sValidate = dataService.ExecCommand(sSQL, ref Identify);
+                sValidate = dataService.ExecCommand(sSQL, ref sNewEntryID);
 
                 /// Check ValidateRecord has blank to continue insert
                 if (sValidate == string.Empty)
@@ -670,11 +670,11 @@ namespace FOAS.registers
                     sSQL = "";
                     // The user defined field statements come first, and the detail inserts are
                     // appended to the same batch.
-                    sSQL = UDFLayout.updateBuildControl(MODULE_NAME, Table1, Identify);
+                    sSQL = UDFLayout.updateBuildControl(MODULE_NAME, Table1, sNewEntryID);
 
 
-                    string sPop = hdnPop.Value.ToString();
-                    string[] sArr = sPop.Split('|');
+                    string sItemLines = hdnPop.Value;
+                    string[] sArr = sItemLines.Split('|');
 
                     // Every line ends with "|", so Split leaves an empty last element that the
                     // loop skips. "a^1|b^2|" splits into three parts and gives two lines.
@@ -684,12 +684,10 @@ namespace FOAS.registers
                         // Field 4 holds the material ID. When it is empty the line is stored as
                         // free text with MtrlDesc; otherwise only MtrlID is stored and MtrlDesc is
                         // null.
-                        string asstID = aMatData[4].ToString();
-                        int lAssetno=asstID.Length;
-                        if (lAssetno <= 0)
+                        if (aMatData[4].Length <= 0)
                         {
                             sSQL = sSQL + " insert into MaterialRegisterDetail(EID,SLNo,MtrlID,MtrlDesc,Qty) values(";
-                            sSQL = sSQL + Identify + ",'";
+                            sSQL = sSQL + sNewEntryID + ",'";
                             // SLNo is sent as the SQL expression '0'+1, so line i is stored with
                             // serial i+1 and the first line gets 1.
                             sSQL = sSQL + i + "'+1,null,'";
@@ -702,7 +700,7 @@ namespace FOAS.registers
                         else
                         {
                             sSQL = sSQL + " insert into MaterialRegisterDetail(EID,SLNo,MtrlID,MtrlDesc,Qty) values(";
-                            sSQL = sSQL + Identify + ",'";
+                            sSQL = sSQL + sNewEntryID + ",'";
                             sSQL = sSQL + i + "'+1,'";
                             sSQL = sSQL + SqlText(aMatData[4]) + "',null,'";
                             sSQL = sSQL + SqlText(aMatData[1]) + "')!|~| ";
@@ -739,15 +737,14 @@ namespace FOAS.registers
                 // SqlNumber turns a non-numeric ID into 0 before it is used without quotes.
                 string eid = SqlNumber(hdnID.Value);
                 sSQL += UDFLayout.updateBuildControl(MODULE_NAME, Table1, eid);
-                string sPop = hdnPop.Value.ToString();
-                string[] sArr = sPop.Split('|');
+                string sItemLines = hdnPop.Value;
+                string[] sArr = sItemLines.Split('|');
                 for (int i = 0; i < sArr.Length - 1; i++)
                 {
                     string[] aMatData = sArr[i].Split('^');
-                    string desc = aMatData[0];
-                    string mtrlDesc = SqlText(aMatData[3]);
+                    string origMtrlDesc = SqlText(aMatData[3]);
                     string mtrlID = SqlNumber(aMatData[4]);
-                    string mtrlDesc2 = SqlNumber(aMatData[5]);
+                    string origMtrlID = SqlNumber(aMatData[5]);
 
                     // Lines loaded from the database are updated in place. The row is found by its
                     // original description (field 3) when it had no material ID (field 5),
@@ -755,26 +752,26 @@ namespace FOAS.registers
                     if (aMatData[2] == "0")
                     {
                         //for new entry on update
-                        if (mtrlID.Trim() == "" && mtrlDesc2.Trim() == "")
+                        if (mtrlID.Trim() == "" && origMtrlID.Trim() == "")
                         {
                             sSQL = sSQL + " Update MaterialRegisterDetail Set MtrlID=null,MtrlDesc='"+ SqlText(aMatData[0]) +
                                 "',SLNo='"+i+"'+1,Qty='"+ SqlText(aMatData[1])+ "' where EID=" + eid + " and MtrlDesc='"+SqlText(aMatData[3])+"'!|~|";
                         }
 
-                        else if (mtrlID.Trim() == "" && mtrlDesc2.Trim() != "")
+                        else if (mtrlID.Trim() == "" && origMtrlID.Trim() != "")
                         {
                             sSQL = sSQL + " Update MaterialRegisterDetail Set MtrlID=null,MtrlDesc='" + SqlText(aMatData[0]) +
-                                "',SLNo='" + i + "'+1,Qty='" + SqlText(aMatData[1]) + "' where EID=" + eid + " and MtrlID=" + mtrlDesc2 + "!|~|";
+                                "',SLNo='" + i + "'+1,Qty='" + SqlText(aMatData[1]) + "' where EID=" + eid + " and MtrlID=" + origMtrlID + "!|~|";
                         }
-                        else if (mtrlID.Trim() != "" && mtrlDesc2.Trim() == "")
+                        else if (mtrlID.Trim() != "" && origMtrlID.Trim() == "")
                         {
                             sSQL = sSQL + " Update MaterialRegisterDetail Set MtrlID=" + mtrlID + ",MtrlDesc=null,SLNo='" + i + "'+1,Qty='" + SqlText(aMatData[1]) + "' where EID=" + eid +
-                                " and MtrlDesc='" + mtrlDesc + "'!|~|";
+                                " and MtrlDesc='" + origMtrlDesc + "'!|~|";
                         }
-                        else if (mtrlID != ""  && mtrlDesc2 != "")
+                        else if (mtrlID != ""  && origMtrlID != "")
                         {
                             sSQL = sSQL + " Update MaterialRegisterDetail Set MtrlID=" + mtrlID + ",MtrlDesc=null,SLNo='" + i + "'+1,Qty='" + SqlText(aMatData[1]) + "' where EID=" + eid + 
-                                " and MtrlID=" + mtrlDesc2 + "!|~|";
+                                " and MtrlID=" + origMtrlID + "!|~|";
                         }
                        
                     }
@@ -801,7 +798,7 @@ namespace FOAS.registers
                 // original material ID when field 5 has one, else by original description.
                 if (hdnDel.Value != "")
                 {
-                    string MtrlDel = hdnDel.Value.ToString();
+                    string MtrlDel = hdnDel.Value;
                     string[] sArr1 = MtrlDel.Split('|');
                     for (int j = 0; j < sArr1.Length - 1; j++)
                     {

@@ -184,9 +184,9 @@ namespace FOAS.registers
 
         private void GridViewBind()
         {
-            string str = string.Empty;
-            str = "Select *, " + FOASCommon.GetDateFormat("DateTimeIn", "DateTimeInEd");
-            str = str + " from vwMiscellaneousregister_List where DateTimeOut is Null and SRegID=" + SqlNumber(cbosubreg.SelectedValue.Trim()) + " order by datetimein";
+            string strSQL = string.Empty;
+            strSQL = "Select *, " + FOASCommon.GetDateFormat("DateTimeIn", "DateTimeInEd");
+            strSQL = strSQL + " from vwMiscellaneousregister_List where DateTimeOut is Null and SRegID=" + SqlNumber(cbosubreg.SelectedValue.Trim()) + " order by datetimein";
 
             // bool.Parse accepts only "true" or "false" (any case). It sits outside the try below,
             // so any other value throws out of GridViewBind.
@@ -196,7 +196,7 @@ namespace FOAS.registers
             try
             {
                 rstData = new DataTable();
-                rstData = dataService.GetDataTable(str);
+                rstData = dataService.GetDataTable(strSQL);
                 DataView dataView = rstData.DefaultView;
 
                 // The sort is the column name followed by " ASC" or " DESC", for example "Name
@@ -259,7 +259,7 @@ namespace FOAS.registers
 
             if (e.CommandName == "Save")
             {
-                string str = string.Empty;
+                string strErrMsg = string.Empty;
                 string strID = string.Empty;
                 string strSQL = string.Empty;
 
@@ -300,25 +300,25 @@ namespace FOAS.registers
 
                     strSQL = "Insert into Miscellaneousregister(SRegID,Name,Qty,Remarks,DateTimeIn,CreatedBy,CreatedOn) Values('"; ;
                     strSQL = strSQL + SqlNumber(cbosubreg.SelectedValue) + "','" + SqlText(txtName.Text) + "','" + SqlText(txtQty.Text) + "','";
-                    strSQL = strSQL + SqlText(txtRemarks.Text) + "','" + SqlText(DateFunctions.ConvertDtFormat(DPDate.DateValue.ToString())) + "','";
+                    strSQL = strSQL + SqlText(txtRemarks.Text) + "','" + SqlText(DateFunctions.ConvertDtFormat(DPDate.DateValue)) + "','";
                     strSQL = strSQL + Session["LoginID"].ToString() + "',now())";
 
                     // strID is passed by ref and comes back holding the new row's ID. The
                     // user-defined fields are saved against that ID, and only if the insert
                     // returned no error.
-                    str = dataService.ExecCommand(strSQL, ref strID);
-                    if (str == string.Empty)
+                    strErrMsg = dataService.ExecCommand(strSQL, ref strID);
+                    if (strErrMsg == string.Empty)
                     {
                         strSQL = "";
 
                         strSQL = UDFLayout.updateBuildControl(MODULE_NAME, Table1, strID);
-                        str = dataService.ExecCommand(strSQL);
+                        strErrMsg = dataService.ExecCommand(strSQL);
                     }
                     else
                     {
-                        lblMessg.Text = FOASCommon.GetErrorDescription(str);
+                        lblMessg.Text = FOASCommon.GetErrorDescription(strErrMsg);
                     }
-                    if (str == string.Empty)
+                    if (strErrMsg == string.Empty)
                     {
                         // The redirect comes only after both the insert and the user-defined
                         // fields succeeded. A failure stays on the page with its message.
@@ -326,7 +326,7 @@ namespace FOAS.registers
                     }
                     else
                     {
-                        lblMessg.Text = FOASCommon.GetErrorDescription(str);
+                        lblMessg.Text = FOASCommon.GetErrorDescription(strErrMsg);
                     }
                 }
                 else
@@ -343,7 +343,7 @@ namespace FOAS.registers
                     #endregion
 
                     strSQL = " Update Miscellaneousregister set SregID=" + SqlNumber(cbosubreg.SelectedValue) + ",";
-                    strSQL = strSQL + " DateTimeIn='" + SqlText(DateFunctions.ConvertDtFormat(DPDate.DateValue.ToString())) + "',";
+                    strSQL = strSQL + " DateTimeIn='" + SqlText(DateFunctions.ConvertDtFormat(DPDate.DateValue)) + "',";
                     strSQL = strSQL + " Name='" + SqlText(txtName.Text) + "', Qty='" + SqlText(txtQty.Text) + "', Remarks='" + SqlText(txtRemarks.Text) + "',";
                     strSQL = strSQL + " LastModifiedBy='" + Session["LoginID"].ToString() + "', LastModifiedOn = Now()";
                     // The update and the user-defined-field statements travel in one ExecCommand
@@ -352,14 +352,14 @@ namespace FOAS.registers
                     strSQL = strSQL + " where ID=" + SqlNumber(strID) + "!|~|";
                     strSQL = strSQL + UDFLayout.updateBuildControl(MODULE_NAME, Table1, strID);
 
-                    str = dataService.ExecCommand(strSQL);
-                    if (str == string.Empty)
+                    strErrMsg = dataService.ExecCommand(strSQL);
+                    if (strErrMsg == string.Empty)
                     {
                         Response.Redirect("Miscellaneous.aspx?SubRegister=" + cbosubreg.SelectedValue );
                     }
                     else
                     {
-                        lblMessg.Text = FOASCommon.GetErrorDescription(str);
+                        lblMessg.Text = FOASCommon.GetErrorDescription(strErrMsg);
                     }
 
                 }
@@ -440,8 +440,8 @@ namespace FOAS.registers
                     return;
                 }
                 GridViewRow row = gvMiscelleous.Rows[int.Parse(e.CommandArgument.ToString()) - 1];
-                string str = row.Cells[0].Text;
-                string result = dataService.ExecCommand("Delete from Miscellaneousregister where ID=" + SqlNumber(str));
+                string strRowID = row.Cells[0].Text;
+                string result = dataService.ExecCommand("Delete from Miscellaneousregister where ID=" + SqlNumber(strRowID));
                 if (result == string.Empty)
                 {
                     // Redirecting reloads the page, so the grid no longer shows the deleted row.

@@ -164,7 +164,7 @@ namespace FOAS.registers
 			string subid=string.Empty;
 			string Qty=string.Empty ;
 			string strDtIn=string.Empty ;
-            string strTDIFrom = string.Empty;
+            string strDtInTo = string.Empty;
             string strDtOutFrom = string.Empty;
             string strDtOutTo = string.Empty;
 			
@@ -191,19 +191,19 @@ namespace FOAS.registers
 				strSQL = strSQL + " AND Qty Like '%" + Qty.Replace("'", "''") + "%'";
 			}
 
-			strDtIn=DateFunctions.ConvertDtFormat(dpDateTimeInFrom.DateValue.ToString().Trim());
-			strTDIFrom=DateFunctions.ConvertDtFormat(dpDateTimeInTo.DateValue.ToString().Trim());
+			strDtIn=DateFunctions.ConvertDtFormat(dpDateTimeInFrom.DateValue.Trim());
+			strDtInTo=DateFunctions.ConvertDtFormat(dpDateTimeInTo.DateValue.Trim());
 			if ( strDtIn != string.Empty )
 			{				                
 				strSQL = strSQL + " and DateTimeIn >=#"+strDtIn+"#";
 			}
-			if ( strTDIFrom != string.Empty )
+			if ( strDtInTo != string.Empty )
 			{
-				strSQL = strSQL + " and DateTimeIn <=#"+strTDIFrom+"#";
+				strSQL = strSQL + " and DateTimeIn <=#"+strDtInTo+"#";
 			}
 
-			strDtOutFrom=DateFunctions.ConvertDtFormat(dpDateTimeOutFrom.DateValue.ToString().Trim());
-			strDtOutTo=DateFunctions.ConvertDtFormat(dpDateTimeOutTo.DateValue.ToString().Trim());
+			strDtOutFrom=DateFunctions.ConvertDtFormat(dpDateTimeOutFrom.DateValue.Trim());
+			strDtOutTo=DateFunctions.ConvertDtFormat(dpDateTimeOutTo.DateValue.Trim());
 			if(strDtOutFrom!=string.Empty)
 			{
 				strSQL+=" and DateTimeOut >=#"+strDtOutFrom+"#";

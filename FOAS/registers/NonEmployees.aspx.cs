@@ -163,7 +163,7 @@ namespace FOAS.registers
                 string ID = string.Empty;
                 string NonEmpID = string.Empty;
 
-                string TypeSRegID = dataService.GetScalar("Select * from SubTypes where ParentID=(Select ID from Subtypes where Code='Register' and Name = '" + FOASCommon.ST_CODE_REG_NAME_NONEMPLOYEES + "') and Name='" + this.txtSubregistetr.Value.ToString().Replace("'", "''") + "'");
+                string SubRegID = dataService.GetScalar("Select * from SubTypes where ParentID=(Select ID from Subtypes where Code='Register' and Name = '" + FOASCommon.ST_CODE_REG_NAME_NONEMPLOYEES + "') and Name='" + this.txtSubregistetr.Value.Replace("'", "''") + "'");
 
                 Result = UDFLayout.ValidateBuildControls(MODULE_NAME, Table1);
                 DateTime tranDate = Convert.ToDateTime(DateFunctions.ConvertDtFormat(DPTimeIn.DateValue));
@@ -206,7 +206,7 @@ namespace FOAS.registers
                             }
 
                             Qry = "Insert into NonEmployeeRegister(SRegID,TokenNo,DateTimeIn,Remarks,CreatedBy,CreatedOn) values ('";
-                            Qry = Qry + TypeSRegID + "','" + txtTokenNo.Text.Trim().Replace("'", "''") + "','" + DateFunctions.ConvertDtFormat(DPTimeIn.DateValue.ToString()) + "','" + txtRemarks.Text.Replace("'", "''") + "','" + Session["LoginID"].ToString() + "', now())";
+                            Qry = Qry + SubRegID + "','" + txtTokenNo.Text.Trim().Replace("'", "''") + "','" + DateFunctions.ConvertDtFormat(DPTimeIn.DateValue) + "','" + txtRemarks.Text.Replace("'", "''") + "','" + Session["LoginID"].ToString() + "', now())";
 
                             Result = dataService.ExecCommand(Qry, ref NonEmpID);
 
@@ -252,9 +252,9 @@ namespace FOAS.registers
                             return;
                         }
 
-                        UpQry = "Update NonEmployeeRegister SET SRegID ='" + TypeSRegID + "',";
+                        UpQry = "Update NonEmployeeRegister SET SRegID ='" + SubRegID + "',";
                         UpQry += "TokenNo='" + txtTokenNo.Text.Trim().Replace("'", "''") + "',DateTimeIn='";
-                        UpQry += DateFunctions.ConvertDtFormat(DPTimeIn.DateValue.ToString()) + "',";
+                        UpQry += DateFunctions.ConvertDtFormat(DPTimeIn.DateValue) + "',";
                         UpQry += "Remarks='" + txtRemarks.Text.Replace("'", "''") + "',LastModifiedBy='" + Session["LoginID"].ToString() + "',";
                         UpQry += "LastModifiedOn=now() where ID=" + ID + "!|~|";
                         UpQry += UDFLayout.updateBuildControl(MODULE_NAME, Table1, ID);

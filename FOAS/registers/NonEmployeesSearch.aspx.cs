@@ -187,7 +187,7 @@ namespace FOAS.registers
         sql = sql + " and NE.TokenNo Like '%" + vehicleno.Replace("'", "''") + "%'";
 
 
-      name = txtName.Text.ToString().Trim();
+      name = txtName.Text.Trim();
       if (name != string.Empty)
         sql = sql + " and  (ltrim(trim(N.Name) & ' ' & trim(N.LastName)) Like '%" + name.Replace("'", "''") + "%') ";
 
@@ -196,8 +196,8 @@ namespace FOAS.registers
       if (dept != "0")
         sql = sql + " and Nemp.DeptID =" + long.Parse(dept.Trim());
 
-      fromdate = DateFunctions.ConvertDtFormat(dpDateTimeInFrom.DateValue.ToString().Trim());
-      todate = DateFunctions.ConvertDtFormat(dpDateTimeInTo.DateValue.ToString().Trim());
+      fromdate = DateFunctions.ConvertDtFormat(dpDateTimeInFrom.DateValue.Trim());
+      todate = DateFunctions.ConvertDtFormat(dpDateTimeInTo.DateValue.Trim());
       // Each date bound is used on its own, so giving only a from or only a to date leaves the
       // other end open.
       if (fromdate != string.Empty)
@@ -206,8 +206,8 @@ namespace FOAS.registers
       if (todate != string.Empty)
         sql = sql + " and NE.DateTimeIN <=#" + todate + "#";
 
-      fromdateout = DateFunctions.ConvertDtFormat(dpDateTimeOutFrom.DateValue.ToString().Trim());
-      todateout = DateFunctions.ConvertDtFormat(dpDateTimeOutTo.DateValue.ToString().Trim());
+      fromdateout = DateFunctions.ConvertDtFormat(dpDateTimeOutFrom.DateValue.Trim());
+      todateout = DateFunctions.ConvertDtFormat(dpDateTimeOutTo.DateValue.Trim());
       if (fromdateout != string.Empty)
         sql = sql + " and NE.DateTimeOut >=#" + fromdateout + "#";
 

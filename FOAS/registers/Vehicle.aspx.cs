@@ -161,12 +161,12 @@ namespace FOAS.registers
 								txtEmpName.Text = drVehicleRow["EmpName"].ToString();
 								txtStKm.Text = drVehicleRow["StartKM"].ToString();
 								txtPurpose.Text = drVehicleRow["Purpose"].ToString();
-								String tempFuel1 = drVehicleRow["Fuel"].ToString();
+								String fuelValue = drVehicleRow["Fuel"].ToString();
 								char [] sep = {'.'};
-								fuel = tempFuel1.Split(sep);
-								if((fuel.Length>1)&&(int.Parse(fuel[1].ToString())==0))
+								fuel = fuelValue.Split(sep);
+								if((fuel.Length>1)&&(int.Parse(fuel[1])==0))
 								{
-									txtFuel.Text = fuel[0].ToString();
+									txtFuel.Text = fuel[0];
 								}
 								else
 								{					
@@ -291,66 +291,65 @@ namespace FOAS.registers
 				}
 				string dtExpIn = SqlText(DateFunctions.ConvertDtFormat(dtExpInTime.DateValue));
 				string expInTime = (dtExpIn!="" ? "'" + dtExpIn + "'," : "null,");				
-				string empID= SqlText(hdntxtEmpID.Value.ToString().Trim());
+				string empID= SqlText(hdntxtEmpID.Value.Trim());
 				//Set & Get the Required Values
 				string id = Request["ID"];
-				string regid= dataService.GetScalar("Select ID from Vehicles where RegNo ='" + SqlText(txtVechRegNo.Text.ToString().Trim()) +"' and IsActive=True ");									
+				string vehicleID= dataService.GetScalar("Select ID from Vehicles where RegNo ='" + SqlText(txtVechRegNo.Text.Trim()) +"' and IsActive=True ");									
 				errMsg = UDFLayout.ValidateBuildControls(MODULE_NAME, Table1);
 				if(txtEmpCode.Value.Trim()!= string.Empty)
 				{
-					string empcode = dataService.GetScalar("Select ID from Employees where Code = '" + SqlText(txtEmpCode.Value.Trim()) +"' and IsActive = True ");
-					string CW = dataService.GetScalar("Select ID from ContractWorkers where TokenNo = '" + SqlText(txtEmpCode.Value.Trim()) + "' and IsActive = True");
-					if((empcode == string.Empty) && (CW == string.Empty))
+					string employeeID = dataService.GetScalar("Select ID from Employees where Code = '" + SqlText(txtEmpCode.Value.Trim()) +"' and IsActive = True ");
+					string contractWorkerID = dataService.GetScalar("Select ID from ContractWorkers where TokenNo = '" + SqlText(txtEmpCode.Value.Trim()) + "' and IsActive = True");
+					if((employeeID == string.Empty) && (contractWorkerID == string.Empty))
 					{
 						//In case the entered Code or Token no is invalid//
-						string doubleEntryType  = hdntxtEmpType.Value;
-						if (doubleEntryType.ToLower() == "employee")
+						string empType  = hdntxtEmpType.Value;
+						if (empType.ToLower() == "employee")
 						{
 							lblMesg.Text = "Code is invalid!";		
 							return;
 						}
-						else if (doubleEntryType.ToLower() == "contractor")
+						else if (empType.ToLower() == "contractor")
 						{
 							lblMesg.Text = "Token No is invalid!";
 							return;
 						}
 					}
-					else if ((empcode != string.Empty) && (CW == string.Empty))
+					else if ((employeeID != string.Empty) && (contractWorkerID == string.Empty))
 					{
-						empID = empcode;
+						empID = employeeID;
 						hdntxtEmpType.Value = "Employees";
 					}
-					else if ((empcode != string.Empty) && (CW != string.Empty))
+					else if ((employeeID != string.Empty) && (contractWorkerID != string.Empty))
 					{
 						//Conflict in Codes//
-						string doubleEntryType  = hdntxtEmpType.Value;
-						if (doubleEntryType.ToLower() == "employee")
+						string empType  = hdntxtEmpType.Value;
+						if (empType.ToLower() == "employee")
 						{
-							empID = empcode;
+							empID = employeeID;
 							hdntxtEmpType.Value = "Employees";
 						}
-						else if (doubleEntryType.ToLower() == "contractor")
+						else if (empType.ToLower() == "contractor")
 						{
-							empID = CW;
+							empID = contractWorkerID;
 							hdntxtEmpType.Value = "Contractworkers";
 						}
 					}
-					else if((empcode == string.Empty) && (CW != string.Empty))
+					else if((employeeID == string.Empty) && (contractWorkerID != string.Empty))
 					{
-						empID = CW;
+						empID = contractWorkerID;
 						hdntxtEmpType.Value = "Contractworkers";
 					}
 				}
 				if(txtVechRegNo.Text.Trim()!=string.Empty)
 				{
 					//Check for user typed textboxes
-					string vehicleRegid= regid;
-					if(vehicleRegid==string.Empty)
+					if(vehicleID==string.Empty)
 					{
 						lblMesg.Text = txtVechRegNo.Text + "! Vehicle No is invalid!";
 						return;
 					}
-					vregID=vehicleRegid;
+					vregID=vehicleID;
 				}				
 				string strFuel = (txtFuel.Text.Trim()!="" ? SqlNumber(txtFuel.Text.Trim()): "NULL" ); 
 				if(errMsg=="")
@@ -358,8 +357,8 @@ namespace FOAS.registers
 					if(id==null)
 					{
 						qry =string.Empty;
-						string iRegID = dataService.GetScalar("Select Vehicleid from VehicleRegister where Vehicleid = " + vregID.Trim() + " And  DateTimeIN is Null");
-						if( iRegID.Trim()== regid.Trim())
+						string openVehicleID = dataService.GetScalar("Select Vehicleid from VehicleRegister where Vehicleid = " + vregID.Trim() + " And  DateTimeIN is Null");
+						if( openVehicleID.Trim()== vehicleID.Trim())
 						{
 							lblMesg.Text = txtVechRegNo.Text + "! This Vehicle already checked out!";
 							return;
@@ -370,15 +369,15 @@ namespace FOAS.registers
 							{
 								qry =" Insert into VehicleRegister(SregID,Vehicleid,DateTimeOut,DateTimeinExpected,";
 								qry += " EmpID,StartKM,Fuel,Purpose,CreatedBy,CreatedOn ) ";            			
-								qry += " Values('" + cboSubreg.SelectedValue +"','" + regid.Trim() + "'," ;
-								qry += " '" + dateTimeOut+ "', " +  expInTime  +"'" + empID.ToString()+ "','" + SqlText(txtStKm.Text) + "'," + " " + strFuel + ", '" + SqlText(txtPurpose.Text) +"','" + Session["LoginID"].ToString()+"', now())";									
+								qry += " Values('" + cboSubreg.SelectedValue +"','" + vehicleID.Trim() + "'," ;
+								qry += " '" + dateTimeOut+ "', " +  expInTime  +"'" + empID+ "','" + SqlText(txtStKm.Text) + "'," + " " + strFuel + ", '" + SqlText(txtPurpose.Text) +"','" + Session["LoginID"].ToString()+"', now())";									
 							}
 							else if(hdntxtEmpType.Value == "Contractworkers")
 							{
 								qry =" Insert into VehicleRegister(SregID,Vehicleid,DateTimeOut,DateTimeinExpected,";
 								qry += " CWID,StartKM,Fuel,Purpose,CreatedBy,CreatedOn ) ";            			
-								qry += " Values('" + cboSubreg.SelectedValue +"','" + regid.Trim() + "',";
-								qry += " '" + dateTimeOut + "'," +  expInTime  +"'" + empID.ToString()+ "','" + SqlText(txtStKm.Text) + "', ";
+								qry += " Values('" + cboSubreg.SelectedValue +"','" + vehicleID.Trim() + "',";
+								qry += " '" + dateTimeOut + "'," +  expInTime  +"'" + empID+ "','" + SqlText(txtStKm.Text) + "', ";
 								qry += " " + strFuel + ",'" + SqlText(txtPurpose.Text) +"','" + Session["LoginID"].ToString()+"', now())";				
 							}
 						}
@@ -386,8 +385,8 @@ namespace FOAS.registers
 						{
 							qry =" Insert into VehicleRegister(SregID,Vehicleid,DateTimeOut,DateTimeinExpected,";
 							qry += " Name,StartKM,Fuel,Purpose,CreatedBy,CreatedOn )Values('" + cboSubreg.SelectedValue +"', ";            			
-							qry += " '" + regid.Trim() + "','" + dateTimeOut + "',"+ expInTime  + "" ; 
-                            qry += " '" + SqlText(txtEmpName.Text.ToString()) + "','" + SqlText(txtStKm.Text) + "',"+ strFuel + ", ";
+							qry += " '" + vehicleID.Trim() + "','" + dateTimeOut + "',"+ expInTime  + "" ; 
+                            qry += " '" + SqlText(txtEmpName.Text) + "','" + SqlText(txtStKm.Text) + "',"+ strFuel + ", ";
 							qry += " '" + SqlText(txtPurpose.Text) +"','" + Session["LoginID"].ToString()+"', now())";
 						
 						}
@@ -412,8 +411,8 @@ namespace FOAS.registers
 					}
 					else
 					{
-						string riD = dataService.GetScalar("Select Vehicleid from VehicleRegister where Vehicleid = (Select ID from Vehicles where RegNo='" + SqlText(txtVechRegNo.Text.ToString().Trim()) + "') And  DateTimeIn is Null And ID <> " + SqlNumber(id));
-						if( riD.Trim()== regid.Trim())
+						string openVehicleID = dataService.GetScalar("Select Vehicleid from VehicleRegister where Vehicleid = (Select ID from Vehicles where RegNo='" + SqlText(txtVechRegNo.Text.Trim()) + "') And  DateTimeIn is Null And ID <> " + SqlNumber(id));
+						if( openVehicleID.Trim()== vehicleID.Trim())
 						{
 							lblMesg.Text = txtVechRegNo.Text + "! This Vehicle already checked out!";
 							return;
@@ -422,7 +421,7 @@ namespace FOAS.registers
 						if (hdntxtEmpType.Value == "Employees")
 						{
 							qry1 = " UPDATE VehicleRegister SET sRegID='" + cboSubreg.SelectedValue  +"',EmpID='" + empID +"',CWID=NULL,Name=null," ;
-							qry1 += " VehicleID=" + regid.Trim() +",StartKM ='" + SqlText(txtStKm.Text) + "',";
+							qry1 += " VehicleID=" + vehicleID.Trim() +",StartKM ='" + SqlText(txtStKm.Text) + "',";
 							qry1 += " Fuel =" +strFuel+",Purpose ='" + SqlText(txtPurpose.Text) + "', ";
 							qry1 += " DateTimeOut='"+ dateTimeOut +"',DateTimeInExpected ="+ expInTime + " " ;	
 							qry1 += " LastModifiedBy='" + Session["LoginID"].ToString()+ "'," ;	
@@ -431,7 +430,7 @@ namespace FOAS.registers
 						else if(hdntxtEmpType.Value == "Contractworkers")
 						{
 							qry1 = " UPDATE VehicleRegister SET sRegID='" + cboSubreg.SelectedValue  +"',EmpID=NULL,Name=null,CWID='" + empID + "' ," ;	
-							qry1 += " VehicleID=" + regid.Trim() +",StartKM ='" + SqlText(txtStKm.Text) + "', ";
+							qry1 += " VehicleID=" + vehicleID.Trim() +",StartKM ='" + SqlText(txtStKm.Text) + "', ";
 							qry1 += " Fuel =" +strFuel+",Purpose ='" + SqlText(txtPurpose.Text) + "', ";
 							qry1 += " DateTimeOut='"+ dateTimeOut +"',DateTimeInExpected ="+ expInTime + " " ;
 							qry1 += " LastModifiedBy='" + Session["LoginID"].ToString()+"', " ;	
@@ -440,7 +439,7 @@ namespace FOAS.registers
 						else
 						{
 							qry1 = " UPDATE VehicleRegister SET sRegID=" + cboSubreg.SelectedValue +", StartKM ='" + SqlText(txtStKm.Text) + "'," ;							
-							qry1 += " VehicleID=" + regid.Trim() + ",EmpID=null,CWID=null, ";
+							qry1 += " VehicleID=" + vehicleID.Trim() + ",EmpID=null,CWID=null, ";
 							qry1 += " Name='" + SqlText(txtEmpName.Text) +"',Fuel ="+ strFuel + ", ";
 							qry1 += " Purpose ='" + SqlText(txtPurpose.Text) + "',DateTimeOut='"+ dateTimeOut +"',";
 							qry1 += " DateTimeInExpected =" + expInTime + " LastModifiedBy='" + Session["LoginID"].ToString()+"'," ;	

@@ -33,7 +33,7 @@ namespace FOAS.registers
             hdnSignImageGetUrl.Value = Request.Url.GetLeftPart(UriPartial.Authority) + FOASCommon.GetPathInfo(FOASCommon.PathVariables.Images_Signature, false);
             hdnSignImageExistingFileName.Value = string.Empty;
 
-            hdnSignImageTempFileName.Value = GetClientMachineName();
+            hdnSignImageTempFileName.Value = GetClientAddress();
 
             //=== Check User Access ========================================================
             AccessMessage = FOASCommon.GetUserAccess(MODULE_NAME, "E");
@@ -606,15 +606,15 @@ namespace FOAS.registers
                         dtCardDet = dataService.GetDataTable(sSQLStr);
                         if (dtCardDet.Rows.Count > 0)
                         {
-                            foreach (DataRow DrCDet in dtCardDet.Rows)
+                            foreach (DataRow DrCardDet in dtCardDet.Rows)
                             {
-                                strCardDet += DrCDet["ItemID"];
+                                strCardDet += DrCardDet["ItemID"];
                                 strCardDet += "^";
-                                strCardDet += DrCDet["ItemDesc"];
+                                strCardDet += DrCardDet["ItemDesc"];
                                 strCardDet += "^";
-                                strCardDet += DrCDet["Quantity"];
+                                strCardDet += DrCardDet["Quantity"];
                                 strCardDet += "^";
-                                strCardDet += DrCDet["IsItemTaken"].ToString();
+                                strCardDet += DrCardDet["IsItemTaken"].ToString();
                                 strCardDet += "|";
                             }
                             hdnVisitorItems.Value = strCardDet;
@@ -633,7 +633,7 @@ namespace FOAS.registers
             }
         }
 
-        private string GetClientMachineName()
+        private string GetClientAddress()
         {
             string retval = Request.ServerVariables["REMOTE_ADDR"].ToString().Trim();
             if (retval == string.Empty)
@@ -645,8 +645,8 @@ namespace FOAS.registers
 
         private void GetVisitorImage()
         {
-            string remoteHostName = GetClientMachineName();
-            if (remoteHostName == string.Empty)
+            string sClientAddress = GetClientAddress();
+            if (sClientAddress == string.Empty)
             {
                 lblErrMsg.Text = "Unable to get the Remote Host Address/Name!<BR>Image could not be retrieved from the Webcam Server!";
                 return;
@@ -655,9 +655,9 @@ namespace FOAS.registers
             string localFolderPath = FOASCommon.GetPathInfo(FOASCommon.PathVariables.Images_Visitors, true);
             string ext = FOASCommon.GetApplicationVarValue("system/visitor_image_file_extension");
 
-            string sImageFileName = remoteHostName + "." + ext;
+            string sImageFileName = sClientAddress + "." + ext;
 
-            string sWebServerURL = FOASCommon.GetRemoteWebCamServerURL(remoteHostName);
+            string sWebServerURL = FOASCommon.GetRemoteWebCamServerURL(sClientAddress);
 
             try
             {
@@ -692,7 +692,7 @@ namespace FOAS.registers
                     lblErrMsg.Text = ex.Message;
                 }
 
-                lblErrMsg.Text += "<BR>Remote Host IP: " + remoteHostName;
+                lblErrMsg.Text += "<BR>Remote Host IP: " + sClientAddress;
                 lblErrMsg.Text += "<BR>Configured/Default Webcam Server URL for the IP: " + sWebServerURL;
 
                 imgVisitor.ImageUrl = FOASCommon.GetNoImageURL();
@@ -708,11 +708,11 @@ namespace FOAS.registers
         {
             string sSQLStr = string.Empty;
 
-            string recvMachineName = GetClientMachineName();
+            string sClientAddress = GetClientAddress();
             string imgFolderPath = FOASCommon.GetPathInfo(FOASCommon.PathVariables.Images_Visitors, true);
             string ext = FOASCommon.GetApplicationVarValue("system/visitor_image_file_extension");
             
-            string sSourceName = recvMachineName + "." + ext;
+            string sSourceName = sClientAddress + "." + ext;
             string sTargetName = txtID.Text + "." + ext;
 
             if (imgVisitor.ImageUrl == string.Empty || imgVisitor.ImageUrl == FOASCommon.GetNoImageURL())
@@ -753,11 +753,11 @@ namespace FOAS.registers
         {
             string sSQLStr = string.Empty;
 
-            string recvMachineName = GetClientMachineName();
+            string sClientAddress = GetClientAddress();
             string imgFolderPath = FOASCommon.GetPathInfo(FOASCommon.PathVariables.Images_Signature, true);
             string ext = "jpg";
             
-            string sSourceName = recvMachineName + "." + ext;
+            string sSourceName = sClientAddress + "." + ext;
             string sTargetName = txtID.Text + "." + ext;
 
             if (hdnSignLastClick.Value.ToUpper() == "CLEAR")
@@ -803,7 +803,7 @@ namespace FOAS.registers
         private bool SaveVisitorData(ref string sLastInsertedID)
         {
             string sSQLStr = string.Empty;
-            string sBWStr = string.Empty;
+            string sLookupValues = string.Empty;
             string sCompID = string.Empty;
 
             //================== Consolidate and Process Form Elements ==========
@@ -824,13 +824,13 @@ namespace FOAS.registers
 
             /***************************************************************************/
 
-            sBWStr = "'" + SqlText(cboPOV.SelectedValue) + "',";
-            sBWStr += ((cboDepartment.SelectedIndex != 0) ? "'" + SqlText(cboDepartment.SelectedValue) + "'," : "null,");
-            sBWStr += ((cboSection.SelectedIndex != 0) ? "'" + SqlText(cboSection.SelectedValue) + "'," : "null,");
-            sBWStr += ((cboFloor.SelectedIndex != 0) ? "'" + SqlText(cboFloor.SelectedValue) + "'," : "null,");
-            sBWStr += ((cboBuilding.SelectedIndex != 0) ? "'" + SqlText(cboBuilding.SelectedValue) + "'," : "null,");
-            sBWStr += ((cboVisitorType.SelectedIndex != 0) ? "'" + SqlText(cboVisitorType.SelectedValue) + "'," : "null,");
-            sBWStr += ((cboSecureArea.SelectedIndex != 0) ? "'" + SqlText(cboSecureArea.SelectedValue) + "'," : "null,");
+            sLookupValues = "'" + SqlText(cboPOV.SelectedValue) + "',";
+            sLookupValues += ((cboDepartment.SelectedIndex != 0) ? "'" + SqlText(cboDepartment.SelectedValue) + "'," : "null,");
+            sLookupValues += ((cboSection.SelectedIndex != 0) ? "'" + SqlText(cboSection.SelectedValue) + "'," : "null,");
+            sLookupValues += ((cboFloor.SelectedIndex != 0) ? "'" + SqlText(cboFloor.SelectedValue) + "'," : "null,");
+            sLookupValues += ((cboBuilding.SelectedIndex != 0) ? "'" + SqlText(cboBuilding.SelectedValue) + "'," : "null,");
+            sLookupValues += ((cboVisitorType.SelectedIndex != 0) ? "'" + SqlText(cboVisitorType.SelectedValue) + "'," : "null,");
+            sLookupValues += ((cboSecureArea.SelectedIndex != 0) ? "'" + SqlText(cboSecureArea.SelectedValue) + "'," : "null,");
 
             if (txtVisitorCount.Text == "0" || txtVisitorCount.Text.Trim() == string.Empty)
             {
@@ -884,8 +884,8 @@ namespace FOAS.registers
                                 sSQLStr = sSQLStr + " PIN='" + SqlText(txtPinCode.Text.Trim()) + "',";
                                 sSQLStr = sSQLStr + " LastModifiedBy='" + Session["LoginID"].ToString() + "',";
                                 sSQLStr += " LastModifiedOn=now() ";
-                                sSQLStr = sSQLStr + " Where ID=" + sCompNameID.ToString() + "!|~|";
-                                sCompID = sCompNameID.ToString();
+                                sSQLStr = sSQLStr + " Where ID=" + sCompNameID + "!|~|";
+                                sCompID = sCompNameID;
                             }
                             else
                             {
@@ -918,7 +918,7 @@ namespace FOAS.registers
                             sSQLStr = sSQLStr + " LastModifiedBy='" + Session["LoginID"].ToString() + "',";
                             sSQLStr += " LastModifiedOn=now() ";
                             sSQLStr = sSQLStr + " Where ID=" + strCompID.Trim() + " !|~|";
-                            sCompID = strCompID.ToString();
+                            sCompID = strCompID;
                         }
                     }
                     else
@@ -1030,7 +1030,7 @@ namespace FOAS.registers
                 sTempStr += " Values (" + SqlNumber(cboSubRegister.SelectedValue) + ",";
                 sTempStr += strCard + ",'";
                 sTempStr += SqlText(txtVehicle.Text) + "',";
-                sTempStr += sBWStr;
+                sTempStr += sLookupValues;
                 sTempStr += SqlNumber(txtVisitorCount.Text) + ",'";
                 sTempStr += SqlText(txtRemarks.Text) + "','";
                 sTempStr += DateFunctions.ConvertDtFormat(dpkDateTimeIn.DateValue) + "',";
@@ -1185,15 +1185,15 @@ namespace FOAS.registers
 
                 string strCompID = hdnCompanyID.Value.Trim();
                 string strCompName = string.Empty;
-                string strCompNameID = dataService.GetScalar("Select CompanyID from VisitorRegister where id=" + SqlNumber(txtID.Text));
+                string strVisitCompID = dataService.GetScalar("Select CompanyID from VisitorRegister where id=" + SqlNumber(txtID.Text));
 
                 if (txtCompany.Text != string.Empty)
                 {
-                    if (strCompNameID.Trim() == strCompID)
+                    if (strVisitCompID.Trim() == strCompID)
                     {
-                        if (strCompNameID != string.Empty)
+                        if (strVisitCompID != string.Empty)
                         {
-                            strCompName = dataService.GetScalar("select CompanyName from Company where id=" + strCompNameID.Trim());
+                            strCompName = dataService.GetScalar("select CompanyName from Company where id=" + strVisitCompID.Trim());
                         }
 
                         if (strCompName.ToLower() != txtCompany.Text.Trim().ToLower())
@@ -1209,8 +1209,8 @@ namespace FOAS.registers
                                 sSQLStr = sSQLStr + " PIN='" + SqlText(txtPinCode.Text.Trim()) + "',";
                                 sSQLStr = sSQLStr + " LastModifiedBy='" + Session["LoginID"].ToString() + "',";
                                 sSQLStr += " LastModifiedOn= Now() ";
-                                sSQLStr = sSQLStr + " Where ID=" + sCompNameID.ToString() + "!|~|";
-                                sCompID = sCompNameID.ToString();
+                                sSQLStr = sSQLStr + " Where ID=" + sCompNameID + "!|~|";
+                                sCompID = sCompNameID;
                             }
                             else
                             {
@@ -1242,8 +1242,8 @@ namespace FOAS.registers
                             sSQLStr = sSQLStr + " PIN='" + SqlText(txtPinCode.Text.Trim()) + "',";
                             sSQLStr = sSQLStr + " LastModifiedBy='" + Session["LoginID"].ToString() + "',";
                             sSQLStr += " LastModifiedOn=Now() ";
-                            sSQLStr = sSQLStr + " Where ID=" + strCompNameID.Trim() + "!|~|";
-                            sCompID = strCompNameID.ToString();
+                            sSQLStr = sSQLStr + " Where ID=" + strVisitCompID.Trim() + "!|~|";
+                            sCompID = strVisitCompID;
                         }
                     }
                     else
@@ -1373,7 +1373,7 @@ namespace FOAS.registers
 
                         string strToMeetPerson = dataService.GetScalar("select iif(isnull(Name),LastName,Name & ' ' & LastName) from employees where id=" + SqlNumber(hdnToMeetPersonID.Value));
 
-                        if (strToMeetPerson !=txtPerToMet.Text.ToString().Trim())
+                        if (strToMeetPerson !=txtPerToMet.Text.Trim())
                         {
                             sSQLStr += " Update VisitorRegister ";
                             sSQLStr = sSQLStr + " Set ToMeetPersonID=null,ToMeetPersonName='" + SqlText(txtPerToMet.Text.Trim()) + "'";
@@ -1448,7 +1448,7 @@ namespace FOAS.registers
             string sSQLStr = string.Empty;
             sSQLStr = sSQLStr + " Delete from VisitorItems Where EID=" + ID + "!|~|";
 
-            string strCardDetails = hdnVisitorItems.Value.ToString();
+            string strCardDetails = hdnVisitorItems.Value;
 
             string[] sArrRows = strCardDetails.Split(new char[] { '|' });
             for (int rowcnt = 0; rowcnt < sArrRows.Length - 1; rowcnt++)

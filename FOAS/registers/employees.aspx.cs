@@ -269,7 +269,7 @@ namespace FOAS.registers
                 string EntryID = string.Empty;
                 string errors = string.Empty;
                 string SqlQuery = string.Empty;
-                string vstrEmpID = hdnEmpID.Value.ToString();
+                string vstrEmpID = hdnEmpID.Value;
                 
                 string vstrDateTimeIn;
                 vstrDateTimeIn = CodeLibrary.DateFunctions.ConvertDtFormat(DPDateTimeIn.DateValue);
@@ -348,10 +348,10 @@ namespace FOAS.registers
                             return;
                         }
 
-                        SqlQuery2 += (cboSubReg.SelectedValue.ToString().Trim() != "0") ? "SRegID='" + SqlQuote(cboSubReg.SelectedValue.ToString()) + "'" : "SRegID=Null,";
+                        SqlQuery2 += (cboSubReg.SelectedValue.Trim() != "0") ? "SRegID='" + SqlQuote(cboSubReg.SelectedValue) + "'" : "SRegID=Null,";
 
                         SqlQuery1 = "Update EmployeeRegister SET " + SqlQuery2.Trim() + ",EmpID='" + SqlQuote(vstrEmpID) + "',DateTimeIn='" + SqlQuote(vstrDateTimeIn) +
-                            "',Remarks='" + SqlQuote(txtRem.Text.ToString()) + "',LastModifiedBy='" + SqlQuote(Session["LoginID"].ToString()) + "',LastModifiedOn=now() where ID=" + SqlNumber(EntryID) + "!|~|";
+                            "',Remarks='" + SqlQuote(txtRem.Text) + "',LastModifiedBy='" + SqlQuote(Session["LoginID"].ToString()) + "',LastModifiedOn=now() where ID=" + SqlNumber(EntryID) + "!|~|";
                         SqlQuery1 += CodeLibrary.UDFLayout.updateBuildControl(MODULE_NAME, Table1, EntryID);
 
                         errors = CodeLibrary.dataService.ExecCommand(SqlQuery1);
@@ -410,8 +410,8 @@ namespace FOAS.registers
 
                 if (strResult != "")
                 {
-                    string strtest = strResult.ToLower();
-                    if (strtest.Contains("ck_employeeregister_timecheck"))
+                    string strLowerResult = strResult.ToLower();
+                    if (strLowerResult.Contains("ck_employeeregister_timecheck"))
                     {
                         lblMesg.Text = "DateTime Out should be greater than DateTime In!";
                     }
