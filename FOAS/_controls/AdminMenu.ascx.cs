@@ -22,7 +22,7 @@ namespace FOAS._controls
         }
         protected void Page_Load(object sender, EventArgs e)
         {
-            string strginTempLate = string.Empty;
+            string strMenuHtml = string.Empty;
             string isAdmin = "0";
             
             string ThemePath = FOASCommon.GetPathInfo(FOASCommon.PathVariables.Theme);
@@ -36,32 +36,32 @@ namespace FOAS._controls
             {
                 foreach (DataRow dr in dt.Rows)
                 {
-                    bool stExistModules = (FOASCommon.GetUserAccess(dr["Caption"].ToString().ToLower(), "E") == "");
-                    if (stExistModules == true)
+                    bool bHasAccess = (FOASCommon.GetUserAccess(dr["Caption"].ToString().ToLower(), "E") == "");
+                    if (bHasAccess == true)
                     {
                         if ((isAdmin == "True") || (!dr["Caption"].ToString().ToLower().Contains("license")))
                         { 
                         if (dr["Caption"].ToString().ToLower() == _ActiveTab.ToLower())
                         {
-                            strginTempLate += "<tr bgColor='#E7EFFF' >";
-                            strginTempLate += "<td width='25' align='center' valign='middle' style='border-bottom:1px solid #EBEBEB;'><img src='" + ThemePath + "images/arrow.gif' width='8' height='5'></td>";
-                            strginTempLate += "<td width='133'height='20' align='left' valign='middle' class='welcome' style='border-bottom:1px solid #EBEBEB;'>" + dr["Caption"].ToString() + "</td>";
-                            strginTempLate += "</tr>";
+                            strMenuHtml += "<tr bgColor='#E7EFFF' >";
+                            strMenuHtml += "<td width='25' align='center' valign='middle' style='border-bottom:1px solid #EBEBEB;'><img src='" + ThemePath + "images/arrow.gif' width='8' height='5'></td>";
+                            strMenuHtml += "<td width='133'height='20' align='left' valign='middle' class='welcome' style='border-bottom:1px solid #EBEBEB;'>" + dr["Caption"].ToString() + "</td>";
+                            strMenuHtml += "</tr>";
                         }
                         else
                         {
-                            strginTempLate += "<tr onmouseover=\"this.bgColor='#E7EFFF'\" onmouseout=\"this.bgColor='#FFFFFF'\" bgColor='#FFFFFF' >";
-                            strginTempLate += "<td width='25' align='center' valign='middle' style='border-bottom:1px solid #EBEBEB;'><img src='" + ThemePath + "images/arrow.gif' width='10' height='5'></td>";
-                            strginTempLate += "<td width='133' height='20' align='left' valign='middle' class='body' style='border-bottom:1px solid #EBEBEB;'><a href='" + dr["URL"].ToString() + "'><span class='body' >" + dr["Caption"].ToString() + "</span></a></td>";
-                            strginTempLate += "</tr>";
+                            strMenuHtml += "<tr onmouseover=\"this.bgColor='#E7EFFF'\" onmouseout=\"this.bgColor='#FFFFFF'\" bgColor='#FFFFFF' >";
+                            strMenuHtml += "<td width='25' align='center' valign='middle' style='border-bottom:1px solid #EBEBEB;'><img src='" + ThemePath + "images/arrow.gif' width='10' height='5'></td>";
+                            strMenuHtml += "<td width='133' height='20' align='left' valign='middle' class='body' style='border-bottom:1px solid #EBEBEB;'><a href='" + dr["URL"].ToString() + "'><span class='body' >" + dr["Caption"].ToString() + "</span></a></td>";
+                            strMenuHtml += "</tr>";
                         }
                         }
                     }
                 }
 
             }
-            adMenuStrip = strginTempLate;
-            if (strginTempLate.Trim() == "")
+            adMenuStrip = strMenuHtml;
+            if (strMenuHtml.Trim() == "")
             {
                 tblAdmin.Visible = false;
             }

@@ -89,7 +89,7 @@ namespace FOAS._controls
             {
                 // Maps .NET date patterns to the %-style calendar pattern; TFormat selects a 12-
                 // or 24-hour clock. A format not listed leaves IFormat and TFormat null.
-                switch (userDateformat.ToString())
+                switch (userDateformat)
                 {
                     case "dd/MM/yyyy hh:mm tt":
                         IFormat = "%d/%m/%Y %I:%M %P";
@@ -115,11 +115,11 @@ namespace FOAS._controls
 
                 // Without time only the date part matters, so a format that includes a time still
                 // matches.
-                if (userDateformat.ToString().Contains("dd/MM/yyyy"))
+                if (userDateformat.Contains("dd/MM/yyyy"))
                 {
                     IFormat = "%d/%m/%Y";
                 }
-                else if (userDateformat.ToString().Contains("MM/dd/yyyy"))
+                else if (userDateformat.Contains("MM/dd/yyyy"))
                 {
                     IFormat = "%m/%d/%Y";
 

@@ -302,7 +302,7 @@ namespace FOAS.admin
         {
             //Save and Search
             #region "Save"
-            if (e.CommandName.ToString() == "Save")
+            if (e.CommandName == "Save")
             {
                 
                 string fldNames = "";
@@ -310,8 +310,8 @@ namespace FOAS.admin
                 string updStr = "";
                 string tmpQry = "";
                 string ErrMesg = string.Empty;
-                string relationship = cboActive.SelectedValue.Trim();
-                if (!IsFlagValue(relationship))
+                string isActiveValue = cboActive.SelectedValue.Trim();
+                if (!IsFlagValue(isActiveValue))
                 {
                     lblMsg.Text = "Select a valid Status!";
                     return;
@@ -379,7 +379,7 @@ namespace FOAS.admin
 
                 //filldvalcontinued
 
-                fldVals = fldVals + relationship + ",'" + Session["LoginID"] + "',date()";
+                fldVals = fldVals + isActiveValue + ",'" + Session["LoginID"] + "',date()";
 
                 #region "NEW & SAVE"
                 if (Request["new"] != null | hdnSave.Value.Trim() == "SAVE")
@@ -410,7 +410,7 @@ namespace FOAS.admin
                     tmpQry = tmpQry + ((TxtMail2.Text.Trim() != "") ? ("mail2='" + SqlText(TxtMail2.Text.Trim()) + "',") : "mail2=null,");
                     tmpQry = tmpQry + "companyid=" + companyID;
                     tmpQry = tmpQry + ((TxtRemarks.Text.Trim() != "") ? ("remarks='" + SqlText(TxtRemarks.Text.Trim()) + "',") : "remarks=null,");
-                    tmpQry = tmpQry + "isactive=" + relationship + ",lastmodifiedby='" + Session["LoginID"] + "',lastmodifiedon=date() where id=" + Request["id"].ToString();
+                    tmpQry = tmpQry + "isactive=" + isActiveValue + ",lastmodifiedby='" + Session["LoginID"] + "',lastmodifiedon=date() where id=" + Request["id"].ToString();
                 }
 
                 #endregion
@@ -427,7 +427,7 @@ namespace FOAS.admin
 
             #endregion Save
             #region "Search"
-            else if (e.CommandName.ToString() == "Search")
+            else if (e.CommandName == "Search")
             {
                 ContactGridBind();
             }

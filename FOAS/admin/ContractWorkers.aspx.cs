@@ -422,33 +422,33 @@ namespace FOAS.admin
             sql += " left join SubTypes SUBTYP on CW.Category = SUBTYP.ID";
             sql += " Where 1=1 ";
 
-            string dRss = cboSubReg.SelectedValue;
-            if (dRss != "0")
-                sql += " and CW.SregID = " + EscapeSql(dRss);
+            string sSubRegID = cboSubReg.SelectedValue;
+            if (sSubRegID != "0")
+                sql += " and CW.SregID = " + EscapeSql(sSubRegID);
 
-            string dWE = cboWork.SelectedValue;
-            if (dWE != "0")
-                sql += " and CW.FloorID = " + EscapeSql(dWE);
+            string sFloorID = cboWork.SelectedValue;
+            if (sFloorID != "0")
+                sql += " and CW.FloorID = " + EscapeSql(sFloorID);
 
-            string desig1 = cboBusiness.SelectedValue;
-            if (desig1 != "0")
-                sql += " and CW.BgrpID = " + EscapeSql(desig1);
+            string sBGrpID = cboBusiness.SelectedValue;
+            if (sBGrpID != "0")
+                sql += " and CW.BgrpID = " + EscapeSql(sBGrpID);
 
-            string dDID = cboDeptID.SelectedValue;
-            if (dDID != "0")
-                sql += " and CW.DeptID = " + EscapeSql(dDID);
+            string sDeptID = cboDeptID.SelectedValue;
+            if (sDeptID != "0")
+                sql += " and CW.DeptID = " + EscapeSql(sDeptID);
 
-            string dCA = cboCategory.SelectedValue;
-            if (dCA != "0")
-                sql += " and CW.Category = " + EscapeSql(dCA);
+            string sCategoryID = cboCategory.SelectedValue;
+            if (sCategoryID != "0")
+                sql += " and CW.Category = " + EscapeSql(sCategoryID);
 
-            string dCT = cboBulding.SelectedValue;
-            if (dCT != "0")
-                sql += " and CW.BldgId = " + EscapeSql(dCT);
+            string sBldgID = cboBulding.SelectedValue;
+            if (sBldgID != "0")
+                sql += " and CW.BldgId = " + EscapeSql(sBldgID);
 
-            string dSec = cboSec.SelectedValue;
-            if (dSec != "0")
-                sql += " and CW.SectId = " + EscapeSql(dSec);
+            string sSectID = cboSec.SelectedValue;
+            if (sSectID != "0")
+                sql += " and CW.SectId = " + EscapeSql(sSectID);
 
             if (txtName.Text.Trim() != string.Empty)
                 sql += " and CW.Name like '%" + EscapeSql(txtName.Text.Trim()) + "%' ";
@@ -483,8 +483,8 @@ namespace FOAS.admin
             if (Dob != String.Empty)
                 sql += " and CW.DOB = #" + Dob + "#";
 
-            string sValidFrom = FOAS.CodeLibrary.DateFunctions.ConvertDtFormat(txtValidFrom.DateValue.ToString().Trim());
-            string sValidTo = FOAS.CodeLibrary.DateFunctions.ConvertDtFormat(txtValidTo.DateValue.ToString().Trim());
+            string sValidFrom = FOAS.CodeLibrary.DateFunctions.ConvertDtFormat(txtValidFrom.DateValue.Trim());
+            string sValidTo = FOAS.CodeLibrary.DateFunctions.ConvertDtFormat(txtValidTo.DateValue.Trim());
             if (sValidFrom != string.Empty)
                 sql += " and CW.ValidFrom >= #" + sValidFrom + "#";
             if (sValidTo != string.Empty)
@@ -583,18 +583,18 @@ namespace FOAS.admin
             sSrcPath = FOASCommon.
                             GetPathInfo(FOAS.CodeLibrary.FOASCommon.PathVariables.Images_ContractWorker, true);
 
-            if (txtValidFrom.DateValue.ToString() != "")
+            if (txtValidFrom.DateValue != "")
             {
-                sValidfrom = "'" + DateFunctions.ConvertDtFormat(txtValidFrom.DateValue.ToString()) + "'";
+                sValidfrom = "'" + DateFunctions.ConvertDtFormat(txtValidFrom.DateValue) + "'";
             }
             else
             {
                 sValidfrom = "NULL";
             }
 
-            if (txtValidTo.DateValue.ToString() != "")
+            if (txtValidTo.DateValue != "")
             {
-                sValidTodate = "'" + DateFunctions.ConvertDtFormat(txtValidTo.DateValue.ToString()) + "'";
+                sValidTodate = "'" + DateFunctions.ConvertDtFormat(txtValidTo.DateValue) + "'";
             }
             else
             {
@@ -622,7 +622,7 @@ namespace FOAS.admin
                             cboSubReg.SelectedValue + "," : "NULL,";
                 sql += (cboBulding.SelectedValue.Trim() != "0") ?
                             cboBulding.SelectedValue + "," : "NULL,";
-                sql += (cboWork.SelectedValue.ToString().Trim() != "0") ?
+                sql += (cboWork.SelectedValue.Trim() != "0") ?
                             cboWork.SelectedValue + "," : "NULL,";
                 sql += "'" + EscapeSql(txtAddress.Text.Trim()) + "',";
                 sql += "'" + EscapeSql(txtCity.Text.Trim()) + "',";
@@ -905,10 +905,10 @@ namespace FOAS.admin
             string strSql = "Select TokenNo, ImageFileExtn,";
             strSql += " '__' & TokenNo & '.' & ImageFileExtn as [FileName] ";
             strSql += " From ContractWorkers";
-            DataTable TEMPDT = dataService.GetDataTable(strSql);
+            DataTable dtTempImages = dataService.GetDataTable(strSql);
             try
             {
-                foreach (DataRow DR in TEMPDT.Rows)
+                foreach (DataRow DR in dtTempImages.Rows)
                 {
                     File.Delete(sPath + "__" + DR[0].ToString() + "." + sExtn);
 

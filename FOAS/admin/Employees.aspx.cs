@@ -266,7 +266,7 @@ namespace FOAS.admin
             }
             // "0" is the value of the select entry, meaning no filter. The same holds for the
             // department, section and business group lists below.
-            string strCategory = cboCatg.SelectedValue.ToString().Trim();
+            string strCategory = cboCatg.SelectedValue.Trim();
             if (strCategory != "0")
             {
                 strQuery = strQuery + " and E.Category = " + SqlInteger(strCategory) + " ";
@@ -372,9 +372,9 @@ namespace FOAS.admin
                 return;
             }
             string Query = string.Empty;
-            string statusVal = SqlInteger(cboStatus.SelectedValue.ToString().Trim());
+            string statusVal = SqlInteger(cboStatus.SelectedValue.Trim());
             string strResultCode;
-            string authVal = SqlInteger(cboAuthorizer.SelectedValue.ToString().Trim());
+            string authVal = SqlInteger(cboAuthorizer.SelectedValue.Trim());
             string strValues = "";
             string strFields = "";
             string strSetValues = "";
@@ -666,8 +666,8 @@ namespace FOAS.admin
             sQuery += " Left Join Employees Emp on Emp.Code=MR.AuthorizedByCode ";
             sQuery = sQuery + " where E.ID=" + grdMain.Rows[e.RowIndex].Cells[1].Text;
             sQuery = sQuery + " or Emp.ID=" + grdMain.Rows[e.RowIndex].Cells[1].Text;
-            DataTable dose = dataService.GetDataTable(sQuery);
-            if (dose.Rows.Count > 0)
+            DataTable dtReferences = dataService.GetDataTable(sQuery);
+            if (dtReferences.Rows.Count > 0)
             {
                 // This text is a marker rather than a database error. It is matched again below to
                 // show the friendlier message, so both strings must stay identical.

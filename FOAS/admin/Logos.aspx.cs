@@ -100,7 +100,7 @@ namespace FOAS.admin
                 //------------------------------------------Company Logo
                 if (myFile.ContentLength > 0)
                 {
-                    if (myFile.ContentType.ToString().ToLower().Substring(0, 5) == "image" && FOASCommon.IsImageFileName(myFile.FileName))
+                    if (myFile.ContentType.ToLower().Substring(0, 5) == "image" && FOASCommon.IsImageFileName(myFile.FileName))
                     {
                         if ((myFile.ContentLength / 1024) <= iFileSizeMax)
                         {
@@ -131,7 +131,7 @@ namespace FOAS.admin
                 //------------------------------------------Badge Logo
                 if (fluBadgeLogo.PostedFile.ContentLength > 0)
                 {
-                    if (badgeFile.ContentType.ToString().ToLower().Substring(0, 5) == "image" && FOASCommon.IsImageFileName(badgeFile.FileName))
+                    if (badgeFile.ContentType.ToLower().Substring(0, 5) == "image" && FOASCommon.IsImageFileName(badgeFile.FileName))
                     {
                         if ((badgeFile.ContentLength / 1024) <= iFileSizeMax)
                         {
@@ -173,8 +173,8 @@ namespace FOAS.admin
         {
             int iHeight = 0;
             int iWidth = 0;
-            int iHeight1 = 0;
-            int iWidth1 = 0;
+            int iBadgeHeight = 0;
+            int iBadgeWidth = 0;
             string imgStyle = string.Empty;
 
             try
@@ -213,23 +213,23 @@ namespace FOAS.admin
                     objImage1 = new System.Drawing.Bitmap(appPath);
                     if (objImage1.Height > 60)
                     {
-                        iHeight1 = 60;
+                        iBadgeHeight = 60;
                     }
                     else
                     {
-                        iHeight1 = objImage1.Height;
+                        iBadgeHeight = objImage1.Height;
                     }
                     if (objImage1.Width > 60)
                     {
-                        iWidth1 = 60;
+                        iBadgeWidth = 60;
                     }
                     else
                     {
-                        iWidth1 = objImage1.Width;
+                        iBadgeWidth = objImage1.Width;
                     }
                     imgBadgeLogo.ImageUrl = "..\\include\\images\\" + CodeLibrary.FOASCommon.GetApplicationVarValue("system/badgelogo");
-                    imgBadgeLogo.Height = iHeight1;
-                    imgBadgeLogo.Width = iWidth1;
+                    imgBadgeLogo.Height = iBadgeHeight;
+                    imgBadgeLogo.Width = iBadgeWidth;
                     objImage1 = null;
                 }
             }

@@ -303,12 +303,12 @@ namespace FOAS.admin
                 }
                 }
                 string strUpdate = "";
-                strUpdate += cboType.SelectedValue.ToString().Trim() == "0" ? "Type=Null," : "Type='" + SqlText(cboType.SelectedValue.ToString()) + "',";
-                strUpdate += cboCategory.SelectedValue.ToString().Trim() == "0" ? "[Category]=Null," : "[Category]='" + SqlText(cboCategory.SelectedValue.ToString()) + "',";
-                strUpdate += cboGroup.SelectedValue.ToString().Trim() == "0" ? "[Group]=Null," : "[Group]='" + SqlText(cboGroup.SelectedValue.ToString()) + "',";
-                strUpdate += cboAssetGroup.SelectedValue.ToString().Trim() == "0" ? "[AssetGroup]=Null," : "[AssetGroup]='" + SqlText(cboAssetGroup.SelectedValue.ToString()) + "',";
-                strUpdate += cboAssetType.SelectedValue.ToString().Trim() == "0" ? "[AssetType]=Null," : "[AssetType]='" + SqlText(cboAssetType.SelectedValue.ToString()) + "',";
-                strUpdate += cboMake.SelectedValue.ToString().Trim() == "0" ? "[Make]=Null," : "[make]='" + SqlText(cboMake.SelectedValue.ToString()) + "',";
+                strUpdate += cboType.SelectedValue.Trim() == "0" ? "Type=Null," : "Type='" + SqlText(cboType.SelectedValue) + "',";
+                strUpdate += cboCategory.SelectedValue.Trim() == "0" ? "[Category]=Null," : "[Category]='" + SqlText(cboCategory.SelectedValue) + "',";
+                strUpdate += cboGroup.SelectedValue.Trim() == "0" ? "[Group]=Null," : "[Group]='" + SqlText(cboGroup.SelectedValue) + "',";
+                strUpdate += cboAssetGroup.SelectedValue.Trim() == "0" ? "[AssetGroup]=Null," : "[AssetGroup]='" + SqlText(cboAssetGroup.SelectedValue) + "',";
+                strUpdate += cboAssetType.SelectedValue.Trim() == "0" ? "[AssetType]=Null," : "[AssetType]='" + SqlText(cboAssetType.SelectedValue) + "',";
+                strUpdate += cboMake.SelectedValue.Trim() == "0" ? "[Make]=Null," : "[make]='" + SqlText(cboMake.SelectedValue) + "',";
                 strUpdate += txtRate.Text == "" ? "Rate='0'," : "Rate='" + SqlText(txtRate.Text) + "',";
                 strUpdate += hdnAssetOwner.Value == "" ? "AssetOwner=null," : "AssetOwner='" + SqlText(hdnAssetOwner.Value) + "',";
                 strUpdate += txtAssetID.Text == "" ? "AssetID=null," : "AssetID='" + SqlText(txtAssetID.Text.Trim()) + "',";

@@ -116,17 +116,17 @@ namespace FOAS.admin
                     }
                     else
                     {
-                        string var = "SELECT ID,SRegID,TokenNo,[Name],Address,City,"
+                        string sqlStr = "SELECT ID,SRegID,TokenNo,[Name],Address,City,"
                             + FOAS.CodeLibrary.FOASCommon.GetDateFormat("DoB", "DoB", false) + ",";
-                        var += "FatherName,DeptID,SectID,BldgID,FloorID,Category,BGrpID,switch(IsActive = True, 'Active',"
+                        sqlStr += "FatherName,DeptID,SectID,BldgID,FloorID,Category,BGrpID,switch(IsActive = True, 'Active',"
                             + "IsActive = False, 'InActive') as  Status,"
                             + FOAS.CodeLibrary.FOASCommon.GetDateFormat("ValidFrom", "ValidFrom", false) + ",";
-                        var += FOAS.CodeLibrary.FOASCommon.GetDateFormat("ValidTo", "ValidTo", false)
+                        sqlStr += FOAS.CodeLibrary.FOASCommon.GetDateFormat("ValidTo", "ValidTo", false)
                             + ",Remarks,ImageFileExtn,"
                             + "CreatedBy,CreatedOn,LastModifiedBy,LastModifiedOn,LastName FROM NonEmployees "
                             + "where TokenNo ='" + EscapeSql(TokenNo) + "'";
 
-                        DataTable dt = dataService.GetDataTable(var);
+                        DataTable dt = dataService.GetDataTable(sqlStr);
 
                         if (dt.Rows.Count > 0)
                         {
@@ -155,8 +155,8 @@ namespace FOAS.admin
                                 cboBusiness.SelectedIndex = cboBusiness.Items.IndexOf(
                                     cboBusiness.Items.FindByValue(ItemData["BgrpID"].ToString()));
                                 string Status = ItemData["Status"].ToString().ToLower();
-                                string s = Status == "inactive" ? "0" : "1";
-                                cboStatus.SelectedIndex = cboStatus.Items.IndexOf(cboStatus.Items.FindByValue(s));
+                                string statusValue = Status == "inactive" ? "0" : "1";
+                                cboStatus.SelectedIndex = cboStatus.Items.IndexOf(cboStatus.Items.FindByValue(statusValue));
 
                                 txtRemarks.Text = ItemData["Remarks"].ToString();
                                 txtDatePicker.DateValue = ItemData["DoB"].ToString();
@@ -308,44 +308,44 @@ namespace FOAS.admin
             var_sql += " left join SubTypes SUBTYP on NE.Category = SUBTYP.ID Where 1=1";
 
             string regid = cboSubReg.SelectedValue.Trim();
-            if (cboSubReg.SelectedIndex.ToString() != "0")
+            if (cboSubReg.SelectedIndex != 0)
             {
                 var_sql += " and NE.SregID = " + regid;
             }
 
 
-            string worker = cboWork.SelectedValue.Trim();
-            if (cboWork.SelectedIndex.ToString() != "0")
+            string floorid = cboWork.SelectedValue.Trim();
+            if (cboWork.SelectedIndex != 0)
             {
-                var_sql += " and NE.FloorID = " + worker;
+                var_sql += " and NE.FloorID = " + floorid;
             }
 
             string Bgroup = cboBusiness.SelectedValue.Trim();
-            if (cboBusiness.SelectedIndex.ToString() != "0")
+            if (cboBusiness.SelectedIndex != 0)
             {
                 var_sql += " and NE.BgrpID = " + Bgroup;
             }
 
             string departid = cboDeptID.SelectedValue.Trim();
-            if (cboDeptID.SelectedIndex.ToString() != "0")
+            if (cboDeptID.SelectedIndex != 0)
             {
                 var_sql += " and NE.DeptID = " + departid;
             }
 
             string catid = cboCategory.SelectedValue.Trim();
-            if (cboCategory.SelectedIndex.ToString() != "0")
+            if (cboCategory.SelectedIndex != 0)
             {
                 var_sql += " and NE.Category = " + catid;
             }
 
             string bldgid = cboBulding.SelectedValue.Trim();
-            if (cboBulding.SelectedIndex.ToString() != "0")
+            if (cboBulding.SelectedIndex != 0)
             {
                 var_sql += " and NE.BldgID = " + bldgid;
             }
 
             string sectid = cboSec.SelectedValue.Trim();
-            if (cboSec.SelectedIndex.ToString() != "0")
+            if (cboSec.SelectedIndex != 0)
             {
                 var_sql += " and NE.SectId = " + sectid;
             }
@@ -500,18 +500,18 @@ namespace FOAS.admin
 
             #region "Date values..."
 
-            if (txtValidFrom.DateValue.ToString() != "")
+            if (txtValidFrom.DateValue != "")
             {
-                validFromDate = "'" + DateFunctions.ConvertDtFormat(txtValidFrom.DateValue.ToString()) + "'";
+                validFromDate = "'" + DateFunctions.ConvertDtFormat(txtValidFrom.DateValue) + "'";
             }
             else
             {
                 validFromDate = "NULL";
             }
 
-            if (txtValidTo.DateValue.ToString() != "")
+            if (txtValidTo.DateValue != "")
             {
-                validToDate = "'" + DateFunctions.ConvertDtFormat(txtValidTo.DateValue.ToString()) + "'";
+                validToDate = "'" + DateFunctions.ConvertDtFormat(txtValidTo.DateValue) + "'";
             }
             else
             {
@@ -546,7 +546,7 @@ namespace FOAS.admin
 
                 sqlStr += (cboBulding.SelectedValue.Trim() != "0") ? cboBulding.SelectedValue + "," : "NULL,";
 
-                sqlStr += (cboWork.SelectedValue.ToString().Trim() != "0") ? cboWork.SelectedValue + "," : "NULL,";
+                sqlStr += (cboWork.SelectedValue.Trim() != "0") ? cboWork.SelectedValue + "," : "NULL,";
 
                 sqlStr += "'" + EscapeSql(txtAddress.Text.Trim()) + "',";
 

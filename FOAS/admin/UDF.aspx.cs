@@ -103,21 +103,21 @@ namespace FOAS.admin
                 txtMaxLen.Attributes.Add("onkeypress", "return isNumeric(event);");
 
                 Label lblSlNo = (Label)e.Row.FindControl("lblSlNo");
-                lblSlNo.Text = (Convert.ToInt64(e.Row.DataItemIndex) + 1).ToString();
+                lblSlNo.Text = (e.Row.DataItemIndex + 1).ToString();
 
                 strIsActivate = e.Row.Cells[0].Text;
                 strType = e.Row.Cells[1].Text;
                 string strDropDownKey="";
                 strDropDownKey = e.Row.Cells[3].Text;
 
-                string strIsActive_DRPDelectedSNo = (strIsActivate.ToLower() == "true") ? "1" : "0";
+                string strIsActiveValue = (strIsActivate.ToLower() == "true") ? "1" : "0";
                 //Active/InActive ....
-                DropDownList DRP1 = (DropDownList)e.Row.FindControl("IsActivate");
-                DRP1.Items.Add(new ListItem("No", "0"));
-                DRP1.Items.Add(new ListItem("Yes", "1"));
+                DropDownList DRPIsActive = (DropDownList)e.Row.FindControl("IsActivate");
+                DRPIsActive.Items.Add(new ListItem("No", "0"));
+                DRPIsActive.Items.Add(new ListItem("Yes", "1"));
                 if (strIsActivate != string.Empty)
                 {
-                    DRP1.SelectedIndex = DRP1.Items.IndexOf(DRP1.Items.FindByValue(strIsActive_DRPDelectedSNo));
+                    DRPIsActive.SelectedIndex = DRPIsActive.Items.IndexOf(DRPIsActive.Items.FindByValue(strIsActiveValue));
                 }
 
                 DropDownList DRPType = (DropDownList)e.Row.FindControl("TypeList");
@@ -176,30 +176,30 @@ namespace FOAS.admin
                         DropDownList DRPType = (DropDownList)data.FindControl("TypeList");
                         strSqlCommand += ", Type='" + DRPType.SelectedValue + "'";
                     }
-                    HtmlInputText txtMaxLegth = (HtmlInputText)data.FindControl("txtMaxLen");
-                    string strMaxLength = string.Empty;
-                    if (txtMaxLegth.Value.ToLower() != string.Empty)
+                    HtmlInputText txtMaxLen = (HtmlInputText)data.FindControl("txtMaxLen");
+                    string strSetClause = string.Empty;
+                    if (txtMaxLen.Value.ToLower() != string.Empty)
                     {
-                        strMaxLength = ", MaxSize=" + ToSqlNumber(txtMaxLegth.Value);
+                        strSetClause = ", MaxSize=" + ToSqlNumber(txtMaxLen.Value);
                     }
                     else
                     {
-                        strMaxLength = ", MaxSize=null";
+                        strSetClause = ", MaxSize=null";
                     }
-                    strSqlCommand += strMaxLength;
+                    strSqlCommand += strSetClause;
 
-                    DropDownList DRPDroKey = (DropDownList)data.FindControl("cboKey");
-                    if (DRPDroKey.SelectedIndex == 0)
+                    DropDownList cboKey = (DropDownList)data.FindControl("cboKey");
+                    if (cboKey.SelectedIndex == 0)
                     {
-                        strMaxLength = ", DropDownKey = null";
+                        strSetClause = ", DropDownKey = null";
                     }
                     else
                     {
-                        strKey = DRPDroKey.SelectedValue;
+                        strKey = cboKey.SelectedValue;
                         strKey = strKey.Substring(0, strKey.Length - 1);
-                        strMaxLength = ", DropDownKey='" + strKey + "'";
+                        strSetClause = ", DropDownKey='" + strKey + "'";
                     }
-                    strSqlCommand += strMaxLength;
+                    strSqlCommand += strSetClause;
 
                     strSqlCommand = strSqlCommand + " where Regid=" + ToSqlNumber(hdnTxtModID.Value) + " and Code='" + data.Cells[2].Text + "'" + "!|~|"; 
                 }
@@ -212,7 +212,7 @@ namespace FOAS.admin
                     if (!System.Text.RegularExpressions.Regex.IsMatch(strArray[i], "^[A-Za-z0-9_]+$"))
                         continue;
                     strSqlCommand=strSqlCommand+ " Update " + UDFLayout.GetTableName(cboModuleList.SelectedItem.Text) + " set ";
-                    strSqlCommand=strSqlCommand+ " udf"+ strArray[i].ToString() +" = null" + "!|~|";
+                    strSqlCommand=strSqlCommand+ " udf"+ strArray[i] +" = null" + "!|~|";
                 }
                 string result = dataService.ExecCommand(strSqlCommand);
                 if (result == string.Empty)
@@ -243,8 +243,7 @@ namespace FOAS.admin
             strSQL = strSQL + " MID([name],(INSTR(Name,'|')+1),50)) as SubName";
             strSQL = strSQL + " From SubTypes  Where Code='SubTypeDef' ";
             strSQL = strSQL + "  And IsActive = True and IsEditable= True";
-            DataTable dt = dataService.GetDataTable(strSQL);
-            return dt;
+            return dataService.GetDataTable(strSQL);
         }
 
         private static string ToSqlNumber(string value)

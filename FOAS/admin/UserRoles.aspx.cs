@@ -142,7 +142,7 @@ namespace FOAS.admin
                         {
                             for (int j = 1; j < grdMain.Columns.Count - 1; j++)
                             {
-                                strSql = "select [" + grdMain.Columns[j + 1].HeaderText.ToString() + "]";
+                                strSql = "select [" + grdMain.Columns[j + 1].HeaderText + "]";
                                 strSql = strSql + " from vwACL_List where RoleName='" + txtRole.Text.Trim().Replace("'", "''") +
                                          "' and ModuleName='" + grdMain.Rows[i].Cells[1].Text.Trim().Replace("'", "''") +
                                           "'";
@@ -153,7 +153,7 @@ namespace FOAS.admin
 
                                 strValue = CodeLibrary.dataService.GetScalar(strSql);
 
-                                CheckBox mycheck = (CheckBox)grdMain.Rows[i].FindControl("chk" + grdMain.Columns[j + 1].HeaderText.ToString());
+                                CheckBox mycheck = (CheckBox)grdMain.Rows[i].FindControl("chk" + grdMain.Columns[j + 1].HeaderText);
                                 mycheck.Checked = System.Convert.ToBoolean(strValue);
 
                              
@@ -207,13 +207,13 @@ namespace FOAS.admin
                     {
                         for (int j = 1; j < grdMain.Columns.Count - 1; j++)
                         {
-                            ((CheckBox)grdMain.Rows[i].FindControl("chk" + grdMain.Columns[j + 1].HeaderText.ToString())).Checked = true;
+                            ((CheckBox)grdMain.Rows[i].FindControl("chk" + grdMain.Columns[j + 1].HeaderText)).Checked = true;
                         }
                     }
 
                     for (int j = 2; j < grdMain.Columns.Count; j++)
                     {
-                        ((CheckBox)grdMain.HeaderRow.FindControl("chkH" + grdMain.Columns[j].HeaderText.ToString())).Checked = true;
+                        ((CheckBox)grdMain.HeaderRow.FindControl("chkH" + grdMain.Columns[j].HeaderText)).Checked = true;
                     }
 
                     grdMain.Columns[0].Visible = false;
@@ -574,7 +574,7 @@ namespace FOAS.admin
                     return;
                 }
 
-                strSql = " insert into SubTypes(Name,Code,DefaultModuleID,CreatedBy) values('" + txtRole.Text.Trim().Replace("'", "''") + "','" + CodeLibrary.FOASCommon.ST_CODE_USER_ROLE + "','" + cboModules.SelectedValue.ToString().Replace("'", "''") + "','" + System.Convert.ToString(Session["LoginID"]).Replace("'", "''") + "')";
+                strSql = " insert into SubTypes(Name,Code,DefaultModuleID,CreatedBy) values('" + txtRole.Text.Trim().Replace("'", "''") + "','" + CodeLibrary.FOASCommon.ST_CODE_USER_ROLE + "','" + cboModules.SelectedValue.Replace("'", "''") + "','" + System.Convert.ToString(Session["LoginID"]).Replace("'", "''") + "')";
 
                 strResult = CodeLibrary.dataService.ExecCommand(strSql, ref strOutput);
 
@@ -586,7 +586,7 @@ namespace FOAS.admin
                         GridViewRow mygrid = grdMain.Rows[i];
                         for (int j = 1; j < grdMain.Columns.Count - 1; j++)
                         {
-                            bChecks[j] = ((CheckBox)mygrid.FindControl("chk" + grdMain.Columns[j + 1].HeaderText.ToString())).Checked;
+                            bChecks[j] = ((CheckBox)mygrid.FindControl("chk" + grdMain.Columns[j + 1].HeaderText)).Checked;
                         }
                         strSql = "insert into ACL values(" + strOutput + "," + System.Convert.ToInt32(grdMain.Rows[i].Cells[0].Text.Trim()) + "," + getBool(bChecks[1]) + "," + getBool(bChecks[2]) + "," + getBool(bChecks[3]) + "," + getBool(bChecks[4]) + "," + getBool(bChecks[5]) + "," + getBool(bChecks[6]) + "," + getBool(bChecks[7]) + "," + getBool(bChecks[8]) + ") ";
                         strResult = CodeLibrary.dataService.ExecCommand(strSql);
@@ -604,7 +604,7 @@ namespace FOAS.admin
                     return;
                 }
 
-                strSql = "update SubTypes set Name='" + txtRole.Text.Trim().Replace("'", "''") + "',DefaultModuleID='" + cboModules.SelectedValue.ToString().Replace("'", "''") + "', LastModifiedBy='" + System.Convert.ToString(Session["LoginID"]).Replace("'", "''") + "', LastModifiedOn=date() where Code='" + CodeLibrary.FOASCommon.ST_CODE_USER_ROLE + "' and ID=" + System.Convert.ToInt32(txtRoleID.Value);
+                strSql = "update SubTypes set Name='" + txtRole.Text.Trim().Replace("'", "''") + "',DefaultModuleID='" + cboModules.SelectedValue.Replace("'", "''") + "', LastModifiedBy='" + System.Convert.ToString(Session["LoginID"]).Replace("'", "''") + "', LastModifiedOn=date() where Code='" + CodeLibrary.FOASCommon.ST_CODE_USER_ROLE + "' and ID=" + System.Convert.ToInt32(txtRoleID.Value);
                 strResult = CodeLibrary.dataService.ExecCommand(strSql);
 
                 if (strResult == string.Empty)
@@ -615,7 +615,7 @@ namespace FOAS.admin
                         GridViewRow mygrid = grdMain.Rows[i];
                         for (int j = 1; j < grdMain.Columns.Count - 1; j++)
                         {
-                            bChecks[j] = ((CheckBox)mygrid.FindControl("chk" + grdMain.Columns[j + 1].HeaderText.ToString())).Checked;
+                            bChecks[j] = ((CheckBox)mygrid.FindControl("chk" + grdMain.Columns[j + 1].HeaderText)).Checked;
                         }
                         strSql = "update ACL set [Enabled]=" + getBool(bChecks[1]) + ", [List]=" + getBool(bChecks[2]) + ", [View]=" + getBool(bChecks[3]) + ", [Insert]=" + getBool(bChecks[4]) + ",[Update]=" + getBool(bChecks[5]) + ", [Delete]=" + getBool(bChecks[6]) + ", [Export]=" + getBool(bChecks[7]) + ", [Import]=" + getBool(bChecks[8]) + " where ModuleID = " + System.Convert.ToInt32(grdMain.Rows[i].Cells[0].Text.Trim()) + " and RoleID = " + System.Convert.ToInt32(txtRoleID.Value) + "";
 

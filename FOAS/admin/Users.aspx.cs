@@ -128,12 +128,12 @@ namespace FOAS.admin
                                 {
                                     cboStatus.SelectedValue = "0";
                                 }
-                                string sonline = "";
-                                string sonline1 = "";
+                                string sIsAdmin = "";
+                                string sIsAdminValue = "";
                                 
-                                sonline = rs["IsAdmin"].ToString().ToLower();
-                                sonline1 = (sonline == "true" ? "1" : "0");
-                                cboAdmin.SelectedIndex = cboAdmin.Items.IndexOf(cboAdmin.Items.FindByValue( sonline1));
+                                sIsAdmin = rs["IsAdmin"].ToString().ToLower();
+                                sIsAdminValue = (sIsAdmin == "true" ? "1" : "0");
+                                cboAdmin.SelectedIndex = cboAdmin.Items.IndexOf(cboAdmin.Items.FindByValue( sIsAdminValue));
                                 cboDateFormat.SelectedIndex = cboDateFormat.Items.IndexOf(cboDateFormat.Items.FindByValue(rs["DTFormatID"].ToString().Trim()));
                                 if (rs["IsAdmin"].ToString().ToLower() == "true")
                                 {
@@ -348,12 +348,12 @@ namespace FOAS.admin
             string stStatus = cboStatus.SelectedValue.Trim();
             string stRole = (cboRole.SelectedValue.Trim() != "0" ? cboRole.SelectedValue.Trim() : "null");
             string stDateFormat = (cboDateFormat.SelectedValue.Trim() != "0" ? cboDateFormat.SelectedValue.Trim() : "null");
-            char bIsAdmin = Convert.ToChar(cboAdmin.SelectedValue.Trim());
+            char cIsAdmin = Convert.ToChar(cboAdmin.SelectedValue.Trim());
 
             if (txtLoginID.ReadOnly == false)
             {
-                string ss = CodeLibrary.dataService.GetScalar("select LoginID from UserLogins where LoginID = '" + txtLoginID.Text.Replace("'", "''") + "' ");
-                if (ss.ToLower() == txtLoginID.Text.ToLower())
+                string sExistingLoginID = CodeLibrary.dataService.GetScalar("select LoginID from UserLogins where LoginID = '" + txtLoginID.Text.Replace("'", "''") + "' ");
+                if (sExistingLoginID.ToLower() == txtLoginID.Text.ToLower())
                 {
                     lblMsg.Text = "Login ID already exists!";
                     return;
@@ -366,7 +366,7 @@ namespace FOAS.admin
                 sqlQ = sqlQ + txtName.Text.Trim().Replace("'", "''") + "',";
                 sqlQ = sqlQ + stRole + ",";
                 sqlQ = sqlQ + stStatus + ","; 
-                sqlQ = sqlQ + bIsAdmin + ",'";
+                sqlQ = sqlQ + cIsAdmin + ",'";
                 sqlQ = sqlQ + stDateFormat + "',";
                 sqlQ = sqlQ + "'" + Session["LoginID"].ToString() + "',";
                 sqlQ += "date(),'";
@@ -379,7 +379,7 @@ namespace FOAS.admin
                 sqlQ = sqlQ + " LastName = '" + txtLName.Text.Trim().Replace("'", "''") + "',";
                 sqlQ = sqlQ + " RoleID = " + stRole + ",";
                 sqlQ = sqlQ + " IsActive = " + stStatus + ",";
-                sqlQ = sqlQ + " IsAdmin = " + bIsAdmin + ",";
+                sqlQ = sqlQ + " IsAdmin = " + cIsAdmin + ",";
                 sqlQ = sqlQ + " DTFormatID = '" + stDateFormat + "',";
                 sqlQ = sqlQ + " LastModifiedBy = '" + Session["LoginID"].ToString() + "',";
                 sqlQ += " LastModifiedOn=date() ";

@@ -299,7 +299,7 @@ namespace FOAS.admin
             }
             else if (nCurrentStepNo == 3)
             {
-                int nCount = 1;
+                int nColSpan = 1;
                 int nCountCol = 0;
                 int nWidth = 10;
 
@@ -315,12 +315,12 @@ namespace FOAS.admin
                             continue;
                         }
 
-                        nCount = int.Parse(saColSpan[ri, ci]);
+                        nColSpan = int.Parse(saColSpan[ri, ci]);
                         nWidth = 0;
-                        if (nCount > 1)
+                        if (nColSpan > 1)
                         {
-                            nCountCol = nCount - 1;
-                            for (int i = ci; i < (ci + nCount); i++)
+                            nCountCol = nColSpan - 1;
+                            for (int i = ci; i < (ci + nColSpan); i++)
                             {
                                 nWidth = nWidth + int.Parse(alColWidths[i].ToString());
                             }
@@ -333,7 +333,7 @@ namespace FOAS.admin
                         dynamicCell.Width = Unit.Pixel(nWidth);
                         dynamicCell.HorizontalAlign = HorizontalAlign.Left;
                         dynamicCell.VerticalAlign = VerticalAlign.Top;
-                        dynamicCell.ColumnSpan = nCount;
+                        dynamicCell.ColumnSpan = nColSpan;
 
                         TextBox txt = new TextBox();
                         txt.ID = "txt" + ri.ToString() + "_" + ci.ToString();
@@ -354,8 +354,8 @@ namespace FOAS.admin
             }
             else if (nCurrentStepNo == 4 || nCurrentStepNo == 5 || nCurrentStepNo == 6 || nCurrentStepNo == 7)
             {
-                int nCount = 1;
-                int nCountRow = 1;
+                int nColSpan = 1;
+                int nRowSpan = 1;
                 int nCountCol = 0;
                 int nWidth = 10;
                 bool bDraw = true;
@@ -366,11 +366,11 @@ namespace FOAS.admin
                 {
                     for (int ci = 0; ci < nColCount; ci++)
                     {
-                        nCountRow = int.Parse(saRowSpan[ri, ci]);
+                        nRowSpan = int.Parse(saRowSpan[ri, ci]);
 
-                        if (nCountRow > 1)
+                        if (nRowSpan > 1)
                         {
-                            for (int ir = ri + 1; ir < (ri + nCountRow); ir++)
+                            for (int ir = ri + 1; ir < (ri + nRowSpan); ir++)
                             {
                                 arrIds[nIdx] = ir.ToString() + "-" + ci.ToString();
                                 nIdx++;
@@ -394,14 +394,14 @@ namespace FOAS.admin
                             continue;
                         }
 
-                        nCountRow = int.Parse(saRowSpan[ri, ci]);
-                        nCount = int.Parse(saColSpan[ri, ci]);
+                        nRowSpan = int.Parse(saRowSpan[ri, ci]);
+                        nColSpan = int.Parse(saColSpan[ri, ci]);
                         nWidth = 0;
 
-                        if (nCount > 1)
+                        if (nColSpan > 1)
                         {
-                            nCountCol = nCount - 1;
-                            for (int i = ci; i < (ci + nCount); i++)
+                            nCountCol = nColSpan - 1;
+                            for (int i = ci; i < (ci + nColSpan); i++)
                             {
                                 nWidth = nWidth + int.Parse(alColWidths[i].ToString());
                             }
@@ -424,8 +424,8 @@ namespace FOAS.admin
                             dynamicCell.Width = Unit.Pixel(nWidth);
                             dynamicCell.HorizontalAlign = HorizontalAlign.Left;
                             dynamicCell.VerticalAlign = VerticalAlign.Top;
-                            dynamicCell.ColumnSpan = nCount;
-                            dynamicCell.RowSpan = nCountRow;
+                            dynamicCell.ColumnSpan = nColSpan;
+                            dynamicCell.RowSpan = nRowSpan;
 
                             if (nCurrentStepNo == 4)
                             {
@@ -434,14 +434,14 @@ namespace FOAS.admin
                             }
                             else
                             {
-                                string sHorizonatlAlign = saCellHorizontalAlignments[ri, ci];
-                                if (sHorizonatlAlign == null)
+                                string sHorizontalAlign = saCellHorizontalAlignments[ri, ci];
+                                if (sHorizontalAlign == null)
                                 {
-                                    sHorizonatlAlign = DEFAULT_CELL_HORIZONTAL_ALIGN;
+                                    sHorizontalAlign = DEFAULT_CELL_HORIZONTAL_ALIGN;
                                 }
-                                else if (sHorizonatlAlign.ToLower() == "default")
+                                else if (sHorizontalAlign.ToLower() == "default")
                                 {
-                                    sHorizonatlAlign = DEFAULT_CELL_HORIZONTAL_ALIGN;
+                                    sHorizontalAlign = DEFAULT_CELL_HORIZONTAL_ALIGN;
                                 }
                                 string sVerticalAlign = saCellVerticalAlignments[ri, ci];
                                 if (sVerticalAlign == null)
@@ -454,7 +454,7 @@ namespace FOAS.admin
                                 }
 
 
-                                dynamicCell.HorizontalAlign = (HorizontalAlign)Enum.Parse(typeof(HorizontalAlign), sHorizonatlAlign, true);
+                                dynamicCell.HorizontalAlign = (HorizontalAlign)Enum.Parse(typeof(HorizontalAlign), sHorizontalAlign, true);
                                 dynamicCell.VerticalAlign = (VerticalAlign)Enum.Parse(typeof(VerticalAlign), sVerticalAlign, true);
 
                                 if (nCurrentStepNo == 5)
@@ -477,7 +477,7 @@ namespace FOAS.admin
                                         txtStyle.BorderStyle = BorderStyle.Solid;
                                         txtStyle.BorderWidth = 1;
                                         txtStyle.Attributes.Add("onkeypress", "return isAlphaNumeric_spl(event);");
-                                        if (sTxt.ToString() == "__CVP_FIELD_LABEL")
+                                        if (sTxt == "__CVP_FIELD_LABEL")
                                         {
                                             txtStyle.Text = DEFAULT_LABEL_STYLE;
                                         }
@@ -495,12 +495,12 @@ namespace FOAS.admin
                                     {
                                         dynamicCell.Controls.Add(new LiteralControl("&nbsp;"));
                                     }
-                                    else if (sTxt.ToString() == "__CVP_FIELD_LABEL")
+                                    else if (sTxt == "__CVP_FIELD_LABEL")
                                     {
                                         TextBox txtCap = new TextBox();
                                         txtCap.ID = "txt" + ri.ToString() + "_" + ci.ToString();
                                         txtCap.Width = Unit.Pixel(nWidth);
-                                        txtCap.Style["TEXT-ALIGN"] = sHorizonatlAlign;
+                                        txtCap.Style["TEXT-ALIGN"] = sHorizontalAlign;
                                         txtCap.BackColor = System.Drawing.Color.Transparent;
                                         txtCap.MaxLength = 100;
                                         txtCap.BorderStyle = BorderStyle.Solid;
@@ -508,7 +508,7 @@ namespace FOAS.admin
                                         txtCap.Attributes.Add("onkeypress", "return isAlphaNumeric_spl(event);");
                                         dynamicCell.Controls.Add(txtCap);
                                     }
-                                    else if (sTxt.ToString() !=
+                                    else if (sTxt !=
                                         string.Empty)
                                     {
                                         dynamicCell.Controls.Add(GetFieldsList("ddl" + ri.ToString() + "_" + ci.ToString(),
@@ -787,7 +787,7 @@ namespace FOAS.admin
                             for (int j = 0; j < nColCount; j++)
                             {
                                 if ((saCellFieldNames[i, j] != null) &&
-                                    (saCellFieldNames[i, j].ToString().ToLower() == "__cvp_field_label"))
+                                    (saCellFieldNames[i, j].ToLower() == "__cvp_field_label"))
                                 {
                                     bIsCaptionRequired = true;
                                 }
@@ -1321,14 +1321,14 @@ namespace FOAS.admin
                                 {
                                     dynamicCell.Wrap = false;
                                 }
-                                string sHorizonatlAlign = saCellHorizontalAlignments[ri, ci];
-                                if (sHorizonatlAlign == null)
+                                string sHorizontalAlign = saCellHorizontalAlignments[ri, ci];
+                                if (sHorizontalAlign == null)
                                 {
-                                    sHorizonatlAlign = DEFAULT_CELL_HORIZONTAL_ALIGN;
+                                    sHorizontalAlign = DEFAULT_CELL_HORIZONTAL_ALIGN;
                                 }
-                                else if (sHorizonatlAlign.ToLower() == "default")
+                                else if (sHorizontalAlign.ToLower() == "default")
                                 {
-                                    sHorizonatlAlign = DEFAULT_CELL_HORIZONTAL_ALIGN;
+                                    sHorizontalAlign = DEFAULT_CELL_HORIZONTAL_ALIGN;
                                 }
                                 string sVerticalAlign = saCellVerticalAlignments[ri, ci];
                                 if (sVerticalAlign == null)
@@ -1340,7 +1340,7 @@ namespace FOAS.admin
                                     sVerticalAlign = DEFAULT_CELL_VERTICAL_ALIGN;
                                 }
 
-                                dynamicCell.HorizontalAlign = (HorizontalAlign)Enum.Parse(typeof(HorizontalAlign), sHorizonatlAlign, true);
+                                dynamicCell.HorizontalAlign = (HorizontalAlign)Enum.Parse(typeof(HorizontalAlign), sHorizontalAlign, true);
                                 dynamicCell.VerticalAlign = (VerticalAlign)Enum.Parse(typeof(VerticalAlign), sVerticalAlign, true);
 
                                 string sCSS = saCellCSSNames[ri, ci];

@@ -87,7 +87,7 @@ namespace FOAS.admin
             if (!IsPostBack)
             {
                 SetFocus(txtClientIP);
-                GetExsitingDatas();
+                GetExistingData();
 
             }
         }
@@ -113,7 +113,7 @@ namespace FOAS.admin
                 string sResult = string.Empty;
                 string sSQL = string.Empty;
 
-                string strDump = hdnInsVal.Value.ToString();
+                string strDump = hdnInsVal.Value;
 
                 sSQL += " Delete from SubTypes where 1=1 and Code='RWCS'!|~|";
 
@@ -145,7 +145,7 @@ namespace FOAS.admin
             }
         }
 
-        private void GetExsitingDatas()
+        private void GetExistingData()
         {
 
             string sQry = string.Empty;

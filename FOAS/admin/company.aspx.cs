@@ -154,10 +154,10 @@ namespace FOAS.admin
         {
             if (e.CommandName == "Save")
             {
-                string _save_mode = "";
-                string _store = "";
-                string _mySQL = "";
-                string _change_log = "";
+                string _insert_columns = "";
+                string _insert_values = "";
+                string _sql = "";
+                string _update_sets = "";
                 string _ErrorString = string.Empty;
 
                 string _active = cboActive.SelectedValue.Trim();
@@ -240,21 +240,21 @@ namespace FOAS.admin
 
 
                 // Value "0" is the list's "none" entry. Each chosen list adds to three strings
-                // kept in step: _store holds values for insert, _save_mode the column names,
-                // _change_log "col=value," pairs for update. For example category 5 and type 2
-                // give _store "5,2," and _save_mode "category,type,".
+                // kept in step: _insert_values holds values for insert, _insert_columns the column names,
+                // _update_sets "col=value," pairs for update. For example category 5 and type 2
+                // give _insert_values "5,2," and _insert_columns "category,type,".
                 if (cboCategory.SelectedValue != "0")
                 {
-                    _store = _store + SqlNumber(cboCategory.SelectedValue.Trim()) + ","; _save_mode = _save_mode + "category,"; _change_log = _change_log + "Category=" + SqlNumber(cboCategory.SelectedValue.Trim()) + ",";
+                    _insert_values = _insert_values + SqlNumber(cboCategory.SelectedValue.Trim()) + ","; _insert_columns = _insert_columns + "category,"; _update_sets = _update_sets + "Category=" + SqlNumber(cboCategory.SelectedValue.Trim()) + ",";
                 }
                 if (cboGroup.SelectedValue != "0")
                 {
                     // group is a reserved word in Access SQL, so the column is bracketed.
-                    _store = _store + SqlNumber(cboGroup.SelectedValue.Trim()) + ","; _save_mode = _save_mode + "[group],"; _change_log = _change_log + "[Group]=" + SqlNumber(cboGroup.SelectedValue.Trim()) + ",";
+                    _insert_values = _insert_values + SqlNumber(cboGroup.SelectedValue.Trim()) + ","; _insert_columns = _insert_columns + "[group],"; _update_sets = _update_sets + "[Group]=" + SqlNumber(cboGroup.SelectedValue.Trim()) + ",";
                 }
                 if (cbotype.SelectedValue != "0")
                 {
-                    _store = _store + SqlNumber(cbotype.SelectedValue.Trim()) + ","; _save_mode = _save_mode + "type,"; _change_log = _change_log + "type=" + SqlNumber(cbotype.SelectedValue.Trim()) + ",";
+                    _insert_values = _insert_values + SqlNumber(cbotype.SelectedValue.Trim()) + ","; _insert_columns = _insert_columns + "type,"; _update_sets = _update_sets + "type=" + SqlNumber(cbotype.SelectedValue.Trim()) + ",";
                 }
 
                 // "new" is checked before "id", so a query string carrying both is treated as an
@@ -271,17 +271,17 @@ namespace FOAS.admin
                         lblMsg.Text = "Company already exists!";
                         return;
                     }
-                    // _save_mode and _store both end with a comma, so they slot in just before
+                    // _insert_columns and _insert_values both end with a comma, so they slot in just before
                     // contact1 in the column and value lists; when no list is chosen both are
                     // empty and the columns line up without them.
-                    _mySQL = @"Insert into company(CompanyName,AddressLine1,Addressline2,city,pin,"
-                                          + _save_mode + @"contact1,contact2,phone1,phone2,fax,Email,Website,isactive,createdby,createdon)values('"
+                    _sql = @"Insert into company(CompanyName,AddressLine1,Addressline2,city,pin,"
+                                          + _insert_columns + @"contact1,contact2,phone1,phone2,fax,Email,Website,isactive,createdby,createdon)values('"
                                           + SqlText(TxtCompName.Text.Trim()) + @"','"
                                           + SqlText(TxtAddress1.Text.Trim()) + @"','"
                                           + SqlText(TxtAddress2.Text.Trim()) + @"','"
                                           + SqlText(TxtCity.Text.Trim()) + @"','"
                                           + SqlText(TxtPin.Text.Trim()) + @"',"
-                                          + _store + _contact1ID + @","
+                                          + _insert_values + _contact1ID + @","
                                           + _contact2ID + @",'"
                                           + SqlText(TxtPhone1.Text.Trim()) + @"','"
                                           + SqlText(TxtPhone2.Text.Trim()) + @"','"
@@ -299,31 +299,31 @@ namespace FOAS.admin
                     // A non-numeric id becomes "null", so the where clause matches no row.
                     string _update_id = SqlNumber(Request["id"].ToString());
 
-                    _mySQL = @"Update company set ";
+                    _sql = @"Update company set ";
 
                     // On update an empty text box writes null to its column rather than leaving
                     // the old value.
-                    _mySQL += TxtCompName.Text.Trim() != "" ? "Companyname='" + SqlText(TxtCompName.Text.Trim()) + "'," : "Companyname=null,";
-                    _mySQL += TxtAddress1.Text.Trim() != "" ? "AddressLine1='" + SqlText(TxtAddress1.Text.Trim()) + "'," : "AddressLine1=null,";
-                    _mySQL += TxtAddress2.Text.Trim() != "" ? "addressline2='" + SqlText(TxtAddress2.Text.Trim()) + "'," : "addressline2=null,";
-                    _mySQL += TxtCity.Text.Trim() != "" ? "city='" + SqlText(TxtCity.Text.Trim()) + "'," : "city=null,";
-                    _mySQL += TxtPin.Text.Trim() != "" ? "pin='" + SqlText(TxtPin.Text.Trim()) + "'," : "pin=null,";
+                    _sql += TxtCompName.Text.Trim() != "" ? "Companyname='" + SqlText(TxtCompName.Text.Trim()) + "'," : "Companyname=null,";
+                    _sql += TxtAddress1.Text.Trim() != "" ? "AddressLine1='" + SqlText(TxtAddress1.Text.Trim()) + "'," : "AddressLine1=null,";
+                    _sql += TxtAddress2.Text.Trim() != "" ? "addressline2='" + SqlText(TxtAddress2.Text.Trim()) + "'," : "addressline2=null,";
+                    _sql += TxtCity.Text.Trim() != "" ? "city='" + SqlText(TxtCity.Text.Trim()) + "'," : "city=null,";
+                    _sql += TxtPin.Text.Trim() != "" ? "pin='" + SqlText(TxtPin.Text.Trim()) + "'," : "pin=null,";
                     // Category, group and type are written only when chosen; choosing "0" leaves
                     // the stored value unchanged.
-                    _mySQL += _change_log;
-                    _mySQL += hdncont1.Value.Trim() != "" ? "contact1=" + _contact1ID + "," : "contact1=null,";
-                    _mySQL += hdncont2.Value.Trim() != "" ? "contact2=" + _contact2ID + "," : "contact2=null,";
-                    _mySQL += TxtPhone1.Text.Trim() != "" ? "Phone1='" + SqlText(TxtPhone1.Text.Trim()) + "'," : "Phone1=null,";
-                    _mySQL += TxtPhone2.Text.Trim() != "" ? "Phone2='" + SqlText(TxtPhone2.Text.Trim()) + "'," : "Phone2=null,";
-                    _mySQL += TxtFax.Text.Trim() != "" ? "fax='" + SqlText(TxtFax.Text.Trim()) + "'," : "fax=null,";
-                    _mySQL += TxtEmail.Text.Trim() != "" ? "Email='" + SqlText(TxtEmail.Text.Trim()) + "'," : "Email=null,";
-                    _mySQL += TxtWeb.Text.Trim() != "" ? "website='" + SqlText(TxtWeb.Text.Trim()) + "'," : "website=null,";
-                    _mySQL += "isactive=" + _active + ",lastmodifiedby='" + Session["LoginID"] + "',lastmodifiedon=date() where id=" + _update_id + "";
+                    _sql += _update_sets;
+                    _sql += hdncont1.Value.Trim() != "" ? "contact1=" + _contact1ID + "," : "contact1=null,";
+                    _sql += hdncont2.Value.Trim() != "" ? "contact2=" + _contact2ID + "," : "contact2=null,";
+                    _sql += TxtPhone1.Text.Trim() != "" ? "Phone1='" + SqlText(TxtPhone1.Text.Trim()) + "'," : "Phone1=null,";
+                    _sql += TxtPhone2.Text.Trim() != "" ? "Phone2='" + SqlText(TxtPhone2.Text.Trim()) + "'," : "Phone2=null,";
+                    _sql += TxtFax.Text.Trim() != "" ? "fax='" + SqlText(TxtFax.Text.Trim()) + "'," : "fax=null,";
+                    _sql += TxtEmail.Text.Trim() != "" ? "Email='" + SqlText(TxtEmail.Text.Trim()) + "'," : "Email=null,";
+                    _sql += TxtWeb.Text.Trim() != "" ? "website='" + SqlText(TxtWeb.Text.Trim()) + "'," : "website=null,";
+                    _sql += "isactive=" + _active + ",lastmodifiedby='" + Session["LoginID"] + "',lastmodifiedon=date() where id=" + _update_id + "";
                 }
 
                 // ExecCommand returns an empty string on success and an error text otherwise;
                 // success redirects back to the plain search page.
-                _ErrorString = dataService.ExecCommand(_mySQL);
+                _ErrorString = dataService.ExecCommand(_sql);
 
                 if (_ErrorString == "")
                 {
@@ -578,8 +578,8 @@ namespace FOAS.admin
                 }
                 // The id comes from the rendered text of hidden column 0 and is concatenated
                 // without SqlNumber.
-                string _prog_id = grdMain.Rows[e.RowIndex].Cells[0].Text.Trim();
-                string _ErrorString = dataService.ExecCommand("Delete from Company where id=" + _prog_id);
+                string _delete_id = grdMain.Rows[e.RowIndex].Cells[0].Text.Trim();
+                string _ErrorString = dataService.ExecCommand("Delete from Company where id=" + _delete_id);
 
                 if (_ErrorString == "")
                 {
