@@ -122,9 +122,9 @@ namespace FOAS
                 grdMain.DataSource = dv;
                 grdMain.DataBind();
             }
-            catch (Exception msg)
+            catch (Exception ex)
             {
-                lblMsg.Text = msg.Message;
+                lblMsg.Text = ex.Message;
             }
         }
 

@@ -59,9 +59,7 @@ namespace FOAS
         #region FillDropDown
         protected void FillDropDown()
         {
-            DataTable dt = dataService.GetSubTypeList(FOASCommon.ST_CODE_CONTACTS_DESIGNATION, true, "");
-
-            cboDesig.DataSource = dt;
+            cboDesig.DataSource = dataService.GetSubTypeList(FOASCommon.ST_CODE_CONTACTS_DESIGNATION, true, "");
             cboDesig.DataTextField = "Name";
             cboDesig.DataValueField = "ID";
             cboDesig.DataBind();

@@ -96,12 +96,12 @@ namespace FOAS
                 Search = "Employee Search";
 
                 //Filter by Token No
-                string stemp = txtEmpCode.Text.Trim();
+                string sCode = txtEmpCode.Text.Trim();
                 // A blank code box adds no condition, so an empty search lists all active rows.
-                if (stemp != string.Empty)
+                if (sCode != string.Empty)
                 {
                     popupgv += @" and E.CODE Like ?";
-                    parameters.Add(new OleDbParameter("@Code", "%" + stemp + "%"));
+                    parameters.Add(new OleDbParameter("@Code", "%" + sCode + "%"));
                 }
                 //Filter By Department
                 string sdept = cboDepartment.SelectedValue;
@@ -142,11 +142,11 @@ namespace FOAS
                 sTitle = "Contractor List";
                 Search = "Contractor Search";
                 //Filter by Token No
-                string stemp = txtEmpCode.Text.Trim();
-                if (stemp != string.Empty)
+                string sCode = txtEmpCode.Text.Trim();
+                if (sCode != string.Empty)
                 {
                     popupgv += @" and C.TokenNo Like ?";
-                    parameters.Add(new OleDbParameter("@TokenNo", "%" + stemp + "%"));
+                    parameters.Add(new OleDbParameter("@TokenNo", "%" + sCode + "%"));
                 }
                 //Filter By Department
                 string sdept = cboDepartment.SelectedValue;
@@ -302,11 +302,11 @@ namespace FOAS
             scommandText += " Left Join SubTypes H on NE.Bgrpid = H.ID ";
             scommandText += " Where NE.IsActive = True";
             
-            string stemp = txtEmpCode.Text.Trim();
-            if (stemp != string.Empty)
+            string sCode = txtEmpCode.Text.Trim();
+            if (sCode != string.Empty)
             {
                 scommandText +=  @" and NE.Tokenno Like ?";
-                parameters.Add(new OleDbParameter("@Tokenno", "%" + stemp + "%"));
+                parameters.Add(new OleDbParameter("@Tokenno", "%" + sCode + "%"));
             }
             string sFName = txtEmpName.Text.Trim();
             if (sFName != string.Empty)
@@ -362,11 +362,11 @@ namespace FOAS
             popupgv += @" Left Join SubTypes S2 on E.SECTID=S2.ID ";
             popupgv += @" Where E.IsActive = True ";
             //Filter by Token No
-            string stemp = txtEmpCode.Text.Trim();
-            if (stemp != string.Empty)
+            string sCode = txtEmpCode.Text.Trim();
+            if (sCode != string.Empty)
             {
                 popupgv += @" and E.CODE Like ?";
-                parameters.Add(new OleDbParameter("@Code", "%" + stemp + "%"));
+                parameters.Add(new OleDbParameter("@Code", "%" + sCode + "%"));
             }
             //Filter By Department
             string sdept = cboDepartment.SelectedValue;
@@ -434,11 +434,11 @@ namespace FOAS
             popupgv += @" Left Join SubTypes H on CW.Bgrpid = H.ID ";
             popupgv += @" Where CW.IsActive = True ";
             //Filter by Token No
-            string stemp = txtEmpCode.Text.Trim();
-            if (stemp != string.Empty)
+            string sCode = txtEmpCode.Text.Trim();
+            if (sCode != string.Empty)
             {
                 popupgv += @" and CW.Tokenno Like ?";
-                parameters.Add(new OleDbParameter("@Tokenno", "%" + stemp + "%"));
+                parameters.Add(new OleDbParameter("@Tokenno", "%" + sCode + "%"));
             }
             //Filter By Department
             string sdept = cboDepartment.SelectedValue;

@@ -66,8 +66,8 @@ namespace FOAS
                     // shows the message.
                     string dim = vpd.GetTableDimension(strID);
                     string[] datsplit = dim.Split('|');
-                    win_height = Convert.ToInt32(datsplit[0].ToString());
-                    win_width = Convert.ToInt32(datsplit[1].ToString());
+                    win_height = Convert.ToInt32(datsplit[0]);
+                    win_width = Convert.ToInt32(datsplit[1]);
 
                     hdnWindowHeight.Value = win_height.ToString();
                     hdnWindowWidth.Value = win_width.ToString();

@@ -12,7 +12,7 @@ namespace FOAS
         /// <summary>
         /// SubTypes code whose active rows fill the vehicle type drop-down.
         /// </summary>
-        private const string ST_CODE_SUB_REGISTER = @"VehType";
+        private const string ST_CODE_VEHICLE_TYPE = @"VehType";
                
 
        
@@ -46,7 +46,7 @@ namespace FOAS
         /// </summary>
         private void FillDropDown()
         {
-            cboVechType.DataSource = dataService.GetSubTypeList(ST_CODE_SUB_REGISTER, true, "");
+            cboVechType.DataSource = dataService.GetSubTypeList(ST_CODE_VEHICLE_TYPE, true, "");
                
             cboVechType.DataTextField = "Name";
             cboVechType.DataValueField = "ID";
@@ -60,7 +60,7 @@ namespace FOAS
         private void GridViewBind()
         {
             string sCommandText = string.Empty;
-            string sRegNo = string.Empty; string sRegDesc=string.Empty;
+            string sRegNo = string.Empty; string sMake=string.Empty;
             List<OleDbParameter> parameters = new List<OleDbParameter>();
 
             sCommandText = @" Select V.Regno, V.ID, V.Type, V.Make, S.Name as TypeName ";
@@ -73,16 +73,16 @@ namespace FOAS
 
             //Filter by Register
 
-            string stemp = cboVechType.SelectedValue.Trim();
+            string sTypeID = cboVechType.SelectedValue.Trim();
             // "0" is the ID of the select-text row added by GetSubTypeList, meaning no type was
             // chosen.
-            if (stemp != @"0")
+            if (sTypeID != @"0")
             {
                 // OLE DB binds "?" markers by position, so each parameter must be added in the
                 // same order as its clause is appended.
                 sCommandText += @" And  V.Type Like ? ";
                 // Without wildcards this Like matches the ID exactly, e.g. "3" matches only 3.
-                parameters.Add(new OleDbParameter("@Type", stemp));
+                parameters.Add(new OleDbParameter("@Type", sTypeID));
             }
             //Filter by RegisterNo
             sRegNo = txtRegNo.Text.Trim();
@@ -93,11 +93,11 @@ namespace FOAS
             }
            
             //Filter by Description
-            sRegDesc = txtVechMake.Text.Trim();
-            if (sRegDesc != string.Empty)
+            sMake = txtVechMake.Text.Trim();
+            if (sMake != string.Empty)
             {
                 sCommandText += @" And V.Make Like ? ";
-                parameters.Add(new OleDbParameter("@Make", "%" + sRegDesc + "%"));
+                parameters.Add(new OleDbParameter("@Make", "%" + sMake + "%"));
             }
 
             // Every earlier fragment ends with a space, which keeps "Order By" separated from the

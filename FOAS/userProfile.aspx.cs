@@ -117,7 +117,7 @@ namespace FOAS
             // Read before validation so the later branches can tell whether anything changed; a
             // null first name gives just the last name.
             string UserName = dataService.GetScalar("select iif(isnull(Name),LastName,Name & ' ' & LastName) as name from userlogins where loginid='" + SqlQuote(txtLoginID.Text) + "'");
-            string OldDateFomat = dataService.GetScalar("select DTFormatID from userlogins where loginid='" + SqlQuote(txtLoginID.Text) + "'");
+            string OldDateFormatID = dataService.GetScalar("select DTFormatID from userlogins where loginid='" + SqlQuote(txtLoginID.Text) + "'");
 
             if (txtLName.Text.Trim().Length == 0)
             {
@@ -125,7 +125,7 @@ namespace FOAS
                 return;
             }
 
-            string strExecScalarResult = string.Empty;
+            string strExecResult = string.Empty;
 
             // Any text in either the current or new password box means a password change is
             // intended, and both are then required.
@@ -170,14 +170,14 @@ namespace FOAS
 
                 // When the current password is right and the date format changed, the profile update
                 // goes with the password update; the next branch saves the name with the password.
-                if (PwdText == dataService.GetScalar("select pwd from userlogins where loginid='" + SqlQuote(txtLoginID.Text) + "'") && OldDateFomat != cboDateFormat.SelectedValue.Trim())
+                if (PwdText == dataService.GetScalar("select pwd from userlogins where loginid='" + SqlQuote(txtLoginID.Text) + "'") && OldDateFormatID != cboDateFormat.SelectedValue.Trim())
                 {
-                    strExecScalarResult += dataService.ExecCommand("update userlogins set pwd='" + SqlQuote(NewPwdText) + "' where loginid='" + SqlQuote(txtLoginID.Text) + "';");
-                    strExecScalarResult += dataService.ExecCommand("update userlogins set name='" + SqlQuote(txtName.Text) + "',LastName='" + SqlQuote(txtLName.Text.Trim()) + "',DTFormatID='" + SqlQuote(cboDateFormat.SelectedValue.Trim()) + "' where loginid='" + SqlQuote(txtLoginID.Text) + "';");
+                    strExecResult += dataService.ExecCommand("update userlogins set pwd='" + SqlQuote(NewPwdText) + "' where loginid='" + SqlQuote(txtLoginID.Text) + "';");
+                    strExecResult += dataService.ExecCommand("update userlogins set name='" + SqlQuote(txtName.Text) + "',LastName='" + SqlQuote(txtLName.Text.Trim()) + "',DTFormatID='" + SqlQuote(cboDateFormat.SelectedValue.Trim()) + "' where loginid='" + SqlQuote(txtLoginID.Text) + "';");
                     // Each ExecCommand returns an empty string on success, so any non-empty text
                     // joined here marks a failure; the first update may already be saved when the
                     // second fails.
-                    if (strExecScalarResult.Length == 0)
+                    if (strExecResult.Length == 0)
                     {
                         //Reset Session
                         FOASCommon.FOAS_SessionStart();
@@ -185,20 +185,20 @@ namespace FOAS
                         return;
                     }
                     else
-                        lblMessage.Text = "Error updating password (" + strExecScalarResult + ")!";
+                        lblMessage.Text = "Error updating password (" + strExecResult + ")!";
                 }
                 else if (PwdText == dataService.GetScalar("select pwd from userlogins where loginid='" + SqlQuote(txtLoginID.Text) + "'"))
                 {
-                    strExecScalarResult = dataService.ExecCommand("update userlogins set pwd='" + SqlQuote(NewPwdText) + "' where loginid='" + SqlQuote(txtLoginID.Text) + "';");
-                    strExecScalarResult += dataService.ExecCommand("update userlogins set name='" + SqlQuote(txtName.Text) + "',LastName='" + SqlQuote(txtLName.Text.Trim()) + "',DTFormatID='" + SqlQuote(cboDateFormat.SelectedValue.Trim()) + "' where loginid='" + SqlQuote(txtLoginID.Text) + "';");
-                    if (strExecScalarResult.Length == 0)
+                    strExecResult = dataService.ExecCommand("update userlogins set pwd='" + SqlQuote(NewPwdText) + "' where loginid='" + SqlQuote(txtLoginID.Text) + "';");
+                    strExecResult += dataService.ExecCommand("update userlogins set name='" + SqlQuote(txtName.Text) + "',LastName='" + SqlQuote(txtLName.Text.Trim()) + "',DTFormatID='" + SqlQuote(cboDateFormat.SelectedValue.Trim()) + "' where loginid='" + SqlQuote(txtLoginID.Text) + "';");
+                    if (strExecResult.Length == 0)
                     {
                         FOASCommon.FOAS_SessionStart();
                         ClientScript.RegisterStartupScript(this.GetType(), "closeSuccessfull", "<script type='text/javascript'>alert('Password successfully changed!'); window.close();</script>");
                         return;
                     }
                     else
-                        lblMessage.Text = "Error updating password (" + strExecScalarResult + ")!";
+                        lblMessage.Text = "Error updating password (" + strExecResult + ")!";
                 }
                 else
                 {
@@ -222,10 +222,10 @@ namespace FOAS
                     // Compares the stored "First Last" with the typed name, lowercasing all but
                     // the typed last name, so a last name with capitals always counts as changed;
                     // when first names are null the stored value lacks the leading space.
-                    if (UserName.ToLower().Trim() != (txtName.Text.ToLower().Trim() + ' ' + txtLName.Text.Trim()).ToString() || OldDateFomat != cboDateFormat.SelectedValue.Trim())
+                    if (UserName.ToLower().Trim() != (txtName.Text.ToLower().Trim() + ' ' + txtLName.Text.Trim()) || OldDateFormatID != cboDateFormat.SelectedValue.Trim())
                     {
-                        strExecScalarResult = dataService.ExecCommand("update userlogins set name='" + SqlQuote(txtName.Text) + "',LastName='" + SqlQuote(txtLName.Text.Trim()) + "',DTFormatID='" + SqlQuote(cboDateFormat.SelectedValue.Trim()) + "' where loginid='" + SqlQuote(txtLoginID.Text) + "';");
-                        if (strExecScalarResult.Length == 0)
+                        strExecResult = dataService.ExecCommand("update userlogins set name='" + SqlQuote(txtName.Text) + "',LastName='" + SqlQuote(txtLName.Text.Trim()) + "',DTFormatID='" + SqlQuote(cboDateFormat.SelectedValue.Trim()) + "' where loginid='" + SqlQuote(txtLoginID.Text) + "';");
+                        if (strExecResult.Length == 0)
                         {
                             //Reset Session
                             FOASCommon.FOAS_SessionStart();
@@ -233,7 +233,7 @@ namespace FOAS
                             return;
                         }
                         else
-                            lblMessage.Text = "Error updating password (" + strExecScalarResult + ")!";
+                            lblMessage.Text = "Error updating password (" + strExecResult + ")!";
                     }
                     else
                         ClientScript.RegisterStartupScript(this.GetType(), "closeSuccessfull", "<script type='text/javascript'>window.close();</script>");

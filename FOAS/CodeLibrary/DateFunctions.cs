@@ -6,14 +6,13 @@ namespace FOAS.CodeLibrary
 	{
 		public static string ConvertDtFormat(string date_string)
 		{
-			string null_test = null;
 			System.DateTime date_in_invariant_format = new System.DateTime();
 			string session_dt_format = System.Web.HttpContext.Current.Session["DTFormat"].ToString();
 
 			// The session "DTFormat" value is read before this, so it must be set even when the
 			// input is blank.
 			date_string = date_string.Trim();		// Cleanup				
-			if (date_string.Length == 0 || date_string.CompareTo(null_test) == 0) return "";
+			if (date_string.Length == 0) return "";
 
 			// Cleanup and parse using appropriate format			
 			try
@@ -70,12 +69,11 @@ namespace FOAS.CodeLibrary
 								"d-M-yy HH:mm", "dd-M-yy HH:mm",
                                              "yyyy-MM-dd hh:mm:ss", "yyyy-MM-dd HH:mm:ss", "yyyy/MM/dd hh:mm:ss", "yyyy/MM/dd HH:mm:ss"};	// Spec dd/mm/yyyy
 
-			string null_test = null;
 			System.DateTime date_in_invariant_format;
 			string display_date;
 
 			date_string = date_string.Trim();
-			if (date_string.Length == 0 || date_string.CompareTo(null_test) == 0) return "";
+			if (date_string.Length == 0) return "";
 
 			// Normalise date separators to '/'
 			date_string = date_string.Replace("-", "/");
@@ -133,12 +131,11 @@ namespace FOAS.CodeLibrary
 								"d-M-yy HH:mm", "dd-M-yy HH:mm", 
                                              "yyyy-MM-dd hh:mm:ss", "yyyy-MM-dd HH:mm:ss", "yyyy/MM/dd hh:mm:ss", "yyyy/MM/dd HH:mm:ss"};	
 
-			string null_test = null;
 			System.DateTime date_in_invariant_format;
 			string display_date;
 
 			date_string = date_string.Trim();
-			if (date_string.Length == 0 || date_string.CompareTo(null_test) == 0) return "";
+			if (date_string.Length == 0) return "";
 
 			try
 			{
@@ -187,13 +184,12 @@ namespace FOAS.CodeLibrary
 								"d-M-yy HH:mm", "dd-M-yy HH:mm", 
                                               "yyyy-MM-dd hh:mm:ss", "yyyy-MM-dd HH:mm:ss", "yyyy/MM/dd hh:mm:ss", "yyyy/MM/dd HH:mm:ss"};	
 
-			string null_test = null;
 			string date_format = "dd/MM/yyyy";
 			System.DateTime date_in_invariant_format;
 			string display_date;
 
 			date_string = date_string.Trim();
-			if (date_string.Length == 0 || date_string.CompareTo(null_test) == 0) return "";
+			if (date_string.Length == 0) return "";
 
 			try
 			{

@@ -319,23 +319,23 @@ namespace FOAS.CodeLibrary
 
 			// Each value is parsed by enum name without regard to case. An unknown name throws
 			// instead of falling back to a default.
-			grdThis.GridLines = (GridLines) Enum.Parse(typeof(GridLines), GetApplicationVarValue("system/Grid_Lines").ToString(), true);
+			grdThis.GridLines = (GridLines) Enum.Parse(typeof(GridLines), GetApplicationVarValue("system/Grid_Lines"), true);
 
 			// Paging must be "True" or "False", and the pager settings are read only when paging
 			// is on.
 			grdThis.AllowPaging = Boolean.Parse(GetApplicationVarValue("system/grid_enable_paging"));
 			if (grdThis.AllowPaging)
 			{
-				grdThis.PagerSettings.Mode = (PagerButtons)Enum.Parse(typeof(PagerButtons), GetApplicationVarValue("system/Grid_Pager_Buttons").ToString(), true);
+				grdThis.PagerSettings.Mode = (PagerButtons)Enum.Parse(typeof(PagerButtons), GetApplicationVarValue("system/Grid_Pager_Buttons"), true);
 				grdThis.PageSize = int.Parse(GetApplicationVarValue("system/grid_page_size"));
 
-				grdThis.PagerSettings.Position = (PagerPosition)Enum.Parse(typeof(PagerPosition), GetApplicationVarValue("system/Grid_Pager_Position").ToString(), true);
-				grdThis.PagerStyle.HorizontalAlign = (HorizontalAlign)Enum.Parse(typeof(HorizontalAlign), GetApplicationVarValue("system/Grid_Pager_Horizontal_Align").ToString(), true);
+				grdThis.PagerSettings.Position = (PagerPosition)Enum.Parse(typeof(PagerPosition), GetApplicationVarValue("system/Grid_Pager_Position"), true);
+				grdThis.PagerStyle.HorizontalAlign = (HorizontalAlign)Enum.Parse(typeof(HorizontalAlign), GetApplicationVarValue("system/Grid_Pager_Horizontal_Align"), true);
 
-				grdThis.PagerSettings.FirstPageText = GetApplicationVarValue("system/Grid_Pager_First_Page_text").ToString();
-				grdThis.PagerSettings.PreviousPageText = GetApplicationVarValue("system/Grid_Pager_Previous_Page_text").ToString();
-				grdThis.PagerSettings.NextPageText = GetApplicationVarValue("system/Grid_Pager_Next_Page_text").ToString();
-				grdThis.PagerSettings.LastPageText = GetApplicationVarValue("system/Grid_Pager_Last_Page_text").ToString();
+				grdThis.PagerSettings.FirstPageText = GetApplicationVarValue("system/Grid_Pager_First_Page_text");
+				grdThis.PagerSettings.PreviousPageText = GetApplicationVarValue("system/Grid_Pager_Previous_Page_text");
+				grdThis.PagerSettings.NextPageText = GetApplicationVarValue("system/Grid_Pager_Next_Page_text");
+				grdThis.PagerSettings.LastPageText = GetApplicationVarValue("system/Grid_Pager_Last_Page_text");
 			}
 		}
 
@@ -1048,11 +1048,9 @@ namespace FOAS.CodeLibrary
 
         public static System.Drawing.Color HighlightedRowBackColor()
         {
-            string vHRBackColor = string.Empty;
-            vHRBackColor = FOASCommon.GetApplicationVarValue("system/highlighted_row_backcolor");
             // The colour is looked up by name. An unknown name does not throw, it yields a colour
             // that is not a known colour.
-            return System.Drawing.Color.FromName(vHRBackColor);
+            return System.Drawing.Color.FromName(FOASCommon.GetApplicationVarValue("system/highlighted_row_backcolor"));
         }
 
         public static string GetRandomFileName()
@@ -1062,22 +1060,20 @@ namespace FOAS.CodeLibrary
 
         public static string GetRandomFileName(string sFileExtensionWithoutDot)
         {
-            string vMonthRandomFileNo;
-            DateTime vToday = System.DateTime.Now;
-            int vNoOfYears = vToday.Year;
-            vMonthRandomFileNo = vNoOfYears.ToString();
+            string vTimeStamp;
+            vTimeStamp = System.DateTime.Now.Year.ToString();
 
-            vMonthRandomFileNo += System.DateTime.Now.Month.ToString();
+            vTimeStamp += System.DateTime.Now.Month.ToString();
 
-            vMonthRandomFileNo += System.DateTime.Now.Day.ToString();
+            vTimeStamp += System.DateTime.Now.Day.ToString();
 
-            vMonthRandomFileNo += System.DateTime.Now.Hour.ToString();
+            vTimeStamp += System.DateTime.Now.Hour.ToString();
 
-            vMonthRandomFileNo += System.DateTime.Now.Minute.ToString();
+            vTimeStamp += System.DateTime.Now.Minute.ToString();
 
-            vMonthRandomFileNo += System.DateTime.Now.Second.ToString();
+            vTimeStamp += System.DateTime.Now.Second.ToString();
 
-            vMonthRandomFileNo += System.DateTime.Now.Millisecond.ToString();
+            vTimeStamp += System.DateTime.Now.Millisecond.ToString();
 
             // Only an empty string means "no extension". A null argument falls through and appends
             // "." followed by nothing.
@@ -1085,11 +1081,11 @@ namespace FOAS.CodeLibrary
             {
                 // Date parts are not zero-padded. Uniqueness rests on the random name in front,
                 // not on the timestamp suffix.
-                return Path.GetRandomFileName() + vMonthRandomFileNo;
+                return Path.GetRandomFileName() + vTimeStamp;
             }
             else
             {
-                return Path.GetRandomFileName() + vMonthRandomFileNo + "." + sFileExtensionWithoutDot;
+                return Path.GetRandomFileName() + vTimeStamp + "." + sFileExtensionWithoutDot;
             }
 
         }

@@ -100,7 +100,7 @@ namespace FOAS.CodeLibrary
 
         public void MtrlDailyMails_In()
         {
-            bool resp = false;
+            bool mailSent = false;
             //To ensure that daily entry is not repeated, write the status in SubTypes table
             //In SubTypes table 'Name' is used to store the last entered date
             sSQL = " Select iif((Code='" + FOASCommon.ST_CODE_MEM_IN_DAILY + "' and [Name]=Day(Now()) & '/' & Month(Now()) & '/' & Year(Now())), 'Y','N') as [Status] ";
@@ -135,7 +135,7 @@ namespace FOAS.CodeLibrary
                 {
                     if (GenerateMtrlMail(dt, MsgTitle))
                     {
-                        resp = true;
+                        mailSent = true;
                     }
                 }
 
@@ -163,12 +163,12 @@ namespace FOAS.CodeLibrary
                 {
                     if (GenerateMtrlMail(dt, MsgTitle))
                     {
-                        resp = true;
+                        mailSent = true;
                     }
                 }
                 // The marker is written when either the authorizer or the taker mail succeeds, so
                 // a run where one fails is not retried the same day.
-                if (resp)
+                if (mailSent)
                 {
                     sSQL = "Update SubTypes Set Name=Day(Now()) & '/' & Month(Now()) & '/' & Year(Now()) Where Code='" + FOASCommon.ST_CODE_MEM_IN_DAILY + "'";
                     dataService.ExecCommand(sSQL);
@@ -268,7 +268,7 @@ namespace FOAS.CodeLibrary
 
         public void MtrlDailyMails_Out()
         {
-            bool resp = false;
+            bool mailSent = false;
             //To ensure that daily entry is not repeated, write the status in SubTypes table
             //In SubTypes table 'Name' is used to store the last entered date
             sSQL = " Select iif((Code='" + FOASCommon.ST_CODE_MEM_OUT_DAILY + "' and [Name]=Day(Now()) & '/' & Month(Now()) & '/' & Year(Now())), 'Y','N') as [Status] ";
@@ -299,7 +299,7 @@ namespace FOAS.CodeLibrary
                 {
                     if (GenerateMtrlMail(dt, MsgTitle))
                     {
-                        resp = true;
+                        mailSent = true;
                     }
                 }
 
@@ -327,10 +327,10 @@ namespace FOAS.CodeLibrary
                 {
                     if (GenerateMtrlMail(dt, MsgTitle))
                     {
-                        resp = true;
+                        mailSent = true;
                     }
                 }
-                if (resp)
+                if (mailSent)
                 {
                     sSQL = "Update SubTypes Set Name=Day(Now()) & '/' & Month(Now()) & '/' & Year(Now()) Where Code='" + FOASCommon.ST_CODE_MEM_OUT_DAILY + "'";
                     dataService.ExecCommand(sSQL);
@@ -425,7 +425,7 @@ namespace FOAS.CodeLibrary
             GenerateCallMail(string.Empty);
         }
 
-        public bool GenerateCallMail(string gID)
+        public bool GenerateCallMail(string sCallID)
         {
             //Check whether to generate call mails
             if (FOASCommon.GetApplicationVarValue("reg_calls/enable_call_escalations") == "False") return false;
@@ -448,11 +448,11 @@ namespace FOAS.CodeLibrary
             sSQL += " where (c.IsItemMailed=False or isnull(c.IsItemMailed)) ";
 
             //Restrict to a single call when an ID is given
-            if (gID != string.Empty)
+            if (sCallID != string.Empty)
             {
                 // A non-numeric ID returns false before it can reach the SQL text.
                 long callId;
-                if (!long.TryParse(gID, out callId)) return false;
+                if (!long.TryParse(sCallID, out callId)) return false;
                 sSQL = sSQL + " and c.ID=" + callId;
             }
 
@@ -563,7 +563,7 @@ namespace FOAS.CodeLibrary
                 // The loop stops one short so the SentTo column is not shown as a table header.
                 for (int i = 0; i < colmns.Count - 1; i++)
                 {
-                    MsgHeader = MsgHeader + "<td><span style='" + tableHeaderStyle + "'>&nbsp;" + colmns[i].ColumnName.ToString() + "</span></td>";
+                    MsgHeader = MsgHeader + "<td><span style='" + tableHeaderStyle + "'>&nbsp;" + colmns[i].ColumnName + "</span></td>";
                 }
                 MsgHeader += "</tr>";
 
@@ -735,10 +735,10 @@ namespace FOAS.CodeLibrary
         /// Sends asset movement notices for one gate pass to each asset owner, grouping consecutive
         /// rows by the owner's address.
         /// </summary>
-        public void GenerateMtrlAssetMail(string gID)
+        public void GenerateMtrlAssetMail(string gpNo)
         {
             string sMsgTable = string.Empty;
-            string AuthorizedPerson = string.Empty;
+            string OwnerMailID = string.Empty;
 
             //Check whether to generate asset movement mails
             if (FOASCommon.GetApplicationVarValue("reg_materials/enable_asset_movement_mail") != "False")
@@ -754,7 +754,7 @@ namespace FOAS.CodeLibrary
                 sSQL += " left join Employees E on E.ID=M.AssetOwner) ";
                 sSQL += " left join Employees Emp on Emp.Code=MR.TakenByCode) ";
                 sSQL += " left join Employees Employee on Employee.Code=MR.AuthorizedByCode ";
-                sSQL = sSQL + " Where MR.GPNo='" + SqlText(gID) + "' and MR.ISReturnEntry = False ";
+                sSQL = sSQL + " Where MR.GPNo='" + SqlText(gpNo) + "' and MR.ISReturnEntry = False ";
                 // Rows whose owner has no mail ID at all are dropped; an owner with MailID1 empty
                 // but not null falls back to MailID2 through the SentTo expression.
                 sSQL += " and (E.MailID1 is not null or E.MailID2 is not null) ";
@@ -779,11 +779,11 @@ namespace FOAS.CodeLibrary
                         SendTo = dt.Rows[0]["SentTo"].ToString();
                         foreach (DataRow dr in dt.Rows)
                         {                            
-                            // AuthorizedPerson holds the asset owner's address for this row, not
+                            // OwnerMailID holds the asset owner's address for this row, not
                             // the authorizer.
-                            AuthorizedPerson = dr["SentTo"].ToString();
+                            OwnerMailID = dr["SentTo"].ToString();
                             //When the recipient address changes, the collected rows are sent to the previous recipient
-                            if (SendTo.ToLower().Trim() != AuthorizedPerson.ToLower().Trim())
+                            if (SendTo.ToLower().Trim() != OwnerMailID.ToLower().Trim())
                             {
                                 if (SendTo != "")
                                 {
@@ -811,7 +811,7 @@ namespace FOAS.CodeLibrary
                                     sSQL = " Insert into MailEscalationHistory(DT,[To],CC,BCC,Subject,Body,GpNos) values";
                                     sSQL = sSQL + "(Now(),'" + SqlText(SendTo) + "','" + SqlText(CCList) + "','" + SqlText(BCCList) + "'";
                                     sSQL += ",'" + SqlText(mail.Subject) + "','" + mail.Body.Replace("'", "''") + "',";
-                                    sSQL += "'" + SqlText(gID) + "')";
+                                    sSQL += "'" + SqlText(gpNo) + "')";
                                     dataService.ExecCommand(sSQL, true);
                                 }
                                 SendTo = dr["SentTo"].ToString();
@@ -839,7 +839,7 @@ namespace FOAS.CodeLibrary
                             MsgContent = MsgContent + "<td><span style='" + tableHeaderStyle + "'>&nbsp;Asset ID</span></td></tr>";
                             // This is always true here because SendTo was just set to this row's
                             // address when it changed.
-                            if (AuthorizedPerson.ToLower().Trim() == SendTo.ToLower().Trim())
+                            if (OwnerMailID.ToLower().Trim() == SendTo.ToLower().Trim())
                             {
                                 sMsgTable = sMsgTable + "<tr>";
                                 sMsgTable = sMsgTable + "<td width='350'><span style='" + bodyStyle + "'>&nbsp;" + HttpUtility.HtmlEncode(dr["Description"].ToString()) + "</span></td>";
@@ -872,12 +872,12 @@ namespace FOAS.CodeLibrary
                             SmtpClient smtp = new SmtpClient(FOASCommon.GetApplicationVarValue("system/smtpclientname"));
                             smtp.Send(mail);
 
-                            sSQL = "insert into MailEscalationHistory(DT,[To],CC,BCC,Subject,Body,GpNos) values(Now(),'" + SqlText(SendTo) + "','" + SqlText(CCList) + "','" + SqlText(BCCList) + "','" + SqlText(mail.Subject) + "','" + mail.Body.Replace("'", "''") + "','" + SqlText(gID) + "')";
+                            sSQL = "insert into MailEscalationHistory(DT,[To],CC,BCC,Subject,Body,GpNos) values(Now(),'" + SqlText(SendTo) + "','" + SqlText(CCList) + "','" + SqlText(BCCList) + "','" + SqlText(mail.Subject) + "','" + mail.Body.Replace("'", "''") + "','" + SqlText(gpNo) + "')";
                             dataService.ExecCommand(sSQL, true);
                             SendTo = "";
                             sMsgTable = "";
                             MsgContent = "";
-                            AuthorizedPerson = "";
+                            OwnerMailID = "";
                         }
                     }
                 }

@@ -255,7 +255,7 @@ namespace FOAS.CodeLibrary
         /// <param name="tblMain">Main Control</param>
         public static string ValidateBuildControls(string RegisterName, HtmlTable tblMain)
         {
-            string MyTemp = "";
+            string ConvertedDate = "";
             string Msg = "";
 
             DataTable dtUDF = GetUDFList(RegisterName);
@@ -278,10 +278,10 @@ namespace FOAS.CodeLibrary
                             if (ctrl.GetType().BaseType == typeof(FOAS._controls.DatePicker))
                             {
                                 FOAS._controls.DatePicker dt = ctrl as FOAS._controls.DatePicker;
-                                MyTemp = DateFunctions.ConvertDtFormat(dt.DateValue);
+                                ConvertedDate = DateFunctions.ConvertDtFormat(dt.DateValue);
 
                                 // Check the Date Value is VALID or NOT
-                                if (MyTemp == FOASCommon.DATE_INVALID_STRING)
+                                if (ConvertedDate == FOASCommon.DATE_INVALID_STRING)
                                 {
                                     Msg = "Invalid date format in " + UDFCaption + "! Please enter the date in ";
                                     Msg += System.Web.HttpContext.Current.Session["DTFormat"] + " only!";
@@ -325,7 +325,7 @@ namespace FOAS.CodeLibrary
                 return string.Empty;
             }
 
-            string sMyTemp = "";
+            string sFieldValue = "";
             string sMyField = "";
 
             DataTable dtUDF = GetUDFList(RegisterName);
@@ -334,7 +334,7 @@ namespace FOAS.CodeLibrary
             {
                 foreach (DataRow dr in dtUDF.Rows)
                 {
-                    sMyTemp = "";
+                    sFieldValue = "";
                     string UDFCode = dr["Code"].ToString();
 
                     HtmlTableCell td = (HtmlTableCell)tblMain.FindControl("TD" + UDFCode);
@@ -346,8 +346,8 @@ namespace FOAS.CodeLibrary
                         if (ctrl.GetType() == typeof(TextBox))
                         {
                             TextBox txt = ctrl as TextBox;
-                            sMyTemp = txt.Text;
-                            sMyTemp = "'" + EscapeSql(sMyTemp) + "'";
+                            sFieldValue = txt.Text;
+                            sFieldValue = "'" + EscapeSql(sFieldValue) + "'";
                         }
 
                         // Check for DropDown
@@ -357,11 +357,11 @@ namespace FOAS.CodeLibrary
 
                             if (ddl.SelectedItem.Text != FOASCommon.GetDropDownSelectText())
                             {
-                                sMyTemp = "'" + EscapeSql(ddl.SelectedValue.ToString()) + "'";
+                                sFieldValue = "'" + EscapeSql(ddl.SelectedValue) + "'";
                             }
                             else
                             {
-                                sMyTemp = "NULL";
+                                sFieldValue = "NULL";
                             }
                         }
 
@@ -369,15 +369,15 @@ namespace FOAS.CodeLibrary
                         else if (ctrl.GetType().BaseType == typeof(FOAS._controls.DatePicker))
                         {
                             FOAS._controls.DatePicker dt = ctrl as FOAS._controls.DatePicker;
-                            sMyTemp = dt.DateValue;
-                            sMyTemp = DateFunctions.ConvertDtFormat(sMyTemp);
-                            sMyTemp = "'" + EscapeSql(sMyTemp) + "'";
+                            sFieldValue = dt.DateValue;
+                            sFieldValue = DateFunctions.ConvertDtFormat(sFieldValue);
+                            sFieldValue = "'" + EscapeSql(sFieldValue) + "'";
                         }
 
                         // Update the Control if Data is Available
-                        if (sMyTemp != "")
+                        if (sFieldValue != "")
                         {
-                            sMyField = sMyField + UDFCode + " = " + sMyTemp + ", ";
+                            sMyField = sMyField + UDFCode + " = " + sFieldValue + ", ";
                         }
                     }
                 }
@@ -413,7 +413,7 @@ namespace FOAS.CodeLibrary
                 return string.Empty;
             }
 
-            string MyTemp = "";
+            string SearchValue = "";
             string UDF_Where_Clause = "";
 
             DataTable dtUDF = GetUDFList(RegisterName);
@@ -422,7 +422,7 @@ namespace FOAS.CodeLibrary
             {
                 foreach (DataRow dr in dtUDF.Rows)
                 {
-                    MyTemp = "";
+                    SearchValue = "";
                     string UDFCode = dr["Code"].ToString();
 
                     HtmlTableCell td = (HtmlTableCell)tblMain.FindControl("TD" + UDFCode);
@@ -434,12 +434,12 @@ namespace FOAS.CodeLibrary
                         if (ctrl.GetType() == typeof(TextBox))
                         {
                             TextBox txt = ctrl as TextBox;
-                            MyTemp = txt.Text;
+                            SearchValue = txt.Text;
 
-                            if (MyTemp != "")
+                            if (SearchValue != "")
                             {
                                 UDF_Where_Clause += " and ";
-                                UDF_Where_Clause += UDFCode + " like '%" + EscapeSql(MyTemp) + "%'";
+                                UDF_Where_Clause += UDFCode + " like '%" + EscapeSql(SearchValue) + "%'";
                             }
                         }
 
@@ -450,13 +450,13 @@ namespace FOAS.CodeLibrary
 
                             if (ddl.SelectedIndex != 0)
                             {
-                                MyTemp = ddl.SelectedValue;
+                                SearchValue = ddl.SelectedValue;
                             }
 
-                            if (MyTemp != "")
+                            if (SearchValue != "")
                             {
                                 UDF_Where_Clause += " and ";
-                                UDF_Where_Clause += UDFCode + "='" + EscapeSql(MyTemp) + "'";
+                                UDF_Where_Clause += UDFCode + "='" + EscapeSql(SearchValue) + "'";
                             }
                         }
 
@@ -464,13 +464,13 @@ namespace FOAS.CodeLibrary
                         else if (ctrl.GetType().BaseType == typeof(FOAS._controls.DatePicker))
                         {
                             FOAS._controls.DatePicker dt = ctrl as FOAS._controls.DatePicker;
-                            MyTemp = dt.DateValue;
-                            MyTemp = DateFunctions.ConvertDtFormat(MyTemp);
+                            SearchValue = dt.DateValue;
+                            SearchValue = DateFunctions.ConvertDtFormat(SearchValue);
 
-                            if (MyTemp != "")
+                            if (SearchValue != "")
                             {
                                 UDF_Where_Clause += " and ";
-                                UDF_Where_Clause += UDFCode + " like '%" + EscapeSql(MyTemp) + "%'";
+                                UDF_Where_Clause += UDFCode + " like '%" + EscapeSql(SearchValue) + "%'";
                             }
                         }
                     }

@@ -217,19 +217,19 @@ namespace FOAS.CodeLibrary
 
             try
             {
-                object objdsDetails = null;
+                object objResult = null;
                 oConn = GetDBConnection();
                 oCmd.CommandType = CommandType.Text;
                 oCmd.Connection = oConn;
                 oCmd.CommandText = CommandText;
-                objdsDetails = oCmd.ExecuteScalar();
+                objResult = oCmd.ExecuteScalar();
                 // ExecuteScalar returns null when there are no rows; that becomes "" so the method
                 // always returns a string.
-                if (objdsDetails == null)
+                if (objResult == null)
                 {
-                    objdsDetails = "";
+                    objResult = "";
                 }
-                return (objdsDetails.ToString());
+                return (objResult.ToString());
 
             }
             catch (Exception ex)
@@ -281,8 +281,8 @@ namespace FOAS.CodeLibrary
                 // Only commands whose first three letters, in any case, are INS, UPD, DEL, DEC or
                 // DBC are run; anything else returns "Invalid Command!" without opening a
                 // connection.
-                string stemp = CommandText.Substring(0,3).ToUpper();
-                if (stemp != "INS" && stemp != "UPD" && stemp != "DEL" && stemp != "DEC" && stemp != "DBC")
+                string sVerb = CommandText.Substring(0,3).ToUpper();
+                if (sVerb != "INS" && sVerb != "UPD" && sVerb != "DEL" && sVerb != "DEC" && sVerb != "DBC")
                 {
                     return "Invalid Command!";
                 }
@@ -309,7 +309,7 @@ namespace FOAS.CodeLibrary
                         {
                             if (!string.IsNullOrEmpty(commands[i]))
                             {
-                                oCmd.CommandText = commands[i].ToString();
+                                oCmd.CommandText = commands[i];
                                 oCmd.ExecuteNonQuery();
                             }
                         }

@@ -23,26 +23,26 @@ namespace FOAS.WebServices
         public void getEmployeeDetails(string Code)
         {
             string strResult = string.Empty;
-            string strSqlCW = string.Empty;
+            string strSqlEmp = string.Empty;
 
-            strSqlCW = " SELECT E.Name, E.LastName, E.ID, E.Code, E.IsActive, sub.Name AS DeptName ";
-            strSqlCW += " from Employees E ";
-            strSqlCW += " Left Join SubTypes sub on sub.ID = E.Deptid " ;
-            strSqlCW += " Where E.Code='" + (Code ?? string.Empty).Replace("'", "''") + "'";
+            strSqlEmp = " SELECT E.Name, E.LastName, E.ID, E.Code, E.IsActive, sub.Name AS DeptName ";
+            strSqlEmp += " from Employees E ";
+            strSqlEmp += " Left Join SubTypes sub on sub.ID = E.Deptid " ;
+            strSqlEmp += " Where E.Code='" + (Code ?? string.Empty).Replace("'", "''") + "'";
 
             try
             {
-                DataTable dbTempTableCW;
+                DataTable dbTempTableEmp;
 
-                dbTempTableCW = dataService.GetDataTable(strSqlCW);
-                if (dbTempTableCW.Rows.Count > 0)
+                dbTempTableEmp = dataService.GetDataTable(strSqlEmp);
+                if (dbTempTableEmp.Rows.Count > 0)
                 {
-                    strResult = dbTempTableCW.Rows[0]["NAME"].ToString();
-                    strResult = strResult + "|" + dbTempTableCW.Rows[0]["LastName"].ToString();
-                    strResult = strResult + "|" + dbTempTableCW.Rows[0]["DeptName"].ToString();
-                    strResult = strResult + "|" + dbTempTableCW.Rows[0]["ID"].ToString();
-                    strResult = strResult + "|" + dbTempTableCW.Rows[0]["Code"].ToString();
-                    strResult = strResult + "|" + dbTempTableCW.Rows[0]["IsActive"].ToString();
+                    strResult = dbTempTableEmp.Rows[0]["NAME"].ToString();
+                    strResult = strResult + "|" + dbTempTableEmp.Rows[0]["LastName"].ToString();
+                    strResult = strResult + "|" + dbTempTableEmp.Rows[0]["DeptName"].ToString();
+                    strResult = strResult + "|" + dbTempTableEmp.Rows[0]["ID"].ToString();
+                    strResult = strResult + "|" + dbTempTableEmp.Rows[0]["Code"].ToString();
+                    strResult = strResult + "|" + dbTempTableEmp.Rows[0]["IsActive"].ToString();
                 }
                 else
                 {
@@ -221,10 +221,7 @@ namespace FOAS.WebServices
         [WebMethod]
         public void getServerTime()
         {
-            string strResult;
-
-            strResult = DateTime.Now.ToString("MM/dd/yyyy hh:mm tt");
-            HttpContext.Current.Response.Write(strResult);
+            HttpContext.Current.Response.Write(DateTime.Now.ToString("MM/dd/yyyy hh:mm tt"));
         }
     }
 }

@@ -46,26 +46,26 @@ namespace FOAS._controls
                     arrURLMenu.Add(@"..\registers\Visitors.aspx"); arrURLMenu.Add(@"..\registers\Employees.aspx"); arrURLMenu.Add(@"..\registers\NonEmployees.aspx"); arrURLMenu.Add(@"..\registers\ContractWorkers.aspx"); arrURLMenu.Add(@"..\registers\Materials.aspx"); arrURLMenu.Add(@"..\registers\Vehicles.aspx"); arrURLMenu.Add(@"..\registers\Keys.aspx"); arrURLMenu.Add(@"..\registers\Calls.aspx"); arrURLMenu.Add(@"..\registers\Miscellaneous.aspx"); arrURLMenu.Add(@"..\reports\ReportsRedirect.aspx");
 
                     // variables
-                    string sTabInactive, sbldr = string.Empty;
+                    string sTabColor, sMenuHtml = string.Empty;
 
                     // build the navigation bar
                     for (int iCont = 0; iCont < arrTabMenu.Count; iCont++)
                     {
-                        sTabInactive = arrTabMenu[iCont].ToString().ToLower() == _ActiveTab.ToLower() ? "blue" : "white";
+                        sTabColor = arrTabMenu[iCont].ToString().ToLower() == _ActiveTab.ToLower() ? "blue" : "white";
 
-                        sbldr += "<td width='99' valign='bottom'>";
+                        sMenuHtml += "<td width='99' valign='bottom'>";
 
-                        sbldr += "<table width='99' cellspacing='0' cellpadding='0'>";
-                        sbldr += "<tr>";
-                        sbldr += "<td width='10'><img src='../themes/foas.new/images/" + sTabInactive + "_tab_l.gif' width='10' height='30'></td>";
-                        sbldr += "<td width='94' align='center' valign='middle' background='../themes/foas.new/images/" + sTabInactive + "_tab_m.gif' class='" + sTabInactive + "tablink'> <a id='lnkTabMenu" + arrTabMenu[iCont].ToString() + "' href='" + arrURLMenu[iCont].ToString() + "'> <span id='sp1' class='" + sTabInactive + "tablink'>" + arrTabMenu[iCont].ToString() + "</span></a></td>";
-                        sbldr += "<td width='10'><img src='../themes/foas.new/images/" + sTabInactive + "_tab_r.gif' width='10' height='30'></td>";
-                        sbldr += "</tr>";
-                        sbldr += "</table>";
+                        sMenuHtml += "<table width='99' cellspacing='0' cellpadding='0'>";
+                        sMenuHtml += "<tr>";
+                        sMenuHtml += "<td width='10'><img src='../themes/foas.new/images/" + sTabColor + "_tab_l.gif' width='10' height='30'></td>";
+                        sMenuHtml += "<td width='94' align='center' valign='middle' background='../themes/foas.new/images/" + sTabColor + "_tab_m.gif' class='" + sTabColor + "tablink'> <a id='lnkTabMenu" + arrTabMenu[iCont].ToString() + "' href='" + arrURLMenu[iCont].ToString() + "'> <span id='sp1' class='" + sTabColor + "tablink'>" + arrTabMenu[iCont].ToString() + "</span></a></td>";
+                        sMenuHtml += "<td width='10'><img src='../themes/foas.new/images/" + sTabColor + "_tab_r.gif' width='10' height='30'></td>";
+                        sMenuHtml += "</tr>";
+                        sMenuHtml += "</table>";
 
-                        sbldr += "</td>";
+                        sMenuHtml += "</td>";
                     }
-                    MenuStrip = sbldr;
+                    MenuStrip = sMenuHtml;
 
                     // check app settings
                     hdnEnableCheckin.Value = FOASCommon.GetApplicationVarValue("system/Confirm_Checkouts");

@@ -15,10 +15,10 @@ namespace FOAS._controls
             {
                 // Key Return the Value Either 0 OR 1 Only
                 string varEnable_image_capture = FOASCommon.GetApplicationVarValue("reg_visitors/enable_image_capture");
-                bool blnACCR = varEnable_image_capture != "0";
+                bool blnImageCapture = varEnable_image_capture != "0";
                 // Set the Visibity of the Image Tables
-                this.tdImageHolder.Visible = blnACCR;
-                this.tdImageCaption.Visible = blnACCR;
+                this.tdImageHolder.Visible = blnImageCapture;
+                this.tdImageCaption.Visible = blnImageCapture;
 
                 // set the No Image URL
                 this.imgVisitor.ImageUrl = FOASCommon.GetNoImageURL();
