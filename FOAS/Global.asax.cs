@@ -25,9 +25,15 @@ namespace FOAS
             // handle errors here by redirecting to another page 
             if (Server.GetLastError() != null)
             {
-                Application["ServerLastError"] = Server.GetLastError();
+                // Each user's error is kept in his own session; only an error met before the
+                // session is known (a missing page) goes through the application.
                 if (Context.Session != null)
+                {
+                    Context.Session["ServerLastError"] = Server.GetLastError();
                     Context.Session["ErrReqURL"] = Request.Url;
+                }
+                else
+                    Application["ServerLastError"] = Server.GetLastError();
                 Server.ClearError();
                 Response.Redirect("~/exception.aspx");
             }

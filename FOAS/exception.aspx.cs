@@ -18,8 +18,15 @@ namespace FOAS
 			Response.Cache.SetNoStore();
 
 			System.Exception exLastError;
-			exLastError = (System.Exception)Application["ServerLastError"];
-			Application["ServerLastError"] = null;
+			exLastError = (System.Exception)Session["ServerLastError"];
+			Session["ServerLastError"] = null;
+			if (exLastError == null)
+			{
+				Application.Lock();
+				exLastError = (System.Exception)Application["ServerLastError"];
+				Application["ServerLastError"] = null;
+				Application.UnLock();
+			}
 
 			if (exLastError != null)
 			{

@@ -103,13 +103,13 @@ namespace FOAS.CodeLibrary
                 {
                     // Okay, give it up. Check if it is a password issue and try one 
                     // more time with plain text to be on the safe side.
-                    sDataBasePassword = sDataBasePasswordPlainText;
                     // Messages are lower-cased before matching. Only these login or password
                     // errors lead to the plain-text retry; any other error is rethrown.
                     if (ex.Message.ToLower().Contains("an error occurred during the login process") || 
                         ex.Message.ToLower().Contains("not a valid password") || 
                         ex.Message.ToLower().Contains("authentication failure"))
                     {
+                        sDataBasePassword = sDataBasePasswordPlainText;
                         oConn = new OleDbConnection();
                         oConn.ConnectionString = sConnectionString + "Jet OLEDB:Database Password=" + sDataBasePassword + " ;";
                         oConn.Open();

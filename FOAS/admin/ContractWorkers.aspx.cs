@@ -949,6 +949,9 @@ namespace FOAS.admin
 
             try
             {
+                if (!IsPathInFolder(sDestPath, sDestPath + "__" + sFileName))
+                    throw new ArgumentException("Invalid image file path!");
+
                 WebClient wc = new WebClient();
                 Stream stream = wc.OpenRead(sURL);
                 System.Drawing.Image img = System.Drawing.Image.FromStream(stream);

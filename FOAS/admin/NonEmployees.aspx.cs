@@ -660,8 +660,8 @@ namespace FOAS.admin
 
                     try
                     {
-                        //the uploaded temp file must be a plain file name inside the image folder
-                        if (sourceFile != Path.GetFileName(sourceFile))
+                        //the uploaded temp file and the token must be plain file names inside the image folder
+                        if (sourceFile != Path.GetFileName(sourceFile) || txtToken.Text.Trim() != Path.GetFileName(txtToken.Text.Trim()))
                         {
                             throw new ArgumentException("Invalid image file name");
                         }
@@ -700,6 +700,9 @@ namespace FOAS.admin
 
                     try
                     {
+                        if (txtToken.Text.Trim() != Path.GetFileName(txtToken.Text.Trim()))
+                            throw new ArgumentException("Invalid image file name");
+
                         if (System.IO.File.Exists(srcPath))
                         {
                             //delete the previous/old image file
@@ -919,6 +922,9 @@ namespace FOAS.admin
             string destFileName = txtToken.Text.Trim() + "." + FOASCommon.GetApplicationVarValue("system/visitor_image_file_extension");
             try
             {
+                if (txtToken.Text.Trim() != Path.GetFileName(txtToken.Text.Trim()))
+                    throw new ArgumentException("Invalid image file name");
+
                 WebClient client = new WebClient();
                 System.IO.Stream stream = client.OpenRead(webcamServerUrl);
                 System.Drawing.Image image = System.Drawing.Image.FromStream(stream);

@@ -83,38 +83,84 @@ namespace FOAS.admin
         protected FOAS._controls.Footer FOASFooter;
 
         protected string AccessMessage = string.Empty;
-        static int nCurrentStepNo;
-        static int nRowCount;
-        static int nColCount;
-        static string sVP_Name;
-        static string sDesc;
+        int nCurrentStepNo;
+        int nRowCount;
+        int nColCount;
+        string sVP_Name;
+        string sDesc;
 
-        static bool bIsActive;
-        static bool bCellBorder;
-        static bool bTextWrap;
+        bool bIsActive;
+        bool bCellBorder;
+        bool bTextWrap;
 
-        static int nTopMargin;
-        static int nLeftMargin;
-        static int nCellSpacing;
-        static int nCellPadding;
-        static int nLabelIndent;
-        static int nFieldIndent;
-        static int nVisitorImgWidth;
-        static int nVisitorImgHeight;
-        static int nSignImgWidth;
-        static int nSignImgHeight;
-        static int nLogoWidth;
-        static int nLogoHeight;
-        static int nMaxChars;
+        int nTopMargin;
+        int nLeftMargin;
+        int nCellSpacing;
+        int nCellPadding;
+        int nLabelIndent;
+        int nFieldIndent;
+        int nVisitorImgWidth;
+        int nVisitorImgHeight;
+        int nSignImgWidth;
+        int nSignImgHeight;
+        int nLogoWidth;
+        int nLogoHeight;
+        int nMaxChars;
 
-        static ArrayList alRowHeights;
-        static ArrayList alColWidths;
-        static string[,] saColSpan;
-        static string[,] saRowSpan;
-        static string[,] saCellHorizontalAlignments;
-        static string[,] saCellVerticalAlignments;
-        static string[,] saCellFieldNames;
-        static string[,] saCellCSSNames;
+        ArrayList alRowHeights;
+        ArrayList alColWidths;
+        string[,] saColSpan;
+        string[,] saRowSpan;
+        string[,] saCellHorizontalAlignments;
+        string[,] saCellVerticalAlignments;
+        string[,] saCellFieldNames;
+        string[,] saCellCSSNames;
+
+        // The wizard's state stays with each user's page in its view state, not in fields shared by
+        // every request.
+        protected override object SaveViewState()
+        {
+            return new object[] { base.SaveViewState(), nCurrentStepNo, nRowCount, nColCount, sVP_Name, sDesc,
+                bIsActive, bCellBorder, bTextWrap, nTopMargin, nLeftMargin, nCellSpacing, nCellPadding, nLabelIndent,
+                nFieldIndent, nVisitorImgWidth, nVisitorImgHeight, nSignImgWidth, nSignImgHeight, nLogoWidth, nLogoHeight,
+                nMaxChars, alRowHeights, alColWidths, saColSpan, saRowSpan, saCellHorizontalAlignments,
+                saCellVerticalAlignments, saCellFieldNames, saCellCSSNames };
+        }
+
+        protected override void LoadViewState(object savedState)
+        {
+            object[] state = (object[])savedState;
+            base.LoadViewState(state[0]);
+            nCurrentStepNo = (int)state[1];
+            nRowCount = (int)state[2];
+            nColCount = (int)state[3];
+            sVP_Name = (string)state[4];
+            sDesc = (string)state[5];
+            bIsActive = (bool)state[6];
+            bCellBorder = (bool)state[7];
+            bTextWrap = (bool)state[8];
+            nTopMargin = (int)state[9];
+            nLeftMargin = (int)state[10];
+            nCellSpacing = (int)state[11];
+            nCellPadding = (int)state[12];
+            nLabelIndent = (int)state[13];
+            nFieldIndent = (int)state[14];
+            nVisitorImgWidth = (int)state[15];
+            nVisitorImgHeight = (int)state[16];
+            nSignImgWidth = (int)state[17];
+            nSignImgHeight = (int)state[18];
+            nLogoWidth = (int)state[19];
+            nLogoHeight = (int)state[20];
+            nMaxChars = (int)state[21];
+            alRowHeights = (ArrayList)state[22];
+            alColWidths = (ArrayList)state[23];
+            saColSpan = (string[,])state[24];
+            saRowSpan = (string[,])state[25];
+            saCellHorizontalAlignments = (string[,])state[26];
+            saCellVerticalAlignments = (string[,])state[27];
+            saCellFieldNames = (string[,])state[28];
+            saCellCSSNames = (string[,])state[29];
+        }
 
         private DataRow dr; 
         
@@ -420,7 +466,7 @@ namespace FOAS.admin
                         if (bDraw)
                         {
                             TableCell dynamicCell = new TableCell();
-                            dynamicCell.ID = "tc" + ri.ToString() + ci.ToString();
+                            dynamicCell.ID = "tc" + ri.ToString() + "_" + ci.ToString();
                             dynamicCell.Width = Unit.Pixel(nWidth);
                             dynamicCell.HorizontalAlign = HorizontalAlign.Left;
                             dynamicCell.VerticalAlign = VerticalAlign.Top;
@@ -1307,7 +1353,7 @@ namespace FOAS.admin
                             if (bDraw)
                             {
                                 TableCell dynamicCell = new TableCell();
-                                dynamicCell.ID = "tc" + ri.ToString() + ci.ToString();
+                                dynamicCell.ID = "tc" + ri.ToString() + "_" + ci.ToString();
                                 dynamicCell.Width = Unit.Pixel(nWidth);
                                 dynamicCell.VerticalAlign = VerticalAlign.Top;
                                 dynamicCell.ColumnSpan = nColSpan;
@@ -1359,7 +1405,7 @@ namespace FOAS.admin
                                     {
                                         System.Web.UI.WebControls.Image imgVisitor =
                                             new System.Web.UI.WebControls.Image();
-                                        imgVisitor.ID = "imgVisitor" + ri.ToString() + ci.ToString();
+                                        imgVisitor.ID = "imgVisitor" + ri.ToString() + "_" + ci.ToString();
                                         if (nVisitorImgWidth > 0)
                                         {
                                             imgVisitor.Width = System.Web.UI.WebControls.Unit.Pixel(nVisitorImgWidth);
@@ -1380,7 +1426,7 @@ namespace FOAS.admin
                                 {
                                     System.Web.UI.WebControls.Image imgBadge =
                                         new System.Web.UI.WebControls.Image();
-                                    imgBadge.ID = "imgBadge" + ri.ToString() + ci.ToString();
+                                    imgBadge.ID = "imgBadge" + ri.ToString() + "_" + ci.ToString();
                                     if (nLogoWidth > 0)
                                     {
                                         imgBadge.Width = System.Web.UI.WebControls.Unit.Pixel(nLogoWidth);
@@ -1398,7 +1444,7 @@ namespace FOAS.admin
                                     {
                                         System.Web.UI.WebControls.Image imgSign =
                                             new System.Web.UI.WebControls.Image();
-                                        imgSign.ID = "imgSign" + ri.ToString() + ci.ToString();
+                                        imgSign.ID = "imgSign" + ri.ToString() + "_" + ci.ToString();
                                         if (nSignImgWidth > 0)
                                         {
                                             imgSign.Width = System.Web.UI.WebControls.Unit.Pixel(nSignImgWidth);
@@ -1423,7 +1469,7 @@ namespace FOAS.admin
                                     }
                                     string sTemp = dr[sFieldOrLiteral].ToString();//get the data value
                                     sTemp = (nMaxChars > 0 && sTemp.Length > nMaxChars)?sTemp.Substring(0,nMaxChars):sTemp;//check for the max chars
-                                    dynamicCell.Controls.Add(new LiteralControl(sTemp));
+                                    dynamicCell.Controls.Add(new LiteralControl(HttpUtility.HtmlEncode(sTemp)));
                                 }
                                 else
                                 {

@@ -364,6 +364,15 @@ namespace FOAS.registers
 
 			if (Request["id"]== null)
 			{
+				//Checking for proper DateTime
+				System.DateTime validationDateTimeNew = Convert.ToDateTime(DateFunctions.ConvertDtFormat(this.dpkDateTimeIn.DateValue));
+				System.DateTime minimumDateTimeNew = new System.DateTime(System.DateTime.Now.Year, System.DateTime.Now.Month  , System.DateTime.Now.Day  , System.DateTime.Now.Hour , System.DateTime.Now.Minute  , 0  );
+				if (validationDateTimeNew.CompareTo(minimumDateTimeNew) < 0)
+				{
+					lblErrMsg.Text="Expected DateTime In cannot be in Past!";
+					return false;
+				}
+
 				//Saving in Company Table
 				if (txtCompany.Text != string.Empty)
 				{
@@ -403,15 +412,6 @@ namespace FOAS.registers
 						return false;
 					}
 					strSQL="";
-				}
-
-				//Checking for proper DateTime
-				System.DateTime validationDateTimeNew = Convert.ToDateTime(DateFunctions.ConvertDtFormat(this.dpkDateTimeIn.DateValue));
-				System.DateTime minimumDateTimeNew = new System.DateTime(System.DateTime.Now.Year, System.DateTime.Now.Month  , System.DateTime.Now.Day  , System.DateTime.Now.Hour , System.DateTime.Now.Minute  , 0  );
-				if (validationDateTimeNew.CompareTo(minimumDateTimeNew) < 0)
-				{
-					lblErrMsg.Text="Expected DateTime In cannot be in Past!";
-					return false;
 				}
 
 				//Saving in Visitor Register Table
@@ -537,6 +537,24 @@ namespace FOAS.registers
 				return true;
 			}
 
+			//Only the appointment whose editability is checked here, the one in the address, is saved
+			strErrMsg=FOASCommon.IsEntryEditable(MODULE_NAME, Request["id"].ToString());
+			if (strErrMsg != string.Empty)
+			{
+				lblErrMsg.Text=strErrMsg;
+				return false;
+			}
+			txtID.Value=Request["id"].ToString();
+
+			//Checking for proper DateTime
+			System.DateTime validationDateTime = Convert.ToDateTime(DateFunctions.ConvertDtFormat(this.dpkDateTimeIn.DateValue));
+			System.DateTime minimumDateTime = new System.DateTime(System.DateTime.Now.Year, System.DateTime.Now.Month  , System.DateTime.Now.Day  , System.DateTime.Now.Hour , System.DateTime.Now.Minute  , 0  );
+			if (validationDateTime.CompareTo(minimumDateTime) < 0)
+			{
+				lblErrMsg.Text="Expected DateTime In cannot be in Past!";
+				return false;
+			}
+
 			/////////////////////////////////////////////////////////////////////
 			//Updating in Company Table
 			string strLastCompanyName="";
@@ -647,15 +665,6 @@ namespace FOAS.registers
 			strSQL=strSQL + " LastModifiedOn=Now() ";
 			strSQL=strSQL + " Where ID=" + SqlNumber(hdnContactID.Value.Trim()) +  "!|~|";
 
-
-			//Checking for proper DateTime
-			System.DateTime validationDateTime = Convert.ToDateTime(DateFunctions.ConvertDtFormat(this.dpkDateTimeIn.DateValue));
-			System.DateTime minimumDateTime = new System.DateTime(System.DateTime.Now.Year, System.DateTime.Now.Month  , System.DateTime.Now.Day  , System.DateTime.Now.Hour , System.DateTime.Now.Minute  , 0  );
-			if (validationDateTime.CompareTo(minimumDateTime) < 0)
-			{
-				lblErrMsg.Text="Expected DateTime In cannot be in Past!";
-				return false;
-			}
 
 			//Updating in Visitor Register Table
 			strSQL=strSQL + " Update VisitorRegister ";

@@ -300,7 +300,12 @@ namespace FOAS.registers
                     txtCurrent.Text = "0";
                 }
 
-                float testinput = float.Parse(txtCurrent.Text.Trim());
+                float testinput;
+                if (!float.TryParse(txtCurrent.Text.Trim(), out testinput))
+                {
+                    lblMsg.Text = "Return quantity must be a number!";
+                    return;
+                }
 
                 if (testinput > 0 && returnDate != string.Empty)
                 {

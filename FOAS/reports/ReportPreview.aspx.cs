@@ -1450,7 +1450,7 @@ namespace FOAS.reports
                             {
                                 sPageContent = sPageContent
                                     + "<td height='20' align='left' class='report_body_text'>&nbsp;"
-                                    + dtr[dcc1[k].ColumnName].ToString() + "</td>";
+                                    + HttpUtility.HtmlEncode(dtr[dcc1[k].ColumnName].ToString()) + "</td>";
                             }
                         }
                         sPageContent += "</tr>";
@@ -1600,13 +1600,13 @@ namespace FOAS.reports
                                     {
                                         sPageContent = sPageContent
                                         + "<td height='20' align='right' class='report_body_text'>&nbsp;"
-                                        + dtr.ItemArray[k].ToString() + "</td>";
+                                        + HttpUtility.HtmlEncode(dtr.ItemArray[k].ToString()) + "</td>";
                                     }
                                     else
                                     {
                                         sPageContent = sPageContent
                                         + "<td height='20' align='left' class='report_body_text'>&nbsp;"
-                                        + dtr.ItemArray[k].ToString() + "</td>";
+                                        + HttpUtility.HtmlEncode(dtr.ItemArray[k].ToString()) + "</td>";
                                     }
                                 }
                             }
@@ -1631,13 +1631,13 @@ namespace FOAS.reports
                                         {
                                             sPageContent = sPageContent
                                             + "<td height='20' align='right' class='report_body_text'>&nbsp;"
-                                            + dtr.ItemArray[k].ToString() + "</td>";
+                                            + HttpUtility.HtmlEncode(dtr.ItemArray[k].ToString()) + "</td>";
                                         }
                                         else
                                         {
                                             sPageContent = sPageContent
                                             + "<td height='20' align='left' class='report_body_text'>&nbsp;"
-                                            + dtr.ItemArray[k].ToString() + "</td>";
+                                            + HttpUtility.HtmlEncode(dtr.ItemArray[k].ToString()) + "</td>";
                                         }
                                     }
                                 }

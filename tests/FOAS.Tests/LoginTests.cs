@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using System.Net;
+using System.Net.Http;
 using Xunit;
 
 namespace FOAS.Tests
@@ -85,6 +86,22 @@ namespace FOAS.Tests
         public void AMissingPageEndsAtTheErrorPage()
         {
             Assert.Contains("Page Not Found!", site.Enter().Get("nonexistent.aspx"));
+        }
+
+        [Fact]
+        public void AnErrorShowsOnlyToTheUserWhoMetIt()
+        {
+            WebForm web = site.Enter(), other = site.Enter();
+            Dictionary<string, string> fields = WebForm.Fields(web.Get("registers/Visitors.aspx"));
+            fields["txtLName"] = "Erring";
+            fields["txtPerToMet"] = "Front Desk";
+            fields["dpkDateTimeIn$txtDate"] = "";
+            fields["btnSave"] = "x";
+            // The failed save's redirect is not followed at once, so the other user asks for the error page first.
+            using (HttpClient raw = new HttpClient(new HttpClientHandler { CookieContainer = web.Cookies, AllowAutoRedirect = false }))
+                Assert.EndsWith("/exception.aspx", raw.PostAsync(web.Url, new FormUrlEncodedContent(fields)).Result.Headers.Location.ToString());
+            Assert.DoesNotContain("<b>Message:</b>", other.Get("exception.aspx"));
+            Assert.Contains("<b>Message:</b> String was not recognized as a valid DateTime.", web.Get("exception.aspx"));
         }
 
         [Fact]

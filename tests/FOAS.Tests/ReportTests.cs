@@ -115,14 +115,17 @@ namespace FOAS.Tests
         [Fact]
         public void VisitorGeneralReportListsFiltersAndSaysWhenEmpty()
         {
+            site.Exec("Insert into Company (ID, CompanyName, IsActive) Values (9103, 'Rpt <Initech>', -1)");
             site.Exec("Insert into VisitorRegister (CardNo, SRegID, ContactID, CompanyID, ToMeetPersonID, Purpose, DeptID, DateTimeIn, DateTimeOutExpected, DateTimeOut, IsAppointment) Values "
                 + "('RG1', 9130, 9101, 9101, 9101, 460, 301, '2024-02-02 09:00:00', '2024-02-02 10:00:00', '2024-02-02 12:00:00', 0), "
-                + "('RG2', 9130, 9102, 9102, 9102, 461, 300, '2024-03-01 15:05:00', NULL, NULL, 0)");
+                + "('RG2', 9130, 9102, 9102, 9102, 461, 300, '2024-03-01 15:05:00', NULL, NULL, 0), "
+                + "('RG3', 9130, 9101, 9103, 9101, 460, 301, '2024-03-02 09:00:00', NULL, NULL, 0)");
             WebForm web = site.Enter();
             string text = Preview(web, "General", "Visitor", 9130, VisitorFilters + Dates);
             Assert.Contains("Report Desk General Report Page 1 of 1", text);
             Assert.Contains("RG1 Report Desk Alice Adams Rpt Acme Eve Evans Security Business 02/02/2024 09:00 AM 02/02/2024 10:00 AM 02/02/2024 12:00 PM", text);
             Assert.Contains("RG2 Report Desk Bob Brown Rpt Globex Dan Dent Administration Interview 01/03/2024 3:05 PM", text);
+            Assert.Contains("RG3 Report Desk Alice Adams Rpt <Initech> Eve Evans", text);
             text = Preview(web, "General", "Visitor", 9130, VisitorFilters.Replace("Name=", "Name=bob") + "&InDateFrom=01/03/2024 12:00 am&InDateTo=&OutDateFrom=&OutDateTo=");
             Assert.Contains("RG2", text);
             Assert.DoesNotContain("RG1", text);
@@ -226,18 +229,18 @@ namespace FOAS.Tests
                 + "(9101, 36, 'RPTG1', '2024-03-01 00:00:00', 'D1', '2024-03-01 00:00:00', '2024-03-10 00:00:00', -1, 0, 'RPT1', 'RPT2', 301), "
                 + "(9102, 36, 'RPTG1', '2024-03-05 00:00:00', NULL, NULL, NULL, -1, -1, 'RPT1', 'RPT2', 301), "
                 + "(9103, 36, 'RPTG2', '2024-03-02 00:00:00', 'D2', '2024-03-02 00:00:00', NULL, 0, 0, 'RPT2', 'RPT1', 300)");
-            site.Exec("Insert into MaterialRegisterDetail (EID, SLNo, MtrlDesc, Qty) Values (9101, 1, 'Drill', 2), (9101, 2, 'Ladder', 1), (9102, 1, 'Drill', 1), (9103, 1, 'Scrap', 5)");
+            site.Exec("Insert into MaterialRegisterDetail (EID, SLNo, MtrlDesc, Qty) Values (9101, 1, 'Drill', 2), (9101, 2, 'Ladder <3m>', 1), (9102, 1, 'Drill', 1), (9103, 1, 'Scrap', 5)");
             WebForm web = site.Enter();
             string text = Preview(web, "General", "Material", 36, "ReturnType=1&RtnDetails=false" + MaterialFilters);
             Assert.Contains("Outward General Report", text);
             Assert.Contains("RPTG1 01/03/2024 D1 01/03/2024 10/03/2024 Security Eve Evans Dan Dent", text);
             Assert.DoesNotContain("RPTG2", text);
             text = Preview(web, "General", "Material", 36, "ReturnType=1&RtnDetails=true" + MaterialFilters);
-            Assert.Contains("Material Sent Return Date Return Qty RPTG1 01/03/2024 D1 01/03/2024 Drill 2 05/03/2024 1 RPTG1 01/03/2024 D1 01/03/2024 Ladder 1 Front", text);
+            Assert.Contains("Material Sent Return Date Return Qty RPTG1 01/03/2024 D1 01/03/2024 Drill 2 05/03/2024 1 RPTG1 01/03/2024 D1 01/03/2024 Ladder <3m> 1 Front", text);
             Assert.Contains("RPTG2 02/03/2024 D2 02/03/2024 Scrap 5", Preview(web, "General", "Material", 36, "ReturnType=0&RtnDetails=false" + MaterialFilters));
             text = Preview(web, "Materials Not Returned", "Material", 36, "ReturnType=1&RtnDetails=false" + MaterialFilters);
             Assert.Contains("RPTG1 Drill 2 1 1 Eve Evans Dan Dent 01/03/2024 10/03/2024", text);
-            Assert.Contains("RPTG1 Ladder 1 0 1", text);
+            Assert.Contains("RPTG1 Ladder <3m> 1 0 1", text);
         }
 
         [Fact]

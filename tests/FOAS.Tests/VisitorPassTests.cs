@@ -113,11 +113,12 @@ namespace FOAS.Tests
             site.Reload();
             string first = Site.UniqueName("Pat");
             long pass = Visitor(first);
+            site.Exec("Update Contacts set LastName = 'Doe <Jr>' where FirstName = '" + first + "'");
             WebForm web = site.Enter();
             string html = web.Get("PopupPrint.aspx?PassNo=" + pass + "&Print=True");
             site.Exec("Update Config set [Value] = '' where Category = 'system' and Name = 'BadgeLogo'");
             site.Reload();
-            Assert.Contains(first + " Doe", html);
+            Assert.Contains(first + " Doe &lt;Jr&gt;", html);
             Assert.Contains("Acme " + first, html);
             Assert.Contains("Bob Host", html);
             Assert.Matches("<td[^>]*>&nbsp;" + pass + "</td>", html);
@@ -135,6 +136,10 @@ namespace FOAS.Tests
             WebForm web = site.Enter();
             web.Get("admin/VPDesigner.aspx?new=1");
             string html = Step(web, "txtName", Site.UniqueName("Big"), "txtRowCount", "11", "txtColCount", "10");
+            // Another designer's wizard meanwhile leaves this one as it is.
+            WebForm other = site.Enter();
+            other.Get("admin/VPDesigner.aspx?new=1");
+            Step(other, "txtName", Site.UniqueName("Small"), "txtRowCount", "1", "txtColCount", "1");
             // Step 1 lists the row heights (last column) and then the column widths (last row).
             List<string> names = Regex.Matches(html, "name=\"(txt[0-9_]+)\"").Cast<Match>().Select(m => m.Groups[1].Value).ToList();
             html = Step(web, names[1], "45", names[11], "150");

@@ -205,15 +205,20 @@ namespace FOAS.Tests
                 { "dpkDateTimeIn$txtDate", WebForm.DatePickerText(DateTime.Now.AddHours(-1)) } };
             web.Get("registers/Appointments.aspx");
             Assert.Contains("Expected DateTime In cannot be in Past!", web.Post(form, "btnSave"));
+            Assert.Equal(0L, site.Scalar("Select Count(*) From Contacts Where FirstName = 'Gita'"));
             form["dpkDateTimeIn$txtDate"] = WebForm.DatePickerText(when);
             web.Post(form, "btnSave");
             long id = (long)site.Scalar("Select V.ID From VisitorRegister V Inner Join Contacts C On C.ID = V.ContactID Where C.FirstName = 'Gita'");
             Assert.Equal("-1|" + when.ToString("yyyy-MM-dd HH:mm:ss") + "|Initech", site.Scalar("Select V.IsAppointment || '|' || V.DateTimeInExpected || '|' || Cm.CompanyName From VisitorRegister V Inner Join Company Cm On Cm.ID = V.CompanyID Where V.ID = " + id));
 
+            // The save edits the appointment of the address, whatever record ID the form posts.
+            site.Exec("Insert Into VisitorRegister (ContactID, Remarks, DateTimeInExpected, IsAppointment) Values (1, 'Other', '2099-01-01 10:00:00', -1)");
+            object other = site.Scalar("Select max(ID) From VisitorRegister");
             web.Get("registers/Appointments.aspx?id=" + id);
             Assert.Equal(WebForm.DatePickerText(when), WebForm.Fields(web.Html)["dpkDateTimeIn$txtDate"], StringComparer.OrdinalIgnoreCase);
-            web.Post(new Dictionary<string, string> { { "txtRemarks", "Bring ID" }, { "dpkDateTimeIn$txtDate", WebForm.DatePickerText(when.AddHours(1)) } }, "btnSave");
+            web.Post(new Dictionary<string, string> { { "txtRemarks", "Bring ID" }, { "dpkDateTimeIn$txtDate", WebForm.DatePickerText(when.AddHours(1)) }, { "txtID", other.ToString() } }, "btnSave");
             Assert.Equal("Bring ID|" + when.AddHours(1).ToString("yyyy-MM-dd HH:mm:ss"), site.Scalar("Select Remarks || '|' || DateTimeInExpected From VisitorRegister Where ID = " + id));
+            Assert.Equal("Other", site.Scalar("Select Remarks From VisitorRegister Where ID = " + other));
 
             web.Get("registers/AppointmentsSearch.aspx");
             Assert.DoesNotContain(">Gita Guest<", web.Html);

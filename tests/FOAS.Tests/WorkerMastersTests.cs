@@ -169,6 +169,12 @@ namespace FOAS.Tests
             Assert.Equal("", site.Scalar("Select ImageFileExtn From " + m.Table + " Where TokenNo = 'CAM-1'"));
             Assert.False(File.Exists(ImagePath(m, "CAM-1.png")));
 
+            // A token that names a parent folder saves the record but puts no photo outside the image folder.
+            web.Get("admin/" + m.Page + ".aspx?new=1");
+            web.Upload(m.Upload, "face.png", png, WebForm.FieldValues("__EVENTTARGET", "btn_inline"));
+            Assert.Contains("Data saved successfully but failed to upload the " + m.Who + " image file!", web.Post(WebForm.FieldValues("txtToken", "../CAM-2", "txtLName", "Lens"), "btnSave"));
+            Assert.False(File.Exists(ImagePath(m, "../CAM-2.png")));
+
             // A webcam server configured for the client's address that does not answer.
             site.Exec("Insert into SubTypes (ID, Code, Name, SortNo, IsActive) Values (3090, 'RWCS', '127.0.0.1^http://127.0.0.1:9/frame.jpg', 1, -1)");
             try
