@@ -268,6 +268,8 @@ namespace FOAS.registers
         protected void btnSave_Click1(object sender, EventArgs e)
         {
             string result = "";
+            // The returns of all rows are saved together once every row has passed its checks.
+            string commands = string.Empty;
             for (int i = 0; i < grdMain.Rows.Count; i++)
             {
                 GridViewRow row = grdMain.Rows[i];
@@ -338,9 +340,10 @@ namespace FOAS.registers
                             command = command  + " and MtrlDesc='" + grdMain.Rows[i].Cells[4].Text.Trim().Replace("'", "''") + "'";
                     }
 
-                    result += dataService.ExecCommand(command);
+                    commands += command + "!|~|";
                 }
             }
+            result = dataService.ExecCommand(commands);
             if (result == string.Empty)
                 Response.Redirect("MaterialReturn.aspx?");
             else

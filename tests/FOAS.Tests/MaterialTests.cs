@@ -234,12 +234,13 @@ namespace FOAS.Tests
         [Fact]
         public void AReturnNeedsANumberAndADateBetweenTheGatePassAndToday()
         {
-            Pass("MT-161", Outward, true, Admin, "MTA", "MTB", -3, 2, "Cables:5");
+            Pass("MT-161", Outward, true, Admin, "MTA", "MTB", -3, 2, "Cables:5", "Hoses:2");
             WebForm web = site.Enter();
             string[] current = Named(ReturnSearch(web, "MT-161"), "txtCurrent"), date = Named(web.Html, "txtDate$txtDate");
             Assert.Contains("Return Date cannot be in future!", web.Post(new Dictionary<string, string> { { current[0], "1" }, { date[0], Day(1) } }, "btnSave"));
             Assert.Contains("Return Date cannot be less than GP Date!", web.Post(new Dictionary<string, string> { { current[0], "1" }, { date[0], Day(-4) } }, "btnSave"));
-            Assert.Contains("Return quantity must be a number!", web.Post(new Dictionary<string, string> { { current[0], "one" }, { date[0], Day(0) } }, "btnSave"));
+            // A refused row leaves the rows before it unsaved too.
+            Assert.Contains("Return quantity must be a number!", web.Post(new Dictionary<string, string> { { current[0], "1" }, { date[0], Day(0) }, { current[1], "one" }, { date[1], Day(0) } }, "btnSave"));
             Assert.Equal(1L, site.Scalar("Select Count(*) From MaterialRegister Where GPNo = 'MT-161'"));
         }
 
