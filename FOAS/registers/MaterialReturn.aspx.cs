@@ -267,7 +267,6 @@ namespace FOAS.registers
         /// </summary>
         protected void btnSave_Click1(object sender, EventArgs e)
         {
-            string result = "";
             // The returns of all rows are saved together once every row has passed its checks.
             string commands = string.Empty;
             for (int i = 0; i < grdMain.Rows.Count; i++)
@@ -343,7 +342,7 @@ namespace FOAS.registers
                     commands += command + "!|~|";
                 }
             }
-            result = dataService.ExecCommand(commands);
+            string result = dataService.ExecCommand(commands);
             if (result == string.Empty)
                 Response.Redirect("MaterialReturn.aspx?");
             else
